@@ -1,0 +1,6 @@
+/// <summary>
+/// Dice icon that adds nothing to DiceIconBase.
+/// </summary>
+public class DefaultDiceIcon : DiceIconBase {
+
+}

@@ -1,0 +1,243 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 二つのボタンがあるダイアログ
+/// </summary>
+public class MenuDialogTwoButtons : MenuDialogBase
+{
+	/// <summary>
+	/// ダイアログ開くときの引数
+	/// </summary>
+	public class OpenParameter : DialogParameter.OpenParameter
+	{
+		/// <summary>
+		/// 左右のイチを変更必要かどうか
+		/// </summary>
+		public bool PositionChange;
+		/// <summary>
+		/// 親（座標だけ欲しいのにでかいかも）
+		/// </summary>
+		public GameObject Parent;
+		/// <summary>
+		/// メッセージのフォントサイズ(0指定なしで通常時)
+		/// </summary>
+		public int MessageFontSize = 30;
+		/// <summary>
+		///左のボタンの名前
+		/// </summary>
+		public string YesButtonName = string.Empty;
+		/// <summary>
+		///右のボタンの名前
+		/// </summary>
+		public string NoButtonName = string.Empty;
+
+		public OpenParameter() : base(string.Empty, string.Empty, null, null, TextAnchor.UpperCenter) { }
+	}
+
+	/// <summary>
+	/// ダイアログ閉じるときの引数
+	/// </summary>
+	public class CloseParameter : DialogParameter.CloseParameter
+	{
+		public CloseParameter () { }
+	}
+
+	/// <summary>
+	/// ウィンドウ背景
+	/// </summary>
+	[SerializeField]
+	private Image		m_WindowBackground;
+	/// <summary>
+	/// 通常時メッセージ範囲
+	/// </summary>
+	[SerializeField]
+	private RectTransform	m_DefaultMessageRange;
+
+	///表示するボタン達(リストとして使う)
+	private Transform[] m_Buttons;
+	///ボタン達の位置(入れ替えに使う)
+	private Vector3[] m_ButtonPositionList;
+
+	///はいかいいえかを判別する
+	private CloseParameter	m_Result = new CloseParameter();
+	///ダイアログ表示位置を格納(ダイアログ開く時にしか設定されないから)
+	private Vector3			m_DispPos;
+
+	///ダブルクリック対策
+	private bool m_IsDecided;
+
+	/// <summary>
+	///初期化
+	/// </summary>
+	protected override void Initialize()
+	{
+		//ダイアログを開いた直後
+
+		//ダブルクリック対策
+		m_IsDecided = false;
+
+		//ボタンを格納。
+		int childCount = m_ButtonRoot.childCount;
+		m_Buttons = new Transform[childCount];
+		m_ButtonPositionList = new Vector3[childCount];
+		for (var i = 0; i < m_ButtonRoot.childCount; ++i) {
+			m_Buttons[i] = m_ButtonRoot.GetChild(i);
+			//ボタンの位置を格納
+			m_ButtonPositionList[i] = m_Buttons[i].localPosition;
+		}
+	}
+
+
+	/// <summary>
+	/// ダイアログを開く
+	/// </summary>
+	public override void Open(object arg)
+	{
+		base.Open(arg);
+
+		var openParam = arg as OpenParameter;
+		if (openParam != null) {
+			//ここで変更される可能性があるので
+			Set(openParam);
+		}
+
+		//ダイアログの大きさが変わったら
+		ResizeSetting();
+
+		//ポジションを変更
+		//+=のときはうまくいかない（アニメーション終わった後にここに来るため）
+		this.transform.position = m_DispPos;
+	}
+
+	/// <summary>
+	/// ダイアログを閉じる
+	/// </summary>
+	public override object Close()
+	{
+		base.Close();
+		return m_Result;
+	}
+
+	/// <summary>
+	/// 引数用カスタムパラメータ
+	/// </summary>
+	/// <param name="arg"></param>
+	protected override void SetCustomParam(object arg)
+	{
+		base.SetCustomParam(arg);
+		var param = arg as OpenParameter;
+		if (param == null) {
+			return;
+		}
+		//getcomponentすると別のGameObjectをとってしまうので避ける。
+		if (param.Parent != null) {
+			//centerscreen特別必要ないのでここで設定する。
+			m_DispPos = param.Parent.transform.position;
+		}
+		//フォントサイズ変更
+		if (m_DescriptionText != null) {
+			m_DescriptionText.fontSize = param.MessageFontSize;
+		}
+	}
+
+	/// <summary>
+	/// Android用戻るボタン対処
+	/// </summary>
+	public override void OnAndroidBackButton()
+	{
+		// Back acts as No, under the same double-press guard.
+		base.OnAndroidBackButton();
+
+		//赤色のボタンで。（いいえが消えていると意味ないんだよね）
+		OnClickNo();
+	}
+
+	/// <summary>
+	/// ダイアログのセッティング
+	/// </summary>
+	/// <param name="param"></param>
+	private void Set(OpenParameter param)
+	{
+		//処理順序の都合でここにある。
+
+		//ボタンの位置を元に戻す。
+		if (m_Buttons.Length >= 2) {
+			if (param.PositionChange) {
+				// Swapping reads the stored originals, so repeated opens never drift.
+				m_Buttons[0].localPosition = m_ButtonPositionList[1];
+				m_Buttons[1].localPosition = m_ButtonPositionList[0];
+			}
+			else {
+				m_Buttons[0].localPosition = m_ButtonPositionList[0];
+				m_Buttons[1].localPosition = m_ButtonPositionList[1];
+			}
+		}
+	}
+
+	/// <summary>
+	/// ダイアログサイズ調整
+	/// </summary>
+	private void ResizeSetting()
+	{
+		if (m_DefaultMessageRange == null) {
+			return;
+		}
+		Vector2 m_MessageRange = m_DefaultMessageRange.sizeDelta;
+
+		float messageHeight = 0f;
+		if (m_DescriptionText != null) {
+			messageHeight = m_DescriptionText.preferredHeight;
+		}
+		if (m_WindowBackground != null) {
+			// The window only grows; a short message leaves the size unchanged.
+			float diff = messageHeight - m_MessageRange.y;
+			if (diff > 0f) {
+				//拡張分引いてしまう）
+				Vector2 WindowSize = m_WindowBackground.rectTransform.sizeDelta;
+				WindowSize.y += diff;
+				m_WindowBackground.rectTransform.sizeDelta = WindowSize;
+			}
+		}
+	}
+
+	/// <summary>
+	/// はいボタン用コールバック関数
+	/// （はいボタンをおしたときに見た目も良い感じに反応するようにboolを変更する）
+	/// </summary>
+	public void OnClickYes()
+	{
+		//ダブルクリック対策
+		if (m_IsDecided) {
+			return;
+		}
+		m_IsDecided = true;
+
+		// Set before CloseDialog so Close returns Yes.
+		m_Result.Result = DialogParameter.ResultType.Yes;
+
+
+		//シーンをまたいでしまったらここは動かない
+		MenuDialogManager.Instance.CloseDialog(this);
+	}
+
+	/// <summary>
+	/// いいえボタン用コールバック関数
+	/// （いいえボタンをおしたときの良い感じの反応 コールバック関数）
+	/// </summary>
+	public void OnClickNo()
+	{
+		//ダブルクリック対策
+		if (m_IsDecided) {
+			return;
+		}
+		m_IsDecided = true;
+
+		// Set before CloseDialog so Close returns No.
+		m_Result.Result = DialogParameter.ResultType.No;
+
+
+		//シーンをまたいでしまったらここは動かない
+		MenuDialogManager.Instance.CloseDialog(this);
+	}
+}

@@ -1,0 +1,98 @@
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+/// <summary>
+/// フレンド申請取消時のAPIリクエスト/レスポンス処理
+/// </summary>
+public class NetworkRequestFriendRequestCancel : NetworkRequestBase
+{
+	/// <summary>
+	/// レスポンスデータ
+	/// </summary>
+	public class Response : NetworkRequestBase.Response
+	{
+		public Response()
+		{
+		}
+	}
+
+	private NWFriendRequestCancel.SendData m_Param;
+	private NetworkRequestFriendRequestCancel.Response m_ResponseData;
+
+	/// <summary>
+	/// コンストラクタ
+	/// </summary>
+	public NetworkRequestFriendRequestCancel(string strUserID)
+	{
+		NetworkRequestBase.Debug.Log("call:FriendRequestCancel.Constructor");
+		this.m_Param = new NWFriendRequestCancel.SendData(strUserID);
+		// The request is flagged to dispose of itself once it finishes.
+		this.m_Suicide = true;
+	}
+
+	/// <summary>
+	/// リクエスト処理を呼び出す
+	/// </summary>
+	public override void Request()
+	{
+		//API失敗時はエラーを出すようにする
+		SetFailCallback(FriendAPI.FriendApiFailCallback);
+
+		NetworkRequestBase.Debug.Log("call:FriendRequestCancel.Request");
+		NWFriendRequestCancel APIObject = App.SingletonMonoBehaviour<NetWorkHelper>.Instance.GetNWClass<NWFriendRequestCancel>();
+		if(APIObject != null)
+		{
+			// When no API object is available, no connection is made and neither callback fires.
+			APIObject.Connect(this.m_Param, this.m_OnNetworkSuccess, this.m_OnNetworkFail);
+		}
+		this.m_NWObj = APIObject;
+	}
+
+
+	/// <summary>
+	/// リクエストOK時の処理内容
+	/// データ更新など基本的な処理はここに記述してください
+	/// </summary>
+	public override void Perther(NetWorkError.ErrorStatus status, NetWorkBase networkBase)
+	{
+		NetworkRequestBase.Debug.Log("call:FriendRequestCancel.Perther");
+		NWFriendRequestCancel ResponseData = networkBase as NWFriendRequestCancel;
+		this.m_ResponseData = new NetworkRequestFriendRequestCancel.Response();
+		// Only the result code is kept; no pending request is removed locally here.
+		this.m_ResponseData.result_code = (NetWorkError.ErrorStatus)ResponseData.response_code;
+	}
+
+
+	/// <summary>
+	/// リクエストKO時の処理内容
+	/// </summary>
+	public override void ErrorPerther(NetWorkError.ErrorStatus status, NetWorkBase networkBase)
+	{
+		NetworkRequestBase.Debug.Log("call:FriendRequestCancel.ErrorPerther");
+		this.m_ResponseData = new NetworkRequestFriendRequestCancel.Response();
+		this.m_ResponseData.result_code = status;
+	}
+
+
+	/// <summary>
+	/// リクエスト終了時、最後に呼び出される処理
+	/// </summary>
+	public override void Destroy()
+	{
+		NetworkRequestBase.Debug.Log("call:FriendRequestCancel.Destroy");
+		if(this.m_NWObj == null)
+		{
+			return;
+		}
+		// Only released when Request obtained an API object.
+		App.SingletonMonoBehaviour<NetWorkHelper>.Instance.DelNWClass<NWFriendRequestCancel>();
+	}
+
+	/// <summary>
+	/// 直近のレスポンスデータを取得します
+	/// </summary>
+	public NetworkRequestFriendRequestCancel.Response response
+	{
+		get { return this.m_ResponseData; }
+	}
+}

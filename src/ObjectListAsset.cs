@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+/// <summary>
+/// オブジェクトリストアセットクラス
+/// </summary>
+public class ObjectListAsset : ObjectListAssetTemplate<Object>
+{
+}
