@@ -24,6 +24,11 @@ public class AreaDefs
 		All = Non,		// MasterDataのDBで利用されます
 	};
 
+	/// <summary>ワールド (World 0 marks a deco part that is not placed, UserDecopartsData.Scrap)</summary>
+	public enum WorldType {
+		Invalid = 0,
+	};
+
 	
 
 	/// <summary>

@@ -23,6 +23,7 @@ public class AvatarDefs
 		MultiGoalCrystal,		// マルチゴール獲得クリスタル
 
 		Num,
+		Max = Num,
 	}
 	/// <summary>パーツ</summary>
 	public enum Parts {
@@ -40,6 +41,8 @@ public class AvatarDefs
 		/// Num is the count of parts and stays last.
 		/// </summary>
 		Num ,
+		Max = Num,
+		Invalid = -1,	/// カテゴリ無し
 	}
 
 	/// <summary>パーツ　要素</summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using App;
 using MasterData;
-using FenreTec;
 using UnityEngine;
 
 /// <summary>

@@ -97,7 +97,7 @@ public class BoardItemManager : App.SingletonMonoBehaviour<BoardItemManager> {
 			// The dice type is set for every item with turns left, before the category check, so a
 			// one-time dice item still applies on reload.
 			SetDiceType(Items[L_count].MasterId);
-			if (ItemMaster.Category == MasterData.BoardItemCategory.one_time)
+			if (ItemMaster.Category == GameDefs.BoardItemCategory.Dice)
 				continue;
 
 			App.Vector2i Position = App.SingletonMonoBehaviour<GameSugorokuPartController>.Instance.PlayerPosition;
@@ -184,7 +184,7 @@ public class BoardItemManager : App.SingletonMonoBehaviour<BoardItemManager> {
 			// Mission use counts only for saleable items, and only when a MissionManager exists.
 			if (App.SingletonMonoBehaviour<MissionManager>.Instance != null &&
 			   masterItem.Saleable) {
-				App.SingletonMonoBehaviour<MissionManager>.Instance.AddCount_Use(MissionDefs.ItemType.Board, m_NowUseItemNo);
+				App.SingletonMonoBehaviour<MissionManager>.Instance.AddCount_Use(MissionDefs.ItemType.Board, m_NowUseItemNo, 1);
 			}
 
 			return true;
@@ -247,7 +247,7 @@ public class BoardItemManager : App.SingletonMonoBehaviour<BoardItemManager> {
 			if (App.SingletonMonoBehaviour<MissionManager>.Instance != null &&
 				masterItem.Saleable)
 			{
-				App.SingletonMonoBehaviour<MissionManager>.Instance.AddCount_Use(MissionDefs.ItemType.Board, m_NowUseItemNo);
+				App.SingletonMonoBehaviour<MissionManager>.Instance.AddCount_Use(MissionDefs.ItemType.Board, m_NowUseItemNo, 1);
 			}
 
 			return true;
@@ -347,7 +347,7 @@ public class BoardItemManager : App.SingletonMonoBehaviour<BoardItemManager> {
 			return false;
 		}
 
-		if (MasterItem.Category == MasterData.BoardItemCategory.one_time) {
+		if (MasterItem.Category == GameDefs.BoardItemCategory.Dice) {
 			for (int i = 0; i < lResetItemList.Count; i++) {
 				m_InEffectItemNo.Remove(lResetItemList[i]);
 			}

@@ -98,7 +98,7 @@ public class BoardShopItem : UITableViewCell<BoardShopItemData>
 		if( result == null ){
 			return;
 		}
-		if( result.Result != CYFDefs.DialogResult.Decide ){
+		if( result.Result != DialogParameter.ResultType.DECIDE ){
 			return;
 		}
 

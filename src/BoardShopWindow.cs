@@ -62,7 +62,7 @@ public class BoardShopWindow : MenuDialogBaseEx
 			// still set, so it never overlaps the main tutorial.
 			StartCoroutine(
 				App.SingletonMonoBehaviour<TalkCharacterManager>.Instance.PlayCharacterMessageContinuous(
-					(int)  TalkCharacterManager.TutorialTipsMessageID.BOARD_SHOP_FIRST
+					MenuDefs.IdFirstInfoBoardShop
 				)
 			);
 

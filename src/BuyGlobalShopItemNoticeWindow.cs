@@ -1,6 +1,6 @@
 using System;
 using App;
-using FenreTec;
+using ImageSelector = FenreTec.ImageSelector;
 using SoundControl;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CALBEZO;
-using CALBEZO.Star;
 using FenreTec;
 
 /// <summary>

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using CALBEZO;
-using CALBEZO.Star;
 using FenreTec;
 
 /// <summary>

@@ -149,7 +149,7 @@ public class CityShopItem : UITableViewCell<BoardShopItemData>
 		if( result == null ){
 			return;
 		}
-		if( result.Result != CYFDefs.DialogResult.Decide ){
+		if( result.Result != DialogParameter.ResultType.DECIDE ){
 			return;
 		}
 		// Without shop item data the category and needed materials are unknown, so the purchase is

@@ -644,7 +644,7 @@ public class CordeShopFullWindow : MenuDialogBase
 		{
 			m_AvatarPreview.SetActive(true);
 			DialogParameter.CloseParameter closePrm2 = arg as DialogParameter.CloseParameter;
-			if (closePrm2 != null && closePrm2.Result == DialogParameter.DialogResult.Ok)
+			if (closePrm2 != null && closePrm2.Result == DialogParameter.ResultType.Ok)
 			{
 				m_MyCart.Reset();
 				m_AvatarPreview.Initialize(null, false);

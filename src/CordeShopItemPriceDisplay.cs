@@ -39,7 +39,7 @@ public class CordeShopItemPriceDisplay : MonoBehaviour
 		}
 
 		// Any item type other than Single is priced as a series.
-		if (itemData.ItemType == CordeItemType.Single) {
+		if (itemData.ItemType == MasterData.MasterCordeShopItemsData.ItemType.Single) {
 			SetSinglePrice (itemData);
 		} else {
 			SetSerisePrice (itemData);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Message;
 using System.Linq;
 
 /// <summary>
@@ -412,7 +411,7 @@ public class CordeWindowFullDialog : MenuDialogBase {
       var result = arg as CordeChangardeZoWindow.CloseParameter;
       // Any answer other than YES leaves the avatar as it is; the preview was hidden while the
       // dialog was open and is shown again.
-      if( result.Result != DialogResult.YES ) return;  //はいを押していなかったら普通に進む処理
+      if( result.Result != DialogParameter.ResultType.Yes ) return;  //はいを押していなかったら普通に進む処理
       CordeSelect(removeData,setData);
     };
     m_AvatarPreview.SetActive(false);
@@ -450,7 +449,7 @@ public class CordeWindowFullDialog : MenuDialogBase {
     message = string.Format(message,numMessage);
     System.Action<object> callback = (object arg)=>{
       DialogParameter.CloseParameter closeParam = arg as DialogParameter.CloseParameter;
-      if( closeParam != null && closeParam.Result == DialogResult.YES ){
+      if( closeParam != null && closeParam.Result == DialogParameter.ResultType.Yes ){
         m_AvatarPreview.SaveOtherAvatarData();
         isChange = true;
       }
@@ -475,7 +474,7 @@ public class CordeWindowFullDialog : MenuDialogBase {
     string message            = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText( MasterDataManager.TextCategory.Home,810002,true );
     System.Action<object> callback = (object arg)=>{
       DialogParameter.CloseParameter closeParam = arg as DialogParameter.CloseParameter;
-      if( closeParam != null && closeParam.Result == DialogResult.YES ){
+      if( closeParam != null && closeParam.Result == DialogParameter.ResultType.Yes ){
         m_AvatarPreview.SaveNowAvatarData();
         isChange = true;
       }
@@ -580,7 +579,7 @@ public class CordeWindowFullDialog : MenuDialogBase {
     MenuDialogManager.OnDialogClose onClose = (object arg) =>
     {
       var param = arg as MenuDialogTwoButtons.CloseParameter;
-      if( param != null && param.Result == DialogResult.YES ){
+      if( param != null && param.Result == DialogParameter.ResultType.Yes ){
         // This is set before the request starts, so close, shop and bonus stay blocked until it
         // finishes.
         m_IsSavingCorde = true;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Message;
 
 public class DecoInfo : MonoBehaviour {
 	#region property

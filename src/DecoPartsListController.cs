@@ -1,4 +1,3 @@
-using Decopart;
 using MasterData;
 using System;
 using System.Collections;
@@ -748,7 +747,7 @@ public class DecoPartsListController : MonoBehaviour
 
         // きちんと通信結果がはいっているか
         NetworkRequestDecoSale reqObj = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(handle) as NetworkRequestDecoSale;
-        if (reqObj == null || reqObj.response.result_code != NetworkResultCodeDefs.ResultCode.OK)
+        if (reqObj == null || reqObj.response.result_code != NetWorkError.ErrorStatus.SUCCESS)
         {
             yield break;
         }

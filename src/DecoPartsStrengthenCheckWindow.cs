@@ -112,7 +112,7 @@ public class DecoPartsStrengthenCheckWindow : MenuDialogBase
             if( requestObj.response.result_code != NetworkDefine.RESULT_CODE.SUCCESS )
             {
                 // 何かしらエラー対応
-                DebugUtility.Logger.LogError( "NetworkError:" + requestObj.response.result_code );
+                DebugCommon.LogError( "NetworkError:" + requestObj.response.result_code );
             }
         }
 

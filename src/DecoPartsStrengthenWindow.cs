@@ -214,11 +214,11 @@ public class DecoPartsStrengthenWindow : MenuDialogBase
             // カラー付きテキスト
             if( isInvalid )
             {
-                m_AppleNumText.text = m_NeedAppleNum.GetInvalidColorText();
+                m_AppleNumText.text = MenuUtility.GetInvalidColorText( m_NeedAppleNum );
             }
             else 
             {
-                m_AppleNumText.text = m_NeedAppleNum.GetValidColorText();
+                m_AppleNumText.text = MenuUtility.GetValidColorText( m_NeedAppleNum );
             }
 
             // 強化ボタンの Interactable

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Galvitia;
 using UnityEngine.UI;
 
 /// <summary>

@@ -505,7 +505,7 @@ public class FriendAPI
                                 // isWaiting is cleared for any way of closing, so the loop below
                                 // always ends; only an Ok result sets sendRequest.
                                 isWaiting = false;
-                                if(param != null && param.Result == DialogParameter.Results.Ok)
+                                if(param != null && param.Result == DialogParameter.ResultType.Ok)
                                 {
                                         sendRequest = true;
                                 }

@@ -111,7 +111,7 @@ public class FriendPlayerController : SingletonMonoBehaviour<FriendPlayerControl
 			NetworkRequestFriendListGetByTurn res = NetworkManager.Instance.GetRequestObj(handle) as NetworkRequestFriendListGetByTurn;
 			Debug.Log("FriendListGetByTurn Result:" + res.response.result_code);
 
-			if(res.response.result_code == global::ResultCode.SUCCESS)
+			if(res.response.result_code == NetWorkError.ErrorStatus.SUCCESS)
 			{
 				Debug.Log("FriendListGetByTurn SUCCESS");
 			}

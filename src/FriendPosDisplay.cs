@@ -155,7 +155,7 @@ public class FriendPosDisplay : MonoBehaviour
 	bool UpdateDispEnable()
 	{
 		GameSceneController scene_controller = App.SingletonMonoBehaviour<GameSceneController>.Instance;
-		if (scene_controller.currentPhase == GameSceneController.Phase.Master)
+		if (scene_controller.currentPhase == GameSceneController.GamePhase.Sugoroku)
 		{
 			// Only toggles when the state differs, avoiding a SetActive call every frame.
 			if(m_FriendMarkCache != null && m_FriendMarkCache.activeSelf == false)

@@ -258,7 +258,7 @@ public class FriendWindowFullDialog : MenuDialogBase
 	private IEnumerator UpdateFriendListDataCoroutine()
 	{
 		NetworkRequestFriendTabListGet.Response resData = null;
-		int handle = App.SingletonMonoBehaviour<NetworkManager>.Instance.Request(new NetworkRequestFriendTabListGet());
+		int handle = App.SingletonMonoBehaviour<NetworkManager>.Instance.Request(new NetworkRequestFriendTabListGet((int)NetworkDefine.FRIEND_TAB_LIST_REQ_TYPE.GET_LIST));
 		// With a zero handle the wait is skipped and ResponseData is set to null. The redraw that
 		// follows would then dereference it.
 		if (handle != 0)
@@ -365,7 +365,7 @@ public class FriendWindowFullDialog : MenuDialogBase
 			}
 		}
 		int approveChance = m_CustomParam.ResponseData.requests.Length;
-		App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_NotificationFlag[(int)GameDataDefine.NotificationType.FRIEND] = giveChance + approveChance;
+		App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_NotificationFlag[(int)MenuDefs.GlobalMenuType.Friend] = giveChance + approveChance;
 		// グローバルメニュー用通知更新.
 		if (App.SingletonMonoBehaviour<GameMenuController>.Instance != null)
 		{
@@ -396,7 +396,7 @@ public class FriendWindowFullDialog : MenuDialogBase
 			var callbackFunc = new Action<object>((arg) =>
 			{
 				DialogParameter.CloseParameter param = (arg as DialogParameter.CloseParameter);
-				if (param == null || param.Result != DialogParameter.CloseParameter.CloseResult.YES)
+				if (param == null || param.Result != DialogParameter.ResultType.Yes)
 				{
 					return;
 				}
@@ -413,7 +413,7 @@ public class FriendWindowFullDialog : MenuDialogBase
 		var callbackFunc = new Action<object>((arg) =>
 		{
 			DialogParameter.CloseParameter param = (arg as DialogParameter.CloseParameter);
-			if (param == null || param.Result != DialogParameter.CloseParameter.CloseResult.YES)
+			if (param == null || param.Result != DialogParameter.ResultType.Yes)
 			{
 				return;
 			}

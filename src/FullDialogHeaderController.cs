@@ -53,7 +53,7 @@ public class FullDialogHeaderController : MonoBehaviour
     /// <summary>
     /// 初期化
     /// </summary>
-    public void Setup(SelectType selectType, Action closeCallback, bool shopButtonVisible = true)
+    public void Setup(SelectType selectType, Action closeCallback = null, bool shopButtonVisible = true)
     {
         // If any of the three references is missing, Setup does nothing at all. No title, callback
         // or header registration is done.
@@ -126,7 +126,7 @@ public class FullDialogHeaderController : MonoBehaviour
     /// <summary>
     /// ユーザーパーツの増減を設定
     /// </summary>
-    public void SetVisibleParts(bool isDiamond, bool isCoin, bool isApple)
+    public void SetVisibleParts(bool isDiamond, bool isCoin, bool isApple = true)
     {
         // ユーザー情報の更新
         if (m_UserInfoDisplay != null)

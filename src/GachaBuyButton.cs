@@ -62,7 +62,7 @@ public class GachaBuyButton : MonoBehaviour
 	{
 		// 対象ガチャのガチャIDと、シングルガチャのボタンの指定.
 		if (data.GachaData.Id != 1 ||
-			buttonType != GachaItem.BuyButtonType.BTN_1)
+			buttonType != GachaItem.BuyButtonType.Button1)
 		{
 			return;
 		}
@@ -146,7 +146,7 @@ public class GachaBuyButton : MonoBehaviour
 	{
 		bool isFree = (buttonData.IsFree == 1);
 
-		if (buttonData.PlayType == GachaDefs.PlayType.None)
+		if (buttonData.PlayType == GachaDefs.PlayType.Invalid)
 		{
 			this.gameObject.SetActive(false);
 			return;

@@ -534,7 +534,7 @@ public class GachaFullWindow : MenuDialogBase
             isPlaying = false;
             DialogParameter.CloseParameter result = arg as DialogParameter.CloseParameter;
             // A close with no CloseParameter counts as cancel, the same as a non-OK result.
-            if (result == null || result.Result != DialogParameter.CloseParameter.ResultCode.OK)
+            if (result == null || result.Result != DialogParameter.ResultType.Ok)
             {
                 return;
             }
@@ -638,7 +638,7 @@ public class GachaFullWindow : MenuDialogBase
         {
             isPlaying = false;
             DialogParameter.CloseParameter result = arg as DialogParameter.CloseParameter;
-            if (result == null || result.Result != DialogParameter.CloseParameter.ResultCode.OK)
+            if (result == null || result.Result != DialogParameter.ResultType.Ok)
             {
                 return;
             }
@@ -694,7 +694,7 @@ public class GachaFullWindow : MenuDialogBase
         {
             isPlaying = false;
             DialogParameter.CloseParameter result = arg as DialogParameter.CloseParameter;
-            if (result == null || result.Result != DialogParameter.CloseParameter.ResultCode.OK)
+            if (result == null || result.Result != DialogParameter.ResultType.Ok)
             {
                 return;
             }

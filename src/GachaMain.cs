@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using FlowNode;
+using SoundControl;
 
 public class GachaMain : App.SingletonMonoBehaviour<GachaMain>
 {

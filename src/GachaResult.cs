@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using FlowNode;
-using GachaDefs;
+using static GachaDefs;
 using SoundControl;
 
 

@@ -261,7 +261,7 @@ public class GameCameraController : App.SingletonMonoBehaviour<GameCameraControl
                         prm.Id = uniquedata.MasterId;
                         DialogParameter.OpenParameter viewprm = new DialogParameter.OpenParameter(string.Empty);
 
-                        viewprm.Prm = prm;
+                        viewprm.Set(viewprm.Title, viewprm.Description, null, prm);
                         MenuDialogManager.Instance.OpenDialog(MenuDialogId.DecoPartsDetial, null, viewprm, true);
                     }
                 }
@@ -307,7 +307,7 @@ public class GameCameraController : App.SingletonMonoBehaviour<GameCameraControl
                             param.CanRoll = uniquedata.MasterData.EnableInvert;
 
                             DialogParameter.OpenParameter prm = new DialogParameter.OpenParameter(string.Empty);
-                            prm.Prm = param;
+                            prm.Set(prm.Title, prm.Description, null, param);
                             MenuDialogManager.OnDialogClose Close = (object arg) =>
                             {
                                 return;
@@ -341,12 +341,12 @@ public class GameCameraController : App.SingletonMonoBehaviour<GameCameraControl
                             prm.TargetMapId = map_id;
                             string text = MasterDataManager.Instance.GetText(MasterDataManager.TextCategory.Home, 2600001, true);
                             DialogParameter.OpenParameter viewprm = new DialogParameter.OpenParameter(text);
-                            viewprm.Prm = prm;
+                            viewprm.Set(viewprm.Title, viewprm.Description, null, prm);
 
                             MenuDialogManager.OnDialogClose Close = (object arg) =>
                             {
                                 var dialogResult = arg as DialogParameter.CloseParameter;
-                                if (dialogResult == null || dialogResult.Result != DialogResult.Yes)
+                                if (dialogResult == null || dialogResult.Result != DialogParameter.ResultType.Yes)
                                 {
                                     if (GameMenuController.Instance != null)
                                     {
@@ -362,24 +362,24 @@ public class GameCameraController : App.SingletonMonoBehaviour<GameCameraControl
                                 if (paramData != null && paramData.Type == (int)MasterFieldDevelopmentData.DevType.Elastic)
                                 {
                                     int userParam = 0;
-                                    switch ((MasterData.MasterFieldDevelopmentData.NeedItemKind)paramData.NeedItemType)
+                                    switch ((GameDefs.RewardItemType)paramData.NeedItemType)
                                     {
-                                        case MasterFieldDevelopmentData.NeedItemKind.Coin:
+                                        case GameDefs.RewardItemType.Coin:
                                             userParam = UserDataManager.Instance.Profile.m_Coin;
                                             break;
-                                        case MasterFieldDevelopmentData.NeedItemKind.Food:
+                                        case GameDefs.RewardItemType.Apple:
                                             userParam = UserDataManager.Instance.Profile.m_Apple;
                                             break;
-                                        case MasterFieldDevelopmentData.NeedItemKind.Gem:
+                                        case GameDefs.RewardItemType.Diamond:
                                             userParam = UserDataManager.Instance.Profile.m_Gem;
                                             break;
-                                        case MasterFieldDevelopmentData.NeedItemKind.NumMove:
+                                        case GameDefs.RewardItemType.Dice:
                                             userParam = UserDataManager.Instance.Profile.NumMove;
                                             break;
-                                        case MasterFieldDevelopmentData.NeedItemKind.Crystal:
+                                        case GameDefs.RewardItemType.Crystal:
                                             userParam = UserDataManager.Instance.Items.GetCrystalNum(paramData.NeedItemId);
                                             break;
-                                        case MasterFieldDevelopmentData.NeedItemKind.Itemtiem:
+                                        case GameDefs.RewardItemType.Board:
                                             userParam = UserDataManager.Instance.Items.GetBoardItemNum(paramData.NeedItemId);
                                             break;
                                         default:
@@ -395,12 +395,12 @@ public class GameCameraController : App.SingletonMonoBehaviour<GameCameraControl
                                         param.IsGemOpe = true;
                                         string title = MasterDataManager.Instance.GetText(MasterDataManager.TextCategory.Home, 2600001, true);
                                         DialogParameter.OpenParameter prm2 = new DialogParameter.OpenParameter(title);
-                                        prm2.Prm = param;
+                                        prm2.Set(prm2.Title, prm2.Description, null, param);
 
                                         MenuDialogManager.OnDialogClose CloseLevel = (object arg2) =>
                                         {
                                             var dialogResult2 = arg2 as DialogParameter.CloseParameter;
-                                            if (dialogResult2 == null || dialogResult2.Result != DialogResult.Yes)
+                                            if (dialogResult2 == null || dialogResult2.Result != DialogParameter.ResultType.Yes)
                                             {
                                                 if (GameMenuController.Instance != null)
                                                 {
@@ -1295,11 +1295,11 @@ public class GameCameraController : App.SingletonMonoBehaviour<GameCameraControl
         MenuDialogDecide.OpenParameter param = new MenuDialogDecide.OpenParameter();
         string caption = MasterDataManager.Instance.GetText(MasterDataManager.TextCategory.Home, 1402001, true);
         DialogParameter.OpenParameter prm = new DialogParameter.OpenParameter(string.Empty, caption);
-        prm.Prm = param;
+        prm.Set(prm.Title, prm.Description, null, param);
         MenuDialogManager.OnDialogClose Close = (object arg) =>
         {
             var dialog = arg as DialogParameter.CloseParameter;
-            if (dialog == null || dialog.Result != DialogResult.Yes)
+            if (dialog == null || dialog.Result != DialogParameter.ResultType.Yes)
             {
 
                 return;

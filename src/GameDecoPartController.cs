@@ -104,7 +104,7 @@ public class GameDecoPartController : App.SingletonMonoBehaviour<GameDecoPartCon
 		// カーソルを平時に戻す や
 		App.SingletonMonoBehaviour<FieldMapController>.Instance.DeactivateDecoCursol();
 
-		if (closeParam == null || closeParam.Result != DialogDefs.CloseResult.Yes) {
+		if (closeParam == null || closeParam.Result != DialogParameter.ResultType.Yes) {
 			return;
 		}
 	}

@@ -140,6 +140,7 @@ public class GameDefs
 		FriendPoint,
 		DiamondPayment,
 		WorldChange,
+		DECOPARTS = DecoParts,
 	}
 
 	/// <summary>MasterDataItem限界値</summary>
@@ -178,5 +179,6 @@ public class GameDefs
 		Close_Reward,	// 終了：報酬受取待ち
 		Close_Aggregate,// 終了：集計中
 		Close,			// 終了：末処理完了
+		EndMission = Close_Reward,	// 終了 (これ以降はミッション・ショップ無し)
 	}
 }

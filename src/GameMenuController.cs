@@ -664,7 +664,7 @@ public class GameMenuController : App.SingletonMonoBehaviour<GameMenuController>
 			DialogParameter.CloseParameter closeParam = arg as DialogParameter.CloseParameter;
 			// Cancel, No, or a close argument of another type ends the dialog without calling
 			// endCallback.
-			if ( closeParam == null || closeParam.Result != DialogDefs.DialogResult.YES ) { return; }
+			if ( closeParam == null || closeParam.Result != DialogParameter.ResultType.Yes ) { return; }
 
 			if ( endCallback != null ) { endCallback( arg ); }
 		};
@@ -694,7 +694,7 @@ public class GameMenuController : App.SingletonMonoBehaviour<GameMenuController>
 		MenuDialogManager.OnDialogClose	dialogCallback = ( arg ) =>
 		{
 			DialogParameter.CloseParameter closeParam = arg as DialogParameter.CloseParameter;
-			if ( closeParam == null || closeParam.Result != DialogDefs.DialogResult.YES ) { return; }
+			if ( closeParam == null || closeParam.Result != DialogParameter.ResultType.Yes ) { return; }
 
 			if ( endCallback != null ) { endCallback( arg ); }
 		};

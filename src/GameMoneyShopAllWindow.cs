@@ -1800,7 +1800,7 @@ public class GameMoneyShopAllWindow : MenuDialogBase
 		{
 			DialogParameter.CloseParameter closeParam = arg as DialogParameter.CloseParameter;
 			// A null callback or any result other than OK just closes the dialog.
-			if (closeParam != null && closeParam.Result == DialogParameter.Result.OK && endCallback != null)
+			if (closeParam != null && closeParam.Result == DialogParameter.ResultType.Ok && endCallback != null)
 			{
 				endCallback(arg);
 			}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using FenreTec;
-using MenuDialogData = DialogManagerBase.MenuDialogData;
 
 /// <summary>
 /// Table cell for one shop package. How the name, price, description, sale and limit widgets are

@@ -75,7 +75,7 @@ public class GameMoneyShopWindow : MenuDialogBase
 				MenuDialogManager.OnDialogClose endCallback = ( arg ) =>
 				{						
 					BirthInputWindow.CloseParameter param = arg as BirthInputWindow.CloseParameter;
-					if ( param == null || param.Result != MenuDefs.CloseStatus.OK )
+					if ( param == null || param.Result != DialogParameter.ResultType.Yes )
 					{
 						isConfirm = true;
 						return;
@@ -111,7 +111,7 @@ public class GameMoneyShopWindow : MenuDialogBase
 
 					//ダイアログを出す。
 					NetworkRequestBirthdaySet res = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(handle) as NetworkRequestBirthdaySet;
-					if (res != null && res.response.result_code == (int)MenuDefs.ResultCode.OK )
+					if (res != null && res.response.result_code == NetWorkError.ErrorStatus.SUCCESS )
 					{
 						//ローカル更新
 						App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_BirthYear  = birthYear;
@@ -179,7 +179,7 @@ public class GameMoneyShopWindow : MenuDialogBase
 					}
 					
 					NetworkRequestGlobalShopLineup res = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(handle) as NetworkRequestGlobalShopLineup;
-					if (res != null && res.response.result_code == (int) MenuDefs.ResultCode.OK )
+					if (res != null && res.response.result_code == NetWorkError.ErrorStatus.SUCCESS )
 					{
 						m_CoinDataList = res.response.coin_lineup_list;
 						m_GemDataList = res.response.gem_lineup_list;
@@ -201,7 +201,7 @@ public class GameMoneyShopWindow : MenuDialogBase
 					}
 					
 					NetworkRequestGlobalShopLineup res = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(handle) as NetworkRequestGlobalShopLineup;
-					if (res != null && res.response.result_code == (int) MenuDefs.ResultCode.OK )
+					if (res != null && res.response.result_code == NetWorkError.ErrorStatus.SUCCESS )
 					{
 						m_CoinDataList = res.response.coin_lineup_list;
 						m_GemDataList = res.response.gem_lineup_list;
@@ -291,7 +291,7 @@ public class GameMoneyShopWindow : MenuDialogBase
 			}
 			
 			NetworkRequestGlobalShopLineup res = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(handle) as NetworkRequestGlobalShopLineup;
-			if (res != null && res.response.result_code == (int) MenuDefs.ResultCode.OK )
+			if (res != null && res.response.result_code == NetWorkError.ErrorStatus.SUCCESS )
 			{
 				m_CoinDataList = res.response.coin_lineup_list;
 				m_GemDataList = res.response.gem_lineup_list;

@@ -20,6 +20,8 @@ public class GameSceneController : App.SingletonMonoBehaviour<GameSceneControlle
 		Deco,		// 装飾・イベントフェーズ
 		OtherMap,	// 遊びにきたフェーズ
 		Capture,	// スクリーンショットフェーズ
+		Wait = Sugoroku,	// 0 の時 (GameCameraController)
+		Enable = Sugoroku,
 	}
 
 	//外部からいろんなデータを入れてもらう

@@ -1072,7 +1072,7 @@ public class GameSugorokuPartController : App.SingletonMonoBehaviour<GameSugorok
 						int lastMapId = UserDataManager.Instance.Board.Position.x * 1000 + UserDataManager.Instance.Board.Position.y;				// ゲーム開始時の位置
 						int diceMapId = UserDataManager.Instance.Board.MovedPosition.x * 1000 + UserDataManager.Instance.Board.MovedPosition.y;	// 止まった位置
 
-						UserDataManager.Instance.CacheDiceValues();
+						UserDataManager.Instance.CacheDiceValues(new int[0]);
 						UserDataManager.Instance.Board.SetPrevStateFromNowState();	// 着任済みマスと新マスの切り替え
 
 						int[] addDistMapId = UserDataManager.Instance.Board.PullNewDistinations();					// 目的地追加情報　1つしか生成しない前提の中、現在民族戦とのからみで複数出来てしまう仕様になっている
@@ -1457,9 +1457,9 @@ public class GameSugorokuPartController : App.SingletonMonoBehaviour<GameSugorok
 		else
 		{
 			MenuDialogDecide.OpenParameter param = new MenuDialogDecide.OpenParameter();
-			param.ButtonName = MasterDataManager.Instance.GetText(MasterDataManager.TextCategory.Global, (int)GlobalDefine.CommonTextId.OK, true);
-			string contentsTitle = MasterDataManager.Instance.GetText(MasterDataManager.TextCategory.Home, (int)HomeDefine.TextId.UiText_KadouOwari, true);
-			string contents = MasterDataManager.Instance.GetText(MasterDataManager.TextCategory.Home, (int)HomeDefine.TextId.UiText_Atorieburi, true);
+			param.ButtonName = MasterDataManager.Instance.GetText(MasterDataManager.TextCategory.Global, (int)MasterTextGlobalDefine.ID.Ok, true);
+			string contentsTitle = MasterDataManager.Instance.GetText(MasterDataManager.TextCategory.Home, (int)MasterTextHomeDefine.ID.AB_UPDATE_TITLE, true);
+			string contents = MasterDataManager.Instance.GetText(MasterDataManager.TextCategory.Home, (int)MasterTextHomeDefine.ID.AB_UPDATE_INFO, true);
 			DialogParameter.OpenParameter openParam = new DialogParameter.OpenParameter(contentsTitle,
 				contents, null, param, TextAnchor.UpperCenter);
 

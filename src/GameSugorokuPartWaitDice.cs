@@ -479,7 +479,7 @@ public class GameSugorokuPartWaitDice : MonoBehaviour, IGameSceneTask, ISugoroku
 			MenuDialogManager.OnDialogClose closeCallback = delegate (object arg)
 			{
 				DistinationShuffleWindow.CloseParameter closeParam = arg as DistinationShuffleWindow.CloseParameter;
-				if (closeParam != null && closeParam.Result == DistinationShuffleWindow.CloseParameter.ResultKind.OK)
+				if (closeParam != null && closeParam.Result == DialogParameter.ResultType.Ok)
 				{
 					isDecided = true;
 				}
@@ -532,7 +532,7 @@ public class GameSugorokuPartWaitDice : MonoBehaviour, IGameSceneTask, ISugoroku
 			MenuDialogManager.OnDialogClose closeCallback = delegate (object arg)
 			{
 				DistinationShuffleWindow.CloseParameter closeParam = arg as DistinationShuffleWindow.CloseParameter;
-				if (closeParam != null && closeParam.Result == DistinationShuffleWindow.CloseParameter.ResultKind.OK)
+				if (closeParam != null && closeParam.Result == DialogParameter.ResultType.Ok)
 				{
 					isDecided = true;
 					// useDiamond is set only when the paid dialog is confirmed. The request and
@@ -594,7 +594,7 @@ public class GameSugorokuPartWaitDice : MonoBehaviour, IGameSceneTask, ISugoroku
 				MenuDialogManager.OnDialogClose closeCallbackSub = delegate (object arg)
 				{
 					DialogParameter.CloseParameter param = arg as DialogParameter.CloseParameter;
-					if (param != null && param.Result == MenuDialog.CloseParameter.ResultKind.OK)
+					if (param != null && param.Result == DialogParameter.ResultType.Ok)
 					{
 						App.SingletonMonoBehaviour<GameMenuController>.Instance.OpenGameMoneyShopWindow(ShopTopWindow.ShopSelect.Diamond, null);
 					}
@@ -865,7 +865,7 @@ public class GameSugorokuPartWaitDice : MonoBehaviour, IGameSceneTask, ISugoroku
 		MenuDialogManager.OnDialogClose closeCallbackFirst = delegate (object arg)
 		{
 			DialogParameter.CloseParameter closeParam = arg as DialogParameter.CloseParameter;
-			if (closeParam != null && closeParam.Result == MenuDialog.CloseParameter.ResultKind.OK)
+			if (closeParam != null && closeParam.Result == DialogParameter.ResultType.Ok)
 			{
 				firstCheck = false;
 			}

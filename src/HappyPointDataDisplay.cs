@@ -1,5 +1,4 @@
 using App;
-using Master;
 using MasterData;
 using UnityEngine;
 using UnityEngine.UI;

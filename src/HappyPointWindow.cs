@@ -1,5 +1,4 @@
 using App;
-using Master;
 using UnityEngine;
 
 /// <summary>

@@ -216,7 +216,7 @@ public class InAppPurchaser : App.SingletonMonoBehaviour<InAppPurchaser>, IStore
 				NetworkRequestPurchase requestObj = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(m_NwHandle) as NetworkRequestPurchase;
 				bool bRetry = true;
 				if (requestObj != null 
-				 	&& requestObj.response.result_code == (int)MenuDefs.ResultCode.OK )
+				 	&& requestObj.response.result_code == NetWorkError.ErrorStatus.SUCCESS )
 				{
 				 	//完了	
 					m_StoreController.ConfirmPendingPurchase(m_ProcessingProduct);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using MasterData;
-using MasterDataTable;
 
 [RequireComponent(typeof(InfiniteScroll))]
 public class InifiniteScrollItemCtrl : UIBehaviour, IInfiniteScrollSetup

@@ -2,7 +2,6 @@ using System.Collections;
 using System;
 using FenreTec;
 using SoundControl;
-using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using System;
 using FenreTec;
-using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using FenreTec;
-using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -469,7 +468,7 @@ public class LayoutMenuWindow : MenuDialogBase
             DialogParameter.CloseParameter closeParam = result as DialogParameter.CloseParameter;
             // closeParam is used without a null check, so the YesNo dialog must always close with
             // a CloseParameter.
-            if (closeParam.Result == DialogParameter.ResultCode.Yes) {
+            if (closeParam.Result == DialogParameter.ResultType.Yes) {
 
                 // Marked as self-closed before removal starts, so Close knows this window closed
                 // itself.

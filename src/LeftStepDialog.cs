@@ -1,7 +1,6 @@
 using System.Collections;
 using System;
 using FenreTec;
-using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -773,7 +773,7 @@ public class LilizabethPiece : CharacterPieceBase, IMoveNPCEvent
                     return;
                 }
 
-                if (dialogResult.Result != MenuDialogResult.YesButton)
+                if (dialogResult.Result != DialogParameter.ResultType.Yes)
                 {
                     // 使用しないほうのボタンを押下.
                     // 使用しなかったという情報を保存する.

@@ -530,7 +530,7 @@ public class LimitedEventEkidenWindow : MenuDialogBaseEx {
 	/// </summary>
 	private System.Collections.IEnumerator GetEkidenCheerPoint() {
 		App.SingletonMonoBehaviour<MenuDialogManager>.Instance.StartEkidenCheerPointFlow();
-		this.m_UserEventInfoDisplay.SetCheerButtonStateChange(false);
+		this.m_UserEventInfoDisplay.SetCheerButtonStateChange(false, this.m_IsInterval);
 		this.m_IsPlaying = false;
 		yield return null;
 	}
@@ -634,7 +634,7 @@ public class LimitedEventEkidenWindow : MenuDialogBaseEx {
 		string _t2 = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 3540002) + "\n\n";
 		// The cheer point value is formatted into the master text and wrapped in a size tag, so
 		// the number stands out in the message body.
-		string _t3 = "<size=40>" + string.Format(App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 3540003), App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.CalcEkidenCheerPoint()) + "</size>\n\n";
+		string _t3 = "<size=40>" + string.Format(App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 3540003), App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.CalcEkidenCheerPoint(App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_PlayWorld)) + "</size>\n\n";
 		string _t4 = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 3540004);
 		DialogParameter.OpenParameter param = new DialogParameter.OpenParameter(_t1, _t2 + _t3 + _t4, null, twoParam);
 		MenuDialogManager.OnDialogClose closeEvent = delegate(object arg) {
@@ -681,7 +681,7 @@ public class LimitedEventEkidenWindow : MenuDialogBaseEx {
 			}
 			// GameSceneController's instance is used without a null check, unlike the menu and
 			// camera controllers above. Outside MyRoom, the deco parts list is closed and hidden.
-			if (App.SingletonMonoBehaviour<GameSceneController>.Instance.currentPhase != GameSceneController.Phase.MyRoom)
+			if (App.SingletonMonoBehaviour<GameSceneController>.Instance.currentPhase != GameSceneController.GamePhase.Deco)
 			{
 				App.SingletonMonoBehaviour<GameMenuController>.Instance.CloseDecoPartsList();
 				App.SingletonMonoBehaviour<GameMenuController>.Instance.SetDecoPartsActive(false);
@@ -707,7 +707,7 @@ public class LimitedEventEkidenWindow : MenuDialogBaseEx {
 			App.SingletonMonoBehaviour<GameCameraController>.Instance.SetScrollEnable(false);
 		}
 		App.SingletonMonoBehaviour<MenuDialogManager>.Instance.CloseDialog(this);
-		if (App.SingletonMonoBehaviour<GameSceneController>.Instance.currentPhase != GameSceneController.Phase.MyRoom) {
+		if (App.SingletonMonoBehaviour<GameSceneController>.Instance.currentPhase != GameSceneController.GamePhase.Deco) {
 			App.SingletonMonoBehaviour<GameMenuController>.Instance.CloseDecoPartsList();
 			App.SingletonMonoBehaviour<GameMenuController>.Instance.SetDecoPartsActive(false);
 		}

@@ -101,7 +101,7 @@ public class LimitedEventNotice : MonoBehaviour
         // The home banner is fetched only when no saved home banners exist, as Initialize decides.
         // The result is then cached in the Profile so later Initialize calls take the OpenBanner
         // path.
-        int homeHandle = SingletonMonoBehaviour<NetworkManager>.Instance.Request(new NetworkRequestBannerGet((int)GameDefs.BannerTypeDefs.Home));
+        int homeHandle = SingletonMonoBehaviour<NetworkManager>.Instance.Request(new NetworkRequestBannerGet((int)NWBannerGet.BANNER_ID.EventHome));
         if (homeHandle != 0)
         {
             while (SingletonMonoBehaviour<NetworkManager>.Instance.RequestIsDone(homeHandle) == false)
@@ -112,7 +112,7 @@ public class LimitedEventNotice : MonoBehaviour
             NetworkRequestBannerGet res = SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(homeHandle) as NetworkRequestBannerGet;
             // Whether the request succeeds or fails, the handle is destroyed before the coroutine
             // continues or exits. On failure nothing is shown and the banner stays as it was.
-            if (res != null && res.response.result_code == RESULT.SUCCESS)
+            if (res != null && res.response.result_code == NetWorkError.ErrorStatus.SUCCESS)
             {
                 m_BannerHomeList.AddRange(res.response.banner);
                 //ネット：バナー停止中はDestroyを先に行う
@@ -411,7 +411,7 @@ public class LimitedEventNotice : MonoBehaviour
 
         // The title and message are empty because LimitedEventRankingWindow takes its content from
         // customParam.
-        DialogParameter.OpenParameter openParam = new DialogParameter.OpenParameter(string.Empty, string.Empty, (Action)null, customParam);
+        DialogParameter.OpenParameter openParam = new DialogParameter.OpenParameter(string.Empty, string.Empty, null, customParam);
 
         bool isOpen = true;
         MenuDialogManager.OnDialogClose callback = (object arg) =>
@@ -440,7 +440,7 @@ public class LimitedEventNotice : MonoBehaviour
 		string title = SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1804016);
 		string message = SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1804015);
 
-		DialogParameter.OpenParameter openParam = new DialogParameter.OpenParameter(title, message, (Action)null, customParam);
+		DialogParameter.OpenParameter openParam = new DialogParameter.OpenParameter(title, message, null, customParam);
 
 		bool isOpen = true;
 		MenuDialogManager.OnDialogClose endCallback = (object arg) =>
@@ -483,7 +483,7 @@ public class LimitedEventNotice : MonoBehaviour
         customParam.Banners = m_BannerTopList.ToArray();
         customParam.TopBanners = m_BannerTopImageList.ToArray();
 
-        DialogParameter.OpenParameter openParam = new DialogParameter.OpenParameter(string.Empty, string.Empty, (Action)null, customParam);
+        DialogParameter.OpenParameter openParam = new DialogParameter.OpenParameter(string.Empty, string.Empty, null, customParam);
 
 		bool isOpen = true;
 		// The callback refreshes the rank and team icon on close, because the player's rank or
@@ -583,7 +583,7 @@ public class LimitedEventNotice : MonoBehaviour
                 customParam.Banners = m_BannerTopList.ToArray();
                 customParam.TopBanners = m_BannerTopImageList.ToArray();
 
-                DialogParameter.OpenParameter openParam = new DialogParameter.OpenParameter(string.Empty, string.Empty, (Action)null, customParam);
+                DialogParameter.OpenParameter openParam = new DialogParameter.OpenParameter(string.Empty, string.Empty, null, customParam);
 
                 bool isOpen = true;
                 MenuDialogManager.OnDialogClose callback = (object arg) =>
@@ -617,7 +617,7 @@ public class LimitedEventNotice : MonoBehaviour
     IEnumerator CallEventInfoGetAPI(Action<object> callback)
     {
         NetworkRequestLimitedEventGet.Response resEventInfo = null;
-        int handle = SingletonMonoBehaviour<NetworkManager>.Instance.Request(new NetworkRequestLimitedEventGet(NetworkRequestLimitedEventGet.DetailType.Detail));
+        int handle = SingletonMonoBehaviour<NetworkManager>.Instance.Request(new NetworkRequestLimitedEventGet(0));
         if (handle != 0)
         {
             while (SingletonMonoBehaviour<NetworkManager>.Instance.RequestIsDone(handle) == false)
@@ -628,7 +628,7 @@ public class LimitedEventNotice : MonoBehaviour
             NetworkRequestLimitedEventGet res = SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(handle) as NetworkRequestLimitedEventGet;
 
             // 結果のチェック
-            if (res != null && res.response.result_code == RESULT.SUCCESS)
+            if (res != null && res.response.result_code == NetWorkError.ErrorStatus.SUCCESS)
             {
                 // DestroyすることでResponseが破棄されるため、コピー処理をしておく
                 resEventInfo = res.response.Copy();
@@ -678,7 +678,7 @@ public class LimitedEventNotice : MonoBehaviour
             NetworkRequestEkidenDetailGet res = SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(handle) as NetworkRequestEkidenDetailGet;
 
             // 結果のチェック
-            if (res != null && res.response.result_code == RESULT.SUCCESS)
+            if (res != null && res.response.result_code == NetWorkError.ErrorStatus.SUCCESS)
             {
                 resEkidenInfo = res.response;
 
@@ -709,7 +709,7 @@ public class LimitedEventNotice : MonoBehaviour
     {
         m_BannerTopList.Clear();
 
-        int handle = SingletonMonoBehaviour<NetworkManager>.Instance.Request(new NetworkRequestBannerGet((int)GameDefs.BannerTypeDefs.Top));
+        int handle = SingletonMonoBehaviour<NetworkManager>.Instance.Request(new NetworkRequestBannerGet((int)NWBannerGet.BANNER_ID.EventTop));
 
         if (handle == 0)
         {
@@ -722,7 +722,7 @@ public class LimitedEventNotice : MonoBehaviour
         }
 
         NetworkRequestBannerGet res = SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(handle) as NetworkRequestBannerGet;
-        if (res != null && res.response.result_code == RESULT.SUCCESS)
+        if (res != null && res.response.result_code == NetWorkError.ErrorStatus.SUCCESS)
         {
             m_BannerTopList.AddRange(res.response.banner);
         }
@@ -738,7 +738,7 @@ public class LimitedEventNotice : MonoBehaviour
     {
         m_BannerTopImageList.Clear();
 
-        int handle = SingletonMonoBehaviour<NetworkManager>.Instance.Request(new NetworkRequestBannerGet((int)GameDefs.BannerTypeDefs.TopImage));
+        int handle = SingletonMonoBehaviour<NetworkManager>.Instance.Request(new NetworkRequestBannerGet((int)NWBannerGet.BANNER_ID.EventTopFull));
 
         if (handle == 0)
         {
@@ -751,7 +751,7 @@ public class LimitedEventNotice : MonoBehaviour
         }
 
         NetworkRequestBannerGet res = SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(handle) as NetworkRequestBannerGet;
-        if (res != null && res.response.result_code == RESULT.SUCCESS)
+        if (res != null && res.response.result_code == NetWorkError.ErrorStatus.SUCCESS)
         {
             m_BannerTopImageList.AddRange(res.response.banner);
         }
@@ -872,7 +872,7 @@ public class LimitedEventNotice : MonoBehaviour
 
 		// GameSceneController.Instance is dereferenced without a null check here, unlike
 		// GameCameraController above.
-		if(SingletonMonoBehaviour<GameSceneController>.Instance.currentPhase == GameDefs.Phase.HOME)
+		if(SingletonMonoBehaviour<GameSceneController>.Instance.currentPhase == GameSceneController.GamePhase.Sugoroku)
 		{
 			if (SingletonMonoBehaviour<GameMenuController>.Instance != null)
 			{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ValraLix;
 using UnityEngine.UI;
 
 public class LimitedEventRankingRewardScrollItem : UITableViewCell<LimitedEventRankingRewardScrollData>

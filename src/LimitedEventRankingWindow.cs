@@ -415,7 +415,7 @@ public class LimitedEventRankingWindow : MenuDialogBase
 		yield return StartCoroutine(LimitedEventAPI.CallRankingPageDataGet(m_CustomParam.EventId, pageNum, rankingRewardCallback));
 
 		// On failure the previous page, buttons and tab highlight stay as they were.
-		if (response == null || response.result_code != NetworkAPI.ResultCodes.RESULT_OK)
+		if (response == null || response.result_code != NetWorkError.ErrorStatus.SUCCESS)
 		{
 			m_IsPlaying = false;
 			yield break;
@@ -677,7 +677,7 @@ public class LimitedEventRankingWindow : MenuDialogBase
 		};
 		yield return StartCoroutine(LimitedEventAPI.CallRankingRewardGet(m_CustomParam.EventId, rankingRewardCallback));
 
-		if (response == null || response.result_code != NetworkAPI.ResultCodes.RESULT_OK)
+		if (response == null || response.result_code != NetWorkError.ErrorStatus.SUCCESS)
 		{
 			m_IsPlaying = false;
 			yield break;

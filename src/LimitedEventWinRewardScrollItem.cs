@@ -1,5 +1,4 @@
 using UnityEngine;
-using ValraLix;
 
 /// <summary>
 /// 入手アイテムアイコン

@@ -107,5 +107,13 @@ public class MasterBoarditemsDefine
 		BOARDITEM_WARP_SHANGHAI = 101008, //!!<[上海のマスに移動する(任意)]
 		BOARDITEM_WARP_ZHEJIANG = 101009, //!!<[浙江のマスに移動する(任意)]
 		BOARDITEM_WARP_FUJIAN = 101010, //!!<[福建のマスに移動する(任意)]
+		/// <summary>
+		/// Names BoardItemManager uses for four of the Lilizabeth items above (its IsAddRedPanelItem,
+		/// IsLoadClosedItem and IsHideGoalItem test the same numbers).
+		/// </summary>
+		BOARDITEM_ICE_MAKER = BOARDITEM_LILIZABETH_ADD_RED, //!!<[プチ赤]
+		BOARDITEM_DEAD_END = BOARDITEM_LILIZABETH_BLOCK_ROOT, //!!<[道ふさぎ]
+		BOARDITEM_MAGIC_CLOCK = BOARDITEM_LILIZABETH_GOAL_HIDDEN, //!!<[頭からゴール]
+		BOARDITEM_HOOK = BOARDITEM_LILIZABETH_BLOCK_PETIT, //!!<[プチマゼンタ]
 	};
 }

@@ -13,5 +13,9 @@ public class MasterGameControlParametersDefine
 		/// This value is added on top of the coins earned while staying in a city.
 		/// </summary>
 		CityBonusCoinAddValue = 2, //!!<[街に滞在中に獲得できるコインの値に加算する値]
+		/// <summary>
+		/// Owned count from which a shop item with HaveExtraPrice is sold at its extra price (ShopItemInfoDisplay).
+		/// </summary>
+		UseExtraPriceRequire = 3,
 	};
 }

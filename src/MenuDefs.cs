@@ -118,6 +118,7 @@ public class MenuDefs
 		Gem=3,			// ジェム
 		Coin=4,			// コイン
 		Stamina=5,		// スタミナ
+		GlobalShop=Recommend,	// おすすめ (GameMoneyShopItem)
 	}
 
 	public enum ItemType
@@ -163,6 +164,7 @@ public class MenuDefs
 		Contact=4,
 		Other=5,
 		Num=6,
+		None=-1,
 	}
 
 	/// <summary>グルラン表彰状態</summary>
@@ -188,7 +190,18 @@ public class MenuDefs
 	{
 		Gold = 0,
 		Diamond,
-		Apple
+		Apple,
+		Coin = Gold,
+	}
+
+	/// <summary>
+	/// 報酬カテゴリ: a reward's category number, as MenuUtility.GetRewardItemImageName reads it (4 is
+	/// Icon_stamina). No category number is known for FEATE, so no reward carries it.
+	/// </summary>
+	public enum RewardCategory
+	{
+		FEATE = -1,
+		STAMINA = 4,
 	}
 
 	/// <summary>エンドコンテンツランキングタブ種類</summary>

@@ -1,11 +1,8 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using FlowNode;
-using GachaDefs;
+using static GachaDefs;
 using SoundControl;
-using ItemDetailDefs;
-using AnimationUitls;
 
 [AddComponentMenu("Scripts/MenuGachaAct")]
 public class MenuGachaAct : MenuBehaviour

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;  //List<T>用
-using Network;
 
 //===================================================
 //グローバルメニュークラス
@@ -74,7 +73,7 @@ public class MenuGlobal : MenuResideObject
 	public void SetNoticeMarkVisible(MenuDefs.GlobalMenuType type, bool isVisible)
 	{
 		// ミッション
-		if( type == MenuDefs.GlobalMenuType.Map ) {
+		if( type == MenuDefs.GlobalMenuType.Mission ) {
 			if (m_MissionButton != null)
 			{
 				m_MissionButton.SetNoticeMarkVisible(isVisible);
@@ -193,7 +192,7 @@ public class MenuGlobal : MenuResideObject
 																					string.Empty, //!< 使用しない
 																					null,
 																					customParam,
-																					DialogParameter.BtnAnchor.CENTER);
+																					TextAnchor.MiddleCenter);
 
 		MenuDialogManager.OnDialogClose callback = delegate(object arg)
 		{
@@ -255,7 +254,7 @@ public class MenuGlobal : MenuResideObject
 																					string.Empty, //!< 使用しない
 																					null,
 																					customParam,
-																					DialogParameter.BtnAnchor.CENTER);
+																					TextAnchor.MiddleCenter);
 
 		MenuDialogManager.OnDialogClose callback = delegate(object arg)
 		{
@@ -290,7 +289,7 @@ public class MenuGlobal : MenuResideObject
 		if(m_PhotoButton != null) {
 			// This reads GameSceneController.Instance without the null check used above. The photo
 			// button only accepts input in the NORMAL phase.
-			if( GameSceneController.Instance.currentPhase == GameDefine.PHASE.NORMAL) {
+			if( GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Sugoroku) {
 				m_PhotoButton.interactable = true;
 			}
 			else {
@@ -414,7 +413,7 @@ public class MenuGlobal : MenuResideObject
 																					string.Empty, //!< 使用しない
 																					null,
 																					customParam,
-																					DialogParameter.BtnAnchor.CENTER);
+																					TextAnchor.MiddleCenter);
 
 		MenuDialogManager.OnDialogClose callback = delegate(object arg)
 		{
@@ -454,7 +453,7 @@ public class MenuGlobal : MenuResideObject
 																					string.Empty, //!< 使用しない
 																					null,
 																					customParam,
-																					DialogParameter.BtnAnchor.CENTER);
+																					TextAnchor.MiddleCenter);
 
 		MenuDialogManager.OnDialogClose callback = delegate(object arg)
 		{
@@ -495,7 +494,7 @@ public class MenuGlobal : MenuResideObject
 																					string.Empty, //!< 使用しない
 																					null,
 																					customParam,
-																					DialogParameter.BtnAnchor.CENTER);
+																					TextAnchor.MiddleCenter);
 
 		MenuDialogManager.OnDialogClose callback = delegate(object arg)
 		{
@@ -541,7 +540,7 @@ public class MenuGlobal : MenuResideObject
 																						string.Empty, //!< 使用しない
 																						null,
 																						customParam,
-																						DialogParameter.BtnAnchor.CENTER);
+																						TextAnchor.MiddleCenter);
 
 			MenuDialogManager.OnDialogClose callback = delegate(object arg)
 			{
@@ -556,7 +555,7 @@ public class MenuGlobal : MenuResideObject
 
 
 		// お知らせリストからショップを押して新着フラグを無くす
-		App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_NotificationFlag[(int)UserProfileData.NotificationFlagKind.NOTIF_FLAG_SHOP] = 0;
+		App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_NotificationFlag[(int)MenuDefs.GlobalMenuType.Shop] = 0;
 
 		// お知らせ通知マーク更新
 		if(App.SingletonMonoBehaviour<GameMenuController>.Instance != null) {
@@ -599,7 +598,7 @@ public class MenuGlobal : MenuResideObject
 																					string.Empty, //!< 使用しない
 																					null,
 																					customParam,
-																					DialogParameter.BtnAnchor.CENTER);
+																					TextAnchor.MiddleCenter);
 
 		MenuDialogManager.OnDialogClose callback = delegate(object arg)
 		{
@@ -614,7 +613,7 @@ public class MenuGlobal : MenuResideObject
 
 
 		// お知らせリストからショップを押して新着フラグを無くす
-		App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_NotificationFlag[(int)UserProfileData.NotificationFlagKind.NOTIF_FLAG_SHOP] = 0;
+		App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_NotificationFlag[(int)MenuDefs.GlobalMenuType.Shop] = 0;
 
 		// お知らせ通知マーク更新
 		if(App.SingletonMonoBehaviour<GameMenuController>.Instance != null) {
@@ -670,7 +669,7 @@ public class MenuGlobal : MenuResideObject
 																					string.Empty, //!< 使用しない
 																					null,
 																					customParam,
-																					DialogParameter.BtnAnchor.CENTER);
+																					TextAnchor.MiddleCenter);
 
 		MenuDialogManager.OnDialogClose callback = delegate(object arg)
 		{
@@ -706,7 +705,7 @@ public class MenuGlobal : MenuResideObject
 																					string.Empty, //!< 使用しない
 																					null,
 																					customParam,
-																					DialogParameter.BtnAnchor.CENTER);
+																					TextAnchor.MiddleCenter);
 
 		MenuDialogManager.OnDialogClose callback = delegate(object arg)
 		{
@@ -746,7 +745,7 @@ public class MenuGlobal : MenuResideObject
 																					string.Empty, //!< 使用しない
 																					null,
 																					customParam,
-																					DialogParameter.BtnAnchor.CENTER);
+																					TextAnchor.MiddleCenter);
 
 		MenuDialogManager.OnDialogClose callback = delegate(object arg)
 		{
@@ -805,7 +804,7 @@ public class MenuGlobal : MenuResideObject
 																					string.Empty, //!< 使用しない
 																					null,
 																					customParam,
-																					DialogParameter.BtnAnchor.CENTER);
+																					TextAnchor.MiddleCenter);
 
 		MenuDialogManager.OnDialogClose callback = delegate(object arg)
 		{
@@ -1193,7 +1192,7 @@ public class MenuGlobal : MenuResideObject
 																					string.Empty, //使用しない
 																					null,
 																					null,
-																					DialogParameter.BtnAnchor.CENTER);
+																					TextAnchor.MiddleCenter);
 
 		MenuDialogManager.OnDialogClose callback = delegate(object arg)
 		{
@@ -1204,7 +1203,7 @@ public class MenuGlobal : MenuResideObject
 			MapSelectWindow.CloseParameter customParam = arg as MapSelectWindow.CloseParameter;
 			// Anything but a YES result, including a null or wrong-typed argument, leaves the
 			// world unchanged. The processing flag is already released by then.
-			if (customParam == null || customParam.Result != DialogParameter.ResultValue.YES)
+			if (customParam == null || customParam.Result != DialogParameter.ResultType.Yes)
 			{
 				// 失敗時の処理
 				return;
@@ -1236,7 +1235,7 @@ public class MenuGlobal : MenuResideObject
 																					string.Empty, //使用しない
 																					null,
 																					null,
-																					DialogParameter.BtnAnchor.CENTER);
+																					TextAnchor.MiddleCenter);
 
 		MenuDialogManager.OnDialogClose callback = delegate(object arg)
 		{
@@ -1245,7 +1244,7 @@ public class MenuGlobal : MenuResideObject
 
 			// 成功時の処理
 			MapSelectWindow.CloseParameter customParam = arg as MapSelectWindow.CloseParameter;
-			if (customParam == null || customParam.Result != DialogParameter.ResultValue.YES)
+			if (customParam == null || customParam.Result != DialogParameter.ResultType.Yes)
 			{
 				// 失敗時の処理
 				return;

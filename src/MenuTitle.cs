@@ -298,9 +298,9 @@ public class MenuTitle : MenuBehaviour
 
         //API Premaster状況確認
         SingletonMonoBehaviour<UserDataManager>.Instance.LoadFromAPIPreMaster();
-        // Waits while the state is WAITING or NONE. ERROR aborts, and any other state continues.
+        // Waits while the state is WAITING or INITIAL. ERROR aborts, and any other state continues.
         while (SingletonMonoBehaviour<UserDataManager>.Instance.GetStateFromAPIPreMaster() == UserDataManager.UserDataAPIState.WAITING ||
-            SingletonMonoBehaviour<UserDataManager>.Instance.GetStateFromAPIPreMaster() == UserDataManager.UserDataAPIState.NONE)
+            SingletonMonoBehaviour<UserDataManager>.Instance.GetStateFromAPIPreMaster() == UserDataManager.UserDataAPIState.INITIAL)
         {
             yield return null;
         }
@@ -446,7 +446,7 @@ public class MenuTitle : MenuBehaviour
 
     public void OnPushGoogleButton()
     {
-        if (GooglePlayServices.AchievementManager.IsActive())
+        if (AchievementManager.IsActive())
         {
         }
     }

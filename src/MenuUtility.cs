@@ -513,6 +513,17 @@ public class MenuUtility
 		
 		return text;
 	}
+
+	// 文言中のタグ [TYPE] / [TYPE:ID] を GetDataText の結果に置き換える
+	public static string InsertDataToText(string text)
+	{
+		if (string.IsNullOrEmpty(text))
+		{
+			return text;
+		}
+		return System.Text.RegularExpressions.Regex.Replace(text, @"\[([A-Z]+)(?::([^\]]*))?\]",
+			m => m.Groups[2].Success ? GetDataText(m.Groups[1].Value, m.Groups[2].Value) : GetDataText(m.Groups[1].Value));
+	}
 	
 	public static string GetValidColorText (int value)
 	{

@@ -307,7 +307,7 @@ public class MissionDataDisplay : MonoBehaviour
 				param = new string[]{MissionItemUtility.GetItemNameFromMissionData(missionData.TargetType, missionData.TargetTableId)};
 				break;
 			case MissionDefs.TargetKind.Level:
-				if(missionData.TargetType == MissionDefs.TargetType.NpcLevel)
+				if(missionData.TargetType == MissionDefs.ItemType.None)
 				{
 					targetTextId = 1000029;
 					param = new string[]{missionData.TargetValue.ToString()};

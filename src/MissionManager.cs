@@ -518,7 +518,7 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
 					// get a map character placed, and common ones trigger the rotation.
 					if (masterDatas[i].Category == MissionDefs.Category.Character)	// 候補のキャラクターを配置
 					{
-						if (masterDatas[i].SubCategory == MissionDefs.SubCategory.None)
+						if (masterDatas[i].SubCategory == MissionDefs.SubCategory.Unique)
 						{	// 個別キャラはここで配置
 							SingletonMonoBehaviour<MapCharacterController>.Instance.SetNewMapCharacter(masterDatas[i].Id);
 						}

@@ -1,24 +1,15 @@
 using UnityEngine;
 using System.Collections;
 
-using Network;
-using AI;
 
-using GameMenu;
-using GameMenu.Home;
-using GameSectionList;
 
-using GameMenu.GachaExchange;
 
 using System.Collections.Generic;
 
-using psPurchase;
 
-using Message;
 
 using SoundControl;
 
-using GameMenu.Quest;
 
 
 /// <summary>

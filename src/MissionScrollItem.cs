@@ -526,7 +526,7 @@ public class MissionScrollItem : UITableViewCell<MissionScrollItemData>
 		case MissionDefs.TargetKind.Level:
 			// A level target with no item type formats only the level. Otherwise it formats the
 			// item name and the level.
-			if (missionData.TargetType == GameDefs.RewardItemType.None)
+			if (missionData.TargetType == MissionDefs.ItemType.None)
 			{
 				textId = 1000029;
 				formatArgs = new string[1]
@@ -629,7 +629,7 @@ public class MissionScrollItem : UITableViewCell<MissionScrollItemData>
 				Debug.Log("MissionReward Result:" + networkRequestMissionReward.response.result_code);
 			}
 			// A missing request object, or any result code other than SUCCESS, counts as failure.
-			if (networkRequestMissionReward == null || networkRequestMissionReward.response.result_code != ResultCode.SUCCESS)
+			if (networkRequestMissionReward == null || networkRequestMissionReward.response.result_code != NetWorkError.ErrorStatus.SUCCESS)
 			{
 				m_IsRewardApiFail = true;
 				DebugCommon.Log("MissionReportWindow.SetCustomParam Error!!");

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using MiniJSON;
 
 public class MovieSubFadeOut : StepSubBase
 {

@@ -1,9 +1,6 @@
-using Network;
 using UnityEngine;
 using UnityEngine.UI;
-using MaterialUI;
 
-using SpeakType = TalkDefs.TalkPictureInfo.SpeakType;
 
 /// <summary>
 /// マルチデスティネーションのお知らせ　ウィンドウ
@@ -111,7 +108,7 @@ public class MultiDestNoticeWindow : MenuDialogBaseEx
 					GridPanel StationGridPanel = App.SingletonMonoBehaviour<FieldMapController>.Instance.SearchStationGrid(masterCity.Id);
 					if (StationGridPanel != null)
 					{
-						GameCameraControllerUtil.GotoGrid(StationGridPanel.Data.pos);
+						GameCameraControllerUtil.GotoGrid(StationGridPanel.Data.pos, 0.5f);
 					}
 				}
 			}

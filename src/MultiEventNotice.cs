@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Serialization;
-using MaterialUI;
-using Network;
 
 
 /// <summary>
@@ -323,7 +321,7 @@ public class MultiEventNotice : MonoBehaviour
                 yield return null;
             }
             NetworkRequestMultiGoalTodaySchedule res = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(handle) as NetworkRequestMultiGoalTodaySchedule;
-            if (res != null && res.response.result_code == Network.WebAPI.ResponseCode.SUCCESS)
+            if (res != null && res.response.result_code == NetWorkError.ErrorStatus.SUCCESS)
             {
                 m_TodaySchedule = res.response.today_schedule;
                 App.SingletonMonoBehaviour<NetworkManager>.Instance.Destroy(handle);

@@ -16,7 +16,17 @@ public class MultiImageSelector : MonoBehaviour
 	{
 		DecoAndItem,
 		AvatarParts,
-		GlobalShop
+		GlobalShop,
+		// Named by callers; Apply loads nothing for these.
+		Chara,
+		CharaCorde,
+		ChServant,
+		DecoParts,
+		Cache,
+		MENU,
+		STAMINA,
+		SPRITE,
+		TEXTURE,
 	}
 	
 	/// <summary>

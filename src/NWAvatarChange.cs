@@ -1,6 +1,6 @@
 using System;
 
-using AvatarDefs;
+using static AvatarDefs;
 
 public class NWAvatarChange : NetWorkBase
 {

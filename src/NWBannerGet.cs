@@ -80,6 +80,7 @@ public class NWBannerGet : NetWorkBase
       PickupSale,
       News,
       EventTopFull,
+      Rotation,       // ホームのローテーションバナー (UserDataManager)
   }
 
 	[System.Serializable]

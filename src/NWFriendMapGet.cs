@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.Networking;
-using Coffee.UIExtensions;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Network;
-using com.selbelix;
 
 /**
 @brief 加盟街のゴール判定した際に叩くAPI

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Network;
 
 /**
 @brief 引き継ぎコード入力API

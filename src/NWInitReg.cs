@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Network;
-using com.selbelix;
 
 /**
 @brief 初回登録API

@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using Network;
-using com.selbelix;
-using StatusInfo;
 
 /*
 @brief 	ミニゲーム・どこでもキティでキティピンを使用するAPI

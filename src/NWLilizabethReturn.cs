@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Network;
-using com.selbelix;
 
 /**
 @brief リリザベス帰宅API

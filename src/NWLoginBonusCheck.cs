@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Network;
 
 /*
 @brief 	毎日ログインボーナス
@@ -28,6 +27,12 @@ using Network;
     }
 
 	[System.Serializable]
+	/// <summary>LoginBonusInfo.is_loop の値</summary>
+	public static class IsLoop {
+		public const int End = 0;		// 一周で終わり
+		public const int Repeat = 1;	// 一周後も続ける
+	}
+
 	public class LoginBonusInfo {
 		public	int 	login_bonus_id;			// ログインボーナスID
         public	int 	sort;					// 優先順位

@@ -27,6 +27,7 @@ public class NetWorkError
 		/// included, is an error.
 		/// </summary>
 		SUCCESS = 0,			// 成功
+		NONE = SUCCESS, OK = SUCCESS, Success = SUCCESS,	// 成功の別名
 
      USER_ID_NO_INPUT = 1000,//ユーザIDが入力されていません。
 
@@ -51,9 +52,16 @@ public class NetWorkError
 
      DATA_UPDATED_ERROR = 9200,	// データが更新された。 
      UNDER_MAINTENANCE = 9900,	// メンテナンス中。 
+		SERVER_MAINTENANCE = UNDER_MAINTENANCE, MAINTENANCE = UNDER_MAINTENANCE,
      INVALID_REQUEST_FORMAT = 9700,//リクエスとのフォーマットが不正.
      
      UNKNOWN_ERROR = 9999,		// 不明（API側）。 
+		UPDATE_REQUEST = 9999,	// アプリ更新必須 (NetworkRequestCheckUser.cs: "// 9999")
+		// Server codes the client names but gives no number for; the numbers here are the client's own choice.
+		FRIEND_NOT_FIND = 3000, ALREADY_FRIEND = 3001, FRIEND_NOT_FIND_APPROVE = 3002, FRIEND_NOT_FIND_IN_HISTORY = 3003,
+		FRIEND_MAX = 3004, TARGET_FRIEND_MAX = 3005,
+		SERVER_ERROR_RECYCLE_SHUFFLE_END = 3100,	// リサイクルショップのシャッフル終了
+		Invalid_Unique_Id = 3200,
 
 
      /// <summary>

@@ -44,14 +44,14 @@ public class NetworkRequestGachaPlay : NetworkRequestBase
         for (int i = 0; i < m_ResponseData.reward_info.Length; i++)
         {
             // Only deco parts and crystals change local state; other categories are ignored.
-            switch ((CATEGORY)m_ResponseData.reward_info[i].category)
+            switch ((MenuDefs.ItemType)m_ResponseData.reward_info[i].category)
             {
-            case CATEGORY.DECO_PARTS:
+            case MenuDefs.ItemType.Building:
                 // Each reward counts as one item for missions, whatever count the server sent.
                 App.SingletonMonoBehaviour<MissionManager>.Instance.AddCount_Get(MissionDefs.ItemType.DecoParts, m_ResponseData.reward_info[i].item_id, 1);
                 break;
 
-            case CATEGORY.CRYSTAL:
+            case MenuDefs.ItemType.Crystal:
                 // Crystals are added to the local inventory as one each, and also counted for
                 // missions.
                 App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.AddCrystalData(m_ResponseData.reward_info[i].item_id, 1);

@@ -50,7 +50,7 @@ public class NetworkRequestLogin : NetworkRequestBase
     /// Runs on success and writes straight into UserDataManager. A null user_info from the server
     /// would throw partway through, leaving the profile half updated.
     /// </summary>
-    public override void Perther(NetWorkError.ErrorStatus status, NWBase.NetWorkBase networkBase)
+    public override void Perther(NetWorkError.ErrorStatus status, NetWorkBase networkBase)
     {
         Debug.Log("call:Login.Perther");
         NWLogin nwClass = networkBase as NWLogin;
@@ -159,7 +159,7 @@ public class NetworkRequestLogin : NetworkRequestBase
     /// <summary>
     /// On failure only the status is recorded. The profile and password are left untouched.
     /// </summary>
-    public override void ErrorPerther (NetWorkError.ErrorStatus status, NWBase.NetWorkBase networkBase)
+    public override void ErrorPerther (NetWorkError.ErrorStatus status, NetWorkBase networkBase)
     {
         Debug.Log ("call:Login.ErrorPerther");
         m_ResponseData = new Response ();

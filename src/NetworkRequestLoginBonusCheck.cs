@@ -40,7 +40,7 @@ public class NetworkRequestLoginBonusCheck : NetworkRequestBase
         m_NWObj = rw;
     }
 
-    public override void Perther(NetWorkError.ErrorStatus status, NWBase.NetWorkBase networkBase)
+    public override void Perther(NetWorkError.ErrorStatus status, NetWorkBase networkBase)
     {
         Debug.Log("call:LoginBonusCheck.Perther");
         NWLoginBonusCheck nwClass = networkBase as NWLoginBonusCheck;
@@ -86,7 +86,7 @@ public class NetworkRequestLoginBonusCheck : NetworkRequestBase
         }
     }
 
-    public override void ErrorPerther (NetWorkError.ErrorStatus status, NWBase.NetWorkBase networkBase)
+    public override void ErrorPerther (NetWorkError.ErrorStatus status, NetWorkBase networkBase)
     {
         Debug.Log ("call:LoginBonusCheck.ErrorPerther");
         m_ResponseData = new Response ();

@@ -40,7 +40,7 @@ public class NetworkRequestLoginBonusGet : NetworkRequestBase
         m_NWObj = rw;
     }
 
-    public override void Perther(NetWorkError.ErrorStatus status, NWBase.NetWorkBase networkBase)
+    public override void Perther(NetWorkError.ErrorStatus status, NetWorkBase networkBase)
     {
         Debug.Log("call:LoginBonusGet.Perther");
         NWLoginBonusGet nwClass = networkBase as NWLoginBonusGet;
@@ -53,7 +53,7 @@ public class NetworkRequestLoginBonusGet : NetworkRequestBase
         m_ResponseData.is_last_date = (nwClass.last_day == 1);
     }
 
-    public override void ErrorPerther (NetWorkError.ErrorStatus status, NWBase.NetWorkBase networkBase)
+    public override void ErrorPerther (NetWorkError.ErrorStatus status, NetWorkBase networkBase)
     {
         Debug.Log ("call:LoginBonusGet.ErrorPerther");
         m_ResponseData = new Response ();

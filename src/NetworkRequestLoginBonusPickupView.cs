@@ -38,7 +38,7 @@ public class NetworkRequestLoginBonusPickupView : NetworkRequestBase
         m_NWObj = rw;
     }
 
-    public override void Perther(NetWorkError.ErrorStatus status, NWBase.NetWorkBase networkBase)
+    public override void Perther(NetWorkError.ErrorStatus status, NetWorkBase networkBase)
     {
         Debug.Log("call:LoginBonusPickupView.Perther");
         NWLoginBonusPickupView nwClass = networkBase as NWLoginBonusPickupView;
@@ -46,7 +46,7 @@ public class NetworkRequestLoginBonusPickupView : NetworkRequestBase
         m_ResponseData.result_code = (NetWorkError.ErrorStatus)nwClass.response_code;
     }
 
-    public override void ErrorPerther (NetWorkError.ErrorStatus status, NWBase.NetWorkBase networkBase)
+    public override void ErrorPerther (NetWorkError.ErrorStatus status, NetWorkBase networkBase)
     {
         Debug.Log ("call:LoginBonusPickupView.ErrorPerther");
         m_ResponseData = new Response ();

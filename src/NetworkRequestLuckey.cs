@@ -41,7 +41,7 @@ public class NetworkRequestLuckey : NetworkRequestBase
         m_NWObj = rw;
     }
 
-    public override void Perther(NetWorkError.ErrorStatus status, NWBase.NetWorkBase networkBase)
+    public override void Perther(NetWorkError.ErrorStatus status, NetWorkBase networkBase)
     {
         Debug.Log("call:Luckey.Perther");
         NWLuckey nwClass = networkBase as NWLuckey;
@@ -52,7 +52,7 @@ public class NetworkRequestLuckey : NetworkRequestBase
         m_ResponseData.card_info = nwClass.card_info;
     }
 
-    public override void ErrorPerther (NetWorkError.ErrorStatus status, NWBase.NetWorkBase networkBase)
+    public override void ErrorPerther (NetWorkError.ErrorStatus status, NetWorkBase networkBase)
     {
         Debug.Log ("call:Luckey.ErrorPerther");
         m_ResponseData = new Response ();

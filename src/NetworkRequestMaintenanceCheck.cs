@@ -46,7 +46,7 @@ public class NetworkRequestMaintenanceCheck : NetworkRequestBase
     /// Any status other than MAINTENANCE goes to the common error handler. MAINTENANCE opens the
     /// dialog when one is available, and the request is always marked done.
     /// </summary>
-    private void MaintenanceView(NetWorkError.ErrorStatus status, string message, NWBase.NetWorkBase networkBase)
+    private void MaintenanceView(NetWorkError.ErrorStatus status, string message, NetWorkBase networkBase)
     {
         switch ((int)status)
         {
@@ -66,7 +66,7 @@ public class NetworkRequestMaintenanceCheck : NetworkRequestBase
         return;
     }
 
-	public override void Perther(NetWorkError.ErrorStatus status, NWBase.NetWorkBase networkBase)
+	public override void Perther(NetWorkError.ErrorStatus status, NetWorkBase networkBase)
 	{
         Debug.Log("call:MaintenanceCheck.Perther");
         NWMaintenanceCheck nwClass = networkBase as NWMaintenanceCheck;
@@ -77,7 +77,7 @@ public class NetworkRequestMaintenanceCheck : NetworkRequestBase
         App.SingletonMonoBehaviour<UserDataManager>.Instance.IsRegisted = nwClass.user_isregisted;
 	}
 
-	public override void ErrorPerther (NetWorkError.ErrorStatus status, NWBase.NetWorkBase networkBase)
+	public override void ErrorPerther (NetWorkError.ErrorStatus status, NetWorkBase networkBase)
 	{
         Debug.Log("call:MaintenanceCheck.ErrorPerther");
         m_ResponseData = new Response();

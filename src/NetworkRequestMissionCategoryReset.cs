@@ -37,7 +37,7 @@ public class NetworkRequestMissionCategoryReset : NetworkRequestBase
 		m_NWObj = rw;
 	}
 
-	public override void Perther(NetWorkError.ErrorStatus status, NWBase.NetWorkBase networkBase)
+	public override void Perther(NetWorkError.ErrorStatus status, NetWorkBase networkBase)
 	{
         Debug.Log("call:MissionCategoryReset.Perther");
         NWMissionCategoryReset nwClass = networkBase as NWMissionCategoryReset;
@@ -45,7 +45,7 @@ public class NetworkRequestMissionCategoryReset : NetworkRequestBase
         m_ResponseData.result_code = (NetWorkError.ErrorStatus)nwClass.response_code;
 	}
 
-	public override void ErrorPerther (NetWorkError.ErrorStatus status, NWBase.NetWorkBase networkBase)
+	public override void ErrorPerther (NetWorkError.ErrorStatus status, NetWorkBase networkBase)
 	{
         Debug.Log("call:MissionCategoryReset.ErrorPerther");
         m_ResponseData = new Response();

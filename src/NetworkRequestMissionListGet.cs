@@ -42,7 +42,7 @@ public class NetworkRequestMissionListGet : NetworkRequestBase
 		m_NWObj = rw;
 	}
 
-	public override void Perther(NetWorkError.ErrorStatus status, NWBase.NetWorkBase networkBase)
+	public override void Perther(NetWorkError.ErrorStatus status, NetWorkBase networkBase)
 	{
         Debug.Log("call:MissionListGet.Perther");
         NWMissionListGet nwClass = networkBase as NWMissionListGet;
@@ -64,7 +64,7 @@ public class NetworkRequestMissionListGet : NetworkRequestBase
         App.SingletonMonoBehaviour<UserDataManager>.Instance.Mission.CheckAndRestoreEventCommonMissions();                // Secure PlayEventMission
 	}
 
-	public override void ErrorPerther (NetWorkError.ErrorStatus status, NWBase.NetWorkBase networkBase)
+	public override void ErrorPerther (NetWorkError.ErrorStatus status, NetWorkBase networkBase)
 	{
         Debug.Log("call:MissionListGet.ErrorPerther");
         m_ResponseData = new Response();

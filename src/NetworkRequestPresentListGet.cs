@@ -1,5 +1,4 @@
 using UnityEngine;
-using PP2;
 
 /// <summary>
 /// Wraps one page fetch of the gift list; the response carries the list and the page counters the

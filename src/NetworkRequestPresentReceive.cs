@@ -1,5 +1,4 @@
 using UnityEngine;
-using PP2;
 
 /// <summary>
 /// Claims the gifts whose ids are given and returns the list the server sends back.

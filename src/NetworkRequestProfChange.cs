@@ -1,5 +1,4 @@
 using UnityEngine;
-using PP2;
 
 /// <summary>
 /// Switches the world being played and returns the server's user info.

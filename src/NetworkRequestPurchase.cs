@@ -1,5 +1,4 @@
 using UnityEngine;
-using PP2;
 using System;
 
 /// <summary>
@@ -52,7 +51,7 @@ public class NetworkRequestPurchase : NetworkRequestBase
         m_ResponseData.user_info = (NWPurchase.UserInfo)tmpObj.user_info;
 
         // The profile is overwritten only here on success; on error it keeps its previous values.
-        PP2.UserManager UM = App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile;
+        UserProfileData UM = App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile;
         UM.m_UserLevel = tmpObj.user_info.user_level;
         UM.m_NowExp = tmpObj.user_info.exp_point;
         UM.m_HappyPoint[0] = tmpObj.user_info.happy_point;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PP2;
 using System;
 
 /// <summary>
@@ -48,7 +47,7 @@ public class NetworkRequestPurchaseAu : NetworkRequestBase
         m_ResponseData = new Response ();
         m_ResponseData.result_code = (NetWorkError.ErrorStatus)(tmpObj.response_code);
 
-        PP2.UserManager UM = App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile;
+        UserProfileData UM = App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile;
         UM.m_UserLevel = tmpObj.user_info.user_level;
         UM.m_NowExp = tmpObj.user_info.exp_point;
         UM.m_HappyPoint[0] = tmpObj.user_info.happy_point;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PP2;
 
 /// <summary>
 /// Buys countBuy units of one recommended shop entry; only the result code is returned.

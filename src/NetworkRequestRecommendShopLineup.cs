@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PP2;
 
 /// <summary>
 /// Loads the recommended shop lineup, set contents and tab flags.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PP2;
 
 /// <summary>
 /// Restores move stamina and writes the new remaining count into the local profile.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PP2;
 
 /// <summary>
 /// Gets the recycle lineup; the constructor argument is passed through to the server as is.

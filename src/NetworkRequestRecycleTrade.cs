@@ -1,5 +1,4 @@
 using UnityEngine;
-using PP2;
 
 /// <summary>
 /// Trades one recycle item by id and refreshes gems and coins locally.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PP2;
 
 /// <summary>
 /// Asks the server whether a review prompt applies and returns the review info list.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Analytics;
 using App;
-using App.MasterData;
+using MasterData;
 
 /// <summary>
 /// Wraps the turn-end call and copies its reply into the shared user profile, board items and board
@@ -35,7 +35,7 @@ public class NetworkRequestTurnEnd : NetworkRequestBase
     {
         Debug.Log("call:TurnEnd.Request");
 
-        NWTurnEnd nwClass = App.NetWorkHelper.Instance.GetNWClass<NWTurnEnd>();
+        NWTurnEnd nwClass = NetWorkHelper.Instance.GetNWClass<NWTurnEnd>();
         if (nwClass != null)
         {
             nwClass.Connect(
@@ -69,19 +69,19 @@ public class NetworkRequestTurnEnd : NetworkRequestBase
         m_ResponseData.user_info = nwClass.user_info;
 
         //移動回数
-        App.UserDataManager.Instance.Profile.m_MaxMove = nwClass.user_info.movable_count_max;
+        UserDataManager.Instance.Profile.m_MaxMove = nwClass.user_info.movable_count_max;
         // Remaining moves go through InitialMoveNum rather than a plain assignment, after the
         // maximum has been set.
-        App.UserDataManager.Instance.Profile.InitialMoveNum(nwClass.user_info.movable_count_remain);
+        UserDataManager.Instance.Profile.InitialMoveNum(nwClass.user_info.movable_count_remain);
 
         // 仮にゴールドをプロフィールに保存
-        App.UserDataManager.Instance.Profile.m_Coin = nwClass.user_info.kitty_coins_num;
-        App.UserDataManager.Instance.Profile.m_Apple = nwClass.user_info.apples_num;
-        App.UserDataManager.Instance.Profile.m_MaxApple = nwClass.user_info.apples_num_max;
-        App.UserDataManager.Instance.Profile.m_Gem = nwClass.user_info.kitty_gems_num;
+        UserDataManager.Instance.Profile.m_Coin = nwClass.user_info.kitty_coins_num;
+        UserDataManager.Instance.Profile.m_Apple = nwClass.user_info.apples_num;
+        UserDataManager.Instance.Profile.m_MaxApple = nwClass.user_info.apples_num_max;
+        UserDataManager.Instance.Profile.m_Gem = nwClass.user_info.kitty_gems_num;
 
         //グランプリ・パネル効果
-        int[] itemIDs = App.BoardItemManager.Instance.GetEffectItems();
+        int[] itemIDs = BoardItemManager.Instance.GetEffectItems();
         // Effects the server no longer lists are reset to zero turns with their current user type.
         // Example: local items {3,5} and server {5} reset item 3 only; item 5 is then set from the
         // server in the next loop.
@@ -99,30 +99,30 @@ public class NetworkRequestTurnEnd : NetworkRequestBase
             // match was found.
             if (j == nwClass.effect_info.Length)
             {
-                App.BoardItemManager.Instance.UpdatePanelEffectFromAPI(itemIDs[i], App.BoardItemManager.Instance.GetEffectItemUser(itemIDs[i]), 0);
+                BoardItemManager.Instance.UpdatePanelEffectFromAPI(itemIDs[i], BoardItemManager.Instance.GetEffectItemUser(itemIDs[i]), 0);
             }
         }
         // Runs after the reset pass so that server values are the final state for every listed
         // item.
         for (int j = 0; j < nwClass.effect_info.Length; j++)
         {
-            App.BoardItemManager.Instance.UpdatePanelEffectFromAPI(nwClass.effect_info[j].item_id, (BoardItemManager.ItemUserType)nwClass.effect_info[j].use_type, nwClass.effect_info[j].remained_turn);
+            BoardItemManager.Instance.UpdatePanelEffectFromAPI(nwClass.effect_info[j].item_id, (BoardItemManager.ItemUserType)nwClass.effect_info[j].use_type, nwClass.effect_info[j].remained_turn);
         }
 
         //複数ゴール
-        App.UserDataManager.Instance.Board.MultiDistinationsServerState = nwClass.multi_distination_state;
+        UserDataManager.Instance.Board.MultiDistinationsServerState = nwClass.multi_distination_state;
 
         //よしよし数
-        App.UserDataManager.Instance.Profile.m_GoodPoint = nwClass.good_count;
+        UserDataManager.Instance.Profile.m_GoodPoint = nwClass.good_count;
 
         // Clears all notice flags first, so any kind not set below stays cleared after this turn.
-        App.UserDataManager.Instance.Profile.NotificationStatusClear();
+        UserDataManager.Instance.Profile.NotificationStatusClear();
 
         //プレゼント数
-        App.UserDataManager.Instance.Profile.m_NotificationFlag[(int)UserProfile.NotificationKind.NOTIFICATION_KIND_PRESENT]
+        UserDataManager.Instance.Profile.m_NotificationFlag[(int)MenuDefs.GlobalMenuType.MailBox]
             = nwClass.batch_info.present;
         //フレンド
-        App.UserDataManager.Instance.Profile.m_NotificationFlag[(int)UserProfile.NotificationKind.NOTIFICATION_KIND_FRIEND]
+        UserDataManager.Instance.Profile.m_NotificationFlag[(int)MenuDefs.GlobalMenuType.Friend]
             = nwClass.batch_info.friend;
         //ガチャ無料
         if (nwClass.batch_info.gacha_free != null)
@@ -134,7 +134,7 @@ public class NetworkRequestTurnEnd : NetworkRequestBase
             {
                 sum += nwClass.batch_info.gacha_free[i].free;
             }
-            App.UserDataManager.Instance.Profile.m_NotificationFlag[(int)UserProfile.NotificationKind.NOTIFICATION_KIND_GACHA]
+            UserDataManager.Instance.Profile.m_NotificationFlag[(int)MenuDefs.GlobalMenuType.Gacha]
                 = sum;
         }
 
@@ -142,26 +142,26 @@ public class NetworkRequestTurnEnd : NetworkRequestBase
         MasterCityData masterCityData;
 
         //ノーマルゴール到着
-        masterCityData = App.MasterDataManager.Instance.GetMasterCityData(App.UserDataManager.Instance.Profile.m_ArrivedNormalGoalId);
+        masterCityData = MasterDataManager.Instance.GetMasterCityData(UserDataManager.Instance.Profile.m_ArrivedNormalGoalId);
         if (masterCityData != null)
         {
             Analytics.CustomEvent("ArrivedCity", new Dictionary<string, object>
             {
                 { "CityMasterID", masterCityData.Id },
                 { "CityLevel", masterCityData.Rank },
-                { "UserLevel", App.UserDataManager.Instance.Profile.m_UserLevel }
+                { "UserLevel", UserDataManager.Instance.Profile.m_UserLevel }
             });
 
             // Reset after logging so the same arrival is not reported again on the next turn end.
-            App.UserDataManager.Instance.Profile.m_ArrivedNormalGoalId = 0;
+            UserDataManager.Instance.Profile.m_ArrivedNormalGoalId = 0;
         }
 
         //複数ゴール
-        masterCityData = App.MasterDataManager.Instance.GetMasterCityData(App.UserDataManager.Instance.Profile.m_ArrivedMultiGoalId);
+        masterCityData = MasterDataManager.Instance.GetMasterCityData(UserDataManager.Instance.Profile.m_ArrivedMultiGoalId);
         if (masterCityData != null)
         {
             // Indexed at baseIndex below with no length check, so an empty schedule throws here.
-            NWMultiGoalTodaySchedule.TodaySchedule[] tempMultiTodaySchedule = App.UserDataManager.Instance.Board.MultiSchedule;
+            NWMultiGoalTodaySchedule.TodaySchedule[] tempMultiTodaySchedule = UserDataManager.Instance.Board.MultiSchedule;
 
             //現在時刻と照らし合わて、時間内の複数ゴールを探す。
             int baseIndex = 0;
@@ -183,7 +183,7 @@ public class NetworkRequestTurnEnd : NetworkRequestBase
             // The parse result is ignored; on failure parsedDate is DateTime.MinValue.
             DateTime.TryParse(tempMultiTodaySchedule[baseIndex].start_time, out parsedDate);
 
-            TimeSpan timeSpan = App.InGameDateTime.Instance.now.Subtract(parsedDate);
+            TimeSpan timeSpan = InGameDateTime.Instance.now.Subtract(parsedDate);
             // Hours and Minutes drop whole days. Example: 1 day 2 h 5 min gives 125.
             int clearTime = timeSpan.Hours * 60 + timeSpan.Minutes;
 
@@ -196,7 +196,7 @@ public class NetworkRequestTurnEnd : NetworkRequestBase
             });
 
             // Reset after logging so the same arrival is not reported again.
-            App.UserDataManager.Instance.Profile.m_ArrivedMultiGoalId = 0;
+            UserDataManager.Instance.Profile.m_ArrivedMultiGoalId = 0;
         }
 
         //駅伝ルートリスト
@@ -204,25 +204,25 @@ public class NetworkRequestTurnEnd : NetworkRequestBase
         {
             // With an empty server list a length-2 array of null entries is stored instead, so
             // readers must handle null elements.
-            App.UserDataManager.Instance.Board.EkidnRouteDatas = new UserBoardEkidenFlagData[nwClass.ekiden_chara_route_list.Length];
+            UserDataManager.Instance.Board.EkidnRouteDatas = new UserBoardEkidenFlagData[nwClass.ekiden_chara_route_list.Length];
         }
         else
         {
-            App.UserDataManager.Instance.Board.EkidnRouteDatas = new UserBoardEkidenFlagData[2];
+            UserDataManager.Instance.Board.EkidnRouteDatas = new UserBoardEkidenFlagData[2];
         }
         for (int i = 0; i < nwClass.ekiden_chara_route_list.Length; i++)
         {
             // The array length always equals the list length or exceeds it, so this guard never
             // triggers as written.
-            if (i >= App.UserDataManager.Instance.Board.EkidnRouteDatas.Length)
+            if (i >= UserDataManager.Instance.Board.EkidnRouteDatas.Length)
             {
                 break;
             }
-            App.UserDataManager.Instance.Board.EkidnRouteDatas[i] = new UserBoardEkidenFlagData();
+            UserDataManager.Instance.Board.EkidnRouteDatas[i] = new UserBoardEkidenFlagData();
             // int.Parse throws on a non-numeric id, which leaves the entries already filled in
             // place.
-            App.UserDataManager.Instance.Board.EkidnRouteDatas[i].CharacterId = int.Parse(nwClass.ekiden_chara_route_list[i].character_id);
-            App.UserDataManager.Instance.Board.EkidnRouteDatas[i].RouteId = int.Parse(nwClass.ekiden_chara_route_list[i].route_id);
+            UserDataManager.Instance.Board.EkidnRouteDatas[i].CharacterId = int.Parse(nwClass.ekiden_chara_route_list[i].character_id);
+            UserDataManager.Instance.Board.EkidnRouteDatas[i].RouteId = int.Parse(nwClass.ekiden_chara_route_list[i].route_id);
         }
     }
 
@@ -255,7 +255,7 @@ public class NetworkRequestTurnEnd : NetworkRequestBase
         }
 
         // Releases the shared NWTurnEnd instance taken in Request.
-        App.NetWorkHelper.Instance.DelNWClass<NWTurnEnd>();
+        NetWorkHelper.Instance.DelNWClass<NWTurnEnd>();
     }
 
     private MultiDestNoticeItemInfo.MultiDestOpenStatus CheckMultiDestStatus(NWMultiGoalTodaySchedule.TodaySchedule todaySchedule)
@@ -265,7 +265,7 @@ public class NetworkRequestTurnEnd : NetworkRequestBase
 
         DateTime start;
         DateTime end;
-        DateTime now = App.InGameDateTime.Instance.now;
+        DateTime now = InGameDateTime.Instance.now;
         // The schedule times carry only a time of day, so today's in-game date is put in front
         // before parsing.
         string startDate = now.ToString("yyyy/MM/dd ") + todaySchedule.start_time;
@@ -295,10 +295,10 @@ public class NetworkRequestTurnEnd : NetworkRequestBase
             {
                 // Inside the window, a goal city already reached counts as END and a
                 // still-reachable one as OPEN, unless the player is currently at a scheduled goal.
-                if (!App.UserDataManager.Instance.Board.IsNowScheduleGoalIn())
+                if (!UserDataManager.Instance.Board.IsNowScheduleGoalIn())
                 {
                     //複数ゴールに未到着
-                    if (App.UserDataManager.Instance.Board.IsGoalCityCorrect(todaySchedule.goal_city))
+                    if (UserDataManager.Instance.Board.IsGoalCityCorrect(todaySchedule.goal_city))
                     {
                         //が時刻内であれば終了(逃しイベント)
                         res = MultiDestNoticeItemInfo.MultiDestOpenStatus.END;

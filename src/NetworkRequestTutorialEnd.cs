@@ -28,7 +28,7 @@ public class NetworkRequestTutorialEnd : NetworkRequestBase
     {
         Debug.Log("call:TutorialEnd.Request");
 
-        NWTutorialEnd nwClass = App.NetWorkHelper.Instance.GetNWClass<NWTutorialEnd>();
+        NWTutorialEnd nwClass = NetWorkHelper.Instance.GetNWClass<NWTutorialEnd>();
         if (nwClass != null)
         {
             nwClass.Connect(
@@ -87,7 +87,7 @@ public class NetworkRequestTutorialEnd : NetworkRequestBase
         }
 
         // Releases the shared NWTutorialEnd instance taken in Request.
-        App.NetWorkHelper.Instance.DelNWClass<NWTutorialEnd>();
+        NetWorkHelper.Instance.DelNWClass<NWTutorialEnd>();
     }
     /// <summary>
     /// レスポンスデータ

@@ -29,7 +29,7 @@ public class NetworkRequestUserProfileGet : NetworkRequestBase
     {
         Debug.Log("call:UserProfileGet.Request");
 
-        NWUserProfileGet nwClass = App.NetWorkHelper.Instance.GetNWClass<NWUserProfileGet>();
+        NWUserProfileGet nwClass = NetWorkHelper.Instance.GetNWClass<NWUserProfileGet>();
         if (nwClass != null)
         {
             nwClass.Connect(
@@ -123,7 +123,7 @@ public class NetworkRequestUserProfileGet : NetworkRequestBase
             return;
         }
 
-        App.NetWorkHelper.Instance.DelNWClass<NWUserProfileGet>();
+        NetWorkHelper.Instance.DelNWClass<NWUserProfileGet>();
     }
     /// <summary>
     /// レスポンスデータ

@@ -29,7 +29,7 @@ public class NetworkRequestWeekRankingList : NetworkRequestBase
     {
         Debug.Log("call:EventRankingPageGet.Request");
 
-        NWWeekRankingList nwClass = App.NetWorkHelper.Instance.GetNWClass<NWWeekRankingList>();
+        NWWeekRankingList nwClass = NetWorkHelper.Instance.GetNWClass<NWWeekRankingList>();
         if (nwClass != null)
         {
             nwClass.Connect(
@@ -90,7 +90,7 @@ public class NetworkRequestWeekRankingList : NetworkRequestBase
         }
 
         // Releases the shared NWWeekRankingList instance taken in Request.
-        App.NetWorkHelper.Instance.DelNWClass<NWWeekRankingList>();
+        NetWorkHelper.Instance.DelNWClass<NWWeekRankingList>();
     }
     /// <summary>
     /// レスポンスデータ

@@ -273,7 +273,7 @@ public class PresentBoxFullWindow : MenuDialogBase
 
 		// The notice badge count is set to the number of gifts listed on this page, not to a total
 		// across all pages.
-		App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_NotificationFlag[(int)GameDefs.NotificationType.PRESENT] = num;
+		App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_NotificationFlag[(int)MenuDefs.GlobalMenuType.MailBox] = num;
 		if(App.SingletonMonoBehaviour<GameMenuController>.Instance != null)
 		{
 			App.SingletonMonoBehaviour<GameMenuController>.Instance.SetGlobalMenuNoticeMarkUpdate();
@@ -432,8 +432,8 @@ public class PresentBoxFullWindow : MenuDialogBase
 		customParam.ReceiveDataList = m_ReceiveItemData.ToArray();
 		DialogParameter.OpenParameter openParam = new DialogParameter.OpenParameter(
 			title : "",
-			message : "",
-			customData : customParam);
+			description : "",
+			customParameter : customParam);
 		MenuDialogManager.OnDialogClose endCallback = arg =>
 		{
 			// The list is refreshed only after the result popup closes, and the scroll goes back

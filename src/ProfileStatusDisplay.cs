@@ -142,7 +142,7 @@ public class ProfileStatusDisplay : MonoBehaviour
 			DialogParameter.CloseParameter closeParameter = arg as DialogParameter.CloseParameter;
 			// Removal goes ahead only when the confirmation dialog closes with OK; any other close
 			// ends the flow with no request.
-			if (closeParameter == null || closeParameter.Result != DialogParameter.CloseParameter.ResultEnum.OK)
+			if (closeParameter == null || closeParameter.Result != DialogParameter.ResultType.Ok)
 			{
 				return;
 			}

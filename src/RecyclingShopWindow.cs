@@ -259,7 +259,7 @@ public class RecyclingShopWindow : MenuDialogBase
 		//引数確認
 		RecyclingShopBuyWindow.CloseParameter buyParam = arg as RecyclingShopBuyWindow.CloseParameter;
 		if ((buyParam == null) ||
-		    (buyParam.Result != MenuDialogBase.DialogResult.OK))
+		    (buyParam.Result != DialogParameter.ResultType.Ok))
 		{
 			// Cancel or a bad argument ends the busy state here, because no trade request follows.
 			m_IsPlaying = false;
@@ -471,7 +471,7 @@ public class RecyclingShopWindow : MenuDialogBase
 				//引数でダイアログの結果を判定
 				DialogParameter.CloseParameter close_param = arg as DialogParameter.CloseParameter;
 				if ((close_param == null) ||
-				    (close_param.Result != MenuDialogBase.DialogResult.OK))
+				    (close_param.Result != DialogParameter.ResultType.Ok))
 				{
 					return;
 				}
@@ -522,7 +522,7 @@ public class RecyclingShopWindow : MenuDialogBase
 			//引数でダイアログの結果を判定
 			DialogParameter.CloseParameter close_param = arg as DialogParameter.CloseParameter;
 			if ((close_param == null) ||
-			    (close_param.Result != MenuDialogBase.DialogResult.OK))
+			    (close_param.Result != DialogParameter.ResultType.Ok))
 			{
 				return;
 			}

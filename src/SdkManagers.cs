@@ -344,7 +344,7 @@ public class SdkManagers : SingletonMonoBehaviour<SdkManagers>
             {
                 enterScene.StopSDKTimeSpace();
             }
-            if (null != res && res.response.result_code == Model.ApiDefine.ResultCode.SUCCESS)
+            if (null != res && res.response.result_code == NetWorkError.ErrorStatus.SUCCESS)
             {
                 //登录成功
                 if (enterScene != null)

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using MasterData;
-using AreaDefs;
+using static AreaDefs;
 
 //===================================================================================================================
 // クラス名 : SelectCityScroll

@@ -79,7 +79,7 @@ public class ShopInstantDialog
 			//OKでなければ、何もしない
 			DialogParameter.CloseParameter close_param = arg as DialogParameter.CloseParameter;
 			if ((close_param == null) ||
-			    (close_param.Result != MenuDialogBase.DialogResult.OK))
+			    (close_param.Result != DialogParameter.ResultType.Ok))
 			{
 				return;
 			}
@@ -113,7 +113,7 @@ public class ShopInstantDialog
 			//OKでなければ、何もしない
 			DialogParameter.CloseParameter close_param = arg as DialogParameter.CloseParameter;
 			if ((close_param == null) ||
-			    (close_param.Result != MenuDialogBase.DialogResult.OK))
+			    (close_param.Result != DialogParameter.ResultType.Ok))
 			{
 				return;
 			}

@@ -157,7 +157,7 @@ public class ShopItemInfoDisplay : MonoBehaviour
 		}
 		//追加保有数制限がある場合は算出しなおし
 
-		int useExtraPrriceNum = (int)MasterDataManager.Instance.GetMasterGameControlParameters( MasterGameControlParameters.ParameterId.UseExtraPriceRequire );
+		int useExtraPrriceNum = (int)MasterDataManager.Instance.GetMasterGameControlParameters( (int)MasterGameControlParametersDefine.ID.UseExtraPriceRequire );
 		// Below the extra-price threshold the cap is the threshold itself, so buying never crosses
 		// into extra pricing in one go. Buildings keep haveNum at 0 here.
 		if( m_ShopItemData.HaveExtraPrice == 1 && haveNum < useExtraPrriceNum )
@@ -317,7 +317,7 @@ public class ShopItemInfoDisplay : MonoBehaviour
 		if( userItem != null )
 		{
 			int maxNum = 99;
-			int useExtraPrriceNum = (int)MasterDataManager.Instance.GetMasterGameControlParameters( MasterGameControlParameters.ParameterId.UseExtraPriceRequire );
+			int useExtraPrriceNum = (int)MasterDataManager.Instance.GetMasterGameControlParameters( (int)MasterGameControlParametersDefine.ID.UseExtraPriceRequire );
 			if( this.ItemData.MasterData.HaveExtraPrice == 1 )
 			{
 				if( userItem.Num < useExtraPrriceNum )

@@ -588,7 +588,7 @@ public class ShopTopWindow : MenuDialogBase
 			MenuDialogManager.OnDialogClose endCallback = delegate(object arg) {
 
 				BirthInputWindow.CloseParameter retParam = arg as BirthInputWindow.CloseParameter;
-				if (retParam != null && retParam.Result == BirthInputWindow.CloseParameter.CloseResult.CLOSE) {
+				if (retParam != null && retParam.Result == DialogParameter.ResultType.Yes) {
 					//登録時
 					//年月取得
 					birthYear = retParam.BirthYear;

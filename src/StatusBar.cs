@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using GameDefine;
 using MasterData;
 
 public class StatusBar : MenuResideObject 

@@ -1,4 +1,3 @@
-using CommonLib;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -74,6 +74,7 @@ public class TutorialDefs
         TapBoardItemUseYes, // ボードアイテムの使用確認ウィンドウの「はい」を選択時
         TapMissionListen,   // 依頼画面の聞き込みを押されたら終了
         TapBlueRouletteStop,// ルーレットが止まったら終了
+        DoAnything,         // どのタップでも終了
     }
 
     /// <summary>
@@ -86,6 +87,7 @@ public class TutorialDefs
         FirstCheck,     // 特定条件で分岐
         Lilizabeth,     // リリザベス再生
         Dummy,          // ダミー
+        Dialog = Message,
     }
 
     /// <summary>

@@ -269,7 +269,7 @@ public class TutorialManager : App.SingletonMonoBehaviour<TutorialManager> {
 
 			NetworkRequestTutorialEnd req = SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(handle) as NetworkRequestTutorialEnd;
 			Debug.Log("TutorialEnd Result:" + req.response.result_code);
-			if (req.response.result_code == APIConst.RESULT_CODE.OK) {
+			if (req.response.result_code == NetWorkError.ErrorStatus.SUCCESS) {
 				// 通信成功＆チュートリアル成功の場合
 			} else {
 				DebugCommon.Log("TutorialEnd Error!!");

@@ -160,3 +160,14 @@ public class UIRawImageDownload : MonoBehaviour
 		}
 	}
 }
+
+public static class Texture2DExtensions
+{
+	/// <summary>
+	/// True for no texture or the 8x8 "?" placeholder Unity gives when the data holds no image.
+	/// </summary>
+	public static bool isBogus(this Texture2D texture)
+	{
+		return texture == null || (texture.width == 8 && texture.height == 8);
+	}
+}

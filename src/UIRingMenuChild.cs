@@ -548,7 +548,7 @@ public class UIRingMenuChild : MonoBehaviour
 		else
 		{
 			if (m_RingMenuParent.onChildSelected != null)
-				m_RingMenuParent.onChildSelected(this);
+				m_RingMenuParent.onChildSelected.Invoke(this);
 		}
 	}
 	

@@ -1156,7 +1156,7 @@ public class UserDataManager : App.SingletonMonoBehaviour<UserDataManager>
 
 	private IEnumerator LoadRotationBannerDataFromAPI()
 	{
-		int handle = NetworkManager.Instance.Request(new NetworkRequestBannerGet(NWBannerGet.BannerType.ROTATION));
+		int handle = NetworkManager.Instance.Request(new NetworkRequestBannerGet((int)NWBannerGet.BANNER_ID.Rotation));
 		if (handle != 0)
 		{
 			m_RotationBannerAPIState = UserDataAPIState.WAITING;

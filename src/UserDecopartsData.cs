@@ -3,7 +3,7 @@ using System;
 
 using MasterData;
 using App;
-using AreaDefs;
+using static AreaDefs;
 
 /// <summary>
 /// プレイヤーパーツデータ
@@ -196,7 +196,7 @@ public class UserDecopartsData {
 			var userProfile = UserDataManager.Instance.Profile;
 
 			// 回収したのを使用したアバター補正
-			result = userProfile.AvatarWearBonus_DecoHarvestCorrectValue(key:MasterData.HarvestItemId,value:result);
+			result = userProfile.AvatarWearBonus_DecoHarvestCorrectValue(result, MasterData.HarvestItemId);
 
 			return result;
 	}}

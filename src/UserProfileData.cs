@@ -2170,7 +2170,7 @@ public class UserProfileData
   {
     HeaderController header = App.SingletonMonoBehaviour<MenuManager>.Instance.GetHeader<HeaderController>();
     // The icon state is set even when the point dialog is skipped below.
-    header.LimitedEventNoticeCtrl.SetIconState( true);
+    header.LimitedEventNoticeCtrl.SetIconState( true, true);
 
     // The point dialog appears only while the relay is running, not during an interval.
     if (App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.IsRunningEkidenRanking() == false)
@@ -2552,7 +2552,7 @@ public class UserProfileData
       App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_IsAlreadyReadOtokuBonusFlag = true;
 
       DialogParameter.CloseParameter closeParam = arg as DialogParameter.CloseParameter;
-      if (closeParam == null || closeParam.Result != DialogParameter.Results.OK)
+      if (closeParam == null || closeParam.Result != DialogParameter.ResultType.Ok)
       {
         return;
       }

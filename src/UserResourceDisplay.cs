@@ -257,7 +257,7 @@ public class UserResourceDisplay : MonoBehaviour {
             DialogParameter.CloseParameter commonParam = arg as DialogParameter.CloseParameter;
             if (commonParam != null)
             {
-                if (commonParam.Result == DialogDefs.Result.OK)
+                if (commonParam.Result == DialogParameter.ResultType.Ok)
                 {
                     // The sale price fetch and the sell dialog open only after the player confirms
                     // with OK.
@@ -295,7 +295,7 @@ public class UserResourceDisplay : MonoBehaviour {
         // opens.
         if(
             req == null
-        ||  req.response.result_code != CommonResponse.Result.Success
+        ||  req.response.result_code != NetWorkError.ErrorStatus.SUCCESS
         )
         {
         }
@@ -318,7 +318,7 @@ public class UserResourceDisplay : MonoBehaviour {
 				DecoPartsListController.SaleParameter commonParam = arg as DecoPartsListController.SaleParameter;
 				if (commonParam != null)
 				{
-					if (commonParam.Result == DialogDefs.Result.OK)
+					if (commonParam.Result == DialogParameter.ResultType.Ok)
 					{
 						// The result dialog shows the price returned by the sell dialog, not the
 						// price fetched here.

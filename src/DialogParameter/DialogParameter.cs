@@ -3,6 +3,19 @@ using UnityEngine;
 namespace DialogParameter
 {
 	/// <summary>
+	/// ダイアログの結果. Starts at 1, so a CloseParameter whose Result was never set is none of these.
+	/// DECIDE and Ok are the Yes of the decide / two-button dialogs under their other names.
+	/// </summary>
+	public enum ResultType
+	{
+		Yes = 1,
+		No,
+		Third,
+		DECIDE = Yes,
+		Ok = Yes,
+	}
+
+	/// <summary>
 	/// ダイアログの開く時引数基底クラス
 	/// </summary>
 	public class OpenParameter

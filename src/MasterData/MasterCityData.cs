@@ -1,5 +1,5 @@
 using System;
-using AreaDefs;
+using static AreaDefs;
 
 namespace MasterData
 {

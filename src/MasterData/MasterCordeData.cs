@@ -1,4 +1,4 @@
-using AvatarDefs;
+using static AvatarDefs;
 using System;
 using System.Collections.Generic;
 

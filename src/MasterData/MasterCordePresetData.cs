@@ -1,5 +1,5 @@
 using System;
-using AvatarDefs;
+using static AvatarDefs;
 
 namespace MasterData
 {

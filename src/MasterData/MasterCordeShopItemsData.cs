@@ -1,5 +1,5 @@
 using System;
-using MenuDefs;
+using static MenuDefs;
 
 namespace MasterData
 {
@@ -66,7 +66,8 @@ namespace MasterData
             /// meaning of the stored data.
             /// </summary>
             Single,
-            Seriese
+            Seriese,
+            Corde = Single,     // コーデ1着
         }
     }
 }

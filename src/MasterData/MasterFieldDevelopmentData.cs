@@ -8,6 +8,14 @@ namespace MasterData
     [Serializable]
     public class MasterFieldDevelopmentData
     {
+        /// <summary>
+        /// Type の値: 1 is the block opened by handing over items (LevelingGroundWindow).
+        /// </summary>
+        public enum DevType
+        {
+            Elastic = 1,
+        }
+
         #region Constant
         /// <summary>
         /// ID.

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using GameDefs;
+using static GameDefs;
 
 /// <summary>
 /// The enum values for gacha type, currency and play type are serialized as ints. Keep the existing

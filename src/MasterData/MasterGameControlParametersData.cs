@@ -1,5 +1,5 @@
 using System;
-using GameDefs;
+using static GameDefs;
 
 namespace MasterData
 {

@@ -1,4 +1,4 @@
-using AreaDefs;
+using static AreaDefs;
 using System;
 
 namespace MasterData

@@ -1,0 +1,9 @@
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// アプリレビューへの誘導.
+/// </summary>
+public interface IAppReviewInvite : IEventSystemHandler
+{
+	void OnAppReviewInvite();
+}

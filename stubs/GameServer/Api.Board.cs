@@ -1,0 +1,208 @@
+// Stand-in for the game server's board paths: game data, moves, turn end, destinations, board events (lucky cards,
+// slots and Lilizabeth deal the master data's own cards; prizes are applied by the client only), check points.
+using System.Text.Json;
+
+namespace GameServer;
+
+public static partial class Api
+{
+    /// <summary>The player's square in a world: where its last turn ended, else the world's start (master_world DefaultPos).</summary>
+    static int Position(Call c, int world) =>
+        c.P.Positions.TryGetValue(world, out int m) ? m : c.Master.Row("master_world", world) is JsonElement w ? Master.I(w, "DefaultPos") : 0;
+
+    static List<int> Goals(Player p, int world) => p.Goals.TryGetValue(world, out var g) ? g : p.Goals[world] = new List<int>();
+
+    /// <summary>Cards or reel cells dealt in a random order, and a random winning index.</summary>
+    static (T[] list, int hit) Deal<T>(IEnumerable<T> items)
+    {
+        var list = items.OrderBy(_ => Random.Shared.Next()).ToArray();
+        return (list, list.Length == 0 ? -1 : Random.Shared.Next(list.Length));
+    }
+
+    static object Effects(Player p) => p.Effects.Select(e => new { e.use_type, e.item_id, e.remained_turn });
+
+    /// <summary>Content of a check point (master_check_point_contents of the point's group).</summary>
+    static JsonElement? CheckPointContents(Call c, int checkPointId)
+    {
+        int group = c.Master.Row("master_check_point", checkPointId) is JsonElement cp ? Master.I(cp, "CheckPointGroup") : 0;
+        return c.Master.Rows("master_check_point_contents").Cast<JsonElement?>().FirstOrDefault(r => Master.I(r.Value, "CheckPointGroup") == group);
+    }
+
+    static void Board(Dictionary<string, Func<Call, object>> r)
+    {
+        r["board/gamedata"] = c =>
+        {
+            var p = c.P;
+            if (c.Int("world_id") > 0) p.World = c.Int("world_id");
+            return new
+            {
+                UserMapId = Position(c, p.World), DestTurnCount = p.DestTurnCount, User_info = p.Info(),
+                GoalCityList = Goals(p, p.World), DevelopmentMapList = p.Developed, Batch = Batch(p),
+                CityRank = p.CityRank.Select(x => new { city_id = x.Key, rank = x.Value }), WhiteMapIdList = NoInts,
+                Lilizabeth = new
+                {
+                    appearance_turn = p.LiliAppearTurn, elapsed_turn = p.LiliElapsedTurn, position_map_id = p.LiliPosition,
+                    appearance = p.LiliAppearance, appearance_count = p.LiliAppearCount,
+                },
+                CheckPointId = p.CheckPointId, SoloDeliveryCount = p.CheckPointSolo, CheckPointLaps = p.CheckPointLaps,
+                Ranking = false, RankingResult = NoList, WorldList = p.Worlds, EkidenCharaList = NoList,
+            };
+        };
+        r["user/field/list"] = c => new { FieldList = c.P.Fields };
+        r["areaopen/list"] = c => new { AreaOpenList = c.P.Areas.Select(a => new { world_id = a.world, area_no = a.area }) };
+        r["boarditem/effect"] = c => new { Effect_info = Effects(c.P), BlockWay = c.P.BlockWay };
+        r["board/blockway/set"] = c => { c.P.BlockWay = c.Int("map_id"); return None; };
+
+        // Moves: a roll uses one; a recovery adds what the client's own UserProfileData adds (ticket: 20, gems: the max for 20 gems).
+        r["dice/use"] = c =>
+        {
+            c.P.SetMoves(c.P.Moves - 1);
+            return new { User_info = c.P.Info() };
+        };
+        r["dice/recovery"] = c =>
+        {
+            var p = c.P;
+            if (c.Int("is_diamond") != 0)
+            {
+                if (!Pay(p, 1, 20)) return new Fail(InvalidRequest);
+                p.SetMoves(p.Moves + p.MovesMax);
+            }
+            else
+            {
+                if (p.DiceTickets <= 0) return new Fail(InvalidRequest);
+                p.DiceTickets--;
+                p.SetMoves(p.Moves + 20);
+            }
+            return new { User_info = p.Info() };
+        };
+        r["user/recovery"] = c => { c.P.SetMoves(Math.Max(c.P.Moves, c.P.MovesMax)); return new { User_info = c.P.Info() }; };
+
+        // Turn end: the square the player stopped on (dice_map_id, the client's Board.MovedPosition) and a new destination.
+        r["board/turnend"] = c =>
+        {
+            var p = c.P;
+            int world = c.Int("world_id") > 0 ? c.Int("world_id") : p.World;
+            int at = c.Int("dice_map_id") > 0 ? c.Int("dice_map_id") : c.Int("bonus_map_id");
+            if (at > 0) p.Positions[world] = at;
+            if (c.Int("goal_id") > 0 && !Goals(p, world).Contains(c.Int("goal_id"))) Goals(p, world).Add(c.Int("goal_id"));
+            p.DestTurnCount++;
+            foreach (var e in p.Effects) e.remained_turn--;
+            p.Effects.RemoveAll(e => e.remained_turn <= 0);
+            return new { p.GoodCount, NowMulti = 0, Effect_info = Effects(p), User_info = p.Info(), Batch = Batch(p), EkidenCharaList = NoList };
+        };
+
+        // Friends' pieces on the board: the player's friends who have a square in this world.
+        r["board/npclist"] = c => new
+        {
+            NpcList = c.P.Friends.Select(c.Players.ByUserId).Where(f => f != null && f.Positions.ContainsKey(c.Int("world_id"))).Select(f => new
+            {
+                user_id = f.UserId, map_id = f.Positions[c.Int("world_id")], cordeSet = f.CordeSets[Math.Clamp(f.CordeSetId, 0, 3)],
+                is_friend = 1, passed_count = 0, passed = 0, create_date = f.CreateDate,
+            }),
+        };
+        r["board/npcpass"] = c => None;
+
+        // Destinations: arriving (goal 1) ranks the city up and takes it off the list; shuffling draws other cities of the region.
+        r["city/information"] = c =>
+        {
+            var p = c.P;
+            int city = c.Int("city_id");
+            if (c.Int("goal") == 1)
+            {
+                p.CityRank[city] = p.CityRank.GetValueOrDefault(city) + 1;
+                Goals(p, p.World).Remove(city);
+                p.DestTurnCount = 0;
+            }
+            var none = new { early_bonus = NoList, first_bonus = NoList, normal_bonus = NoList };
+            return new { GoalReward = none, NextGoalReward = none, EarlyBonusTurn = 0, UnlockLineup = new { shop_item_id = 0 } };
+        };
+        r["goalcity/set"] = c => { var g = Goals(c.P, c.Int("world_id")); if (!g.Contains(c.Int("map_id"))) g.Add(c.Int("map_id")); return None; };
+        r["goalcity/shuffle"] = c =>
+        {
+            var g = Goals(c.P, c.P.World);
+            g.RemoveAll(c.Ints("remove_list").Contains);
+            g.AddRange(c.Ints("new_goal_list").Where(x => !g.Contains(x)));
+            return None;
+        };
+        r["goalcity/shuffle/2"] = c =>
+        {
+            var p = c.P;
+            int world = c.Int("world_id");
+            var g = Goals(p, world);
+            var region = c.Master.Rows("master_city").Where(x => Master.I(x, "WorldId") == world && Master.I(x, "RegionId") == c.Int("region")).Select(x => Master.I(x, "Id")).ToList();
+            var cities = region.Where(id => !g.Contains(id)).OrderBy(_ => Random.Shared.Next()).Take(1).ToArray();
+            if (cities.Length > 0) g.RemoveAll(region.Contains);
+            g.AddRange(cities);
+            p.LastGoalShuffle = Now();
+            return new { NewGoalCityList = cities };
+        };
+        r["multigoal/nowinformation"] = c => new { IsGoal = 0, NowInfo = new { bonus = 0, start_time = "", end_time = "", goal_city = NoList } };
+        r["multigoal/todayschedule"] = c => new { TodaySchedule = NoList };
+        r["multigoal/goal"] = c => new { Rank = 0, Reward = NoList, Present = NoList, Bonus = 0 };
+
+        // Board events: the master data's cards / reel cells, in random order, one of them hit.
+        r["board/luckeyevent/play"] = c =>
+        {
+            var (cards, hit) = Deal(c.Master.Rows("master_luckeyevent").Select(x => new
+            {
+                effect_type = Master.I(x, "EventId"), item_id = Master.I(x, "RangeMin"), item_num = Master.I(x, "ValueMin"),
+            }));
+            return new { Hit_key = hit, Card_list = cards };
+        };
+        r["boardroulette/play"] = c =>
+        {
+            var reel = c.Master.Rows("master_roulette_red").Select(x => (JsonElement?)x).FirstOrDefault();
+            var cells = reel is JsonElement e ? Master.A(e, "ReelElemList").Select(x => new { reward_type = Master.I(x, "Type"), reward_num = Master.I(x, "Value") }).ToArray() : [];
+            return new { Hit_key = cells.Length == 0 ? -1 : Random.Shared.Next(cells.Length), Reel_list = cells };
+        };
+        r["board/lilizabethevent/play"] = c =>
+        {
+            var (cards, hit) = Deal(c.Master.Rows("master_roulette_lilizabeth")
+                .Where(x => Master.I(x, "ActiveRankMin") <= c.P.Level && (Master.I(x, "ActiveRankMax") == 0 || c.P.Level <= Master.I(x, "ActiveRankMax")))
+                .Select(x => new { effect_type = Master.I(x, "Id"), item_id = Master.I(x, "BoardItemId"), item_num = 1 }));
+            return new { Hit_key = hit, Card_list = cards };
+        };
+        r["lilizabeth/appear"] = c =>
+        {
+            var p = c.P;
+            (p.LiliAppearance, p.LiliPosition, p.LiliElapsedTurn, p.LiliAppearTurn) = (1, c.Int("map_id"), 0, 0);
+            p.LiliAppearCount++;
+            return None;
+        };
+        r["lilizabeth/move"] = c => { c.P.LiliPosition = c.Int("map_id"); c.P.LiliElapsedTurn++; return None; };
+        r["lilizabeth/return"] = c => { c.P.LiliAppearance = 0; c.P.LiliPosition = 0; return None; };
+        r["board/kittypins/use"] = c => { c.P.AddItem(100023, -c.Int("use_count")); return None; };
+
+        // Check points: receive the point's crystals, deliver crystals to it.
+        r["checkpoint/receiveinformation"] = c =>
+        {
+            var p = c.P;
+            p.CheckPointId = c.Int("checkpoint_id");
+            var contents = CheckPointContents(c, p.CheckPointId);
+            int n = contents is JsonElement k ? Master.I(k, "ReceiveValue") : 0;
+            if (contents is JsonElement k2) p.AddCrystal(Master.I(k2, "DeliveryItemId"), n);
+            return new { ContentsId = contents is JsonElement k3 ? Master.I(k3, "Id") : 0, ReceiveNum = n, Laps = p.CheckPointLaps, RewardUp = 0 };
+        };
+        r["checkpoint/deliveryinformation"] = c => new
+        {
+            ContentsId = CheckPointContents(c, c.P.CheckPointId) is JsonElement k ? Master.I(k, "Id") : 0,
+            AllDeliveryCount = c.Players.All.Sum(x => x.CheckPointSolo), SoloDeliveryCount = c.P.CheckPointSolo,
+        };
+        r["checkpoint/delivery"] = c =>
+        {
+            var p = c.P;
+            int crystal = c.Master.Row("master_check_point_contents", c.Int("contents_id")) is JsonElement k ? Master.I(k, "DeliveryItemId") : 0;
+            int n = c.Int("delivery_count");
+            if (p.Crystals.GetValueOrDefault(crystal) < n) return new Fail(InvalidRequest);
+            p.AddCrystal(crystal, -n);
+            p.CheckPointSolo += n;
+            return new { CrystalId = crystal, CrystalNum = p.Crystals.GetValueOrDefault(crystal) };
+        };
+        r["ranking/list"] = c => new { UserRankData = new { rank = 0, point = 0 }, List = NoList, Page = Math.Max(1, c.Int("page")), Count = 0, PageAll = 1 };
+        r["field/development"] = c =>
+        {
+            if (!c.P.Developed.Contains(c.Int("map_id"))) c.P.Developed.Add(c.Int("map_id"));
+            return new { User_info = c.P.Info() };
+        };
+    }
+}

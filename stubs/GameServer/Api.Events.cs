@@ -1,0 +1,163 @@
+// Stand-in for the game server's present box, missions (targets and rewards as master_mission gives them), and the
+// timed offers: login bonuses, ad bonuses, banners, limited events, ekiden, reviews. The stand-in runs no timed
+// offer or event, so those answer "none".
+using System.Text.Json;
+
+namespace GameServer;
+
+public static partial class Api
+{
+    const int PresentPage = 20;
+
+    static object PresentEntry(Player p, Present x) => new
+    {
+        user_id = int.Parse(p.UserId), x.present_id, x.is_open, x.item_id, x.category, x.message, x.text_id, x.present_type, x.count,
+        x.limit_date, x.send_date, max = 0, have = 0, status = 0,
+    };
+
+    static object MissionEntry(Mission m) => new
+    {
+        m.mission_id, m.achieved, m.rewarded, m.current_value, m.base_value, m.reg_time, m.indicate_new, m.indicate_notice,
+    };
+
+    /// <summary>Puts a gift in a player's present box (rewards "sent to the present box"; a test may put gifts there too).</summary>
+    public static Present AddPresent(Player p, int category, int itemId, int count, string message = "")
+    {
+        var x = new Present { present_id = p.NextId(), category = category, item_id = itemId, count = count, message = message };
+        p.Presents.Add(x);
+        return x;
+    }
+
+    static void Missions(Dictionary<string, Func<Call, object>> r)
+    {
+        r["user/present/list"] = c =>
+        {
+            var open = c.P.Presents.Where(x => x.is_open == 0).ToList();
+            int page = Math.Max(1, c.Int("page")), pages = Math.Max(1, (open.Count + PresentPage - 1) / PresentPage);
+            return new { PresentList = open.Skip((page - 1) * PresentPage).Take(PresentPage).Select(x => PresentEntry(c.P, x)), Page = page, PageAll = pages };
+        };
+        r["user/present/open"] = c =>
+        {
+            var opened = c.P.Presents.Where(x => x.is_open == 0 && c.Ints("present_ids").Contains(x.present_id)).ToList();
+            foreach (var x in opened)
+            {
+                GiveReward(c.P, x.category, x.item_id, x.count);
+                x.is_open = 1;
+            }
+            return new { Open = opened.Select(x => PresentEntry(c.P, x)) };
+        };
+        r["user/present/delete"] = c => { c.P.Presents.RemoveAll(x => x.present_id == c.Int("id")); return None; };
+
+        r["mission/list"] = c => new { MissionList = c.P.Missions.Select(MissionEntry) };
+        r["mission/register"] = c =>
+        {
+            var p = c.P;
+            p.Missions.RemoveAll(m => m.mission_id == c.Int("mission_id"));
+            var m = new Mission { mission_id = c.Int("mission_id"), base_value = c.Int("base_value"), current_value = c.Int("base_value") };
+            p.Missions.Add(m);
+            return new { Mission = MissionEntry(m) };
+        };
+        r["mission/update"] = c =>
+        {
+            var changed = new List<Mission>();
+            foreach (var e in Master.A(c.Body, "mission_info"))
+                if (c.P.Missions.Find(m => m.mission_id == Master.I(e, "mission_id")) is Mission m)
+                {
+                    m.current_value = Master.I(e, "current_value");
+                    int target = c.Master.Row("master_mission", m.mission_id) is JsonElement t ? Master.I(t, "TargetValue") : 0;
+                    if (target > 0 && m.current_value >= target) m.achieved = 1;
+                    m.indicate_new = 0;
+                    changed.Add(m);
+                }
+            return new { MissionList = changed.Select(MissionEntry) };
+        };
+        r["mission/reward"] = c =>
+        {
+            var p = c.P;
+            var m = p.Missions.Find(x => x.mission_id == c.Int("mission_id"));
+            if (m == null || m.rewarded != 0) return new Fail(InvalidRequest);
+            m.rewarded = 1;
+            var row = c.Master.Row("master_mission", m.mission_id);
+            int exp = row is JsonElement e ? Master.I(e, "RewardExp") : 0;
+            var rewards = row is JsonElement e2
+                ? Master.A(e2, "RewardOpenList").Select(x => new { category = Master.I(x, "Type"), item_id = Master.I(x, "TableId"), count = Master.I(x, "Value") }).Where(x => x.category != 0).ToArray()
+                : [];
+            p.Exp += exp;
+            foreach (var x in rewards) GiveReward(p, x.category, x.item_id, x.count);
+            // Level up as the client's MissionManager does: while the next master_player_level row's Exp is reached,
+            // a level, that row's Stamina as the move maximum, and that many moves more (up to twice the maximum).
+            var levels = c.Master.Rows("master_player_level");
+            while (p.Level < 99 && p.Level < levels.Count && Master.I(levels[p.Level], "Exp") <= p.Exp)
+            {
+                p.MovesMax = Master.I(levels[p.Level++], "Stamina");
+                p.SetMoves(Math.Min(p.Moves + p.MovesMax, p.MovesMax * 2));
+            }
+            return new { UserProfile = new { exp_point = exp }, Reward = rewards, Present = NoList, AreaOpen = NoList, NewGoalCity = NoInts, WorldChange = 0 };
+        };
+        r["mission/delete"] = c => { c.P.Missions.RemoveAll(m => c.Ints("mission_ids").Contains(m.mission_id)); return None; };
+        r["mission/categoryreset"] = c =>
+        {
+            int category = int.TryParse(c.Str("category"), out int k) ? k : -1;
+            c.P.Missions.RemoveAll(m => c.Master.Row("master_mission", m.mission_id) is JsonElement e && Master.I(e, "Category") == category);
+            return None;
+        };
+        r["review/check"] = c => new { Result = NoList };
+        r["review/reward"] = c => new { Result = NoList };
+    }
+
+    static void Events(Dictionary<string, Func<Call, object>> r)
+    {
+        // Login bonus: id -1 is "no bonus today" (NetworkRequestLoginBonusCheck treats any id >= 0 as one).
+        r["loginbonus/check"] = c => new
+        {
+            LoginBonus = new
+            {
+                login_bonus_id = -1, sort = 0, titletext_id = 0, title_logo = "", chara_id = 0, message_text_ids = NoInts, end_message_text_id = "",
+                is_loop = 0, limit_text = "", exist_start_date = "", exist_end_date = "", install_check_date = "", is_buck_ground = 0, is_filtering_user = 0,
+            },
+            Contents = NoList, Pickup = NoList,
+        };
+        r["loginbonus/get"] = c => new
+        {
+            LoginBonus = new
+            {
+                login_bonus_id = c.Int("login_bonus_id"), sort = 0, titletext_id = 0, title_logo = "", chara_id = 0, message_text_ids = 0,
+                end_message_text_id = "", is_loop = 0, exist_start_date = "", exist_end_date = "", install_check_date = "", is_buck_ground = 0,
+                is_filtering_user = 0, color_id = 0, sheet_type = 0,
+            },
+            Contents = NoList,
+            FriendBonus = new
+            {
+                user_id = int.Parse(c.P.UserId), kitty_coins_num = 0, apples_num = 0, good_count = 0, contact_count = 0, friend_point = 0,
+                harvest_friend_count = 0, update_date = Now(), create_date = c.P.CreateDate, delete_flag = 0,
+            },
+            LastDay = 0,
+        };
+        r["loginbonus/pickup/view"] = c => None;
+        r["cmbonus/check"] = c => new { CMID = NoInts, isGet = NoInts, Contents = NoList };
+        r["cmbonus/get"] = c => new { Contents = NoList };
+        r["banner/get"] = c => new { Banner = NoList };
+
+        // Limited events and ekiden: none running (event_id 0 = closed).
+        r["event/detail"] = c => new
+        {
+            EventDetail = new { event_detail_id = 0, event_id = 0, event_span_id = 0, event_status = 0, span_start_date = "", span_end_date = "" },
+            Rank = 0, Before = 0, Point = 0,
+        };
+        r["event/point_reward_list"] = c => new { List = NoList };
+        r["event/rank"] = c => new { List = NoList, Page = Math.Max(1, c.Int("page")), Count = 0, PageAll = 1, IsReward = false, EkidenResults = new { WinCount = 0, LoseCount = "0" } };
+        r["event/reward"] = c => new { Reward = NoList };
+        r["event/reward_list"] = c => new { List = NoList };
+        r["ekiden/detail"] = c => new
+        {
+            Ekiden = new
+            {
+                ekiden_id = 0, teame_character = 0, ekiden_point = 0, last_cheer_date = "", enabled_today_cheer = false, ekiden_group = 0,
+                is_interval = false, interval_start = "", span_start = "", span_end = "", story_view = false,
+            },
+            TeamPoint = NoList,
+        };
+        r["ekiden/cheer"] = c => new { Point = 0 };
+        r["ekiden/reward_list"] = c => new { WinCount = 0, LoseCount = 0, RewardList = NoList };
+    }
+}

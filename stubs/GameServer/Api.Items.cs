@@ -1,0 +1,144 @@
+// Stand-in for the game server's item and decoration paths: board items, crystals, sales (1 coin a piece: the stand-in
+// has no price table), the recycle shop (no lineup), and the player's deco parts (placing, harvesting, strengthening).
+using System.Globalization;
+using System.Text.Json;
+
+namespace GameServer;
+
+public static partial class Api
+{
+    const int SalePrice = 1;
+
+    static void Items(Dictionary<string, Func<Call, object>> r)
+    {
+        r["item/list"] = c => new { ItemList = c.P.Items.Where(x => x.Value > 0).Select(x => new { item_id = x.Key, item_num = x.Value }) };
+        r["crystal/list"] = c => new { CrystalList = c.P.Crystals.Where(x => x.Value > 0).Select(x => new { crystal_id = x.Key, crystal_num = x.Value }) };
+        r["boarditem/use"] = c =>
+        {
+            var p = c.P;
+            int id = c.Int("item_id");
+            p.AddItem(id, -1);
+            // A lasting item becomes an effect for its master DurationTime turns (counted down at each turn end).
+            int turns = c.Master.Row("master_boarditems", id) is JsonElement m ? Master.I(m, "DurationTime") : 0;
+            if (turns > 0)
+            {
+                p.Effects.RemoveAll(e => e.item_id == id);
+                p.Effects.Add(new Effect { item_id = id, remained_turn = turns });
+            }
+            return new { Effect_info = Effects(p) };
+        };
+        r["boarditem/trade"] = c =>
+        {
+            var p = c.P;
+            int id = c.Int("item_id"), get = c.Int("trade_item_id");
+            if (p.Items.GetValueOrDefault(id) <= 0) return new Fail(InvalidRequest);
+            p.AddItem(id, -1);
+            p.AddItem(get, 1);
+            return new { ItemList = new[] { id, get }.Select(x => new { item_id = x, item_num = p.Items.GetValueOrDefault(x) }) };
+        };
+        r["deco/ripen"] = c => { c.P.AddItem(c.Int("item_id"), -1); return None; };
+        r["sale/price"] = c => new { Price = SalePrice };
+        r["sale/crystal"] = c =>
+        {
+            var p = c.P;
+            int id = c.Int("crystal_id"), n = c.Int("count");
+            if (n <= 0 || p.Crystals.GetValueOrDefault(id) < n) return new Fail(InvalidRequest);
+            p.AddCrystal(id, -n);
+            p.Coins += n * SalePrice;
+            return new { User_info = p.Info(), Price = n * SalePrice, CrystalId = id, CrystalNum = p.Crystals.GetValueOrDefault(id) };
+        };
+        r["sale/apple"] = c =>
+        {
+            var p = c.P;
+            int n = c.Int("count");
+            if (n <= 0 || p.Apples < n) return new Fail(InvalidRequest);
+            p.Apples -= n;
+            p.Coins += n * SalePrice;
+            return new { User_info = p.Info(), Price = n * SalePrice };
+        };
+        r["recycle/lineup"] = c => new { ShuffleCount = 0, ShuffleCostType = 0, ShuffleCost = 0, User_info = c.P.Info(), Lineup = NoList };
+        r["recycle/trade"] = c => new Fail(InvalidRequest);     // nothing is on the (empty) lineup
+    }
+
+    /// <summary>What a deco part has grown since its last harvest, as the client's UserDecopartsData.NowResource reckons
+    /// it from master_decoparts (without the outfit bonus): whole batches of NormalHarvestAmount every
+    /// NormalHarvestAddingSpeed_s seconds, up to NormalHarvestMaxValue, both scaled by the part's level.</summary>
+    static (int item, int amount) Grown(Call c, Deco d)
+    {
+        if (c.Master.Row("master_decoparts", d.decoparts_id) is not JsonElement m) return (0, 0);
+        long max = Master.I(m, "NormalHarvestMaxValue"), lot = Master.I(m, "NormalHarvestAmount"), speed = Master.I(m, "NormalHarvestAddingSpeed_s");
+        max += (long)(max * (float)Math.Pow(d.level - 1, 2) * 0.2f);
+        speed -= (long)(speed * (d.level - 1) * 0.026f);
+        if (max == 0 || lot == 0 || speed <= 0) return (0, 0);
+        long pass = Math.Max(0, (long)(DateTime.Now - DateTime.Parse(d.last_harvest_date, CultureInfo.InvariantCulture)).TotalSeconds);
+        if (pass * lot > max * speed) pass = max * speed / lot;
+        return (Master.I(m, "NormalHarvestItemId"), (int)(pass / speed * lot));
+    }
+
+    static object DecoList(IEnumerable<Deco> decos) => decos.Select(d => new
+    {
+        d.id, d.decoparts_id, d.world_id, d.region, d.reversal, d.position_x, d.position_y, d.level, d.harvest_count_offset, d.last_harvest_date,
+    });
+
+    static void Decos(Dictionary<string, Func<Call, object>> r)
+    {
+        Deco Find(Call c, string key = "id") => c.P.Decos.Find(d => d.id == c.Int(key));
+        object Place(Call c)
+        {
+            var d = Find(c);
+            if (d == null) return new Fail(InvalidRequest);
+            int map = c.Int("map_id");
+            (d.world_id, d.reversal, d.position_x, d.position_y) = (c.Int("world_id"), c.Int("reversal"), map / 1000, map % 1000);
+            if (c.Ints("site") is { Length: > 0 } site) d.region = site[0];
+            return new { User_info = c.P.Info() };
+        }
+
+        r["user/deco/list"] = c => new { DecoList = DecoList(c.P.Decos) };
+        r["deco/build"] = Place;
+        r["deco/movement"] = Place;
+        r["deco/reverse"] = c => { if (Find(c) is Deco d) d.reversal = c.Int("reversal"); return None; };
+        r["deco/removal"] = c => { if (Find(c) is Deco d) (d.world_id, d.position_x, d.position_y, d.reversal) = (0, 0, 0, 0); return new { User_info = c.P.Info() }; };
+        r["deco/removal/region"] = c =>
+        {
+            foreach (var d in c.P.Decos.Where(d => d.world_id == c.Int("world_id") && d.region == c.Int("region")))
+                (d.world_id, d.position_x, d.position_y, d.reversal) = (0, 0, 0, 0);
+            c.P.AddItem(100204, -1);
+            return new { User_info = c.P.Info() };
+        };
+        r["deco/harvest"] = c =>
+        {
+            foreach (var d in c.P.Decos.Where(d => c.Ints("id_list").Contains(d.id)))
+            {
+                var (item, amount) = Grown(c, d);
+                Give(c.P, item, amount);
+                d.last_harvest_date = Now();
+            }
+            return new { User_info = c.P.Info() };
+        };
+        r["friend/harvest"] = c =>
+        {
+            var f = c.Players.ByUserId(c.Str("friend_user_id"));
+            if (f == null) return new Fail(FriendNotFind);
+            return new { User_info = f.Info(own: false), HarvestDecoIdList = c.Ints("id_list").Where(id => f.Decos.Exists(d => d.id == id)).ToArray() };
+        };
+        r["deco/strengthen"] = c =>
+        {
+            var p = c.P;
+            var d = Find(c, "base_id");
+            if (d == null || c.Int("material_id") == d.id || p.Decos.RemoveAll(x => x.id == c.Int("material_id")) == 0) return new Fail(InvalidRequest);
+            d.level++;
+            return new { User_info = p.Info(), Deco = new { d.id, d.level } };
+        };
+        r["deco/sale"] = c =>
+        {
+            var p = c.P;
+            var sold = p.Decos.Where(d => c.Ints("id_list").Contains(d.id)).ToList();
+            if (c.Int("preview") == 0)
+            {
+                p.Decos.RemoveAll(sold.Contains);
+                p.Coins += sold.Count * SalePrice;
+            }
+            return new { User_info = p.Info(), SaleDecoList = sold.Select(d => new { d.id, price = SalePrice }) };
+        };
+    }
+}

@@ -1,0 +1,79 @@
+// Stand-in for the MediaPlayerCtrl video player plug-in (Easy Movie Texture): plays nothing. Load makes
+// it READY and calls OnReady on the next frame; Play makes it PLAYING, and on the next frame it reaches
+// END and calls OnEnd (there is no video to last longer); Pause and Stop set those states.
+using System;
+using UnityEngine;
+
+public class MediaPlayerCtrl : MonoBehaviour
+{
+	public enum MEDIAPLAYER_STATE
+	{
+		NOT_READY,
+		READY,
+		PLAYING,
+		PAUSED,
+		STOPPED,
+		END,
+	}
+
+	public Action OnReady;
+	public Action OnEnd;
+
+	private MEDIAPLAYER_STATE state = MEDIAPLAYER_STATE.NOT_READY;
+	private bool loading;
+
+	public string FileName { get; private set; }
+
+	public void Load(string fileName)
+	{
+		FileName = fileName;
+		state = MEDIAPLAYER_STATE.NOT_READY;
+		loading = true;
+	}
+
+	public void Play()
+	{
+		state = MEDIAPLAYER_STATE.PLAYING;
+	}
+
+	public void Pause()
+	{
+		state = MEDIAPLAYER_STATE.PAUSED;
+	}
+
+	public void Stop()
+	{
+		state = MEDIAPLAYER_STATE.STOPPED;
+	}
+
+	public MEDIAPLAYER_STATE GetCurrentState()
+	{
+		return state;
+	}
+
+	public Texture2D GetVideoTexture()
+	{
+		return null;
+	}
+
+	void Update()
+	{
+		if (loading)
+		{
+			loading = false;
+			state = MEDIAPLAYER_STATE.READY;
+			if (OnReady != null)
+			{
+				OnReady();
+			}
+		}
+		else if (state == MEDIAPLAYER_STATE.PLAYING)
+		{
+			state = MEDIAPLAYER_STATE.END;
+			if (OnEnd != null)
+			{
+				OnEnd();
+			}
+		}
+	}
+}
