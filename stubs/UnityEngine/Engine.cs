@@ -88,6 +88,9 @@ namespace UnityEngine
             SceneManager.active = new Scene("");
         }
 
+        /// <summary>How many levels of references a blank placeholder gets filled (a deep UI prefab needs more).</summary>
+        public static int BlankDepth = 3;
+
         /// <summary>A GameObject holding component T, its null serialized Component/GameObject fields filled with blank objects.</summary>
         public static GameObject CreateBlank<T>(string name = null) where T : Component => CreateBlank(typeof(T), name);
         public static GameObject CreateBlank(Type t, string name) => Blank(new[] { t }, name ?? t.Name, false);
@@ -103,7 +106,7 @@ namespace UnityEngine
         internal static GameObject Blank(Type[] types, string name, bool asset)
         {
             var go = new GameObject(name) { asset = true };
-            foreach (var t in types) { var c = go.AddComponent(t); if (!(c is Transform)) Fill(c, go, 3); }
+            foreach (var t in types) { var c = go.AddComponent(t); if (!(c is Transform)) Fill(c, go, BlankDepth); }
             go.asset = asset;
             go.ActivationChanged(false, go.activeInHierarchy);
             return go;
@@ -128,6 +131,8 @@ namespace UnityEngine
                     }
                     else if (ft.IsArray && IsRef(ft.GetElementType())) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsRef(ft.GetGenericArguments()[0])) f.SetValue(c, Activator.CreateInstance(ft));
+                    // Unity's serializer always gives a [Serializable] class field (a UnityEvent, a settings class) an instance.
+                    else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
                 }
         }
         static bool IsRef(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
@@ -184,7 +189,6 @@ namespace UnityEngine
         {
             var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
-            coroutines.Add(c);
             Advance(c);
             return c;
         }
@@ -213,6 +217,8 @@ namespace UnityEngine
                 c.waitFor = y;
                 c.readyFrame = Time.frameCount + 1;
                 c.readyTime = y is WaitForSeconds w ? Time.time + w.seconds : 0f;
+                coroutines.Remove(c); // as in Unity, coroutines resume in the order they yielded
+                coroutines.Add(c);
                 return;
             }
         }

@@ -86,32 +86,31 @@ namespace UnityEngine
                 {
                     bool own = t.Assembly == typeof(Object).Assembly;
                     if (!(own ? IsPlain(f.FieldType) : JsonUtility.IsSerialized(f))) continue;
-                    f.SetValue(dst, CopyValue(f.GetValue(src), f.FieldType, map, own));
+                    f.SetValue(dst, CopyValue(f.GetValue(src), map));
                 }
         }
 
         static bool IsPlain(Type t) => t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
             || (t.IsArray && IsPlain(t.GetElementType())) || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && IsPlain(t.GetGenericArguments()[0]));
 
-        static object CopyValue(object v, Type type, Dictionary<Object, Object> map, bool own)
+        static object CopyValue(object v, Dictionary<Object, Object> map)
         {
             if (v == null || v is string) return v;
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
             var t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum) return v;
+            if (t.IsPrimitive || t.IsEnum || (t.IsValueType && t.Assembly == typeof(Object).Assembly)) return v;
             if (v is Array a)
             {
                 var r = Array.CreateInstance(t.GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++) r.SetValue(CopyValue(a.GetValue(i), t.GetElementType(), map, own), i);
+                for (int i = 0; i < a.Length; i++) r.SetValue(CopyValue(a.GetValue(i), map), i);
                 return r;
             }
             if (v is IList l && t.IsGenericType)
             {
                 var r = (IList)Activator.CreateInstance(t);
-                foreach (var e in l) r.Add(CopyValue(e, t.GetGenericArguments()[0], map, own));
+                foreach (var e in l) r.Add(CopyValue(e, map));
                 return r;
             }
-            if (own && t.IsValueType) return v;
             var copy = Engine.NewObject(t);
             CopyFields(v, copy, map);
             return copy;

@@ -40,13 +40,15 @@ namespace UnityEngine
             if (systemTypeInstance == typeof(TextAsset) || !cache.TryGetValue(full, out asset))
             {
                 asset = null;
+                JsonElement root = default;
                 if (systemTypeInstance != typeof(TextAsset) && File.Exists(full + ".json"))
                 {
                     using var doc = JsonDocument.Parse(File.ReadAllText(full + ".json"));
-                    if (doc.RootElement.ValueKind == JsonValueKind.Object && doc.RootElement.TryGetProperty("$type", out _))
-                        cache[full] = asset = ReadAsset(doc.RootElement);
+                    root = doc.RootElement.Clone();
                 }
-                if (asset == null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+                if (root.ValueKind == JsonValueKind.Object && root.TryGetProperty("$type", out _))
+                    cache[full] = asset = ReadAsset(root);
+                else if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
                 {
                     var file = new[] { ".txt", ".bytes", ".json" }.Select(x => full + x).FirstOrDefault(File.Exists);
                     if (file != null) asset = new TextAsset(File.ReadAllBytes(file));
@@ -58,19 +60,13 @@ namespace UnityEngine
             return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
         }
 
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type)
+        public static ResourceRequest LoadAsync(string path)
         {
-            var r = new ResourceRequest { _asset = Load(path, type) };
+            var r = new ResourceRequest { _asset = Load(path) };
             r.Finish();
             return r;
         }
 
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            foreach (var k in cache.Where(p => p.Value == (object)assetToUnload).Select(p => p.Key).ToList()) cache.Remove(k);
-        }
         public static AsyncOperation UnloadUnusedAssets()
         {
             var op = new AsyncOperation();
@@ -101,6 +97,7 @@ namespace UnityEngine
         internal static Type FindType(string name)
         {
             if (types.TryGetValue(name, out var t)) return t;
+            try { System.Reflection.Assembly.Load("Assembly-CSharp"); } catch (IOException) { } // the game's scripts, as Unity's player loads them
             var all = AppDomain.CurrentDomain.GetAssemblies().OrderBy(a => a.GetName().Name.StartsWith("System") ? 1 : 0).SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException x) { return x.Types.Where(y => y != null).ToArray(); } });
             t = all.FirstOrDefault(x => x.FullName == name) ?? all.FirstOrDefault(x => x.Name == name && !x.IsGenericTypeDefinition);
             if (t != null) types[name] = t;
