@@ -130,8 +130,28 @@ namespace Example
             var list = new GameObject[count];
             foreach (var d in DialogClasses)
                 if ((int)d.Key >= first && (int)d.Key < first + count)
+                {
                     list[(int)d.Key - first] = Prefab("MenuDialog" + d.Key, d.Value);
+                    if (DialogFixUps.TryGetValue(d.Key, out var fix)) fix(list[(int)d.Key - first]);
+                }
             return list;
+        }
+
+        // Per-dialog fix-ups: the serialized references a dialog's prefab would set that a blank placeholder lacks.
+        static readonly Dictionary<MenuDialogId, Action<GameObject>> DialogFixUps = new Dictionary<MenuDialogId, Action<GameObject>>
+        {
+            // The steps left, drawn with the digit sprites "Num01_00".."Num01_09".
+            { MenuDialogId.LeftStep, go => { foreach (var s in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Num01_0", 10); } },
+        };
+
+        /// <summary>A sprite sheet of blank sprites named prefix + 0..count-1.</summary>
+        static FenreTec.Spritesheet Sheet(string prefix, int count)
+        {
+            var sheet = ScriptableObject.CreateInstance<FenreTec.Spritesheet>();
+            var sprites = new Sprite[count];
+            for (int i = 0; i < count; i++) sprites[i] = new Sprite { name = prefix + i };
+            sheet.SetSprites(sprites);
+            return sheet;
         }
     }
 }

@@ -25,11 +25,12 @@ namespace Example
             return ok ? 0 : 1;
         }
 
-        /// <summary>The repository: the folder holding Resources/, from the current folder up.</summary>
+        /// <summary>The repository: the folder holding Resources/ and src/, from the current folder (else the program's) up.</summary>
         public static string FindRepo()
         {
-            for (var d = new DirectoryInfo(Directory.GetCurrentDirectory()); d != null; d = d.Parent)
-                if (Directory.Exists(Path.Combine(d.FullName, "Resources")) && Directory.Exists(Path.Combine(d.FullName, "src"))) return d.FullName;
+            foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+                for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
+                    if (Directory.Exists(Path.Combine(d.FullName, "Resources")) && Directory.Exists(Path.Combine(d.FullName, "src"))) return d.FullName;
             return Directory.GetCurrentDirectory();
         }
     }

@@ -14,7 +14,7 @@ public class StartTests
     [Fact]
     public void NewPlayerReachesFirstTurnAndSignsInAgain()
     {
-        string repo = Example.Program.FindRepo();
+        string repo = Path.GetDirectoryName(Path.GetDirectoryName(SourceFile()));
         string resources = Path.Combine(repo, "Resources");
         string data = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
         try
@@ -41,6 +41,8 @@ public class StartTests
     static readonly string[] AfterLogin = { "user/deco/list", "board/gamedata", "user/field/list", "item/list", "crystal/list", "areaopen/list",
         "boarditem/effect", "board/npclist", "mission/list", "corde/having/list", "corde/get", "multigoal/nowinformation", "gshop/birthday/check",
         "loginbonus/check", "cmbonus/check", "multigoal/todayschedule", "event/detail", "gshop/recommend/list", "banner/get" };
+
+    static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
 
     static bool SignIn(string path) => path is "location" or "maintenance/check" or "user/name/check" or "user/entry" or "user/login";
 

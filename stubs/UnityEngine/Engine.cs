@@ -129,13 +129,13 @@ namespace UnityEngine
                         if (!(k is Transform)) Fill(k, child, depth - 1);
                         f.SetValue(c, k);
                     }
-                    else if (ft.IsArray && IsRef(ft.GetElementType())) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsRef(ft.GetGenericArguments()[0])) f.SetValue(c, Activator.CreateInstance(ft));
+                    // Unity's serializer never leaves a serialized array or list null: a prefab that sets none holds an empty one.
+                    else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
                     // Unity's serializer always gives a [Serializable] class field (a UnityEvent, a settings class) an instance.
                     else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
                 }
         }
-        static bool IsRef(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
 
         // ---- life cycle ----
         static bool Runs(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.go != null && mb.go.activeInHierarchy;
