@@ -134,6 +134,8 @@ namespace Example
                     list[(int)d.Key - first] = Prefab("MenuDialog" + d.Key, d.Value);
                     if (DialogFixUps.TryGetValue(d.Key, out var fix)) fix(list[(int)d.Key - first]);
                 }
+            // Prefabs are assets: they outlive scene loads (the system dialogs are made once, with the title).
+            UnityEngine.Object.DontDestroyOnLoad(prefabs);
             return list;
         }
 
@@ -142,7 +144,64 @@ namespace Example
         {
             // The steps left, drawn with the digit sprites "Num01_00".."Num01_09".
             { MenuDialogId.LeftStep, go => { foreach (var s in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Num01_0", 10); } },
+            // The dress-up window and the outfit shop: the preview, two banner slots, the part lists' cell; the shop's
+            // category tabs (the set tab, then one per wearable category); the cart's list.
+            { MenuDialogId.CordeFull, go => { CordeWindow(go); Set(go.GetComponent<CordeWindowFullDialog>(), "m_BannerDisplayObjects", Children(go, "Banner", 2)); } },
+            { MenuDialogId.CordeShopFull, go => {
+                CordeWindow(go);
+                Set(go.GetComponent<CordeShopFullWindow>(), "m_BannerDisplayObjects", Children(go, "Banner", 2));
+                var tabs = (GameObject)Get(go.GetComponent<CordeShopFullWindow>(), "m_CategoryTabRoot");
+                foreach (var part in new[] { AvatarDefs.Parts.Num, AvatarDefs.Parts.Head, AvatarDefs.Parts.Eyeware, AvatarDefs.Parts.Tops, AvatarDefs.Parts.Bottom, AvatarDefs.Parts.Hand, AvatarDefs.Parts.Accessary })
+                {
+                    var tab = Make("Tab" + part, tabs.transform, typeof(CordeCategoryTab));
+                    Set(tab.GetComponent<CordeCategoryTab>(), "m_CategoryType", part);
+                    tab.SetActive(true);
+                } } },
+            { MenuDialogId.CordeShopCart, CordeWindow },
+            // The friend list's row, and the profile's avatar.
+            { MenuDialogId.FriendListFull, go => { var row = Prefab("FriendItem", typeof(FriendItem));
+                foreach (var s in row.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Button_yellowL", "Button_grayL", "Button_greenL", "Button_blueL");
+                Set(go.GetComponentInChildren<FriendScroll>(true), "m_CellPrefab", row); } },
+            { MenuDialogId.Profile, go => { Set(go.GetComponent<ProfileWindow>(), "m_AvatarPrefab", Prefab("Avatar", typeof(AvatarCordeSelector), typeof(Animator)));
+                foreach (var s in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Icon_friendOn", "Icon_frendOff"); } },
+            // The board item shop's item cell.
+            { MenuDialogId.BoardItemShop, go => Set(go.GetComponentInChildren<BoardShopScroll>(true), "m_CellPrefab", Prefab("BoardShopItem", typeof(BoardShopItem))) },
+            // The map select's world cell, with the worlds' pictures "Mapsel_<world>".
+            { MenuDialogId.MapSelect, go => { var cell = Prefab("MapSelectItem", typeof(MapSelectItem));
+                foreach (var s in cell.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Mapsel_1", "Mapsel_2", "Mapsel_3");
+                var scroll = go.GetComponentInChildren<MapSelectScroll>(true);
+                Set(scroll, "m_CellPrefab", cell);
+                ((RectTransform)scroll.transform).sizeDelta = new Vector2(320f, 100f); } },   // wide enough for three cells
+            // The city arrival: the player's avatar, and the station's building by route level (four sizes).
+            { MenuDialogId.CityArrivalEffect, go => { Set(go.GetComponent<ArrivalEffectWindow>(), "m_AvatarPrefab", Prefab("Avatar", typeof(AvatarCordeSelector), typeof(Animator)));
+                Set(go.GetComponent<ArrivalEffectWindow>(), "m_BuildingPrefabList", new[] { Prefab("Building0"), Prefab("Building1"), Prefab("Building2"), Prefab("Building3") }); } },
+            { MenuDialogId.CityArrivalMultiEffect, go => Set(go.GetComponent<ArrivalEffectMultiWindow>(), "m_AvatarPrefab", Prefab("Avatar", typeof(AvatarCordeSelector), typeof(Animator))) },
         };
+
+        /// <summary>The outfit windows' shared parts: the preview's avatar and its wear set icons (lit "Num_corde0<n>a" when
+        /// selected, else "...b"), and the outfit cell of their lists, with its price's currency icons.</summary>
+        static void CordeWindow(GameObject go)
+        {
+            foreach (var preview in go.GetComponentsInChildren<CordeAvatarPreview>(true))
+            {
+                Set(preview, "m_AvatarPrefab", Prefab("Avatar", typeof(AvatarCordeSelector), typeof(Animator)));
+                var icons = Array.ConvertAll(Children(preview.gameObject, "WearSetIcon", 3), c => c.AddComponent<FenreTec.ImageSelector>());
+                foreach (var icon in icons) icon.spritesheet = Sheet("Num_corde01a", "Num_corde01b", "Num_corde02a", "Num_corde02b", "Num_corde03a", "Num_corde03b");
+                Set(preview, "m_IconList", icons);
+            }
+            var cell = Prefab("CordeItem", typeof(CordeItem));
+            foreach (var icon in cell.GetComponentsInChildren<FenreTec.ImageSelector>(true)) icon.spritesheet = Sheet("Icon_gold", "Icon_coin");   // the price's currency
+            foreach (var list in go.GetComponentsInChildren<CordeItemScroll>(true)) Set(list, "m_CellPrefab", cell);
+            foreach (var list in go.GetComponentsInChildren<CordeItemScrollVertical>(true)) Set(list, "m_CellPrefab", cell);
+        }
+
+        /// <summary>A sprite sheet of blank sprites with these names.</summary>
+        static FenreTec.Spritesheet Sheet(params string[] names)
+        {
+            var sheet = ScriptableObject.CreateInstance<FenreTec.Spritesheet>();
+            sheet.SetSprites(Array.ConvertAll(names, n => new Sprite { name = n }));
+            return sheet;
+        }
 
         /// <summary>A sprite sheet of blank sprites named prefix + 0..count-1.</summary>
         static FenreTec.Spritesheet Sheet(string prefix, int count)

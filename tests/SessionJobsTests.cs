@@ -16,7 +16,9 @@ public sealed class SessionBoot : IDisposable
 
     public SessionBoot()
     {
+        var log = new StreamWriter("/tmp/G1-log.txt") { AutoFlush = true }; Console.SetOut(log); // DEBUG
         Server = GameServer.Server.Start(0, Resources, Data);
+        Server.Log = l => Console.WriteLine("[GameServer] " + l); // DEBUG
         Start(Data);
     }
 
@@ -60,6 +62,53 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
         Engine.RunUntil(() => GameSceneController.Instance == null || !GameSceneController.Instance.isTouch, 100);
         onClick();
         Run(1);
+    }
+
+    static object Get(object o, string field) => o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o);
+    static string TextOf(object o, string field) => ((UnityEngine.UI.Text)Get(o, field)).text;
+
+    // The Other menu's hand-over page, from the board's global menu.
+    static (OtherTopWindow, TransportTopWindow) OpenTransport()
+    {
+        Tap(Find<MenuGlobal>().OnOtherButton);
+        var other = WaitFor<OtherTopWindow>();
+        Tap(other.OnTransportButton);
+        return (other, WaitFor<TransportTopWindow>());
+    }
+
+    [Fact]
+    public void HandOverCodeMovesTheAccountToANewDevice()
+    {
+        var a = boot.Player;
+        var (_, top) = OpenTransport();
+        Tap(top.OnOutputButton);
+        Tap(WaitFor<TransportOutputCheckWindow>().OnOutputButton);
+        var result = WaitFor<TransportOutputResultWindow>();
+        string id = TextOf(result, "m_UserIdText"), code = TextOf(result, "m_SerialCodeText");
+        Assert.Equal(a.DisplayId, id);
+        Assert.False(string.IsNullOrEmpty(code));
+
+        // A new device: a fresh install signs up as a new player, then enters A's id and code.
+        boot.Start(Path.Combine(boot.Data, "device2"));
+        var b = boot.Player;
+        Assert.NotEqual(a.UserId, b.UserId);
+        (_, top) = OpenTransport();
+        Tap(top.OnInputButton);
+        var input = WaitFor<TransportInputWindow>();
+        ((UnityEngine.UI.InputField)Get(input, "m_IndexInputField")).text = id;
+        ((UnityEngine.UI.InputField)Get(input, "m_CodeInputField")).text = code;
+        Tap(input.OnInputButton);
+        var check = WaitFor<TransportInputCheckWindow>();
+        Assert.Contains(a.UserName, TextOf(check, "m_PlayerInfoText"));
+        Tap(check.OnDecideButton);
+        Tap(WaitFor<TransportInputResultWindow>().OnTitleButton);
+        Assert.Equal(id, Profile.m_UserDisplayID);
+
+        // Back at the title, this device signs in as A.
+        Assert.True(Host.Run(boot.Server.HostName, boot.Resources, Path.Combine(boot.Data, "device2"), 20000), "the sign-in after the hand-over did not reach the first board turn");
+        Assert.Equal(a, boot.Player);
+        Assert.Equal(a.UserId, Profile.m_UserID);
+        Assert.Null(b.Uiid);
     }
 
     [Fact]

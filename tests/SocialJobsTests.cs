@@ -2,6 +2,7 @@
 // from the running game (after the start reached the first board turn) through the menu's own handlers and the dialogs'
 // own buttons, against the server stand-in. A second player is made through the server's own user/entry handler.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Example;
@@ -20,6 +21,11 @@ public sealed class SocialJobsBoot : IDisposable
         Server = GameServer.Server.Start(0, resources, data);
         Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the start did not reach the first board turn");
         Me = Server.Players.All.Single();
+        // The player comes back having finished the tutorial (its end is recorded on the server): a second start signs in.
+        Me.TutorialEnd = 1;
+        Engine.Reset();
+        Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the second start did not reach the first board turn");
+        Assert.True(UserDataManager.Instance.Profile.m_TutorialEnd);
     }
 
     static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
@@ -76,6 +82,7 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
     }
     void As(GameServer.Player p, string path, GameServer.Player friend) => As(p.Uiid, path, $"\"friend_user_id\":\"{friend.UserId}\"");
 
+    static FriendWishButton WishButton() => Cells().Single().GetComponentInChildren<FriendWishButton>();
     static FriendItem[] Cells() => UnityEngine.Object.FindObjectsOfType(typeof(FriendItem)).Cast<FriendItem>().ToArray();
 
     // ---- J23 Friends ----
@@ -93,5 +100,63 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         Run(10);
         Cells().Single().OnApproveButton();
         Until(() => Me.Friends.Contains(bob.UserId) && bob.Friends.Contains(Me.UserId), "the request was not accepted");
+
+        // Ask Bob for dice on the friend tab; Bob grants the wish.
+        window.OnTabButton((int)FriendWindowFullDialog.TabType.Friend);
+        Run(10);
+        WishButton().OnClickButton();
+        Yes();
+        Until(() => Me.Wish.GetValueOrDefault(bob.UserId) == GameServer.Api.WishSend, "the wish was not sent");
+        As(bob, "friend/wish/accept", Me);
+
+        // Reopen the list: the wish is granted. With full moves the game refuses the dice and asks nothing of the server.
+        window.OnCloseButton();
+        Run(30);
+        Find<MenuGlobal>().OnFriendButton();
+        window = WaitFor<FriendWindowFullDialog>();
+        Assert.True(Profile.NumMoveIsOverMax());
+        WishButton().OnClickButton();
+        WaitFor<MenuDialogDecide>().OnClickButtonOK();
+        Assert.Equal(GameServer.Api.WishGift, Me.Wish[bob.UserId]);
+
+        // Bob's profile from his row: remove him (confirmed).
+        Cells().Single().OnItemButton();
+        var profile = WaitFor<ProfileWindow>();
+        profile.GetComponentInChildren<ProfileStatusDisplay>().OnClickButton();
+        Yes();
+        Until(() => !Me.Friends.Contains(bob.UserId) && !bob.Friends.Contains(Me.UserId), "Bob was not removed");
+        profile.OnCloseButton();
+
+        // Search Bob by his ID and send him a request from his profile; then cancel it on the request tab.
+        window.OnTabButton((int)FriendWindowFullDialog.TabType.Search);
+        Run(10);
+        var search = window.GetComponentInChildren<FriendSearchTabParts>();
+        search.GetComponentInChildren<UnityEngine.UI.Text>().text = bob.DisplayId;
+        search.OnSendButton();
+        profile = WaitFor<ProfileWindow>();
+        profile.GetComponentInChildren<ProfileStatusDisplay>().OnClickButton();
+        Until(() => bob.RequestsIn.Contains(Me.UserId), "the request was not sent");
+        WaitFor<MenuDialogDecide>().OnClickButtonOK();
+        profile.OnCloseButton();
+        window.OnTabButton((int)FriendWindowFullDialog.TabType.Request);
+        Run(10);
+        Cells().Single().OnCancelButton();
+        Yes();
+        Until(() => !bob.RequestsIn.Contains(Me.UserId) && Me.RequestsOut.Count == 0, "the request was not cancelled");
+
+        // Bob asks again: refuse him on the approval tab.
+        As(bob, "friend/request", Me);
+        window.OnTabButton((int)FriendWindowFullDialog.TabType.Friend);
+        window.OnCloseButton();
+        Run(30);
+        Find<MenuGlobal>().OnFriendButton();
+        window = WaitFor<FriendWindowFullDialog>();
+        window.OnTabButton((int)FriendWindowFullDialog.TabType.Approve);
+        Run(10);
+        Cells().Single().OnDenyButton();
+        Yes();
+        Until(() => Me.RequestsIn.Count == 0 && bob.RequestsOut.Count == 0 && Me.Friends.Count == 0, "the request was not refused");
+        window.OnCloseButton();
+        Run(30);
     }
 }

@@ -87,9 +87,14 @@ public static partial class Api
         {
             var d = Find(c);
             if (d == null) return new Fail(InvalidRequest);
-            int map = c.Int("map_id");
-            (d.world_id, d.reversal, d.position_x, d.position_y) = (c.Int("world_id"), c.Int("reversal"), map / 1000, map % 1000);
-            if (c.Ints("site") is { Length: > 0 } site) d.region = site[0];
+            int map = c.Int("map_id"), world = c.Int("world_id");
+            // The squares not yet owned are bought with apples at their rank's price (master_fieldrank), as the client reckons the cost.
+            var buy = c.Ints("site").Where(m => !c.P.Fields.Contains(m)).ToList();
+            int price = buy.Sum(m => c.Master.Land(world, m) is JsonElement l && c.Master.Row("master_fieldrank", Master.I(l, "FieldRank"), "Rank") is JsonElement r ? Master.I(r, "Price") : 0);
+            if (!Pay(c.P, 2, price)) return new Fail(InvalidRequest);
+            c.P.Fields.AddRange(buy);
+            (d.world_id, d.reversal, d.position_x, d.position_y) = (world, c.Int("reversal"), map / 1000, map % 1000);
+            d.region = c.Master.Land(world, map) is JsonElement land ? Master.I(land, "Region") : 0;
             return new { User_info = c.P.Info() };
         }
 

@@ -12,22 +12,31 @@ public sealed class Master
 
     public Master(string dir) => Dir = dir;
 
-    /// <summary>The rows (`DataList`) of master table `name`, or none.</summary>
-    public List<JsonElement> Rows(string name)
+    /// <summary>The rows (`DataList`, or another list of the file) of master table `name`, or none.</summary>
+    public List<JsonElement> Rows(string name, string listName = "DataList")
     {
         lock (tables)
         {
-            if (tables.TryGetValue(name, out var rows)) return rows;
+            if (tables.TryGetValue(name + "/" + listName, out var rows)) return rows;
             rows = new List<JsonElement>();
             string file = Dir == null ? null : Path.Combine(Dir, name + ".json");
             if (file != null && File.Exists(file))
             {
                 using var doc = JsonDocument.Parse(File.ReadAllText(file));
-                if (doc.RootElement.TryGetProperty("DataList", out var list) && list.ValueKind == JsonValueKind.Array)
+                if (doc.RootElement.TryGetProperty(listName, out var list) && list.ValueKind == JsonValueKind.Array)
                     rows.AddRange(list.EnumerateArray().Select(e => e.Clone()));
             }
-            return tables[name] = rows;
+            return tables[name + "/" + listName] = rows;
         }
+    }
+
+    /// <summary>The land square (a `FieldDatas` row) at map id x * 1000 + y of the map that master_world names for the world.</summary>
+    public JsonElement? Land(int world, int mapId)
+    {
+        string map = Row("master_world", world) is JsonElement w ? S(w, "GridFileName") : "";
+        foreach (var r in Rows(map, "FieldDatas"))
+            if (r.TryGetProperty("pos", out var pos) && I(pos, "x") * 1000 + I(pos, "y") == mapId) return r;
+        return null;
     }
 
     /// <summary>The row of table `name` whose `key` field equals `id`.</summary>

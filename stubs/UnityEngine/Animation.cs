@@ -30,7 +30,11 @@ namespace UnityEngine
 	[Serializable]
 	public class AnimationCurve { }
 
-	public class RuntimeAnimatorController : Object { }
+	// The controller asset: the stand-in keeps only the state each layer starts in (its default state, e.g. "Idle").
+	public class RuntimeAnimatorController : Object
+	{
+		public string defaultState;
+	}
 
 	public class AnimatorControllerParameter
 	{
@@ -43,8 +47,9 @@ namespace UnityEngine
 		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 	}
 
-	// No controller is read and nothing plays: the current state is the one last given to Play (none before that),
-	// it is always at its end (normalizedTime 1), and there is never a transition. Parameters are held.
+	// No controller is read and nothing plays: the current state is the one last given to Play (before that, the
+	// controller's default state), it is always at its end (normalizedTime 1), and there is never a transition; a
+	// trigger's state has thus played out at once and the layer is back where it was. Parameters are held.
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
@@ -78,6 +83,8 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
+			if (m_FullPathHash == 0 && m_ShortNameHash == 0 && runtimeAnimatorController != null && runtimeAnimatorController.defaultState != null)
+				Play(runtimeAnimatorController.defaultState, layerIndex);
 			return new AnimatorStateInfo { fullPathHash = m_FullPathHash, shortNameHash = m_ShortNameHash, normalizedTime = 1f };
 		}
 

@@ -106,7 +106,9 @@ namespace UnityEngine
         internal static GameObject Blank(Type[] types, string name, bool asset)
         {
             var go = new GameObject(name) { asset = true };
-            foreach (var t in types) { var c = go.AddComponent(t); if (!(c is Transform)) Fill(c, go, BlankDepth); }
+            // The components RequireComponent adds are filled too, as the prefab would have set theirs (a ScrollRect's content).
+            foreach (var t in types) go.AddComponent(t);
+            foreach (var c in go.components.ToList()) if (!(c is Transform)) Fill(c, go, BlankDepth);
             go.asset = asset;
             go.ActivationChanged(false, go.activeInHierarchy);
             return go;
@@ -126,14 +128,16 @@ namespace UnityEngine
                         child.transform.SetParent(owner.transform, false);
                         if (ft == typeof(GameObject)) { f.SetValue(c, child); continue; }
                         var k = child.AddComponent(ft);
-                        if (!(k is Transform)) Fill(k, child, depth - 1);
+                        foreach (var x in child.components.ToList()) if (!(x is Transform)) Fill(x, child, depth - 1);
                         f.SetValue(c, k);
                     }
                     // Unity's serializer never leaves a serialized array or list null: a prefab that sets none holds an empty one.
                     else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
-                    // Unity's serializer always gives a [Serializable] class field (a UnityEvent, a settings class) an instance.
-                    else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
+                    // Unity's serializer always gives a [Serializable] class field (a UnityEvent, a settings class) an instance,
+                    // whose own references the prefab sets as well.
+                    else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                    { var v = Activator.CreateInstance(ft); Fill(v, owner, depth - 1); f.SetValue(c, v); }
                 }
         }
 

@@ -330,6 +330,7 @@ namespace UnityEngine
 		bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
 	}
 
+	[Serializable]
 	public class RectOffset
 	{
 		public int left, right, top, bottom;

@@ -99,6 +99,7 @@ namespace UnityEngine
             if (types.TryGetValue(name, out var t)) return t;
             try { System.Reflection.Assembly.Load("Assembly-CSharp"); } catch (IOException) { } // the game's scripts, as Unity's player loads them
             var all = AppDomain.CurrentDomain.GetAssemblies().OrderBy(a => a.GetName().Name.StartsWith("System") ? 1 : 0).SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException x) { return x.Types.Where(y => y != null).ToArray(); } });
+            all = all.Where(x => typeof(Object).IsAssignableFrom(x));   // assets and components only (a test host loads other "Image" classes)
             t = all.FirstOrDefault(x => x.FullName == name) ?? all.FirstOrDefault(x => x.Name == name && !x.IsGenericTypeDefinition);
             if (t != null) types[name] = t;
             return t;
