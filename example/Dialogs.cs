@@ -142,6 +142,8 @@ namespace Example
         // Per-dialog fix-ups: the serialized references a dialog's prefab would set that a blank placeholder lacks.
         static readonly Dictionary<MenuDialogId, Action<GameObject>> DialogFixUps = new Dictionary<MenuDialogId, Action<GameObject>>
         {
+            // The deco strengthening window's material list cell.
+            { MenuDialogId.DecoPartsStrength, go => Set(go.GetComponentInChildren<DecoPartsScroll>(true), "m_CellPrefab", Prefab("DecoPartsItem", typeof(DecoPartsItem))) },
             // The steps left, drawn with the digit sprites "Num01_00".."Num01_09".
             { MenuDialogId.LeftStep, go => { foreach (var s in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Num01_0", 10); } },
             // The dress-up window and the outfit shop: the preview, two banner slots, the part lists' cell; the shop's
@@ -158,14 +160,43 @@ namespace Example
                     tab.SetActive(true);
                 } } },
             { MenuDialogId.CordeShopCart, CordeWindow },
+            { MenuDialogId.CordePurchaseCheck, go => { foreach (var icon in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) icon.spritesheet = Sheet("Icon_gold", "Icon_coin"); } },
+            // The global shop: its four tabs (recommended, convenience, gems, coins) and its item cell with the price icons.
+            { MenuDialogId.GameMoneyShopAll, go => {
+                var shop = go.GetComponent<GameMoneyShopAllWindow>();
+                foreach (var type in new[] { MenuDefs.ShopType.Recommend, MenuDefs.ShopType.Benriitem, MenuDefs.ShopType.Gem, MenuDefs.ShopType.Coin })
+                {
+                    var tab = Make("Tab" + type, ((GameObject)Get(shop, "m_TabRoot")).transform, typeof(GameMoneyCategoryTab));
+                    Set(tab.GetComponent<GameMoneyCategoryTab>(), "m_CategoryType", type);
+                    tab.SetActive(true);
+                }
+                var cell = Prefab("GameMoneyShopItem", typeof(GameMoneyShopItem));
+                foreach (var icon in cell.GetComponentsInChildren<FenreTec.ImageSelector>(true)) icon.spritesheet = Sheet("Icon_coin", "Icon_gold");
+                Set(go.GetComponentInChildren<GameMoneyShopScroll>(true), "m_CellPrefab", cell); } },
+            { MenuDialogId.BuyGlobalShopItemNotice, ShopNotice },
+            { MenuDialogId.BuyGlobalShopItemNoticeNonScale, go => { ShopNotice(go); Set(go.GetComponent<BuyGlobalShopItemNoticeWindow>(), "m_Numbercounter", null); } },   // one at a time: no count
+            // The gacha list: its banner cell and its ticket and friend point icons; the spend check's currency icons.
+            { MenuDialogId.GachaFull, go => {
+                Set(go.GetComponentInChildren<GachaItemScroll>(true), "m_CellPrefab", Prefab("GachaItem", typeof(GachaItem)));
+                foreach (var icon in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) icon.spritesheet = Sheet("Icon_ticket", "Icon_friendP"); } },
+            { MenuDialogId.GachaExpend, go => { foreach (var icon in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) icon.spritesheet = Sheet("Icon_coin", "Icon_ticket", "Icon_friendP"); } },
             // The friend list's row, and the profile's avatar.
             { MenuDialogId.FriendListFull, go => { var row = Prefab("FriendItem", typeof(FriendItem));
                 foreach (var s in row.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Button_yellowL", "Button_grayL", "Button_greenL", "Button_blueL");
                 Set(go.GetComponentInChildren<FriendScroll>(true), "m_CellPrefab", row); } },
+            // The mission list's rows (the list and the campaign list), and a New mark per MissionDefs.Category.
+            { MenuDialogId.Mission, go => { foreach (var list in go.GetComponentsInChildren<MissionScrollControler>(true)) Set(list, "m_CellPrefab", Prefab("MissionScrollItem", typeof(MissionScrollItem)));
+                Set(go.GetComponent<MissionScrollWindow>(), "m_NoticeMarks", Array.ConvertAll(Children(go, "NewMark", Enum.GetValues(typeof(MissionDefs.Category)).Length), m => m.AddComponent<UnityEngine.UI.Image>())); } },
             { MenuDialogId.Profile, go => { Set(go.GetComponent<ProfileWindow>(), "m_AvatarPrefab", Prefab("Avatar", typeof(AvatarCordeSelector), typeof(Animator)));
                 foreach (var s in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Icon_friendOn", "Icon_frendOff"); } },
             // The board item shop's item cell.
             { MenuDialogId.BoardItemShop, go => Set(go.GetComponentInChildren<BoardShopScroll>(true), "m_CellPrefab", Prefab("BoardShopItem", typeof(BoardShopItem))) },
+            // The item window's cell: two item views side by side.
+            { MenuDialogId.ItemUse, go => { var cell = Prefab("UseItemTableData", typeof(UseItemTableData));
+                var views = new UseItemTableView[2];
+                for (int i = 0; i < 2; i++) { var v = Make("UseItemTableView" + i, cell.transform, typeof(UseItemTableView)); v.SetActive(true); views[i] = v.GetComponent<UseItemTableView>(); }
+                Set(cell.GetComponent<UseItemTableData>(), "m_DataDisplayList", views);
+                Set(go.GetComponentInChildren<UseItemScroll>(true), "m_CellPrefab", cell); } },
             // The map select's world cell, with the worlds' pictures "Mapsel_<world>".
             { MenuDialogId.MapSelect, go => { var cell = Prefab("MapSelectItem", typeof(MapSelectItem));
                 foreach (var s in cell.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Mapsel_1", "Mapsel_2", "Mapsel_3");
@@ -175,7 +206,25 @@ namespace Example
             // The city arrival: the player's avatar, and the station's building by route level (four sizes).
             { MenuDialogId.CityArrivalEffect, go => { Set(go.GetComponent<ArrivalEffectWindow>(), "m_AvatarPrefab", Prefab("Avatar", typeof(AvatarCordeSelector), typeof(Animator)));
                 Set(go.GetComponent<ArrivalEffectWindow>(), "m_BuildingPrefabList", new[] { Prefab("Building0"), Prefab("Building1"), Prefab("Building2"), Prefab("Building3") }); } },
+            // The lucky draw's five cards, their faces "Card_00".."Card_13".
+            { MenuDialogId.LuckeyEvent, go => { var cards = new LuckeyCard[5];
+                for (int i = 0; i < cards.Length; i++)
+                {
+                    var card = Engine.CreateBlank(typeof(LuckeyCard), "Card" + i);
+                    card.transform.SetParent(go.transform, false);
+                    card.GetComponentInChildren<FenreTec.ImageSelector>(true).spritesheet = Sheet("Card_0", 10);
+                    cards[i] = card.GetComponent<LuckeyCard>();
+                }
+                Set(go.GetComponent<LuckeyEventWindow>(), "m_CardList", cards); } },
+            // The red and blue slots.
+            { MenuDialogId.RedSlot, go => Slot(go, SlotWindow.SlotType.Red) },
+            { MenuDialogId.BlueSlot, go => Slot(go, SlotWindow.SlotType.Blue) },
             { MenuDialogId.CityArrivalMultiEffect, go => Set(go.GetComponent<ArrivalEffectMultiWindow>(), "m_AvatarPrefab", Prefab("Avatar", typeof(AvatarCordeSelector), typeof(Animator))) },
+            // The login bonus sheet: its tap receiver, and its day cells, built by the window's own CreateItemList.
+            { MenuDialogId.LoginBonus, go => { var sheet = go.GetComponent<LoginBonusWindow>();
+                Set(sheet, "m_InputReceiverPrefab", Prefab("InputReceiver", typeof(InputReceiver)));
+                Set(sheet, "m_RewardItemPrefab", Prefab("LoginBonusItem", typeof(LoginBonusItem)));
+                sheet.CreateItemList(); } },
         };
 
         /// <summary>The outfit windows' shared parts: the preview's avatar and its wear set icons (lit "Num_corde0<n>a" when
@@ -193,6 +242,39 @@ namespace Example
             foreach (var icon in cell.GetComponentsInChildren<FenreTec.ImageSelector>(true)) icon.spritesheet = Sheet("Icon_gold", "Icon_coin");   // the price's currency
             foreach (var list in go.GetComponentsInChildren<CordeItemScroll>(true)) Set(list, "m_CellPrefab", cell);
             foreach (var list in go.GetComponentsInChildren<CordeItemScrollVertical>(true)) Set(list, "m_CellPrefab", cell);
+        }
+
+        /// <summary>A slot of this colour: the tap receiver it makes, and the note shown with a slot item (its root and text).</summary>
+        static void Slot(GameObject go, SlotWindow.SlotType type)
+        {
+            var slot = go.GetComponent<SlotWindow>();
+            Set(slot, "m_SlotType", type);
+            Set(slot, "m_InputReceiverPrefab", Prefab("InputReceiver", typeof(InputReceiver)));
+            var note = Get(slot, "m_ItemDescriptionParam");
+            var root = Children(go, "ItemDescription", 1)[0];
+            Set(note, "Root", root);
+            Set(note, "Message", root.AddComponent<UnityEngine.UI.Text>());
+            // The reel fills its cells through its item control, inside a scroll view.
+            var reel = ((Component)Get(slot, "m_ReelScroll")).gameObject;
+            reel.AddComponent<InifiniteScrollItemCtrl>();
+            reel.transform.parent.gameObject.AddComponent<UnityEngine.UI.ScrollRect>();
+        }
+
+        /// <summary>The global shop's purchase check: the price's currency icon.</summary>
+        static void ShopNotice(GameObject go)
+        {
+            foreach (var icon in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) icon.spritesheet = Sheet("Icon_gold", "Icon_coin");
+        }
+
+        /// <summary>The gacha draw MenuDialogManager.CreateGachaScene makes (its m_GachaPrefab): a MenuGachaAct, whose own
+        /// prefab is the draw's GachaPhaseParts.</summary>
+        static GameObject GachaScene()
+        {
+            var act = Prefab("GachaScene", typeof(MenuGachaAct));
+            var phase = Prefab("GachaPhase", typeof(GachaPhaseParts));
+            foreach (var s in phase.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet();   // the machine's art: none
+            Set(act.GetComponent<MenuGachaAct>(), "m_GachaPrfefab", phase);
+            return act;
         }
 
         /// <summary>A sprite sheet of blank sprites with these names.</summary>

@@ -1047,7 +1047,8 @@ public class FieldMapController : App.SingletonMonoBehaviour<FieldMapController>
 	{
 		int[] site = GetDecoSite(data.MasterData, pos, flip);
 		bool isPlaced = data.World != 0;
-		bool isSamePos = isPlaced && data.Position.x == pos.x && data.Position.y == pos.y;
+		// deco/reverse sends no squares, so a flip that changes them (a part that is not square) goes as a movement.
+		bool isSameSite = isPlaced && data.Position.x == pos.x && data.Position.y == pos.y && (data.Invert == flip || data.MasterData.SizeX == data.MasterData.SizeY);
 		bool success = true;
 
 		if (!isPlaced)
@@ -1056,7 +1057,7 @@ public class FieldMapController : App.SingletonMonoBehaviour<FieldMapController>
 			yield return StartCoroutine(WaitRequest(request));
 			success = IsSuccess(request.response);
 		}
-		else if (!isSamePos)
+		else if (!isSameSite)
 		{
 			NetworkRequestDecoMove request = new NetworkRequestDecoMove(m_World, data.UniqueId, flip ? 1 : 0, pos, site);
 			yield return StartCoroutine(WaitRequest(request));

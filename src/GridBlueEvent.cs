@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// グリッドブルーイベントクラス.
-/// The blue slot's reel comes from the master blue roulette data (SlotWindow reads it by SlotId),
-/// so no server request is made here.
+/// The blue slot's reel and hit come from the server, as on the red tile, since the coins won must
+/// be on the server's record when the turn end hands the coins back.
 /// </summary>
 public class GridBlueEvent : GridEvent
 {
@@ -30,6 +30,9 @@ public class GridBlueEvent : GridEvent
 
 		bool isNowDisp = true;
 
+		int mapId = GridData.pos.x * 1000 + GridData.pos.y;
+		int reqId = App.SingletonMonoBehaviour<NetworkManager>.Instance.Request(new NetworkRequestRoulette(App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_PlayWorld, mapId));
+
 		float timer = 0.4f;
 		while (timer > 0.0f)
 		{
@@ -39,6 +42,21 @@ public class GridBlueEvent : GridEvent
 
 		SlotWindowParam customParam = new SlotWindowParam();
 		customParam.SlotId = GridData.eventParamId;
+
+		if (reqId != 0)
+		{
+			while (!App.SingletonMonoBehaviour<NetworkManager>.Instance.RequestIsDone(reqId))
+			{
+				yield return null;
+			}
+			NetworkRequestRoulette request = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(reqId) as NetworkRequestRoulette;
+			if (request != null && request.response.result_code == 0)
+			{
+				customParam.ReelInfo = request.response.reel_info;
+				customParam.HitKey = request.response.hit_key;
+			}
+			App.SingletonMonoBehaviour<NetworkManager>.Instance.Destroy(reqId);
+		}
 
 		DialogParameter.OpenParameter openParam = new DialogParameter.OpenParameter(
 			string.Empty,

@@ -26,13 +26,13 @@ using UnityEngine;
         public 	LoginBonusPickups[] Pickup;			// ピックアップ
     }
 
-	[System.Serializable]
 	/// <summary>LoginBonusInfo.is_loop の値</summary>
 	public static class IsLoop {
 		public const int End = 0;		// 一周で終わり
 		public const int Repeat = 1;	// 一周後も続ける
 	}
 
+	[System.Serializable]
 	public class LoginBonusInfo {
 		public	int 	login_bonus_id;			// ログインボーナスID
         public	int 	sort;					// 優先順位

@@ -1,6 +1,6 @@
 // Board extras (J09-J14): shops on squares, map change, check points, board items, Lilizabeth, friends on the board.
-// One player, booted once: a new player signs up, then signs in again with worlds 2 (market island: item shop, check
-// points, recycle shop, map change square) and 3 (Lilizabeth's island) opened on its record.
+// One player, booted once: a new player signs up, then signs in again with the tutorial done and worlds 2 (market
+// island: item shop, check points, recycle shop, map change square) and 3 (Lilizabeth's island) opened on its record.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,8 +24,21 @@ public sealed class BoardExtrasBoot : IDisposable
         Server.Log = line => { lock (Paths) Paths.Add(line); };
         Assert.True(Host.Run(Server.HostName, resources, Data, 20000), "the first start did not reach the first board turn");
         P.Worlds.AddRange(new[] { 2, 3 });
+        P.TutorialEnd = 1;
+        P.CheckPointId = 201;                                   // the receiving check point of world 2 is open
+        foreach (var die in new[] { 100011, 100012 }) P.Items[die] = 20;   // fixed dice (1, 2): the player walks where it means to
         Engine.Reset();
         Assert.True(Host.Run(Server.HostName, resources, Data, 20000), "the second start did not reach the first board turn");
+        BoardExtrasJobsTests.FooterIcons();
+        // The day's login bonus sheet, if it shows: a tap closes it.
+        LoginBonusWindow sheet = null;
+        if (Engine.RunUntil(() => (sheet = UnityEngine.Object.FindObjectOfType<LoginBonusWindow>()) != null, 300))
+        {
+            var receiver = (InputReceiver)BoardExtrasJobsTests.Get(sheet, "m_InputReceiver");
+            Assert.True(Engine.RunUntil(() => BoardExtrasJobsTests.Get(receiver, "m_EndTouchAction") != null, 600), "the login bonus did not wait for a tap");
+            receiver.OnPointerUp(null);
+        }
+        Assert.True(Engine.RunUntil(() => Host.AtFirstTurn && !MenuDialogManager.Instance.IsOpen, 3000), "the first turn did not settle");
     }
 
     static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
@@ -57,7 +70,7 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.Equal(MasterData.GridType.Itemshop, FieldMapController.Instance.GetGrid(100, 100).Data.type);
         Assert.Equal(100100, Pos(GameSugorokuPartController.Instance.PlayerPosition));
 
-        Tap(100, 101);
+        Tap(100, 103);
         PickWorld(1);
         Assert.Equal(1, User.Profile.m_PlayWorld);
         Assert.Equal(1, boot.P.World);
@@ -82,6 +95,55 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         shop.OnCloseButton();
     }
 
+    // J11: stopping on the receiving check point (201) -> GridCheckPointEvent.Execute -> checkpoint/receiveinformation ->
+    // CheckPointReceiveWindow: its crystals are added and the delivering point (202) opens; stopping there ->
+    // checkpoint/deliveryinformation -> CheckPointDeliveryWindow.OnExecuteButton -> YesNo -> checkpoint/delivery: the
+    // crystals are handed over.
+    [Fact]
+    public void J11_CheckPoints()
+    {
+        ToWorld(2);
+        Home();
+        int crystals = Crystals(400001), delivered = boot.P.CheckPointSolo;
+        Move(1, 101, 100);
+        Shown<CheckPointReceiveWindow>().OnCloseButton();
+        EndTurn();
+        Assert.Equal(crystals + 5, Crystals(400001));
+        Assert.Equal(crystals + 5, boot.P.Crystals[400001]);
+        Assert.Equal(202, User.Profile.GetNowCheckPointNumber());
+
+        Move(1, 102, 100);
+        var delivery = Shown<CheckPointDeliveryWindow>();
+        int n = ((NumberCounter)Get(delivery, "m_NumberCounter")).Number;
+        Assert.True(n > 0);
+        delivery.OnExecuteButton();
+        Shown<MenuDialogTwoButtons>().OnClickYes();
+        Shown<MenuDialogDecide>().OnClickButtonOK();
+        EndTurn();
+        Assert.Equal(crystals + 5 - n, boot.P.Crystals[400001]);
+        Assert.Equal(crystals + 5 - n, Crystals(400001));
+        Assert.Equal(delivered + n, boot.P.CheckPointSolo);
+        Assert.Equal(201, User.Profile.GetNowCheckPointNumber());
+        Home();
+    }
+
+    // J12: the item button -> ItemUseWindow (dice tab) -> the fixed die's cell -> YesNo -> boarditem/use ->
+    // BoardItemManager.SetUseItem: the die shows the item's number and the piece stops that many squares on.
+    [Fact]
+    public void J12_UseFixedDie()
+    {
+        ToWorld(2);
+        Home();
+        int held = Held(100011), server = boot.P.Items[100011];
+        Move(1, 100, 101);
+        Assert.Equal(new[] { 1 }, User.GetDiceValues());
+        Assert.Equal(held - 1, Held(100011));
+        Assert.Equal(server - 1, boot.P.Items[100011]);
+        EndTurn();
+        Assert.Equal(100101, boot.P.Positions[2]);
+        Home();
+    }
+
     // ---- helpers ----
 
     /// <summary>Runs frames until done (true) or the frames ran out.</summary>
@@ -89,6 +151,7 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Step(); }
     static int Pos(App.Vector2i p) => p.x * 1000 + p.y;
     static int Held(int item) => User.Items.GetBoardItem(item)?.Num ?? 0;
+    static int Crystals(int crystal) => User.Items.GetCrystalData(crystal)?.Num ?? 0;
 
     /// <summary>The shown dialog of class T, once it has finished opening (a player taps what is on screen).</summary>
     static T Shown<T>() where T : MenuDialogBase
@@ -103,8 +166,65 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     static void Tap(int x, int y)
     {
         var panel = FieldMapController.Instance.GetGrid(x, y);
-        Console.WriteLine("DEBUG tap " + panel + " event " + panel?.gridEvent + " tutorial " + TutorialManager.Instance.IsNowEnableTutorial() + " state " + GameSugorokuPartController.Instance.state + " handlers " + string.Join(",", GameObjectUtil.FindGameObjectWithTag("GameManager", "GameSceneController").GetComponents<MonoBehaviour>().Where(m => m is ISugorokuSelectGridHandler).Select(m => m.GetType().Name + ":" + m.enabled)));
+        //Console.WriteLine("DEBUG tap " + panel + " event " + panel?.gridEvent + " tutorial " + TutorialManager.Instance.IsNowEnableTutorial() + " state " + GameSugorokuPartController.Instance.state + " handlers " + string.Join(",", GameObjectUtil.FindGameObjectWithTag("GameManager", "GameSceneController").GetComponents<MonoBehaviour>().Where(m => m is ISugorokuSelectGridHandler).Select(m => m.GetType().Name + ":" + m.enabled)));
         GameObjectUtil.CallExecuteEventToFindGameObjectWithTag<ISugorokuSelectGridHandler>("GameManager", "GameSceneController", null, (r, e) => r.OnSelectGrid(panel, 0.1f));
+    }
+
+
+    /// <summary>Uses board item `item` from the item window (OnUseItemButton -> its cell -> Yes).</summary>
+    static void UseItem(int item)
+    {
+        UnityEngine.Object.FindObjectOfType<BoardPhaseParts>().OnUseItemButton();
+        var window = Shown<ItemUseWindow>();
+        window.GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == item).OnButtonClick();
+        Shown<MenuDialogTwoButtons>().OnClickYes();
+        Assert.True(Run(() => !window.gameObject.activeInHierarchy && BoardItemManager.Instance.IsNowTurnItemUsed()), "the item was not used");
+        Frames(30);
+    }
+
+    /// <summary>The roll button held and let go.</summary>
+    static void Roll()
+    {
+        var parts = (BoardPhaseParts)Get(MenuManager.Instance.GetFooter<FooterController>().GamePhaseCtrl, "m_BoardPhase");
+        var button = (UnityEngine.UI.Button)Get(parts, "m_DiceRollButton");
+        Assert.True(Run(() => button.interactable && GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice && !GameSceneController.Instance.isTouch), "the dice could not be rolled");
+        parts.OnRollButtonPressStart();
+        Frames(10);
+        parts.OnRollButtonClick();
+    }
+
+    /// <summary>A turn with the fixed die of `steps` (board item 10001<steps>): the piece is sent to (x, y) and stops there.</summary>
+    static void Move(int steps, int x, int y)
+    {
+        UseItem(100010 + steps);
+        Roll();
+        Assert.True(Run(() => GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.SelectGrid && FieldMapController.Instance.GetGrid(x, y).childButton.isReserve), "the square was not offered");
+        Frames(20);
+        Tap(x, y);
+        Assert.True(Run(() => Pos(User.Board.MovedPosition) == x * 1000 + y && GameSugorokuPartController.Instance.state >= GameSugorokuPartController.State.PlayerMoveEnd), "the piece did not stop there");
+    }
+
+    /// <summary>Runs the turn to its end (the next wait for the dice), closing the item shop a stop opens.</summary>
+    static void EndTurn()
+    {
+        Assert.True(Run(() =>
+        {
+            var shop = UnityEngine.Object.FindObjectOfType<BoardShopWindow>();
+            if (shop != null && !GameSceneController.Instance.isTouch) shop.OnCloseButton();
+            return GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice;
+        }), "the turn did not end");
+        Frames(20);
+    }
+
+    /// <summary>Back to world 2's start, the item shop square (from the squares the tests leave the piece on).</summary>
+    static void Home()
+    {
+        switch (Pos(GameSugorokuPartController.Instance.PlayerPosition))
+        {
+            case 100101: case 101100: Move(1, 100, 100); EndTurn(); break;
+            case 102100: Move(2, 100, 100); EndTurn(); break;
+        }
+        Assert.Equal(100100, Pos(GameSugorokuPartController.Instance.PlayerPosition));
     }
 
     /// <summary>Goes to world w through the header's map button, as a player does.</summary>
@@ -124,9 +244,37 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Shown<MenuDialogTwoButtons>().OnClickYes();
         Assert.True(Run(() => GameSugorokuPartController.Instance != board && Host.AtFirstTurn, 20000), "world " + w + " was not reached");
         Assert.Equal(w, User.Profile.m_PlayWorld);
+        FooterIcons();
     }
 
-    static object Get(object target, string field)
+    /// <summary>What the GameScene's own objects hold and the host's blank scene lacks (to move into the host): the
+    /// footer's item icons draw from a sprite sheet (an empty one: no art), the squares' "you may stop here" marks come
+    /// from two effect prefabs (circle, square) and a reaction sprite, and item effects are made by an EffectManager.</summary>
+    internal static void FooterIcons()
+    {
+        foreach (var icon in MenuManager.Instance.GetFooter<FooterController>().GetComponentsInChildren<ItemIconDisplay>(true))
+            foreach (var s in icon.GetComponentsInChildren<FenreTec.ImageSelector>(true))
+                if (s.spritesheet == null) s.spritesheet = ScriptableObject.CreateInstance<FenreTec.Spritesheet>();
+        var button = (GridPanelButton)Get(FieldMapController.Instance, "m_PrefabGridButton");
+        var marks = (GameObject[])Get(button, "m_EffectPrefab");   // "you may stop here" marks
+        if (marks == null || marks.Length == 0)
+        {
+            marks = new[] { new GameObject("EF_circle"), new GameObject("EF_square") };
+            foreach (var m in marks) m.transform.SetParent(button.transform, false);
+            typeof(GridPanelButton).GetField("m_EffectPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(button, marks);
+            foreach (var b in FieldMapController.Instance.GetComponentsInChildren<GridPanelButton>(true))
+                typeof(GridPanelButton).GetField("m_EffectPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(b, marks);
+        }
+        foreach (var b in FieldMapController.Instance.GetComponentsInChildren<GridPanelButton>(true).Append(button))
+        {
+            var reaction = (GameObject)Get(b, "m_ReactionPrefab");
+            if (reaction != null && reaction.GetComponent<tk2dSprite>() == null)
+                reaction.AddComponent<tk2dSprite>().Collection = ((tk2dSprite)Get(b, "m_Sprite")).Collection;
+        }
+        if (EffectManager.Instance == null) new GameObject("EffectManager", typeof(EffectManager));
+    }
+
+    internal static object Get(object target, string field)
     {
         for (var t = target.GetType(); t != null; t = t.BaseType)
         {

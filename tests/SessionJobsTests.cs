@@ -13,6 +13,8 @@ public sealed class SessionBoot : IDisposable
     public readonly GameServer.Server Server;
     public readonly string Resources = Path.Combine(Example.Program.FindRepo(), "Resources");
     public readonly string Data = Path.Combine(Path.GetTempPath(), "sessionjobs-" + Guid.NewGuid().ToString("N"));
+    /// <summary>The folder of the device the game runs on now (its PlayerPrefs).</summary>
+    public string Device { get; private set; }
 
     public SessionBoot()
     {
@@ -26,6 +28,7 @@ public sealed class SessionBoot : IDisposable
     public void Start(string dataDir)
     {
         Engine.Reset();
+        Device = dataDir;
         Assert.True(Host.Run(Server.HostName, Resources, dataDir, 20000), "the start did not reach the first board turn");
     }
 
@@ -64,7 +67,17 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
         Run(1);
     }
 
+    // At the title (after the game went back to it): the player taps start and the game signs in up to the first board turn.
+    static void SignInAgain()
+    {
+        MenuTitle title = null;
+        Assert.True(Engine.RunUntil(() => (title = Find<MenuTitle>()) != null && (bool)Get(title, "IsUpdate"), 3000), "the title did not come up");
+        title.OnPushStart();
+        Assert.True(Engine.RunUntil(() => Host.AtFirstTurn, 20000), "the sign-in did not reach the first board turn");
+    }
+
     static object Get(object o, string field) => o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o);
+    static void Set(object o, string field, object value) => o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(o, value);
     static string TextOf(object o, string field) => ((UnityEngine.UI.Text)Get(o, field)).text;
 
     // The Other menu's hand-over page, from the board's global menu.
@@ -79,6 +92,8 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
     [Fact]
     public void HandOverCodeMovesTheAccountToANewDevice()
     {
+        // Player A on its own device (a new player), then a second device.
+        boot.Start(Path.Combine(boot.Data, "deviceA"));
         var a = boot.Player;
         var (_, top) = OpenTransport();
         Tap(top.OnOutputButton);
@@ -88,8 +103,8 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
         Assert.Equal(a.DisplayId, id);
         Assert.False(string.IsNullOrEmpty(code));
 
-        // A new device: a fresh install signs up as a new player, then enters A's id and code.
-        boot.Start(Path.Combine(boot.Data, "device2"));
+        // The new device: a fresh install signs up as a new player, then enters A's id and code.
+        boot.Start(Path.Combine(boot.Data, "deviceB"));
         var b = boot.Player;
         Assert.NotEqual(a.UserId, b.UserId);
         (_, top) = OpenTransport();
@@ -105,10 +120,75 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
         Assert.Equal(id, Profile.m_UserDisplayID);
 
         // Back at the title, this device signs in as A.
-        Assert.True(Host.Run(boot.Server.HostName, boot.Resources, Path.Combine(boot.Data, "device2"), 20000), "the sign-in after the hand-over did not reach the first board turn");
+        SignInAgain();
         Assert.Equal(a, boot.Player);
         Assert.Equal(a.UserId, Profile.m_UserID);
         Assert.Null(b.Uiid);
+    }
+
+    [Fact]
+    public void DailyLoginBonusIsShownAndGrantedOnceADay()
+    {
+        // A player past the tutorial starts the game again on a day the bonus is not yet taken.
+        var p = boot.Player;
+        p.TutorialEnd = 1;
+        p.LoginBonusDate = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
+        int presents = p.Presents.Count, day = p.LoginBonusDays % 7 + 1;
+        boot.Start(boot.Device);   // the board's turn goes on to the dice while the bonus flow runs
+        var sheet = WaitFor<LoginBonusWindow>();
+        Assert.Equal(day, ((LoginBonusWindow.OpenParameter)Get(sheet, "m_CustomParam")).LoginDayNum);
+        var receiver = (InputReceiver)Get(sheet, "m_InputReceiver");
+        Assert.True(Engine.RunUntil(() => Get(receiver, "m_EndTouchAction") != null, 300), "the sheet did not wait for a tap");
+        receiver.OnPointerUp(null);
+        Assert.True(Engine.RunUntil(() => Host.AtFirstTurn, 3000), "the turn did not go on after the bonus");
+        Assert.False(Profile.m_IsLoginBonus);
+        Assert.Equal(day, p.LoginBonusDays);
+        var gift = Assert.Single(p.Presents.Skip(presents));
+        Assert.Equal((1, 100 * day), (gift.category, gift.count));
+
+        // The same day again: no sheet, nothing more.
+        boot.Start(boot.Device);
+        Run(300);
+        Assert.Null(Shown<LoginBonusWindow>());
+        Assert.Equal(presents + 1, p.Presents.Count);
+    }
+
+    [Fact]
+    public void TutorialTalksThenWaitsForTheDiceAndEndsOnTheServer()
+    {
+        // A new player on a new device: the tutorial starts with the first turn.
+        boot.Start(Path.Combine(boot.Data, "tutorial"));
+        var p = boot.Player;
+        Assert.Equal(0, p.TutorialEnd);
+        var talk = TalkCharacterManager.Instance;
+        // The talk's canvas, which the GameScene's TalkCharacterManager would hold (to be set by the host).
+        if (((Array)Get(talk, "m_CanvasScalerList")).Length == 0)
+            Set(talk, "m_CanvasScalerList", new[] { new GameObject("CanvasUICharacter", typeof(Canvas), typeof(UnityEngine.UI.CanvasScaler)).GetComponent<UnityEngine.UI.CanvasScaler>() });
+        var receiver = (InputReceiver)Get(talk, "m_InputRecever");
+        Assert.True(Engine.RunUntil(() => talk.IsPlaying && Get(receiver, "m_EndTouchAction") != null, 600), "the tutorial's first message did not show");
+        receiver.OnPointerUp(null);
+
+        // The next step points at the dice; rolling them ends the tutorial.
+        Assert.True(Engine.RunUntil(() => TutorialManager.CheckTapTutorial(TutorialDefs.TapTiming.ShotDice), 300), "the tutorial did not wait for the dice");
+        Assert.Equal(1, Profile.m_TutorialID);
+        Tap(Find<BoardPhaseParts>().OnRollButtonClick);
+        Assert.True(Engine.RunUntil(() => p.TutorialEnd == 1, 600), "tutorial/end did not reach the server");
+        Assert.Equal(TutorialDefs.TutorialEndNo, Profile.m_TutorialID);
+        Assert.True(Engine.RunUntil(() => !TutorialManager.Instance.IsNowPlayTutorial(), 60), "the tutorial did not finish");
+        Assert.False(talk.HaveDummyDialog);
+    }
+
+    [Fact]
+    public void OpeningMovieIsWatchedThenTheGameGoesOn()
+    {
+        // MovieScene's objects: the movie menu (its player, picture and view as blank placeholders) and its step machine.
+        Engine.RegisterScene("MovieScene", () => Engine.CreateBlankInactive("Movie", typeof(MovieMenu), typeof(MovieMain)).SetActive(true));
+        MenuManager.Instance.NextMenu(MenuId.MovieScene);
+        Assert.True(Engine.RunUntil(() => MovieMenu.Instance != null && MovieMenu.Instance.IsMovieEnd(), 1200), "the movie did not play to its end");
+        Assert.Equal("MovieScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.True(Engine.RunUntil(() => Host.AtFirstTurn, 20000), "the game did not go on after the movie");
+        Assert.True(UserDataManager.Instance.IsMovieDisplayed);
+        Assert.Equal(1, PlayerPrefs.GetInt("movieDisplay", 0));
     }
 
     [Fact]

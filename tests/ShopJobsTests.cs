@@ -49,6 +49,7 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
     }
 
     static UserProfileData Profile => UserDataManager.Instance.Profile;
+    static object Field(object o, string name) => o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
     static int Part(CordeItem cell) => ((CordeItemData)typeof(CordeItem).GetField("m_ItemData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(cell)).Id;
     static void Tab(MonoBehaviour window, AvatarDefs.Parts part)
     {
@@ -118,5 +119,88 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
         Assert.Contains(6000003, owned);
         Assert.Contains(6000004, owned);
         Tap<CordeShopFullWindow>(w => w.OnAndroidBackButton());     // back to the board
+    }
+
+    // J20: the gacha button opens the gacha list (gacha/list); the player draws once for gems, confirms the spend, and the
+    // draw (gacha/play) gives a deco part.
+    [Fact]
+    public void DrawGacha()
+    {
+        int gems = Profile.m_Gem, decos = boot.Player.Decos.Count;
+        Find<MenuGlobal>().OnGachaButton();
+        var gacha = WaitFor<GachaFullWindow>();
+        gacha.GetComponentInChildren<GachaItem>(true).OnBuyButton(0);
+        Tap<GachaExpendWindow>(d => d.OnYesButton());
+        // The draw: the player taps the machine once it opens, skips the show, and closes the result.
+        GachaPhaseParts phase = null;
+        Assert.True(Engine.RunUntil(() => (phase = Find<GachaPhaseParts>()) != null && (bool)Field(phase, "m_CanTapBox"), 600), "the machine did not open");
+        phase.OnGachaMachineButtonClick();
+        Assert.True(Engine.RunUntil(() => (bool)Field(phase, "m_CanSkip"), 600));
+        phase.OnSkipAllButtonClick();
+        Tap<GachaSingleResultWindow>(d => d.OnOkButton());
+        Assert.True(Engine.RunUntil(() => Find<MenuGachaAct>() == null, 600), "the draw did not end");
+
+        Assert.Equal(gems - 5, Profile.m_Gem);
+        Assert.Equal(gems - 5, boot.Player.Gems + boot.Player.PaymentGems);
+        Assert.Equal(decos + 1, boot.Player.Decos.Count);
+    }
+
+    // The global shop from the menu's shop button (its own move on to the recommended packs falls within the button's
+    // half-second touch lock, so the shop top stays), then the shop top's coin or gem tile: the cell of shop item `id`
+    // once its lineup shows.
+    static GameMoneyShopItem ShopItem(MenuDefs.ShopType tab, int id)
+    {
+        Find<MenuGlobal>().OnShopButton();
+        var top = WaitFor<ShopTopWindow>();
+        if (tab == MenuDefs.ShopType.Coin) top.OnCoinButton(); else top.OnDiamondButton();
+        var shop = WaitFor<GameMoneyShopAllWindow>();
+        GameMoneyShopItem cell = null;
+        Assert.True(Engine.RunUntil(() => (cell = shop.GetComponentsInChildren<GameMoneyShopItem>(true)
+            .FirstOrDefault(c => ((GameMoneyShopItemData)Field(c, "m_ItemData"))?.MasterId == id)) != null, 600), "item " + id + " is not on the " + tab + " tab");
+        Run(30);
+        return cell;
+    }
+
+    // J21: the shop button opens the global shop; on the coin tab (gshop/list) the player buys a coin pack for gems
+    // (gshop/buy/coin), and the lineup is reloaded.
+    [Fact]
+    public void BuyCoinsInGlobalShop()
+    {
+        int coins = Profile.m_Coin, gems = Profile.m_Gem;
+        ShopItem(MenuDefs.ShopType.Coin, 2).OnClickButton();
+        Tap<BuyGlobalShopItemNoticeWindow>(d => d.OnYesButton());
+        Ok();
+        Run(60);
+        Assert.Equal((coins + 1000, gems - 10), (Profile.m_Coin, Profile.m_Gem));
+        Assert.Equal((coins + 1000, gems - 10), (boot.Player.Coins, boot.Player.Gems + boot.Player.PaymentGems));
+        Assert.Equal(1, boot.Player.Bought["gshop/2"]);
+        Tap<GameMoneyShopAllWindow>(w => w.OnCloseButton());
+    }
+
+    // J22: on the gem tab the player buys a gem pack with money. The payment SDK answers unpaid unless a test says
+    // otherwise; here it answers paid, and the server's payment check (/quick/sdk/check/quick/pay) still refuses: the
+    // gems stay as they were.
+    [Fact]
+    public void BuyGemsIsRefused()
+    {
+        int gems = Profile.m_Gem;
+        var paths = new System.Collections.Generic.List<string>();
+        boot.Server.Log = line => { lock (paths) paths.Add(line); };
+        ShopItem(MenuDefs.ShopType.Gem, 1).OnClickButton();
+        quicksdk.QuickSDK.PayNextOrder();
+        Tap<BuyGlobalShopItemNoticeWindow>(d => d.OnYesButton());
+        // Each refusal shows the network error notice, which the player closes; the game asks again up to ten times.
+        var shop = Find<GameMoneyShopAllWindow>();
+        for (int i = 0; (bool)Field(shop, "m_IsPurchasing"); i++)
+        {
+            Assert.True(i <= 10, "the purchase did not end");
+            if (Engine.RunUntil(() => Shown<MenuDialogDecide>() != null || !(bool)Field(shop, "m_IsPurchasing"), 1000)) { if (Shown<MenuDialogDecide>() != null) Ok(); }
+        }
+        boot.Server.Log = null;
+
+        lock (paths) Assert.Contains(paths, l => l.StartsWith("quick/sdk/check/quick/pay") && !l.EndsWith(" 0"));
+        Assert.Equal(gems, Profile.m_Gem);
+        Assert.Equal(gems, boot.Player.Gems + boot.Player.PaymentGems);
+        Tap<GameMoneyShopAllWindow>(w => w.OnCloseButton());
     }
 }

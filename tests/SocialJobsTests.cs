@@ -26,6 +26,15 @@ public sealed class SocialJobsBoot : IDisposable
         Engine.Reset();
         Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the second start did not reach the first board turn");
         Assert.True(UserDataManager.Instance.Profile.m_TutorialEnd);
+        // The start-of-session notices, answered as a player: the login bonus sheet waits for a tap.
+        int quiet = 0;
+        Assert.True(Engine.RunUntil(() =>
+        {
+            foreach (LoginBonusWindow sheet in UnityEngine.Object.FindObjectsOfType(typeof(LoginBonusWindow)))
+                foreach (var tap in sheet.GetComponentsInChildren<InputReceiver>()) tap.OnPointerUp(null);
+            quiet = MenuDialogManager.Instance.IsOpen ? 0 : quiet + 1;
+            return quiet > 60;
+        }, 3000), "the start-of-session notices did not end");
     }
 
     static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
@@ -64,6 +73,14 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
     /// <summary>Answers the yes/no dialog shown now with yes.</summary>
     static void Yes() => WaitFor<MenuDialogTwoButtons>().OnClickYes();
     static MenuDialogManager Dialogs => MenuDialogManager.Instance;
+    /// <summary>A tap, once the board's touch lock (half a second after the last tap) is off.</summary>
+    static void Tap(Action onClick)
+    {
+        Engine.RunUntil(() => !GameSceneController.Instance.isTouch, 100);
+        onClick();
+        Run(1);
+    }
+    static object Get(object o, string field) => o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o);
     static UserProfileData Profile => UserDataManager.Instance.Profile;
 
     /// <summary>Another player, made through the server's own user/entry handler.</summary>
@@ -82,6 +99,16 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
     }
     void As(GameServer.Player p, string path, GameServer.Player friend) => As(p.Uiid, path, $"\"friend_user_id\":\"{friend.UserId}\"");
 
+    /// <summary>One board turn: the roll button held and let go, then the turn runs until the dice are awaited again.</summary>
+    static void RollDice()
+    {
+        var parts = Find<BoardPhaseParts>();
+        parts.OnRollButtonPressStart();
+        Run(10);
+        parts.OnRollButtonClick();
+        Until(() => GameSugorokuPartController.Instance.state != GameSugorokuPartController.State.WaitDice, "the dice were not rolled", 100);
+        Until(() => GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice, "the turn did not end", 3000);
+    }
     static FriendWishButton WishButton() => Cells().Single().GetComponentInChildren<FriendWishButton>();
     static FriendItem[] Cells() => UnityEngine.Object.FindObjectsOfType(typeof(FriendItem)).Cast<FriendItem>().ToArray();
 
@@ -157,6 +184,73 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         Yes();
         Until(() => Me.RequestsIn.Count == 0 && bob.RequestsOut.Count == 0 && Me.Friends.Count == 0, "the request was not refused");
         window.OnCloseButton();
+        Run(30);
+        int moves = Profile.NumMove;
+        RollDice();
+        Assert.Equal(moves - 1, Profile.NumMove);
+    }
+
+    // ---- J25 Profile ----
+
+    [Fact]
+    public void J25_ProfileNameAndComment()
+    {
+        Tap(Find<StatusBar>().OnRenameButton);
+        var profile = WaitFor<ProfileWindow>();
+
+        // Rename: the field opens for typing; the name is checked, then changed.
+        profile.OnRenameButton();
+        var name = (UnityEngine.UI.InputField)Get(profile, "m_NameField");
+        name.text = "Renamed";
+        profile.OnNameEditEnd();
+        Until(() => Me.UserName == "Renamed" && Profile.m_UserName == "Renamed", "the name was not changed");
+
+        // The one-line comment.
+        profile.OnMutterChangeButton();
+        ((UnityEngine.UI.InputField)Get(profile, "m_MessageField")).text = "Hello there";
+        profile.OnMessageEditEnd();
+        Until(() => Me.Mutter == "Hello there" && Profile.m_UserMessage == "Hello there", "the comment was not changed");
+
+        // Happy points: the window shows and closes.
+        profile.OnHappyPointButton();
+        WaitFor<HappyPointWindow>().OnCloseButton();
+        Run(30);
+        profile.OnCloseButton();
+        Run(30);
+    }
+
+    // ---- J26 Missions ----
+
+    [Fact]
+    public void J26_MissionRewardLevelsUp()
+    {
+        // The master's one mission (look at your own profile, 100 exp and 100 coins) was given at sign-in.
+        var mission = Assert.Single(Me.Missions, m => m.mission_id == 7000503);
+        int level = Profile.m_UserLevel, coins = Me.Coins;
+
+        Tap(Find<StatusBar>().OnRenameButton);
+        WaitFor<ProfileWindow>().OnCloseButton();
+        Run(30);
+
+        // The mission list checks the missions (the one is achieved), then its row's report claims the reward.
+        Tap(Find<MenuGlobal>().OnMissionListButton);
+        var window = WaitFor<MissionScrollWindow>();
+        Until(() => mission.achieved == 1, "the mission was not achieved on the server");
+        var row = UnityEngine.Object.FindObjectsOfType(typeof(MissionScrollItem)).Cast<MissionScrollItem>().Single();
+        Tap(row.OnClick_MissionReport);
+        Until(() => mission.rewarded == 1, "the reward was not claimed");
+        Assert.Equal(level + 1, Me.Level);
+        Assert.Equal(coins + 100, Me.Coins);
+        var report = WaitFor<MissionReportWindow>();
+
+        // The report counts the exp up and shows the new level, then closes.
+        report.OnNextButton();
+        WaitFor<RankUpWindow>(900).OnCloseButton();
+        Until(() => { if (Shown<MissionReportWindow>() != null) Tap(report.OnCloseButton); return Shown<MissionReportWindow>() == null; }, "the report did not close");
+        Assert.Equal(level + 1, Profile.m_UserLevel);
+        Assert.Equal(Me.Coins, Profile.m_Coin);
+        Assert.True(UserDataManager.Instance.Mission.MissionGet(7000503).IsRewardReceived);
+        window.OnClick_Button_Close();
         Run(30);
     }
 }

@@ -1,11 +1,13 @@
-// The town jobs, from the running game (Host.Run to the first board turn): decorate the town (J15), harvest decorations
-// (J16), manage deco parts and apples (J17), take a picture of the town (J32).
+// The town jobs, each from the running game (after the start reached the first board turn) through the header's, the
+// map's and the windows' own handlers, against the server stand-in: decorate the town (J15), harvest decorations (J16),
+// manage deco parts and apples (J17), take a picture of the town (J32).
 using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using Example;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public sealed class TownFixture : IDisposable
@@ -15,33 +17,68 @@ public sealed class TownFixture : IDisposable
 
     public TownFixture()
     {
-        Engine.Reset();
         string resources = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(SourceFile())), "Resources");
+        Engine.Reset();
         Server = GameServer.Server.Start(0, resources, data);
-        if (!Host.Run(Server.HostName, resources, data, 20000)) throw new Exception("the start did not reach the first board turn");
-        // TEMP host gaps (asked of the start's owner): the footer's like button and help count sit in their own frames in the
-        // prefab (FooterController hides their parent), and GameScene holds an EkidenCharacterController.
+        Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the start did not reach the first board turn");
+        // The player comes back having finished the tutorial (its end is recorded on the server) and with a coin-bearing part
+        // (50000006, 1x1) standing on its own square (109, 130): a second start signs in.
+        Player.TutorialEnd = 1;
+        var coinDeco = Player.Decos.First(d => d.decoparts_id == 50000006);
+        (coinDeco.world_id, coinDeco.region, coinDeco.position_x, coinDeco.position_y) = (1, 1, 109, 130);
+        Player.Fields.Add(109130);
+        Engine.Reset();
+        Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the second start did not reach the first board turn");
+        HostGaps();
+        // The start-of-session notices, answered as a player: the login bonus sheet waits for a tap.
+        int quiet = 0;
+        Assert.True(Engine.RunUntil(() =>
+        {
+            foreach (LoginBonusWindow sheet in UnityEngine.Object.FindObjectsOfType(typeof(LoginBonusWindow)))
+                foreach (var tap in sheet.GetComponentsInChildren<InputReceiver>()) tap.OnPointerUp(null);
+            quiet = MenuDialogManager.Instance.IsOpen ? 0 : quiet + 1;
+            return quiet > 60;
+        }, 3000), "the start-of-session notices did not end");
+    }
+
+    // TEMP: what the scene and prefabs would set and the host (example/Host.cs) does not yet; asked of the start's owner.
+    static void HostGaps()
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        // The footer's like button and help count sit in their own frames (FooterController hides their parent).
         var footer = MenuManager.Instance.GetFooter<FooterController>();
         foreach (var f in new[] { "m_GoodButton", "m_HelpCount" })
         {
-            var c = (Component)typeof(FooterController).GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(footer);
+            var c = (Component)typeof(FooterController).GetField(f, Any).GetValue(footer);
             var frame = new GameObject(f + "Frame");
             frame.transform.SetParent(footer.transform, false);
             c.transform.SetParent(frame.transform, false);
         }
+        // GameScene's ekiden characters, its harvest sender and the effect manager.
         new GameObject("EkidenCharacterController", typeof(EkidenCharacterController));
-        // The footer's deco list cell (a DecoPartsItem prefab).
-        var cell = Engine.CreateBlankInactive("DecoPartsItem", typeof(DecoPartsItem));
-        typeof(UITableViewHorizontalController<DecoPartsItemData>).GetField("m_CellPrefab", BindingFlags.Instance | BindingFlags.NonPublic)
-            .SetValue(footer.GetComponentInChildren<DecoPartsScroll>(true), cell);
-        // The map's deco cursor: its sprite, and the layout tile prefab (a sprite) it lays under the decoration.
+        new GameObject("DecoHarvestCastManager", typeof(DecoHarvestCastManager));
+        new GameObject("EffectManager", typeof(EffectManager));
+        // The footer's deco list: its "all" category tab and its cell (a DecoPartsItem prefab).
+        var list = footer.GetComponentInChildren<DecoPartsListController>(true);
+        Engine.CreateBlank(typeof(DecoPartsCategoryTab), "TabAll").transform.SetParent(((GameObject)typeof(DecoPartsListController).GetField("m_CategoryRoot", Any).GetValue(list)).transform, false);
+        typeof(UITableViewHorizontalController<DecoPartsItemData>).GetField("m_CellPrefab", Any)
+            .SetValue(footer.GetComponentInChildren<DecoPartsScroll>(true), Engine.CreateBlankInactive("DecoPartsItem", typeof(DecoPartsItem)));
+        // The map's deco cursor is a sprite with a layout tile prefab (a sprite); the harvest balloon prefab is a sprite.
         var fm = FieldMapController.Instance;
         var sprites = fm.GetComponentInChildren<tk2dBaseSprite>(true).Collection;
         var cursor = fm.GetComponentInChildren<DecoCursol>(true);
         cursor.gameObject.AddComponent<tk2dSprite>().Collection = sprites;
         var tile = Engine.CreateBlankInactive("LayoutTile", typeof(tk2dSprite));
         tile.GetComponent<tk2dSprite>().Collection = sprites;
-        typeof(DecoCursol).GetField("m_PrefabLayout", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cursor, tile);
+        typeof(DecoCursol).GetField("m_PrefabLayout", Any).SetValue(cursor, tile);
+        var balloons = UnityEngine.Object.FindObjectsOfType(typeof(DecoInfo)).Cast<DecoInfo>().Append((DecoInfo)typeof(FieldMapController).GetField("m_PrefabDecoInfo", Any).GetValue(fm));
+        foreach (var info in balloons)
+        {
+            info.gameObject.AddComponent<tk2dSprite>().Collection = sprites;
+            info.gameObject.AddComponent<BoxCollider2D>();
+            info.IconSprite.Collection = sprites;
+            if (info.transform.localScale.x >= 1f) info.SetBatchObjectActive(true);   // what its Update failed to do without them
+        }
     }
 
     static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
@@ -49,8 +86,8 @@ public sealed class TownFixture : IDisposable
 
     public void Dispose()
     {
-        Server.Stop();
         Engine.Reset();
+        Server.Stop();
         if (Directory.Exists(data)) Directory.Delete(data, true);
     }
 }
@@ -61,45 +98,176 @@ public class TownJobsTests : IClassFixture<TownFixture>
     readonly TownFixture game;
     public TownJobsTests(TownFixture game) => this.game = game;
 
-    static UserDataManager User => UserDataManager.Instance;
+    static UserProfileData Profile => UserDataManager.Instance.Profile;
+    static FieldMapController Map => FieldMapController.Instance;
 
     [Fact]
     public void J15_DecorateTown()
     {
-        var header = MenuManager.Instance.GetHeader<HeaderController>();
-        var footer = MenuManager.Instance.GetFooter<FooterController>();
-        for (var t = footer.GamePhaseCtrl.DecoPhase.DecoPartsList.transform; t != null; t = t.parent) Console.WriteLine("GO " + t.name + " " + t.gameObject.activeSelf);
-        Console.WriteLine("B " + string.Join(" ", Chain(footer.GamePhaseCtrl.DecoPhase.DecoPartsList.transform)));
-        header.OnChangeToDecoButton();
-        Console.WriteLine("A " + string.Join(" ", Chain(footer.GamePhaseCtrl.DecoPhase.DecoPartsList.transform)));
-        for (int i = 0; i < 20; i++) { Engine.Step(); Console.WriteLine("F" + i + " " + string.Join(" ", Chain(footer.GamePhaseCtrl.DecoPhase.DecoPartsList.transform))); }
-        Run(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Deco, 300);
-        Engine.RunUntil(() => false, 100);
-        var item = UnityEngine.Object.FindObjectsOfType(typeof(DecoPartsItem)).Cast<DecoPartsItem>().First();
-        item.OnClickButton();
+        var p = game.Player;
+        int apples = Profile.m_Apple, coins = Profile.m_Coin;
+        ToDecoPhase();
+
+        // Pick the list's first part (the 2x1 part 50000015), tap the ground at (109, 129) and put it there: the two squares
+        // are bought with apples (rank 1: 100 each).
+        UnityEngine.Object.FindObjectsOfType(typeof(DecoPartsItem)).Cast<DecoPartsItem>().First().OnClickButton();
         var layout = WaitFor<LayoutMenuWindow>();
-        var fm = FieldMapController.Instance;
-        Tap(109, 129);
-        Console.WriteLine("cursor built " + fm.IsDecoBuilt() + " cost " + fm.DecoBuiltCost() + " pos " + fm.DecoCursolWorldPosition + " grid " + fm.GetComponentInChildren<DecoCursol>(true).gridPos.x + "," + fm.GetComponentInChildren<DecoCursol>(true).gridPos.y);
+        TapSquare(109, 129);
         layout.OnPutButton();
-        Engine.RunUntil(() => false, 100);
-        Console.WriteLine("decos: " + string.Join(",", User.Items.GetDecopartsDataAllList().Select(d => d.MasterId + "/" + d.UniqueId)));
+        Run(() => Placed(50000015) != null && !Map.BuiltWait());
+        var deco = Placed(50000015);
+        var onServer = p.Decos.Single(d => d.id == deco.UniqueId);
+        Assert.Equal((50000015, 1, 109, 129), (deco.MasterId, deco.World, deco.Position.x, deco.Position.y));
+        Assert.Equal((1, 109, 129, 1), (onServer.world_id, onServer.position_x, onServer.position_y, onServer.region));
+        Assert.Equal(apples - 200, Profile.m_Apple);
+        Assert.Equal(apples - 200, p.Apples);
+        Assert.Contains(108129, p.Fields);
+        Assert.True(UserDataManager.Instance.Board.IsHaveFieldOwnership(109, 129));
+
+        // The window stays open on the next copy: close it. Tap the placed part, flip it and move it to (108, 129), where it
+        // covers (108, 129) and (108, 130): one more square bought (deco/movement).
+        layout.OnCloseButton();
+        WaitClosed(layout);
+        TapSquare(109, 129);
+        layout = WaitFor<LayoutMenuWindow>();
+        layout.OnRollButton();
+        TapSquare(108, 129);
+        layout.OnPutButton();
+        Run(() => deco.Position.x == 108 && !Map.BuiltWait());
+        Assert.True(deco.Invert);
+        Assert.Equal((1, 108, 129), (onServer.reversal, onServer.position_x, onServer.position_y));
+        Assert.Equal(apples - 300, p.Apples);
+        Assert.Equal(p.Apples, Profile.m_Apple);
+
+        // Tap it again and remove it (deco/removal), answering yes.
+        WaitClosed(layout);
+        TapSquare(108, 129);
+        layout = WaitFor<LayoutMenuWindow>();
+        layout.OnRemoveButton();
+        WaitFor<MenuDialogTwoButtons>().OnClickYes();
+        Run(() => deco.World == 0 && !Map.BuiltWait());
+        Assert.Equal(0, onServer.world_id);
+        Assert.Equal(0, Map.GetDeco(Screen(108, 129)));
+
+        // Level the block at (106, 129): 100 coins (field/development), and the square is land from then on.
+        WaitClosed(layout);
+        TapSquare(106, 129);
+        WaitFor<LevelingGroundWindow>().OnYesButton();
+        Run(() => UserDataManager.Instance.Board.IsFieldDevelopment(106, 129));
+        Assert.Contains(106129, p.Developed);
+        Assert.Equal(coins - 100, p.Coins);
+        Assert.Equal(p.Coins, Profile.m_Coin);
+        Assert.Equal(-1, Map.GetBlock(Screen(106, 129)));
+
+        ToBoardPhase();
     }
 
-    static System.Collections.Generic.IEnumerable<string> Chain(Transform t) { for (; t != null; t = t.parent) yield return t.name + ":" + t.gameObject.activeSelf + t.gameObject.activeInHierarchy; }
-    // A tap on the map's square (x, y), as the event system hands it to the camera controller.
-    static void Tap(int x, int y)
+    [Fact]
+    public void J16_HarvestDecorations()
+    {
+        var p = game.Player;
+        // The coin part at (109, 130) grows a coin a second (up to 10): once its balloon shows, the player touches it on the
+        // board, and the harvest goes to the server half a second later (deco/harvest).
+        var deco = Placed(50000006);
+        var onServer = p.Decos.Single(d => d.id == deco.UniqueId);
+        var info = ((GameObject)typeof(GridPanelDeco).GetField("m_InfoBaroon", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Map.GetGridPanelDeco(deco.UniqueId))).GetComponent<DecoInfo>();
+        Run(() => deco.NowResource > 0 && info.transform.localScale.x >= 1f);
+        int coins = p.Coins;
+        long harvested = deco.BeforeHarvest;
+        string harvestedOnServer = onServer.last_harvest_date;
+        Tap(GameCameraController.Instance.GetWorld2Screen(info.transform.localPosition + Map.transform.position));
+        Run(() => p.Coins > coins && Profile.m_Coin == p.Coins);
+        Assert.NotEqual(harvestedOnServer, onServer.last_harvest_date);
+        Assert.True(deco.BeforeHarvest > harvested);
+    }
+
+    [Fact]
+    public void J17_ManageDecoPartsAndApples()
+    {
+        var p = game.Player;
+        ToDecoPhase();
+
+        // Sell: pick the list's first part (50000015, rarity 3) and press sell; the rarity check asks first, then one is sold
+        // (deco/sale) for what the server's preview priced it (1 coin).
+        var item = UnityEngine.Object.FindObjectsOfType(typeof(DecoPartsItem)).Cast<DecoPartsItem>().First();
+        int part = item.ItemData.UserDecoData.MasterId, owned = p.Decos.Count(d => d.decoparts_id == part), coins = p.Coins;
+        item.OnClickButton();
+        var layout = WaitFor<LayoutMenuWindow>();
+        MenuManager.Instance.GetFooter<FooterController>().GetComponentInChildren<DecoPartsListController>(true).OnSellButton();
+        WaitFor<DecoPartsSellCheckWindow>().OnDecideButton();
+        WaitFor<DecoPartsSellWindow>().OnYesButton();
+        WaitFor<DecoPartsSellResultWindow>().OnCloseButton();
+        Assert.Equal(owned - 1, p.Decos.Count(d => d.decoparts_id == part));
+        Assert.Equal(owned - 1, UserDataManager.Instance.Items.GetDecopartsDataListMasterID(part).Length);
+        Assert.Equal(coins + 1, p.Coins);
+        Assert.Equal(p.Coins, Profile.m_Coin);
+
+        // Strengthen: tap the coin part standing at (109, 130), level it up with another of its kind (deco/strengthen):
+        // level 2, the material gone, 7 apples paid (rarity 1² × level 1 × 7).
+        var deco = Placed(50000006);
+        int apples = p.Apples;
+        WaitClosed(layout);
+        TapSquare(109, 130);
+        WaitFor<LayoutMenuWindow>().OnLevelUpButton();
+        var strengthen = WaitFor<DecoPartsStrengthenWindow>();
+        var material = strengthen.GetComponentsInChildren<DecoPartsItem>().First();
+        int materialId = material.ItemData.UserDecoData.UniqueId;
+        material.OnClickButton();
+        strengthen.OnStrengthButton();
+        WaitFor<DecoPartsStrengthenCheckWindow>().OnYesButton();
+        Run(() => deco.Level == 2 && Shown<DecoPartsStrengthenCheckWindow>() == null);
+        Assert.Equal(2, p.Decos.Single(d => d.id == deco.UniqueId).level);
+        Assert.DoesNotContain(p.Decos, d => d.id == materialId);
+        Assert.Null(UserDataManager.Instance.Items.GetDecopartsData(materialId));
+        Assert.Equal(apples - 7, p.Apples);
+        Assert.Equal(p.Apples, Profile.m_Apple);
+        strengthen.OnCloseButton();
+        ToBoardPhase();
+
+        // Apples: the header's apple count sells them (sale/price, then sale/apple): one apple for one coin.
+        apples = p.Apples; coins = p.Coins;
+        var info = MenuManager.Instance.GetHeader<HeaderController>().GetComponentInChildren<UserInfoDisplay>(true);
+        ((UserResourceDisplay)typeof(UserInfoDisplay).GetField("m_AppleParts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(info)).OpenAppleSellCheck();
+        WaitFor<DecoPartsSellCheckWindow>().OnDecideButton();
+        WaitFor<DecoPartsSellWindow>().OnYesButton();
+        WaitFor<DecoPartsSellResultWindow>().OnCloseButton();
+        Assert.Equal((apples - 1, coins + 1), (p.Apples, p.Coins));
+        Assert.Equal((p.Apples, p.Coins), (Profile.m_Apple, Profile.m_Coin));
+    }
+
+    // ---- the player's taps ----
+
+    static void ToDecoPhase()
+    {
+        Run(() => !GameSceneController.Instance.isTouch);
+        MenuManager.Instance.GetHeader<HeaderController>().OnChangeToDecoButton();
+        Run(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Deco && UnityEngine.Object.FindObjectOfType(typeof(DecoPartsItem)) != null);
+    }
+
+    static void ToBoardPhase()
+    {
+        Run(() => !GameSceneController.Instance.isTouch);
+        MenuManager.Instance.GetHeader<HeaderController>().OnChangeToBoardButton();
+        Run(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Sugoroku);
+    }
+
+    static UserDecopartsData Placed(int part) => UserDataManager.Instance.Items.GetDecopartsDataAllList().SingleOrDefault(d => d.MasterId == part && d.World != 0);
+
+    static Vector2 Screen(int x, int y) => GameCameraController.Instance.GetWorld2Screen((Vector3)Map.GetWorldPosition(x, y) + Map.transform.position);
+
+    // A tap on the map at a screen point (on the square (x, y)), as the event system hands it to the camera controller.
+    static void TapSquare(int x, int y) => Tap(Screen(x, y));
+    static void Tap(Vector2 at)
     {
         Run(() => !GameSceneController.Instance.isTouch);
         var cam = GameCameraController.Instance;
-        var ev = new UnityEngine.EventSystems.PointerEventData(null);
-        ev.position = cam.GetWorld2Screen((Vector3)FieldMapController.Instance.GetWorldPosition(x, y) + FieldMapController.Instance.transform.position);
-        Console.WriteLine("tap " + FieldMapController.Instance.GetWorldPosition(x, y) + " screen " + ev.position + " fieldpos " + FieldMapController.Instance.transform.position);
+        var ev = new PointerEventData(null) { position = at };
         cam.OnPointerDown(ev);
         cam.OnPointerUp(ev);
         cam.OnPointerClick(ev);
         Engine.Step();
     }
+
     static T Shown<T>() where T : MenuDialogBase { var d = UnityEngine.Object.FindObjectOfType<T>(); return d != null && d.gameObject.activeInHierarchy ? d : null; }
     static T WaitFor<T>(int frames = 600) where T : MenuDialogBase
     {
@@ -108,5 +276,6 @@ public class TownJobsTests : IClassFixture<TownFixture>
         Engine.RunUntil(() => false, 30);
         return d;
     }
+    static void WaitClosed(MenuDialogBase d) => Run(() => d == null || !d.gameObject.activeInHierarchy);
     static void Run(Func<bool> done, int frames = 600) => Assert.True(Engine.RunUntil(done, frames));
 }

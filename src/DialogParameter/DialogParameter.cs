@@ -3,12 +3,13 @@ using UnityEngine;
 namespace DialogParameter
 {
 	/// <summary>
-	/// ダイアログの結果. Starts at 1, so a CloseParameter whose Result was never set is none of these.
+	/// ダイアログの結果. Yes is 0, as the callers that test `Result != 0` and the present box's "0：受け取る 1：戻る"
+	/// have it; so a CloseParameter whose Result was never set reads Yes, and the dialogs first set it to No.
 	/// DECIDE and Ok are the Yes of the decide / two-button dialogs under their other names.
 	/// </summary>
 	public enum ResultType
 	{
-		Yes = 1,
+		Yes = 0,
 		No,
 		Third,
 		DECIDE = Yes,

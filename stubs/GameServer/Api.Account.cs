@@ -17,8 +17,8 @@ public static partial class Api
             // Moves: the level's Stamina in master_player_level (rows are levels 1, 2, ...), else the client's own default.
             if (c.Master.Rows("master_player_level").FirstOrDefault() is { ValueKind: JsonValueKind.Object } level && Master.I(level, "Stamina") > 0)
                 p.Moves = p.MovesMax = Master.I(level, "Stamina");
-            // A town to start (the stand-in has no tutorial gift table): two of each master_decoparts part, and apples for land.
-            foreach (var deco in c.Master.Rows("master_decoparts")) { p.AddDeco(Master.I(deco, "Id")); p.AddDeco(Master.I(deco, "Id")); }
+            // A town to start (the stand-in has no tutorial gift table): three of each master_decoparts part, and apples for land.
+            foreach (var deco in c.Master.Rows("master_decoparts")) for (int i = 0; i < 3; i++) p.AddDeco(Master.I(deco, "Id"));
             p.Apples = p.ApplesMax = 500;
             var u = p.Info(own: false);
             u["current_coordi_no"] = p.CordeSetId - 1;          // NetworkRequestInitReg stores it as the wear index as is

@@ -1,5 +1,7 @@
 // Stand-in for the game server's board paths: game data, moves, turn end, destinations, board events (lucky cards,
-// slots and Lilizabeth deal the master data's own cards; prizes are applied by the client only), check points.
+// slots and Lilizabeth deal the master data's own cards), check points. The prizes the client shows as the server's
+// (the hit lucky card, the red reel's cell, a city's arrival bonus, a petit square's item) go on the record too, since
+// the client takes coins and moves back from the record at turn end.
 using System.Text.Json;
 
 namespace GameServer;
@@ -19,6 +21,14 @@ public static partial class Api
         return (list, list.Length == 0 ? -1 : Random.Shared.Next(list.Length));
     }
 
+    const int BlueSquare = 9, PetitSquare = 13;   // MasterData.GridType.Blue, .Petit
+
+    /// <summary>A city's bonus (master_citybonus row named by the city's field) as reward items.</summary>
+    static RewardItem[] CityBonus(Call c, JsonElement? city, string field) =>
+        city is JsonElement e && c.Master.Row("master_citybonus", Master.I(e, field)) is JsonElement b
+            ? Master.A(b, "ItemList").Where(x => Master.I(x, "ItemId") > 0).Select(x => new RewardItem(Master.I(x, "ItemId"), 0, Master.I(x, "Value"))).ToArray() : [];
+    record RewardItem(int reward_item_id, int reward_item_type, int reward_item_num);
+
     static object Effects(Player p) => p.Effects.Select(e => new { e.use_type, e.item_id, e.remained_turn });
 
     /// <summary>Content of a check point (master_check_point_contents of the point's group).</summary>
@@ -34,6 +44,9 @@ public static partial class Api
         {
             var p = c.P;
             if (c.Int("world_id") > 0) p.World = c.Int("world_id");
+            // A new player's destinations: the world's cities marked InitDist (the client counts on the server for them).
+            if (Goals(p, p.World).Count == 0)
+                Goals(p, p.World).AddRange(c.Master.Rows("master_city").Where(x => Master.I(x, "WorldId") == p.World && Master.I(x, "InitDist") != 0).Select(x => Master.I(x, "Id")));
             return new
             {
                 UserMapId = Position(c, p.World), DestTurnCount = p.DestTurnCount, User_info = p.Info(),
@@ -84,7 +97,10 @@ public static partial class Api
             int world = c.Int("world_id") > 0 ? c.Int("world_id") : p.World;
             int at = c.Int("dice_map_id") > 0 ? c.Int("dice_map_id") : c.Int("bonus_map_id");
             if (at > 0) p.Positions[world] = at;
-            if (c.Int("goal_id") > 0 && !Goals(p, world).Contains(c.Int("goal_id"))) Goals(p, world).Add(c.Int("goal_id"));
+            if (c.Master.Square(world, at) is JsonElement sq && Master.I(sq, "type") == PetitSquare) Give(p, Master.I(sq, "eventParamId"), Master.I(sq, "eventParamValue"));
+            // goal_id: the square (map id) of the new destination's station; the record keeps its city.
+            int goal = c.Master.Square(world, c.Int("goal_id")) is JsonElement g ? Master.I(g, "eventParamId") : 0;
+            if (goal > 0 && !Goals(p, world).Contains(goal)) Goals(p, world).Add(goal);
             p.DestTurnCount++;
             foreach (var e in p.Effects) e.remained_turn--;
             p.Effects.RemoveAll(e => e.remained_turn <= 0);
@@ -107,14 +123,18 @@ public static partial class Api
         {
             var p = c.P;
             int city = c.Int("city_id");
-            if (c.Int("goal") == 1)
-            {
-                p.CityRank[city] = p.CityRank.GetValueOrDefault(city) + 1;
-                Goals(p, p.World).Remove(city);
-                p.DestTurnCount = 0;
-            }
+            var row = c.Master.Row("master_city", city);
+            int rank = p.CityRank.GetValueOrDefault(city);
             var none = new { early_bonus = NoList, first_bonus = NoList, normal_bonus = NoList };
-            return new { GoalReward = none, NextGoalReward = none, EarlyBonusTurn = 0, UnlockLineup = new { shop_item_id = 0 } };
+            var next = new { early_bonus = NoList, first_bonus = NoList, normal_bonus = CityBonus(c, row, "NormalBonusId") };
+            if (c.Int("goal") != 1) return new { GoalReward = none, NextGoalReward = next, EarlyBonusTurn = 0, UnlockLineup = new { shop_item_id = 0 } };
+            // Arriving pays the normal bonus (and the first one on a first arrival) and ranks the city up.
+            var reward = new { early_bonus = NoList, first_bonus = rank == 0 ? CityBonus(c, row, "FirstBonusId") : [], normal_bonus = CityBonus(c, row, "NormalBonusId") };
+            foreach (var b in reward.first_bonus.Concat(reward.normal_bonus)) Give(p, b.reward_item_id, b.reward_item_num);
+            p.CityRank[city] = rank + 1;
+            Goals(p, p.World).Remove(city);
+            p.DestTurnCount = 0;
+            return new { GoalReward = reward, NextGoalReward = next, EarlyBonusTurn = 0, UnlockLineup = new { shop_item_id = 0 } };
         };
         r["goalcity/set"] = c => { var g = Goals(c.P, c.Int("world_id")); if (!g.Contains(c.Int("map_id"))) g.Add(c.Int("map_id")); return None; };
         r["goalcity/shuffle"] = c =>
@@ -128,9 +148,12 @@ public static partial class Api
         {
             var p = c.P;
             int world = c.Int("world_id");
+            // Free 4 hours after the last shuffle (the client counts from sign-in when there was none), else 5 gems.
+            if ((p.LastGoalShuffle == "" || DateTime.Parse(p.LastGoalShuffle, System.Globalization.CultureInfo.InvariantCulture) > DateTime.Now.AddHours(-4)) && !Pay(p, 1, 5)) return new Fail(InvalidRequest);
             var g = Goals(p, world);
             var region = c.Master.Rows("master_city").Where(x => Master.I(x, "WorldId") == world && Master.I(x, "RegionId") == c.Int("region")).Select(x => Master.I(x, "Id")).ToList();
-            var cities = region.Where(id => !g.Contains(id)).OrderBy(_ => Random.Shared.Next()).Take(1).ToArray();
+            // As many cities as the area had destinations, the others first, in random order.
+            var cities = region.OrderBy(id => g.Contains(id)).ThenBy(_ => Random.Shared.Next()).Take(Math.Max(1, g.Count(region.Contains))).ToArray();
             if (cities.Length > 0) g.RemoveAll(region.Contains);
             g.AddRange(cities);
             p.LastGoalShuffle = Now();
@@ -147,13 +170,25 @@ public static partial class Api
             {
                 effect_type = Master.I(x, "EventId"), item_id = Master.I(x, "RangeMin"), item_num = Master.I(x, "ValueMin"),
             }));
+            // The hit card's item (2 coins, 3 apples, 5 moves, 1 and 4 the card's own item), as LuckeyEventWindow gives it.
+            if (hit >= 0)
+            {
+                var card = cards[hit];
+                int item = card.effect_type switch { 2 => 100001, 3 => 100002, 5 => 100004, 1 or 4 => card.item_id, _ => 0 };
+                Give(c.P, item, card.item_num);
+            }
             return new { Hit_key = hit, Card_list = cards };
         };
         r["boardroulette/play"] = c =>
         {
-            var reel = c.Master.Rows("master_roulette_red").Select(x => (JsonElement?)x).FirstOrDefault();
+            // The square's reel: a blue square's from master_roulette_blue, else the red one's; the row its eventParamId names, else the first.
+            var sq = c.Master.Square(c.Int("world_id"), c.Int("map_id"));
+            var rows = c.Master.Rows(sq is JsonElement q && Master.I(q, "type") == BlueSquare ? "master_roulette_blue" : "master_roulette_red");
+            var reel = rows.Select(x => (JsonElement?)x).FirstOrDefault(x => sq is JsonElement q2 && Master.I(x.Value, "Id") == Master.I(q2, "eventParamId")) ?? rows.Select(x => (JsonElement?)x).FirstOrDefault();
             var cells = reel is JsonElement e ? Master.A(e, "ReelElemList").Select(x => new { reward_type = Master.I(x, "Type"), reward_num = Master.I(x, "Value") }).ToArray() : [];
-            return new { Hit_key = cells.Length == 0 ? -1 : Random.Shared.Next(cells.Length), Reel_list = cells };
+            int hit = cells.Length == 0 ? -1 : Random.Shared.Next(cells.Length);
+            if (hit >= 0) c.P.Coins = Math.Max(0, c.P.Coins + cells[hit].reward_num);   // the cell's coins, as SlotWindow adds them
+            return new { Hit_key = hit, Reel_list = cells };
         };
         r["board/lilizabethevent/play"] = c =>
         {
@@ -201,7 +236,15 @@ public static partial class Api
         r["ranking/list"] = c => new { UserRankData = new { rank = 0, point = 0 }, List = NoList, Page = Math.Max(1, c.Int("page")), Count = 0, PageAll = 1 };
         r["field/development"] = c =>
         {
-            if (!c.P.Developed.Contains(c.Int("map_id"))) c.P.Developed.Add(c.Int("map_id"));
+            // The block's price (master_fielddevelopment, named by the square's eventParamId): gems when is_gem, its item for
+            // type 1, else coins.
+            var dev = c.Master.Land(c.Int("world_id"), c.Int("map_id")) is JsonElement land ? c.Master.Row("master_fielddevelopment", Master.I(land, "eventParamId"), "ParamId") : null;
+            if (dev is not JsonElement d || c.P.Developed.Contains(c.Int("map_id"))) return new Fail(InvalidRequest);
+            if (c.Int("is_gem") != 0 ? !Pay(c.P, 1, Master.I(d, "PriceGem"))
+                : Master.I(d, "Type") == 1 ? c.P.Items.GetValueOrDefault(Master.I(d, "NeedItemId")) < Master.I(d, "NeedItemNum")
+                : !Pay(c.P, 0, Master.I(d, "Price"))) return new Fail(InvalidRequest);
+            if (c.Int("is_gem") == 0 && Master.I(d, "Type") == 1) c.P.AddItem(Master.I(d, "NeedItemId"), -Master.I(d, "NeedItemNum"));
+            c.P.Developed.Add(c.Int("map_id"));
             return new { User_info = c.P.Info() };
         };
     }

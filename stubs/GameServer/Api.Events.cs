@@ -15,6 +15,12 @@ public static partial class Api
         x.limit_date, x.send_date, max = 0, have = 0, status = 0,
     };
 
+    const int DailyBonus = 1, BonusDays = 7;
+    static bool BonusDue(Player p) => p.LoginBonusDate != DateTime.Now.ToString("yyyy-MM-dd");
+    /// <summary>Day n of the daily sheet: 100 x n coins (GameDefs.RewardItemType.Coin).</summary>
+    static BonusContent BonusDay(int day) => new(day, DailyBonus, day, 1, 100001, 100 * day, "Login bonus: day " + day);
+    record BonusContent(int master_id, int login_bonus_id, int login_day, int category, int item_id, int count, string message);
+
     static object MissionEntry(Mission m) => new
     {
         m.mission_id, m.achieved, m.rewarded, m.current_value, m.base_value, m.reg_time, m.indicate_new, m.indicate_notice,
@@ -107,31 +113,44 @@ public static partial class Api
 
     static void Events(Dictionary<string, Func<Call, object>> r)
     {
-        // Login bonus: id -1 is "no bonus today" (NetworkRequestLoginBonusCheck treats any id >= 0 as one).
+        // Login bonus: one plain daily sheet (id 1, seven days of coins, starting over after the seventh), granted once a
+        // day by loginbonus/get into the present box. Id -1 is "no bonus now" (NetworkRequestLoginBonusCheck treats any id
+        // >= 0 as one).
         r["loginbonus/check"] = c => new
         {
             LoginBonus = new
             {
-                login_bonus_id = -1, sort = 0, titletext_id = 0, title_logo = "", chara_id = 0, message_text_ids = NoInts, end_message_text_id = "",
-                is_loop = 0, limit_text = "", exist_start_date = "", exist_end_date = "", install_check_date = "", is_buck_ground = 0, is_filtering_user = 0,
+                login_bonus_id = BonusDue(c.P) ? DailyBonus : -1, sort = 0, titletext_id = DailyBonus, title_logo = "", chara_id = 0, message_text_ids = NoInts,
+                end_message_text_id = "", is_loop = 1, limit_text = "", exist_start_date = "", exist_end_date = "", install_check_date = "", is_buck_ground = 0, is_filtering_user = 0,
             },
-            Contents = NoList, Pickup = NoList,
+            Contents = BonusDue(c.P) ? Enumerable.Range(1, BonusDays).Select(BonusDay).ToArray() : NoList,
+            Pickup = NoList,
         };
-        r["loginbonus/get"] = c => new
+        r["loginbonus/get"] = c =>
         {
-            LoginBonus = new
+            var p = c.P;
+            if (c.Int("login_bonus_id") != DailyBonus || !BonusDue(p)) return new Fail(InvalidRequest);
+            int day = p.LoginBonusDays % BonusDays + 1;
+            p.LoginBonusDays = day;
+            p.LoginBonusDate = DateTime.Now.ToString("yyyy-MM-dd");
+            var today = BonusDay(day);
+            AddPresent(p, today.category, today.item_id, today.count, today.message);
+            return new
             {
-                login_bonus_id = c.Int("login_bonus_id"), sort = 0, titletext_id = 0, title_logo = "", chara_id = 0, message_text_ids = 0,
-                end_message_text_id = "", is_loop = 0, exist_start_date = "", exist_end_date = "", install_check_date = "", is_buck_ground = 0,
-                is_filtering_user = 0, color_id = 0, sheet_type = 0,
-            },
-            Contents = NoList,
-            FriendBonus = new
-            {
-                user_id = int.Parse(c.P.UserId), kitty_coins_num = 0, apples_num = 0, good_count = 0, contact_count = 0, friend_point = 0,
-                harvest_friend_count = 0, update_date = Now(), create_date = c.P.CreateDate, delete_flag = 0,
-            },
-            LastDay = 0,
+                LoginBonus = new
+                {
+                    login_bonus_id = DailyBonus, sort = 0, titletext_id = DailyBonus, title_logo = "", chara_id = 0, message_text_ids = 0,
+                    end_message_text_id = "", is_loop = 1, exist_start_date = "", exist_end_date = "", install_check_date = "", is_buck_ground = 0,
+                    is_filtering_user = 0, color_id = 0, sheet_type = 0,
+                },
+                Contents = new[] { today },
+                FriendBonus = new
+                {
+                    user_id = int.Parse(p.UserId), kitty_coins_num = 0, apples_num = 0, good_count = 0, contact_count = 0, friend_point = 0,
+                    harvest_friend_count = 0, update_date = Now(), create_date = p.CreateDate, delete_flag = 0,
+                },
+                LastDay = day == BonusDays ? 1 : 0,
+            };
         };
         r["loginbonus/pickup/view"] = c => None;
         r["cmbonus/check"] = c => new { CMID = NoInts, isGet = NoInts, Contents = NoList };

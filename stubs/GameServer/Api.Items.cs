@@ -129,10 +129,16 @@ public static partial class Api
         r["deco/strengthen"] = c =>
         {
             var p = c.P;
-            var d = Find(c, "base_id");
-            if (d == null || c.Int("material_id") == d.id || p.Decos.RemoveAll(x => x.id == c.Int("material_id")) == 0) return new Fail(InvalidRequest);
-            d.level++;
-            return new { User_info = p.Info(), Deco = new { d.id, d.level } };
+            Deco d = Find(c, "base_id"), m = Find(c, "material_id");
+            if (d == null || m == null || m == d) return new Fail(InvalidRequest);
+            // The apples, as the client reckons them (DecoPartsUtility.GetNeedAppleNumForStrengthen): rarity² × level × 7 / the material's level.
+            int rarity = c.Master.Row("master_decoparts", d.decoparts_id) is JsonElement row ? Master.I(row, "Rarity") : 0;
+            if (!Pay(p, 2, (int)Math.Round(rarity * rarity * d.level * 7f / m.level))) return new Fail(InvalidRequest);
+            p.Decos.Remove(m);
+            int before = d.level;
+            d.level += m.level;
+            // Deco.level is the level it had: the client adds the material's level itself (DecoPartsStrengthenCheckWindow).
+            return new { User_info = p.Info(), Deco = new { d.id, level = before } };
         };
         r["deco/sale"] = c =>
         {

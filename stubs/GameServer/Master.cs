@@ -31,10 +31,13 @@ public sealed class Master
     }
 
     /// <summary>The land square (a `FieldDatas` row) at map id x * 1000 + y of the map that master_world names for the world.</summary>
-    public JsonElement? Land(int world, int mapId)
+    public JsonElement? Land(int world, int mapId) => Square(world, mapId, "FieldDatas");
+
+    /// <summary>The road square (a `RouteDatas` row, or of another list) at map id x * 1000 + y of the world's map.</summary>
+    public JsonElement? Square(int world, int mapId, string listName = "RouteDatas")
     {
         string map = Row("master_world", world) is JsonElement w ? S(w, "GridFileName") : "";
-        foreach (var r in Rows(map, "FieldDatas"))
+        foreach (var r in Rows(map, listName))
             if (r.TryGetProperty("pos", out var pos) && I(pos, "x") * 1000 + I(pos, "y") == mapId) return r;
         return null;
     }

@@ -29,6 +29,8 @@ public sealed class Player
 {
     public string Uiid, UserId, DisplayId, Password, UserName = "", Mutter = "", CreateDate = Api.Now(), UpdateDate = Api.Now();
     public string LastMovesUpdate = "", LastGoalShuffle = "", Serial, AuthCode;
+    public string LoginBonusDate = "";                                    // the day the daily login bonus was last granted
+    public int LoginBonusDays;                                             // its days granted, within the current sheet
     public int Mode, Level = 1, Exp, HappyPoint, HappyPointMax, Coins, Apples, ApplesMax, Gems, PaymentGems;
     public int Moves, MovesMax, DiceTickets, FriendPoint, GachaTickets, TutorialNum, TutorialEnd;
     public int CordeSetId = 1, World = 1, GoodCount, BirthYear, BirthMonth, MonthPay;
@@ -84,6 +86,18 @@ public sealed class Player
     {
         Moves = Math.Max(0, moves);
         LastMovesUpdate = Moves >= MovesMax ? "" : LastMovesUpdate == "" ? Api.Now() : LastMovesUpdate;
+    }
+
+    /// <summary>The moves that came back with time: one per 300 s since the recovery clock started (the client's
+    /// UserProfileData.NUMMOVE_RECOVERY_SECONDS), up to the maximum; the clock keeps the remainder.</summary>
+    public void Regen()
+    {
+        if (Moves >= MovesMax || LastMovesUpdate == "") return;
+        var since = DateTime.Parse(LastMovesUpdate, System.Globalization.CultureInfo.InvariantCulture);
+        int n = (int)((DateTime.Now - since).TotalSeconds / 300);
+        if (n <= 0) return;
+        Moves = Math.Min(MovesMax, Moves + n);
+        LastMovesUpdate = Moves >= MovesMax ? "" : Api.Date(since.AddSeconds(n * 300));
     }
 
     public void AddCrystal(int id, int n) => Crystals[id] = Math.Max(0, Crystals.GetValueOrDefault(id) + n);

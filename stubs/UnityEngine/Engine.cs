@@ -88,6 +88,9 @@ namespace UnityEngine
             SceneManager.active = new Scene("");
         }
 
+        /// <summary>The fingers on the screen that Input reports: none, unless a host puts some down (while it drives a drag).</summary>
+        public static Touch[] Touches = new Touch[0];
+
         /// <summary>How many levels of references a blank placeholder gets filled (a deep UI prefab needs more).</summary>
         public static int BlankDepth = 3;
 
@@ -124,8 +127,12 @@ namespace UnityEngine
                     var ft = f.FieldType;
                     if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
                     {
+                        // Each in a frame of its own below the owner, as a prefab's references sit somewhere below it: code
+                        // hiding a reference's parent (a button's frame) hides that frame, not the owner.
+                        var frame = new GameObject(f.Name + "Frame");
+                        frame.transform.SetParent(owner.transform, false);
                         var child = new GameObject(f.Name);
-                        child.transform.SetParent(owner.transform, false);
+                        child.transform.SetParent(frame.transform, false);
                         if (ft == typeof(GameObject)) { f.SetValue(c, child); continue; }
                         var k = child.AddComponent(ft);
                         foreach (var x in child.components.ToList()) if (!(x is Transform)) Fill(x, child, depth - 1);

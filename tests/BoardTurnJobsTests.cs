@@ -1,0 +1,276 @@
+// J04-J08: a board turn, refilling moves, destinations, stations and the lucky, red, blue and petit squares, each from the
+// running game (after the start reached the first board turn) as a player plays it: the roll button's press and release,
+// the tap on a lit square (what GameCameraController sends), the header's buttons, the talk bubbles' and dialogs' own taps,
+// against the server stand-in. The board is Resources/map_sample.json, a loop of 12 squares.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Example;
+using MasterData;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public sealed class BoardTurnBoot : IDisposable
+{
+    public readonly GameServer.Server Server;
+    public readonly List<string> Paths = new List<string>();
+    readonly string data = Path.Combine(Path.GetTempPath(), "board-turn-" + Guid.NewGuid().ToString("N"));
+
+    public BoardTurnBoot()
+    {
+        string resources = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(SourceFile())), "Resources");
+        Engine.Reset();
+        Server = GameServer.Server.Start(0, resources, data);
+        Server.Log = line => { lock (Paths) Paths.Add(line.Split(" -> ")[0]); };
+        Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the start did not reach the first board turn");
+        BoardTurnJobsTests.SceneAdditions();
+    }
+
+    static string SourceFile([CallerFilePath] string path = null) => path;
+
+    public GameServer.Player P => Server.Players.All.Single();
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        Server.Stop();
+        if (Directory.Exists(data)) Directory.Delete(data, true);
+    }
+}
+
+[Collection("Engine")]
+public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
+{
+    readonly BoardTurnBoot boot;
+    public BoardTurnJobsTests(BoardTurnBoot boot) => this.boot = boot;
+
+    static UserProfileData Profile => UserDataManager.Instance.Profile;
+    static UserBoardData Board => UserDataManager.Instance.Board;
+    static GameSugorokuPartController.State State => GameSugorokuPartController.Instance.state;
+
+    // J04: roll, tap the lit square, walk there, end the turn.
+    [Fact]
+    public void RollWalkAndEndTheTurn()
+    {
+        EnsureMoves();
+        int moves = Profile.NumMove;
+        int from = boot.Paths.Count;
+        var to = Turn(p => p.childButton.gridType == GridType.Magenta, p => true);
+
+        Assert.Equal(to.Data.pos.x, Board.Position.x);
+        Assert.Equal(to.Data.pos.y, Board.Position.y);
+        Assert.Equal(to.Data.pos.x * 1000 + to.Data.pos.y, boot.P.Positions[1]);
+        Assert.Equal(moves - 1, Profile.NumMove);
+        Assert.Equal(Profile.NumMove, boot.P.Moves);
+        var paths = boot.Paths.Skip(from).ToList();
+        Assert.True(paths.IndexOf("dice/use") >= 0 && paths.IndexOf("dice/use") < paths.IndexOf("board/turnend"), string.Join(",", paths));
+    }
+
+    // J05: out of moves, the roll button offers a refill for gems; yes refills a full bar.
+    [Fact]
+    public void RefillMovesForGems()
+    {
+        while (Profile.NumMove > 0) Turn(p => p.childButton.gridType == GridType.Magenta, p => true);
+        int gems = Profile.m_Gem;
+
+        Roll();
+        WaitFor<MenuDialogTwoButtons>().OnClickYes();
+        Assert.True(Engine.RunUntil(() => boot.Paths.Contains("dice/recovery") && Profile.NumMove > 0, 600), "no refill");
+        WaitFor<MenuDialogDecide>().OnClickButtonOK();
+
+        Assert.Equal(Profile.m_MaxMove, Profile.NumMove);
+        Assert.Equal(gems - UserProfileData.NUMMOVE_RECOVERY_GEMS, Profile.m_Gem);
+        Assert.Equal(Profile.NumMove, boot.P.Moves);
+        Assert.Equal(Profile.m_Gem, boot.P.Gems);
+    }
+
+    // J06: the header's shuffle button, confirmed, draws other destinations for the area (5 gems within 4 hours).
+    [Fact]
+    public void ShuffleTheDestinations()
+    {
+        int gems = Profile.m_Gem;
+        var region = Board.OnArea;
+        var old = Board.GetDistinations(region);
+        int from = boot.Paths.Count;
+
+        UnityEngine.Object.FindObjectOfType<HeaderController>().OnDistinationShuffle();
+        WaitFor<DistinationShuffleWindow>().OnClickYes();
+        WaitFor<MenuDialogDecide>(1200).OnClickButtonOK();   // the new destinations shown, the notice closes
+        Run(30);
+        Assert.Contains("goalcity/shuffle/2", boot.Paths.Skip(from));
+
+        var now = Board.GetDistinations(region);
+        Assert.NotEqual(old.OrderBy(x => x), now.OrderBy(x => x));
+        Assert.Equal(now.OrderBy(x => x), boot.P.Goals[1].OrderBy(x => x));
+        Assert.Equal(gems - UserProfileData.SHUFFLE_PLAY_GEMS, Profile.m_Gem);
+        Assert.Equal(Profile.m_Gem, boot.P.Gems);
+    }
+
+    // J07: stopping on a destination city: arrival, its bonus (coins), the city's rank up, and a new destination.
+    [Fact]
+    public void ArriveAtADestinationCity()
+    {
+        EnsureMoves();
+        var to = Turn(p => p.childButton.gridType == GridType.Station && Board.IsDistinationCity(p.Data.eventParamId));
+        int city = to.Data.eventParamId;
+
+        Assert.False(Board.IsDistinationCity(city));
+        Assert.Equal(3, Board.GetDistinations(Board.OnArea).Length);
+        Assert.Equal(Board.GetDistinations(Board.OnArea).OrderBy(x => x), boot.P.Goals[1].OrderBy(x => x));
+        Assert.True(boot.P.CityRank[city] >= 1);
+        Assert.Equal(boot.P.Coins, Profile.m_Coin);
+    }
+
+    // J08: the lucky card, the red and blue slots and the petit present: each prize lands on the record and in the
+    // profile, and the square is spent (magenta) for the day.
+    [Fact]
+    public void LuckyRedBlueAndPetitSquares()
+    {
+        foreach (var type in new[] { GridType.Lucky, GridType.Red, GridType.Blue, GridType.Petit })
+        {
+            EnsureMoves();
+            if (!Reachable(p => p.childButton.gridType == type).Any()) continue;   // spent already, until the next arrival
+            int coins = boot.P.Coins, items = boot.P.Items.Values.Sum(), moves = boot.P.Moves - 1, apples = boot.P.Apples;
+            luckyHit = null;
+            var to = Turn(p => p.childButton.gridType == type);
+
+            Assert.Equal(GridType.Magenta, to.childButton.gridType);
+            Assert.True(Board.IsEventEndRouteData(to.Data.routeId), type + " square not spent");
+            Assert.Equal(boot.P.Coins, Profile.m_Coin);
+            Assert.Equal(boot.P.Moves, Profile.NumMove);
+            if (type == GridType.Petit) Assert.Equal(coins + to.Data.eventParamValue, boot.P.Coins);
+            else if (type == GridType.Lucky)
+                switch (luckyHit.effect_type)   // the hit card (master_luckeyevent): 2 coins, 3 apples, 4 a board item, 5 moves
+                {
+                    case 2: Assert.Equal(coins + luckyHit.item_num, boot.P.Coins); break;
+                    case 3: Assert.Equal(apples + luckyHit.item_num, boot.P.Apples); break;
+                    case 4: Assert.Equal(items + luckyHit.item_num, boot.P.Items.Values.Sum()); break;
+                    case 5: Assert.Equal(moves + luckyHit.item_num, boot.P.Moves); break;
+                }
+            else Assert.NotEqual(coins, boot.P.Coins);
+        }
+    }
+
+    // ---- playing ----
+
+    /// <summary>The squares a roll of 1 to 6 can end on (the game's own route search), with the face that reaches each.</summary>
+    static IEnumerable<(GridPanel panel, int face)> Reachable(Func<GridPanel, bool> want)
+    {
+        for (int face = 1; face <= 6; face++)
+            foreach (var route in FieldMapController.Instance.CheckRouteData(Board.Position.x, Board.Position.y, face, GridPanel.ReserveTypes.NPC).RouteList)
+                if (want(route.TailGridPanel)) yield return (route.TailGridPanel, face);
+    }
+
+    /// <summary>One turn to a square that want picks: the roll, the tap on it, the walk, its event (played as a player
+    /// would), the turn end, back to waiting for the dice.</summary>
+    GridPanel Turn(params Func<GridPanel, bool>[] wants)
+    {
+        var (panel, face) = wants.Select(w => Reachable(w).FirstOrDefault()).First(x => x.panel != null);
+        Roll(face);
+        Assert.True(Engine.RunUntil(() => State == GameSugorokuPartController.State.SelectGrid, 600), "no square to choose");
+        Run(30);
+        Assert.True(panel.childButton.isReserve, "the square is not lit");
+        GameObjectUtil.CallExecuteEventToFindGameObjectWithTag<ISugorokuSelectGridHandler>("GameManager", "GameSceneController", null, (r, y) => r.OnSelectGrid(panel, 0.1f));
+        Assert.True(Engine.RunUntil(() => State != GameSugorokuPartController.State.SelectGrid, 60));
+        int n = 0;
+        Assert.True(Engine.RunUntil(() => { if (++n % 20 == 0) PlayAlong(); return State == GameSugorokuPartController.State.WaitDice; }, 6000), "the turn did not end");
+        Run(30);
+        return panel;
+    }
+
+    /// <summary>Press and release the roll button; a face fixes the roll, the way the game replays a cached roll.</summary>
+    static void Roll(int face = 0)
+    {
+        if (face > 0)
+        {
+            UserDataManager.Instance.CacheDiceValues(new[] { face });
+            GameSceneController.Instance.SetShotDice(GameDefs.DiceType.Default, 1);
+        }
+        var button = UnityEngine.Object.FindObjectOfType<BoardPhaseParts>();
+        button.OnRollButtonPressStart();
+        Run(10);
+        button.OnRollButtonClick();
+    }
+
+    /// <summary>With no moves left, refill for gems as J05 does.</summary>
+    void EnsureMoves()
+    {
+        if (Profile.NumMove > 0) return;
+        Roll();
+        WaitFor<MenuDialogTwoButtons>().OnClickYes();
+        Assert.True(Engine.RunUntil(() => Profile.NumMove > 0, 600), "no refill");
+        WaitFor<MenuDialogDecide>().OnClickButtonOK();
+    }
+
+    /// <summary>What a player taps while a square's event plays: the talk bubble and slot reels (their input receivers)
+    /// and the first lucky card.</summary>
+    static void PlayAlong()
+    {
+        foreach (InputReceiver r in UnityEngine.Object.FindObjectsOfType(typeof(InputReceiver)))
+            if (r.gameObject.activeInHierarchy) { r.OnPointerDown(new PointerEventData(null)); r.OnPointerUp(new PointerEventData(null)); }
+        var lucky = Shown<LuckeyEventWindow>();
+        if (lucky == null) return;
+        var dealt = (LuckeyEventWindow.OpenParameter)Field(lucky, "m_InitialParam").GetValue(lucky);
+        luckyHit = dealt.CardList[dealt.HitKey];
+        ((LuckeyCard[])Field(lucky, "m_CardList").GetValue(lucky))[0].OnButtonClick();
+    }
+    static NWLuckey.CardInfo luckyHit;
+
+    // ---- scene ----
+
+    /// <summary>What the GameScene's objects and prefabs would hold that the host's scene does not yet: the lit square's
+    /// effects and reaction sprite (GridPanelButton), the avatar's animator controller (starts in Idle), the goal
+    /// symbols' animators, EkidenCharacterController, EffectManager and the telop prefabs (one per TelopId).</summary>
+    internal static void SceneAdditions()
+    {
+        var field = FieldMapController.Instance;
+        var reaction = Prefab("GridReaction", typeof(tk2dSprite), typeof(Animator));
+        reaction.GetComponent<tk2dSprite>().Collection = field.GetComponentInChildren<tk2dBaseSprite>(true).Collection;
+        var effects = new[] { Prefab("EF_GridCircle"), Prefab("EF_GridSquare") };
+        foreach (var b in UnityEngine.Object.FindObjectsOfType(typeof(GridPanelButton)).Cast<GridPanelButton>().Append((GridPanelButton)Field(field, "m_PrefabGridButton").GetValue(field)))
+        {
+            Field(b, "m_EffectPrefab").SetValue(b, effects);
+            Field(b, "m_ReactionPrefab").SetValue(b, reaction);
+        }
+        foreach (var a in UnityEngine.Object.FindObjectOfType<PlayerPiece>().GetComponentsInChildren<Animator>(true))
+            a.runtimeAnimatorController = new RuntimeAnimatorController { name = "Avatar", defaultState = "Idle" };
+        var symbol = Field(field, "m_PrefabSymbol").GetValue(field);
+        foreach (var m in (GameObject[])Field(symbol, "m_Model").GetValue(symbol)) if (m.GetComponent<GridSymbolGoal>() != null) m.AddComponent<Animator>();
+        foreach (GridSymbolGoal g in UnityEngine.Object.FindObjectsOfType(typeof(GridSymbolGoal))) { g.gameObject.AddComponent<Animator>(); g.Initialize(); }
+        new GameObject("EkidenCharacterController", typeof(EkidenCharacterController));
+        new GameObject("EffectManager", typeof(EffectManager));
+        MenuSysManager.Instance.GetTelopManager().m_TelopPrefabList = Array.ConvertAll(Enum.GetNames(typeof(TelopId)), n => Prefab("Telop" + n, typeof(TelopBehaviour), typeof(Animator)));
+    }
+
+    static GameObject prefabs;
+    static GameObject Prefab(string name, params Type[] types)
+    {
+        if (prefabs == null) { prefabs = new GameObject("BoardTurnPrefabs"); prefabs.SetActive(false); UnityEngine.Object.DontDestroyOnLoad(prefabs); }
+        var go = Engine.CreateBlankInactive(name, types);
+        go.transform.SetParent(prefabs.transform, false);
+        go.SetActive(true);
+        return go;
+    }
+
+    // ---- helpers ----
+
+    static void Run(int frames) => Engine.RunUntil(() => false, frames);
+    static T Shown<T>() where T : Component { var d = UnityEngine.Object.FindObjectOfType<T>(); return d != null && d.gameObject.activeInHierarchy ? d : null; }
+    static T WaitFor<T>(int frames = 600) where T : Component
+    {
+        T d = null;
+        Assert.True(Engine.RunUntil(() => (d = Shown<T>()) != null, frames), typeof(T).Name + " did not show");
+        Run(30);
+        return d;
+    }
+    static FieldInfo Field(object o, string name)
+    {
+        for (var t = o.GetType(); t != null; t = t.BaseType)
+            if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;
+        throw new MissingFieldException(o.GetType().Name, name);
+    }
+}
