@@ -160,6 +160,7 @@ namespace Example
                     tab.SetActive(true);
                 } } },
             { MenuDialogId.CordeShopCart, CordeWindow },
+            { MenuDialogId.AvatarSetting, CordeWindow },
             { MenuDialogId.CordePurchaseCheck, go => { foreach (var icon in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) icon.spritesheet = Sheet("Icon_gold", "Icon_coin"); } },
             // The global shop: its four tabs (recommended, convenience, gems, coins) and its item cell with the price icons.
             { MenuDialogId.GameMoneyShopAll, go => {
@@ -187,6 +188,14 @@ namespace Example
             // The mission list's rows (the list and the campaign list), and a New mark per MissionDefs.Category.
             { MenuDialogId.Mission, go => { foreach (var list in go.GetComponentsInChildren<MissionScrollControler>(true)) Set(list, "m_CellPrefab", Prefab("MissionScrollItem", typeof(MissionScrollItem)));
                 Set(go.GetComponent<MissionScrollWindow>(), "m_NoticeMarks", Array.ConvertAll(Children(go, "NewMark", Enum.GetValues(typeof(MissionDefs.Category)).Length), m => m.AddComponent<UnityEngine.UI.Image>())); } },
+            // The present box's row of two gifts, built as the row prefab's own Create() builds it.
+            { MenuDialogId.PresentBoxFull, go => { var row = Prefab("PresentBoxItem", typeof(PresentBoxItem));
+                Set(row.GetComponent<PresentBoxItem>(), "m_Prefab", Prefab("PresentBoxItemDisplay", typeof(PresentBoxItemDisplay)));
+                row.GetComponent<PresentBoxItem>().Create();
+                var list = go.GetComponentInChildren<PresentBoxScroll>(true);
+                Set(list, "m_CellPrefab", row);
+                ((RectTransform)list.transform).sizeDelta = new Vector2(600f, 1000f); } },   // the list's view: room for a page of rows
+            { MenuDialogId.PresentBoxAllReceive, go => Set(go.GetComponentInChildren<PresentBoxReceiveScroll>(true), "m_CellPrefab", Prefab("PresentBoxReceiveItem", typeof(PresentBoxReceiveItem))) },
             { MenuDialogId.Profile, go => { Set(go.GetComponent<ProfileWindow>(), "m_AvatarPrefab", Prefab("Avatar", typeof(AvatarCordeSelector), typeof(Animator)));
                 foreach (var s in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Icon_friendOn", "Icon_frendOff"); } },
             // The board item shop's item cell.
@@ -196,7 +205,13 @@ namespace Example
                 var views = new UseItemTableView[2];
                 for (int i = 0; i < 2; i++) { var v = Make("UseItemTableView" + i, cell.transform, typeof(UseItemTableView)); v.SetActive(true); views[i] = v.GetComponent<UseItemTableView>(); }
                 Set(cell.GetComponent<UseItemTableData>(), "m_DataDisplayList", views);
-                Set(go.GetComponentInChildren<UseItemScroll>(true), "m_CellPrefab", cell); } },
+                var scroll = go.GetComponentInChildren<UseItemScroll>(true);
+                Set(scroll, "m_CellPrefab", cell);
+                ((RectTransform)scroll.transform).sizeDelta = new Vector2(320f, 100f); } },   // wide enough for three cells
+            // The check points' windows: the point's character picture "Tips_NPC<character>".
+            { MenuDialogId.CheckPointReceive, go => NpcPictures(go) },
+            { MenuDialogId.CheckPointDelivery, go => NpcPictures(go) },
+            { MenuDialogId.CheckPointWeekDelivery, go => NpcPictures(go) },
             // The map select's world cell, with the worlds' pictures "Mapsel_<world>".
             { MenuDialogId.MapSelect, go => { var cell = Prefab("MapSelectItem", typeof(MapSelectItem));
                 foreach (var s in cell.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Mapsel_1", "Mapsel_2", "Mapsel_3");
@@ -219,6 +234,9 @@ namespace Example
             // The red and blue slots.
             { MenuDialogId.RedSlot, go => Slot(go, SlotWindow.SlotType.Red) },
             { MenuDialogId.BlueSlot, go => Slot(go, SlotWindow.SlotType.Blue) },
+            // The arrival bonus: three reward slots in each of its rows (normal, first, early).
+            { MenuDialogId.CityArrivalBonus, go => { foreach (var row in go.GetComponentsInChildren<CityBonusData>(true))
+                row.BonusElements = Array.ConvertAll(new int[3], _ => { var slot = Engine.CreateBlank(typeof(CityBonusElemDisplay), "Reward"); slot.transform.SetParent(row.transform, false); return slot.GetComponent<CityBonusElemDisplay>(); }); } },
             { MenuDialogId.CityArrivalMultiEffect, go => Set(go.GetComponent<ArrivalEffectMultiWindow>(), "m_AvatarPrefab", Prefab("Avatar", typeof(AvatarCordeSelector), typeof(Animator))) },
             // The login bonus sheet: its tap receiver, and its day cells, built by the window's own CreateItemList.
             { MenuDialogId.LoginBonus, go => { var sheet = go.GetComponent<LoginBonusWindow>();
@@ -240,8 +258,10 @@ namespace Example
             }
             var cell = Prefab("CordeItem", typeof(CordeItem));
             foreach (var icon in cell.GetComponentsInChildren<FenreTec.ImageSelector>(true)) icon.spritesheet = Sheet("Icon_gold", "Icon_coin");   // the price's currency
-            foreach (var list in go.GetComponentsInChildren<CordeItemScroll>(true)) Set(list, "m_CellPrefab", cell);
-            foreach (var list in go.GetComponentsInChildren<CordeItemScrollVertical>(true)) Set(list, "m_CellPrefab", cell);
+            ((RectTransform)cell.transform).sizeDelta = new Vector2(100f, 100f);
+            // The lists are eight cells long and wide, so that a few parts show at once.
+            foreach (var list in go.GetComponentsInChildren<CordeItemScroll>(true)) { Set(list, "m_CellPrefab", cell); ((RectTransform)list.transform).sizeDelta = new Vector2(800f, 800f); }
+            foreach (var list in go.GetComponentsInChildren<CordeItemScrollVertical>(true)) { Set(list, "m_CellPrefab", cell); ((RectTransform)list.transform).sizeDelta = new Vector2(800f, 800f); }
         }
 
         /// <summary>A slot of this colour: the tap receiver it makes, and the note shown with a slot item (its root and text).</summary>
@@ -283,6 +303,11 @@ namespace Example
             var sheet = ScriptableObject.CreateInstance<FenreTec.Spritesheet>();
             sheet.SetSprites(Array.ConvertAll(names, n => new Sprite { name = n }));
             return sheet;
+        }
+
+        static void NpcPictures(GameObject go)
+        {
+            foreach (var s in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Tips_NPC300002", "Tips_NPC300003");
         }
 
         /// <summary>A sprite sheet of blank sprites named prefix + 0..count-1.</summary>

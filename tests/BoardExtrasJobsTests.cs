@@ -27,6 +27,7 @@ public sealed class BoardExtrasBoot : IDisposable
         P.TutorialEnd = 1;
         P.CheckPointId = 201;                                   // the receiving check point of world 2 is open
         foreach (var die in new[] { 100011, 100012 }) P.Items[die] = 20;   // fixed dice (1, 2): the player walks where it means to
+        P.Crystals[400001] = 10;
         Engine.Reset();
         Assert.True(Host.Run(Server.HostName, resources, Data, 20000), "the second start did not reach the first board turn");
         BoardExtrasJobsTests.FooterIcons();
@@ -97,8 +98,9 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
 
     // J11: stopping on the receiving check point (201) -> GridCheckPointEvent.Execute -> checkpoint/receiveinformation ->
     // CheckPointReceiveWindow: its crystals are added and the delivering point (202) opens; stopping there ->
-    // checkpoint/deliveryinformation -> CheckPointDeliveryWindow.OnExecuteButton -> YesNo -> checkpoint/delivery: the
-    // crystals are handed over.
+    // checkpoint/deliveryinformation -> CheckPointDeliveryWindow.OnExecuteButton -> YesNo -> checkpoint/delivery; then the
+    // weekly point (203) -> CheckPointWeekDeliveryWindow -> checkpoint/delivery, and its ranking -> EndContentsRankingWindow
+    // -> ranking/list: the player's deliveries are its points.
     [Fact]
     public void J11_CheckPoints()
     {
@@ -113,18 +115,33 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.Equal(202, User.Profile.GetNowCheckPointNumber());
 
         Move(1, 102, 100);
-        var delivery = Shown<CheckPointDeliveryWindow>();
-        int n = ((NumberCounter)Get(delivery, "m_NumberCounter")).Number;
-        Assert.True(n > 0);
-        delivery.OnExecuteButton();
-        Shown<MenuDialogTwoButtons>().OnClickYes();
-        Shown<MenuDialogDecide>().OnClickButtonOK();
+        Deliver(Shown<CheckPointDeliveryWindow>().OnExecuteButton);
         EndTurn();
-        Assert.Equal(crystals + 5 - n, boot.P.Crystals[400001]);
-        Assert.Equal(crystals + 5 - n, Crystals(400001));
-        Assert.Equal(delivered + n, boot.P.CheckPointSolo);
+        Assert.Equal(crystals + 4, boot.P.Crystals[400001]);
+        Assert.Equal(crystals + 4, Crystals(400001));
+        Assert.Equal(delivered + 1, boot.P.CheckPointSolo);
         Assert.Equal(201, User.Profile.GetNowCheckPointNumber());
         Home();
+
+        Move(2, 100, 102);
+        var week = Shown<CheckPointWeekDeliveryWindow>();
+        Deliver(week.OnExecuteButton);
+        Assert.Equal(crystals + 3, boot.P.Crystals[400001]);
+        Assert.Equal(delivered + 2, boot.P.CheckPointSolo);
+        Assert.True(Run(() => !week.gameObject.activeInHierarchy));
+        EndTurn();
+        MenuManager.Instance.GetHeader<HeaderController>().OnEndContentsButton();
+        var ranking = Shown<EndContentsRankingWindow>();
+        Get(ranking, "m_TabList");
+        Home();
+    }
+
+    /// <summary>A check point window's deliver button, its Yes, and the "delivered" notice's OK.</summary>
+    static void Deliver(Action execute)
+    {
+        execute();
+        Shown<MenuDialogTwoButtons>().OnClickYes();
+        Shown<MenuDialogDecide>().OnClickButtonOK();
     }
 
     // J12: the item button -> ItemUseWindow (dice tab) -> the fixed die's cell -> YesNo -> boarditem/use ->
@@ -176,6 +193,7 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     {
         UnityEngine.Object.FindObjectOfType<BoardPhaseParts>().OnUseItemButton();
         var window = Shown<ItemUseWindow>();
+        Console.WriteLine("DEBUG items " + string.Join(",", window.GetComponentsInChildren<UseItemTableView>().Select(v => v.ItemInfo?.Id + ":" + v.ItemInfo?.HaveNum)));
         window.GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == item).OnButtonClick();
         Shown<MenuDialogTwoButtons>().OnClickYes();
         Assert.True(Run(() => !window.gameObject.activeInHierarchy && BoardItemManager.Instance.IsNowTurnItemUsed()), "the item was not used");
@@ -201,7 +219,8 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.True(Run(() => GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.SelectGrid && FieldMapController.Instance.GetGrid(x, y).childButton.isReserve), "the square was not offered");
         Frames(20);
         Tap(x, y);
-        Assert.True(Run(() => Pos(User.Board.MovedPosition) == x * 1000 + y && GameSugorokuPartController.Instance.state >= GameSugorokuPartController.State.PlayerMoveEnd), "the piece did not stop there");
+        Assert.True(Run(() => Pos(User.Board.MovedPosition) == x * 1000 + y
+            && (GameSugorokuPartController.Instance.state >= GameSugorokuPartController.State.PlayerMoveEnd || MenuDialogManager.Instance.IsOpen)), "the piece did not stop there");
     }
 
     /// <summary>Runs the turn to its end (the next wait for the dice), closing the item shop a stop opens.</summary>
@@ -222,7 +241,7 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         switch (Pos(GameSugorokuPartController.Instance.PlayerPosition))
         {
             case 100101: case 101100: Move(1, 100, 100); EndTurn(); break;
-            case 102100: Move(2, 100, 100); EndTurn(); break;
+            case 102100: case 100102: Move(2, 100, 100); EndTurn(); break;
         }
         Assert.Equal(100100, Pos(GameSugorokuPartController.Instance.PlayerPosition));
     }
@@ -249,7 +268,8 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
 
     /// <summary>What the GameScene's own objects hold and the host's blank scene lacks (to move into the host): the
     /// footer's item icons draw from a sprite sheet (an empty one: no art), the squares' "you may stop here" marks come
-    /// from two effect prefabs (circle, square) and a reaction sprite, and item effects are made by an EffectManager.</summary>
+    /// from two effect prefabs (circle, square) and a reaction sprite, item effects are made by an EffectManager, and
+    /// the turn's end tells the EkidenCharacterController.</summary>
     internal static void FooterIcons()
     {
         foreach (var icon in MenuManager.Instance.GetFooter<FooterController>().GetComponentsInChildren<ItemIconDisplay>(true))
@@ -269,9 +289,13 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         {
             var reaction = (GameObject)Get(b, "m_ReactionPrefab");
             if (reaction != null && reaction.GetComponent<tk2dSprite>() == null)
+            {
                 reaction.AddComponent<tk2dSprite>().Collection = ((tk2dSprite)Get(b, "m_Sprite")).Collection;
+                reaction.AddComponent<Animator>();
+            }
         }
-        if (EffectManager.Instance == null) new GameObject("EffectManager", typeof(EffectManager));
+        if (EffectManager.Instance == null) Engine.CreateBlank<EffectManager>("EffectManager");
+        if (EkidenCharacterController.Instance == null) Engine.CreateBlank<EkidenCharacterController>("EkidenCharacterController");
     }
 
     internal static object Get(object target, string field)

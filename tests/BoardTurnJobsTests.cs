@@ -59,7 +59,7 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
         EnsureMoves();
         int moves = Profile.NumMove;
         int from = boot.Paths.Count;
-        var to = Turn(p => p.childButton.gridType == GridType.Magenta, p => true);
+        var to = Turn(Plain);
 
         Assert.Equal(to.Data.pos.x, Board.Position.x);
         Assert.Equal(to.Data.pos.y, Board.Position.y);
@@ -74,7 +74,7 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
     [Fact]
     public void RefillMovesForGems()
     {
-        while (Profile.NumMove > 0) Turn(p => p.childButton.gridType == GridType.Magenta, p => true);
+        while (Profile.NumMove > 0) Turn(Plain);
         int gems = Profile.m_Gem;
 
         Roll();
@@ -86,6 +86,21 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
         Assert.Equal(gems - UserProfileData.NUMMOVE_RECOVERY_GEMS, Profile.m_Gem);
         Assert.Equal(Profile.NumMove, boot.P.Moves);
         Assert.Equal(Profile.m_Gem, boot.P.Gems);
+    }
+
+    // J05: moves that came back with time (one per 5 minutes) count at the next roll, on the record and in the profile.
+    [Fact]
+    public void MovesComeBackWithTime()
+    {
+        EnsureMoves();
+        while (Profile.NumMove >= Profile.m_MaxMove) Turn(Plain);
+        int moves = Profile.NumMove;
+        boot.P.LastMovesUpdate = GameServer.Api.Date(DateTime.Now.AddSeconds(-2 * UserProfileData.NUMMOVE_RECOVERY_SECONDS - 10));   // the player was away ten minutes
+
+        Turn(Plain);
+
+        Assert.Equal(Math.Min(moves + 2, Profile.m_MaxMove) - 1, Profile.NumMove);
+        Assert.Equal(Profile.NumMove, boot.P.Moves);
     }
 
     // J06: the header's shuffle button, confirmed, draws other destinations for the area (5 gems within 4 hours).
@@ -115,15 +130,22 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
     public void ArriveAtADestinationCity()
     {
         EnsureMoves();
-        var to = Turn(p => p.childButton.gridType == GridType.Station && Board.IsDistinationCity(p.Data.eventParamId));
-        int city = to.Data.eventParamId;
+        var (to, _) = Reachable(p => p.childButton.gridType == GridType.Station && Board.IsDistinationCity(p.Data.eventParamId)).First();
+        int city = to.Data.eventParamId, rank = boot.P.CityRank.GetValueOrDefault(city), coins = boot.P.Coins;
+        var master = MasterDataManager.Instance.GetMasterCityData(city);
+        int bonus = Coins(master.NormalBonusId) + (rank == 0 ? Coins(master.FirstBonusId) : 0);
+        Turn(p => p == to);
 
+        Assert.Equal(rank + 1, boot.P.CityRank[city]);
+        Assert.Equal(coins + bonus, boot.P.Coins);
+        Assert.Equal(boot.P.Coins, Profile.m_Coin);
         Assert.False(Board.IsDistinationCity(city));
         Assert.Equal(3, Board.GetDistinations(Board.OnArea).Length);
         Assert.Equal(Board.GetDistinations(Board.OnArea).OrderBy(x => x), boot.P.Goals[1].OrderBy(x => x));
-        Assert.True(boot.P.CityRank[city] >= 1);
-        Assert.Equal(boot.P.Coins, Profile.m_Coin);
     }
+
+    /// <summary>The coins of a city bonus (master_citybonus).</summary>
+    static int Coins(int bonusId) => MasterDataManager.Instance.GetMasterCityBonusData(bonusId).ItemList.Where(x => x.ItemId == 100001).Sum(x => x.Value);
 
     // J08: the lucky card, the red and blue slots and the petit present: each prize lands on the record and in the
     // profile, and the square is spent (magenta) for the day.
@@ -156,6 +178,11 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
     }
 
     // ---- playing ----
+
+    /// <summary>Where a turn goes that is about the roll only: a spent square, else a station that is not a destination,
+    /// else anywhere.</summary>
+    static readonly Func<GridPanel, bool>[] Plain = { p => p.childButton.gridType == GridType.Magenta,
+        p => p.childButton.gridType == GridType.Station && !Board.IsDistinationCity(p.Data.eventParamId), p => true };
 
     /// <summary>The squares a roll of 1 to 6 can end on (the game's own route search), with the face that reaches each.</summary>
     static IEnumerable<(GridPanel panel, int face)> Reachable(Func<GridPanel, bool> want)
@@ -224,7 +251,8 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
 
     /// <summary>What the GameScene's objects and prefabs would hold that the host's scene does not yet: the lit square's
     /// effects and reaction sprite (GridPanelButton), the avatar's animator controller (starts in Idle), the goal
-    /// symbols' animators, EkidenCharacterController, EffectManager and the telop prefabs (one per TelopId).</summary>
+    /// symbols' animators, EkidenCharacterController, EffectManager, the talk character's canvas and the telop prefabs
+    /// (one per TelopId).</summary>
     internal static void SceneAdditions()
     {
         var field = FieldMapController.Instance;
@@ -243,6 +271,8 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
         foreach (GridSymbolGoal g in UnityEngine.Object.FindObjectsOfType(typeof(GridSymbolGoal))) { g.gameObject.AddComponent<Animator>(); g.Initialize(); }
         new GameObject("EkidenCharacterController", typeof(EkidenCharacterController));
         new GameObject("EffectManager", typeof(EffectManager));
+        var talk = TalkCharacterManager.Instance;
+        Field(talk, "m_CanvasScalerList").SetValue(talk, new[] { new GameObject("CanvasUICharacter", typeof(Canvas), typeof(UnityEngine.UI.CanvasScaler)).GetComponent<UnityEngine.UI.CanvasScaler>() });
         MenuSysManager.Instance.GetTelopManager().m_TelopPrefabList = Array.ConvertAll(Enum.GetNames(typeof(TelopId)), n => Prefab("Telop" + n, typeof(TelopBehaviour), typeof(Animator)));
     }
 

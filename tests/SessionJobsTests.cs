@@ -18,9 +18,9 @@ public sealed class SessionBoot : IDisposable
 
     public SessionBoot()
     {
-        var log = new StreamWriter("/tmp/G1-log.txt") { AutoFlush = true }; Console.SetOut(log); // DEBUG
+        var log = new StreamWriter("/tmp/G1-log-" + Environment.ProcessId + ".txt") { AutoFlush = true }; Console.SetOut(log); // DEBUG
         Server = GameServer.Server.Start(0, Resources, Data);
-        Server.Log = l => Console.WriteLine("[GameServer] " + l); // DEBUG
+        Server.Log = l => Console.WriteLine("[GameServer] " + l); Console.WriteLine("RES " + Resources + " cwd " + Directory.GetCurrentDirectory() + " base " + AppContext.BaseDirectory); // DEBUG
         Start(Data);
     }
 

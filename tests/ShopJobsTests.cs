@@ -18,6 +18,19 @@ public sealed class ShopJobsBoot : IDisposable
         Engine.Reset();
         Server = GameServer.Server.Start(0, resources, data);
         Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the start did not reach the first board turn");
+        // The player comes back having finished the tutorial (its end is recorded on the server): a second start signs in,
+        // and the login bonus sheet that opens the session waits for a tap.
+        Player.TutorialEnd = 1;
+        Engine.Reset();
+        Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the second start did not reach the first board turn");
+        int quiet = 0;
+        Assert.True(Engine.RunUntil(() =>
+        {
+            foreach (LoginBonusWindow sheet in UnityEngine.Object.FindObjectsOfType(typeof(LoginBonusWindow)))
+                foreach (var tap in sheet.GetComponentsInChildren<InputReceiver>()) tap.OnPointerUp(null);
+            quiet = MenuDialogManager.Instance.IsOpen ? 0 : quiet + 1;
+            return quiet > 60;
+        }, 3000), "the start-of-session notices did not end");
     }
 
     static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
@@ -35,7 +48,11 @@ public sealed class ShopJobsBoot : IDisposable
 public class ShopJobsTests : IClassFixture<ShopJobsBoot>
 {
     readonly ShopJobsBoot boot;
-    public ShopJobsTests(ShopJobsBoot boot) => this.boot = boot;
+    public ShopJobsTests(ShopJobsBoot boot)
+    {
+        this.boot = boot;
+        Run(30);    // a second on the board between jobs: the last tap's touch lock (half a second) is over
+    }
 
     static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
     static T Shown<T>() where T : MenuDialogBase { var d = Find<T>(); return d != null && d.gameObject.activeInHierarchy ? d : null; }
@@ -91,6 +108,25 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
         Assert.Equal(2, boot.Player.CordeSetId);
     }
 
+    // J18, the profile's part: from the status bar's profile the player taps the avatar, switches the hair and saves;
+    // the default wear (corde/set) and every wear set take the new hair.
+    [Fact]
+    public void ChangeHair()
+    {
+        Find<StatusBar>().OnRenameButton();
+        WaitFor<ProfileWindow>().OnAvatarTap();
+        var window = WaitFor<AvatarSettingWindow>();
+        int hair = Profile.m_DefaultWears.PartsList[0];
+        window.OnHairRightButton();
+        Tap<AvatarSettingWindow>(w => w.OnSaveButton());
+        int now = Profile.m_DefaultWears.PartsList[0];
+        Assert.NotEqual(hair, now);
+        Assert.Equal(AvatarDefs.Parts.Hair, MasterDataManager.Instance.GetMasterCordeData(now).CategoryId);
+        Assert.Equal(now, boot.Player.CordeSets[0][0]);
+        Assert.All(boot.Player.CordeSets, set => Assert.Equal(now, set[0]));
+        Tap<ProfileWindow>(w => w.OnCloseButton());
+    }
+
     // J19: from the dress-up window the player goes to the outfit shop (corde/shop/list), puts a coin-priced top and a
     // gem-priced bottom in the cart, buys them (corde/shop/buy) and stays in the shop.
     [Fact]
@@ -143,6 +179,7 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
         Assert.Equal(gems - 5, Profile.m_Gem);
         Assert.Equal(gems - 5, boot.Player.Gems + boot.Player.PaymentGems);
         Assert.Equal(decos + 1, boot.Player.Decos.Count);
+        Tap<GachaFullWindow>(w => w.OnCloseButton());
     }
 
     // The global shop from the menu's shop button (its own move on to the recommended packs falls within the button's

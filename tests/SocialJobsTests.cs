@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using Example;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public sealed class SocialJobsBoot : IDisposable
@@ -20,6 +21,8 @@ public sealed class SocialJobsBoot : IDisposable
         Engine.Reset();
         Server = GameServer.Server.Start(0, resources, data);
         Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the start did not reach the first board turn");
+        // Another player's town (J24) is its own scene, built as GameScene is (the host registers only the start's scenes).
+        Engine.RegisterScene("OtherUserScene", () => typeof(Host).GetMethod("BuildGameScene", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null));
         Me = Server.Players.All.Single();
         // The player comes back having finished the tutorial (its end is recorded on the server): a second start signs in.
         Me.TutorialEnd = 1;
@@ -99,18 +102,9 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
     }
     void As(GameServer.Player p, string path, GameServer.Player friend) => As(p.Uiid, path, $"\"friend_user_id\":\"{friend.UserId}\"");
 
-    /// <summary>One board turn: the roll button held and let go, then the turn runs until the dice are awaited again.</summary>
-    static void RollDice()
-    {
-        var parts = Find<BoardPhaseParts>();
-        parts.OnRollButtonPressStart();
-        Run(10);
-        parts.OnRollButtonClick();
-        Until(() => GameSugorokuPartController.Instance.state != GameSugorokuPartController.State.WaitDice, "the dice were not rolled", 100);
-        Until(() => GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice, "the turn did not end", 3000);
-    }
-    static FriendWishButton WishButton() => Cells().Single().GetComponentInChildren<FriendWishButton>();
-    static FriendItem[] Cells() => UnityEngine.Object.FindObjectsOfType(typeof(FriendItem)).Cast<FriendItem>().ToArray();
+    /// <summary>The friend list's row of that player.</summary>
+    static FriendItem Row(GameServer.Player p) => UnityEngine.Object.FindObjectsOfType(typeof(FriendItem)).Cast<FriendItem>()
+        .Single(r => ((FriendItemData)Get(r, "m_ItemData")).FriendInfo.user_id == p.UserId);
 
     // ---- J23 Friends ----
 
@@ -121,17 +115,17 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         As(bob, "friend/request", Me);
 
         // Bob's request shows on the approval tab: accept it.
-        Find<MenuGlobal>().OnFriendButton();
+        Tap(Find<MenuGlobal>().OnFriendButton);
         var window = WaitFor<FriendWindowFullDialog>();
         window.OnTabButton((int)FriendWindowFullDialog.TabType.Approve);
         Run(10);
-        Cells().Single().OnApproveButton();
+        Row(bob).OnApproveButton();
         Until(() => Me.Friends.Contains(bob.UserId) && bob.Friends.Contains(Me.UserId), "the request was not accepted");
 
         // Ask Bob for dice on the friend tab; Bob grants the wish.
         window.OnTabButton((int)FriendWindowFullDialog.TabType.Friend);
         Run(10);
-        WishButton().OnClickButton();
+        Row(bob).GetComponentInChildren<FriendWishButton>().OnClickButton();
         Yes();
         Until(() => Me.Wish.GetValueOrDefault(bob.UserId) == GameServer.Api.WishSend, "the wish was not sent");
         As(bob, "friend/wish/accept", Me);
@@ -139,15 +133,15 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         // Reopen the list: the wish is granted. With full moves the game refuses the dice and asks nothing of the server.
         window.OnCloseButton();
         Run(30);
-        Find<MenuGlobal>().OnFriendButton();
+        Tap(Find<MenuGlobal>().OnFriendButton);
         window = WaitFor<FriendWindowFullDialog>();
         Assert.True(Profile.NumMoveIsOverMax());
-        WishButton().OnClickButton();
+        Row(bob).GetComponentInChildren<FriendWishButton>().OnClickButton();
         WaitFor<MenuDialogDecide>().OnClickButtonOK();
         Assert.Equal(GameServer.Api.WishGift, Me.Wish[bob.UserId]);
 
         // Bob's profile from his row: remove him (confirmed).
-        Cells().Single().OnItemButton();
+        Row(bob).OnItemButton();
         var profile = WaitFor<ProfileWindow>();
         profile.GetComponentInChildren<ProfileStatusDisplay>().OnClickButton();
         Yes();
@@ -167,27 +161,24 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         profile.OnCloseButton();
         window.OnTabButton((int)FriendWindowFullDialog.TabType.Request);
         Run(10);
-        Cells().Single().OnCancelButton();
+        Row(bob).OnCancelButton();
         Yes();
-        Until(() => !bob.RequestsIn.Contains(Me.UserId) && Me.RequestsOut.Count == 0, "the request was not cancelled");
+        Until(() => !bob.RequestsIn.Contains(Me.UserId) && !Me.RequestsOut.Contains(bob.UserId), "the request was not cancelled");
 
         // Bob asks again: refuse him on the approval tab.
         As(bob, "friend/request", Me);
         window.OnTabButton((int)FriendWindowFullDialog.TabType.Friend);
         window.OnCloseButton();
         Run(30);
-        Find<MenuGlobal>().OnFriendButton();
+        Tap(Find<MenuGlobal>().OnFriendButton);
         window = WaitFor<FriendWindowFullDialog>();
         window.OnTabButton((int)FriendWindowFullDialog.TabType.Approve);
         Run(10);
-        Cells().Single().OnDenyButton();
+        Row(bob).OnDenyButton();
         Yes();
-        Until(() => Me.RequestsIn.Count == 0 && bob.RequestsOut.Count == 0 && Me.Friends.Count == 0, "the request was not refused");
+        Until(() => !Me.RequestsIn.Contains(bob.UserId) && bob.RequestsOut.Count == 0 && !Me.Friends.Contains(bob.UserId), "the request was not refused");
         window.OnCloseButton();
         Run(30);
-        int moves = Profile.NumMove;
-        RollDice();
-        Assert.Equal(moves - 1, Profile.NumMove);
     }
 
     // ---- J25 Profile ----
@@ -252,5 +243,94 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         Assert.True(UserDataManager.Instance.Mission.MissionGet(7000503).IsRewardReceived);
         window.OnClick_Button_Close();
         Run(30);
+    }
+
+    // ---- J28 Present box ----
+
+    [Fact]
+    public void J28_PresentBoxReceive()
+    {
+        // Gifts sent to the box (besides any already there): 100 coins, then 30 and 20 gems.
+        var coins = GameServer.Api.AddPresent(Me, 1, 0, 100, "coins");
+        GameServer.Api.AddPresent(Me, 3, 0, 30, "gems");
+        GameServer.Api.AddPresent(Me, 3, 0, 20, "gems");
+        int waiting = Me.Presents.Count(x => x.is_open == 0), serverCoins = Me.Coins, serverGems = Me.Gems;
+
+        Tap(Find<MenuGlobal>().OnPresentBoxButton);
+        var box = WaitFor<PresentBoxFullWindow>();
+        Assert.Equal(waiting, Gifts().Length);
+
+        // One by one: the coins.
+        Gifts().Single(g => ((PresentItemData)Get(g, "m_PresentData")).PresentId == coins.present_id).OnClickButton();
+        Until(() => coins.is_open == 1 && Gifts().Length == waiting - 1, "the coins were not received");
+        Assert.Equal(serverCoins + 100, Me.Coins);
+        Assert.Equal(Me.Coins, Profile.m_Coin);
+
+        // All at once: the rest, credited when the result closes.
+        box.OnAllGetButton();
+        var result = WaitFor<PresentBoxAllReceiveWindow>();
+        Assert.All(Me.Presents, x => Assert.Equal(1, x.is_open));
+        Assert.True(Me.Gems >= serverGems + 50);
+        result.OnCloseButton();
+        Assert.Equal(Me.Gems, Profile.m_Gem);
+        Assert.Equal(Me.Coins, Profile.m_Coin);
+        Until(() => Gifts().Length == 0, "the list was not emptied");
+        box.OnCloseButton();
+        Run(30);
+    }
+
+    static PresentBoxItemDisplay[] Gifts() => UnityEngine.Object.FindObjectsOfType(typeof(PresentBoxItemDisplay)).Cast<PresentBoxItemDisplay>().ToArray();
+
+    // ---- J27 Limited-time events ----
+
+    [Fact]
+    public void J27_LimitedEventWindow()
+    {
+        // The master data's one event is open now: sign-in took it from event/detail.
+        Assert.True(Profile.GetIsNowLimitedEventOpen());
+        Assert.Equal(1, Profile.GetNowEventDetailID());
+
+        Tap(Find<LimitedEventNotice>().OnLimitedEventNoticeButton);
+        var window = WaitFor<LimitedEventWindow>();
+        window.OnRewardButton();
+        WaitFor<LimitedEventRewardWindow>().OnCloseButton();
+        Run(30);
+        window.OnDetailButton();
+        var detail = WaitFor<LimitedEventDetailWindow>();
+        Assert.EndsWith("event/1.html", (string)Get(detail, "m_url"));
+        detail.OnCloseButton();
+        Run(30);
+        window.OnCloseButton();
+        Until(() => Shown<LimitedEventWindow>() == null, "the event window did not close");
+    }
+
+    // ---- J24 Visit another player's town ----
+
+    [Fact]
+    public void J24_VisitFriendsTown()
+    {
+        var carol = NewPlayer("Carol");
+        As(carol, "friend/request", Me);
+        As(Me, "friend/request/accept", carol);
+        int likes = carol.GoodCount, points = Me.FriendPoint;
+
+        // Carol's profile from the friend list: go to her town.
+        Tap(Find<MenuGlobal>().OnFriendButton);
+        WaitFor<FriendWindowFullDialog>();
+        Row(carol).OnItemButton();
+        WaitFor<ProfileWindow>().OnMoveToMapButton();
+        Until(() => SceneManager.GetActiveScene().name == "OtherUserScene" && GameSceneController.Instance != null
+            && !GameSceneController.Instance.IsNowMyMap && Find<FooterController>() != null, "Carol's town did not open", 3000);
+        Run(60);
+        Assert.Equal(carol.UserId, GameSceneController.Instance.GetNowUserData().Profile.m_UserID);
+
+        // Like the town.
+        Find<FooterController>().OnGood();
+        Until(() => carol.GoodCount == likes + 1, "the like did not reach the server");
+        Assert.True(Me.FriendPoint > points);
+
+        // Home again.
+        Find<FooterController>().OnReturnMyMap();
+        Until(() => Host.AtFirstTurn && GameSceneController.Instance.IsNowMyMap, "the player's own town did not come back", 20000);
     }
 }

@@ -22,11 +22,11 @@ public sealed class TownFixture : IDisposable
         Server = GameServer.Server.Start(0, resources, data);
         Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the start did not reach the first board turn");
         // The player comes back having finished the tutorial (its end is recorded on the server) and with a coin-bearing part
-        // (50000006, 1x1) standing on its own square (109, 130): a second start signs in.
+        // (50000006, 1x1) standing on its own square (108, 130): a second start signs in.
         Player.TutorialEnd = 1;
         var coinDeco = Player.Decos.First(d => d.decoparts_id == 50000006);
-        (coinDeco.world_id, coinDeco.region, coinDeco.position_x, coinDeco.position_y) = (1, 1, 109, 130);
-        Player.Fields.Add(109130);
+        (coinDeco.world_id, coinDeco.region, coinDeco.position_x, coinDeco.position_y) = (1, 1, 108, 130);
+        Player.Fields.Add(108130);
         Engine.Reset();
         Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the second start did not reach the first board turn");
         HostGaps();
@@ -45,15 +45,7 @@ public sealed class TownFixture : IDisposable
     static void HostGaps()
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-        // The footer's like button and help count sit in their own frames (FooterController hides their parent).
         var footer = MenuManager.Instance.GetFooter<FooterController>();
-        foreach (var f in new[] { "m_GoodButton", "m_HelpCount" })
-        {
-            var c = (Component)typeof(FooterController).GetField(f, Any).GetValue(footer);
-            var frame = new GameObject(f + "Frame");
-            frame.transform.SetParent(footer.transform, false);
-            c.transform.SetParent(frame.transform, false);
-        }
         // GameScene's ekiden characters, its harvest sender and the effect manager.
         new GameObject("EkidenCharacterController", typeof(EkidenCharacterController));
         new GameObject("DecoHarvestCastManager", typeof(DecoHarvestCastManager));
@@ -63,6 +55,9 @@ public sealed class TownFixture : IDisposable
         Engine.CreateBlank(typeof(DecoPartsCategoryTab), "TabAll").transform.SetParent(((GameObject)typeof(DecoPartsListController).GetField("m_CategoryRoot", Any).GetValue(list)).transform, false);
         typeof(UITableViewHorizontalController<DecoPartsItemData>).GetField("m_CellPrefab", Any)
             .SetValue(footer.GetComponentInChildren<DecoPartsScroll>(true), Engine.CreateBlankInactive("DecoPartsItem", typeof(DecoPartsItem)));
+        // The capture mode's screen-capture camera films the board's camera.
+        typeof(ScreenCaptureGame).GetField("m_TargetCameraList", Any).SetValue(footer.GetComponentInChildren<ScreenCaptureGame>(true),
+            new[] { (Camera)typeof(GameCameraController).GetField("m_RouteCamera", Any).GetValue(GameCameraController.Instance) });
         // The map's deco cursor is a sprite with a layout tile prefab (a sprite); the harvest balloon prefab is a sprite.
         var fm = FieldMapController.Instance;
         var sprites = fm.GetComponentInChildren<tk2dBaseSprite>(true).Collection;
@@ -105,12 +100,12 @@ public class TownJobsTests : IClassFixture<TownFixture>
     public void J15_DecorateTown()
     {
         var p = game.Player;
-        int apples = Profile.m_Apple, coins = Profile.m_Coin;
+        int apples = p.Apples, coins = p.Coins;
         ToDecoPhase();
 
         // Pick the list's first part (the 2x1 part 50000015), tap the ground at (109, 129) and put it there: the two squares
         // are bought with apples (rank 1: 100 each).
-        UnityEngine.Object.FindObjectsOfType(typeof(DecoPartsItem)).Cast<DecoPartsItem>().First().OnClickButton();
+        FirstItem().OnClickButton();
         var layout = WaitFor<LayoutMenuWindow>();
         TapSquare(109, 129);
         layout.OnPutButton();
@@ -124,33 +119,48 @@ public class TownJobsTests : IClassFixture<TownFixture>
         Assert.Contains(108129, p.Fields);
         Assert.True(UserDataManager.Instance.Board.IsHaveFieldOwnership(109, 129));
 
-        // The window stays open on the next copy: close it. Tap the placed part, flip it and move it to (108, 129), where it
-        // covers (108, 129) and (108, 130): one more square bought (deco/movement).
+        // The window stays open on the next copy: close it. Tap the placed part and flip it where it stands: it now covers
+        // (109, 129) and (109, 130), so it goes as a move (deco/movement) that buys the one new square.
+        Console.WriteLine("DBG playing " + typeof(LayoutMenuWindow).GetField("m_IsPlaying", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(layout) + " shown " + layout.gameObject.activeInHierarchy);
         layout.OnCloseButton();
-        WaitClosed(layout);
+        Engine.RunUntil(() => false, 60);
+        foreach (var d in (System.Collections.IList)typeof(MenuDialogManager).GetField("m_DialogOpenDataList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MenuDialogManager.Instance))
+            Console.WriteLine("DBG open " + string.Join(",", d.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Select(f => f.Name + "=" + f.GetValue(d))));
+        WaitNoDialog();
         TapSquare(109, 129);
         layout = WaitFor<LayoutMenuWindow>();
         layout.OnRollButton();
-        TapSquare(108, 129);
         layout.OnPutButton();
-        Run(() => deco.Position.x == 108 && !Map.BuiltWait());
-        Assert.True(deco.Invert);
-        Assert.Equal((1, 108, 129), (onServer.reversal, onServer.position_x, onServer.position_y));
+        Run(() => deco.Invert && !Map.BuiltWait());
+        Assert.Equal((1, 109, 129), (onServer.reversal, onServer.position_x, onServer.position_y));
+        Assert.Contains(109130, p.Fields);
         Assert.Equal(apples - 300, p.Apples);
         Assert.Equal(p.Apples, Profile.m_Apple);
 
         // Tap it again and remove it (deco/removal), answering yes.
-        WaitClosed(layout);
-        TapSquare(108, 129);
+        WaitNoDialog();
+        TapSquare(109, 129);
         layout = WaitFor<LayoutMenuWindow>();
         layout.OnRemoveButton();
         WaitFor<MenuDialogTwoButtons>().OnClickYes();
         Run(() => deco.World == 0 && !Map.BuiltWait());
         Assert.Equal(0, onServer.world_id);
-        Assert.Equal(0, Map.GetDeco(Screen(108, 129)));
+        Assert.Equal(0, Map.GetDeco(Screen(109, 129)));
+
+        // Flip the 1x1 coin part at (108, 130) where it stands: its squares stay, so it goes as a flip (deco/reverse).
+        WaitNoDialog();
+        var coinPart = Placed(50000006);
+        bool flipped = coinPart.Invert;
+        TapSquare(108, 130);
+        layout = WaitFor<LayoutMenuWindow>();
+        layout.OnRollButton();
+        layout.OnPutButton();
+        Run(() => coinPart.Invert != flipped && !Map.BuiltWait());
+        Assert.Equal(coinPart.Invert ? 1 : 0, p.Decos.Single(d => d.id == coinPart.UniqueId).reversal);
+        Assert.Equal(apples - 300, p.Apples);
 
         // Level the block at (106, 129): 100 coins (field/development), and the square is land from then on.
-        WaitClosed(layout);
+        WaitNoDialog();
         TapSquare(106, 129);
         WaitFor<LevelingGroundWindow>().OnYesButton();
         Run(() => UserDataManager.Instance.Board.IsFieldDevelopment(106, 129));
@@ -166,8 +176,9 @@ public class TownJobsTests : IClassFixture<TownFixture>
     public void J16_HarvestDecorations()
     {
         var p = game.Player;
-        // The coin part at (109, 130) grows a coin a second (up to 10): once its balloon shows, the player touches it on the
+        // The coin part at (108, 130) grows a coin a second (up to 10): once its balloon shows, the player touches it on the
         // board, and the harvest goes to the server half a second later (deco/harvest).
+        Run(AtBoard);
         var deco = Placed(50000006);
         var onServer = p.Decos.Single(d => d.id == deco.UniqueId);
         var info = ((GameObject)typeof(GridPanelDeco).GetField("m_InfoBaroon", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Map.GetGridPanelDeco(deco.UniqueId))).GetComponent<DecoInfo>();
@@ -189,10 +200,10 @@ public class TownJobsTests : IClassFixture<TownFixture>
 
         // Sell: pick the list's first part (50000015, rarity 3) and press sell; the rarity check asks first, then one is sold
         // (deco/sale) for what the server's preview priced it (1 coin).
-        var item = UnityEngine.Object.FindObjectsOfType(typeof(DecoPartsItem)).Cast<DecoPartsItem>().First();
+        var item = FirstItem();
         int part = item.ItemData.UserDecoData.MasterId, owned = p.Decos.Count(d => d.decoparts_id == part), coins = p.Coins;
         item.OnClickButton();
-        var layout = WaitFor<LayoutMenuWindow>();
+        WaitFor<LayoutMenuWindow>();
         MenuManager.Instance.GetFooter<FooterController>().GetComponentInChildren<DecoPartsListController>(true).OnSellButton();
         WaitFor<DecoPartsSellCheckWindow>().OnDecideButton();
         WaitFor<DecoPartsSellWindow>().OnYesButton();
@@ -202,26 +213,44 @@ public class TownJobsTests : IClassFixture<TownFixture>
         Assert.Equal(coins + 1, p.Coins);
         Assert.Equal(p.Coins, Profile.m_Coin);
 
-        // Strengthen: tap the coin part standing at (109, 130), level it up with another of its kind (deco/strengthen):
+        // Strengthen: tap the coin part standing at (108, 130), level it up with another of its kind (deco/strengthen):
         // level 2, the material gone, 7 apples paid (rarity 1² × level 1 × 7).
         var deco = Placed(50000006);
         int apples = p.Apples;
-        WaitClosed(layout);
-        TapSquare(109, 130);
-        WaitFor<LayoutMenuWindow>().OnLevelUpButton();
+        WaitNoDialog();
+        TapSquare(108, 130);
+        var layout = WaitFor<LayoutMenuWindow>();
+        layout.OnLevelUpButton();
         var strengthen = WaitFor<DecoPartsStrengthenWindow>();
-        var material = strengthen.GetComponentsInChildren<DecoPartsItem>().First();
-        int materialId = material.ItemData.UserDecoData.UniqueId;
-        material.OnClickButton();
+        int kind = p.Decos.Count(d => d.decoparts_id == 50000006);
+        strengthen.GetComponentsInChildren<DecoPartsItem>().First().OnClickButton();
         strengthen.OnStrengthButton();
         WaitFor<DecoPartsStrengthenCheckWindow>().OnYesButton();
         Run(() => deco.Level == 2 && Shown<DecoPartsStrengthenCheckWindow>() == null);
         Assert.Equal(2, p.Decos.Single(d => d.id == deco.UniqueId).level);
-        Assert.DoesNotContain(p.Decos, d => d.id == materialId);
-        Assert.Null(UserDataManager.Instance.Items.GetDecopartsData(materialId));
+        Assert.Equal(kind - 1, p.Decos.Count(d => d.decoparts_id == 50000006));
+        Assert.Equal(kind - 1, UserDataManager.Instance.Items.GetDecopartsDataListMasterID(50000006).Length);
         Assert.Equal(apples - 7, p.Apples);
         Assert.Equal(p.Apples, Profile.m_Apple);
         strengthen.OnCloseButton();
+        Run(() => Shown<DecoPartsStrengthenWindow>() == null);
+        Engine.RunUntil(() => false, 30);
+        Console.WriteLine("DBG playing " + typeof(LayoutMenuWindow).GetField("m_IsPlaying", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(layout) + " shown " + layout.gameObject.activeInHierarchy);
+        layout.OnCloseButton();
+        Engine.RunUntil(() => false, 60);
+        foreach (var d in (System.Collections.IList)typeof(MenuDialogManager).GetField("m_DialogOpenDataList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MenuDialogManager.Instance))
+            Console.WriteLine("DBG open " + string.Join(",", d.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Select(f => f.Name + "=" + f.GetValue(d))));
+        WaitNoDialog();
+
+        // Sort the list by rarity, lowest first: the rarity-1 part leads; its details open on a long press.
+        MenuManager.Instance.GetFooter<FooterController>().GetComponentInChildren<DecoPartsListController>(true).OnSortButton();
+        WaitFor<DecoPartsSortWindow>().OnRarityAscButton();
+        Run(() => FirstItem()?.ItemData.UserDecoData.MasterId == 50000006);
+        FirstItem().OnLongPressButton();
+        var detail = WaitFor<DecoPartsDetailWindow>();
+        Assert.Equal(50000006, ((DecoPartsDetailWindow.OpenParameter)typeof(DecoPartsDetailWindow).GetField("m_CustomParam", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(detail)).Id);
+        detail.OnCloseButton();
+        WaitNoDialog();
         ToBoardPhase();
 
         // Apples: the header's apple count sells them (sale/price, then sale/apple): one apple for one coin.
@@ -233,6 +262,27 @@ public class TownJobsTests : IClassFixture<TownFixture>
         WaitFor<DecoPartsSellResultWindow>().OnCloseButton();
         Assert.Equal((apples - 1, coins + 1), (p.Apples, p.Coins));
         Assert.Equal((p.Apples, p.Coins), (Profile.m_Apple, Profile.m_Coin));
+    }
+
+    [Fact]
+    public void J32_ScreenshotAndShare()
+    {
+        // The global menu's capture button: the header goes and the footer shows the shutter. The shutter saves a picture of
+        // the screen as the next free imageN.png in the data folder and shows it in the share window; closing it ends
+        // capture mode.
+        Run(() => !GameSceneController.Instance.isTouch);
+        UnityEngine.Object.FindObjectOfType<MenuGlobal>().OnCaptureButton();
+        Run(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Capture);
+        var shots = Directory.GetFiles(Application.persistentDataPath, "image*.png");
+        MenuManager.Instance.GetFooter<FooterController>().GetComponentInChildren<CapturePhaseParts>(true).OnClickDecide();
+        var share = WaitFor<ShareImageWindow>();
+        string shot = Assert.Single(Directory.GetFiles(Application.persistentDataPath, "image*.png").Except(shots));
+        Assert.Equal(shot, typeof(ShareImageWindow).GetField("m_ShareImagePath", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(share));
+        var png = File.ReadAllBytes(shot);
+        Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
+        Assert.Equal(UnityEngine.Screen.width, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
+        share.OnClickClose();
+        Run(() => AtBoard() && MenuManager.Instance.GetHeader<HeaderController>().gameObject.activeSelf);
     }
 
     // ---- the player's taps ----
@@ -248,8 +298,14 @@ public class TownJobsTests : IClassFixture<TownFixture>
     {
         Run(() => !GameSceneController.Instance.isTouch);
         MenuManager.Instance.GetHeader<HeaderController>().OnChangeToBoardButton();
-        Run(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Sugoroku);
+        Run(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Sugoroku && AtBoard());
     }
+
+    // The board's turn waits for the dice and the map takes touches again (the turn loop turns scrolling back on).
+    static bool AtBoard() => Host.AtFirstTurn && (bool)typeof(GameCameraController).GetField("m_isDragEnable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameCameraController.Instance);
+
+    // The footer list's first cell.
+    static DecoPartsItem FirstItem() => MenuManager.Instance.GetFooter<FooterController>().GetComponentsInChildren<DecoPartsItem>().FirstOrDefault();
 
     static UserDecopartsData Placed(int part) => UserDataManager.Instance.Items.GetDecopartsDataAllList().SingleOrDefault(d => d.MasterId == part && d.World != 0);
 
@@ -276,6 +332,6 @@ public class TownJobsTests : IClassFixture<TownFixture>
         Engine.RunUntil(() => false, 30);
         return d;
     }
-    static void WaitClosed(MenuDialogBase d) => Run(() => d == null || !d.gameObject.activeInHierarchy);
+    static void WaitNoDialog() => Run(() => !MenuDialogManager.Instance.IsOpen);
     static void Run(Func<bool> done, int frames = 600) => Assert.True(Engine.RunUntil(done, frames));
 }

@@ -20,6 +20,8 @@ public static partial class Api
             // A town to start (the stand-in has no tutorial gift table): three of each master_decoparts part, and apples for land.
             foreach (var deco in c.Master.Rows("master_decoparts")) for (int i = 0; i < 3; i++) p.AddDeco(Master.I(deco, "Id"));
             p.Apples = p.ApplesMax = 500;
+            // The hair and faces offered at sign-up (master_corde UseInitReg) are all the player's, to switch later in the profile.
+            foreach (var corde in c.Master.Rows("master_corde").Where(x => Master.I(x, "UseInitReg") == 1)) if (!p.Corde.Contains(Master.I(corde, "Id"))) p.Corde.Add(Master.I(corde, "Id"));
             var u = p.Info(own: false);
             u["current_coordi_no"] = p.CordeSetId - 1;          // NetworkRequestInitReg stores it as the wear index as is
             return new { User_info = u };

@@ -233,7 +233,16 @@ public static partial class Api
             p.CheckPointSolo += n;
             return new { CrystalId = crystal, CrystalNum = p.Crystals.GetValueOrDefault(crystal) };
         };
-        r["ranking/list"] = c => new { UserRankData = new { rank = 0, point = 0 }, List = NoList, Page = Math.Max(1, c.Int("page")), Count = 0, PageAll = 1 };
+        // The weekly end-content rankings (ranking_id 1 happy points, 2 arrivals, 3 check point deliveries) over all
+        // players, 20 a page; the stand-in keeps no past weeks, so last week's ranking is this week's.
+        r["ranking/list"] = c =>
+        {
+            Func<Player, int> point = c.Int("ranking_id") switch { 1 => x => x.HappyPoint, 2 => x => x.CityRank.Values.Sum(), _ => x => x.CheckPointSolo };
+            var ranked = c.Players.All.OrderByDescending(point).Select((x, i) => new { user_id = int.Parse(x.UserId), user_name = x.UserName, rank = i + 1, point = point(x) }).ToList();
+            var me = ranked.Single(x => x.user_id == int.Parse(c.P.UserId));
+            int page = Math.Max(1, c.Int("page"));
+            return new { UserRankData = new { me.rank, me.point }, List = ranked.Skip((page - 1) * 20).Take(20), Page = page, Count = ranked.Count, PageAll = Math.Max(1, (ranked.Count + 19) / 20) };
+        };
         r["field/development"] = c =>
         {
             // The block's price (master_fielddevelopment, named by the square's eventParamId): gems when is_gem, its item for

@@ -1,6 +1,7 @@
 // Stand-in for the game server's present box, missions (targets and rewards as master_mission gives them), and the
-// timed offers: login bonuses, ad bonuses, banners, limited events, ekiden, reviews. The stand-in runs no timed
-// offer or event, so those answer "none".
+// timed offers: login bonuses, ad bonuses, banners, limited events, ekiden, reviews. The limited event is the one the
+// master data has open now; the stand-in runs no other timed offer or event, so those answer "none".
+using System.Globalization;
 using System.Text.Json;
 
 namespace GameServer;
@@ -12,7 +13,8 @@ public static partial class Api
     static object PresentEntry(Player p, Present x) => new
     {
         user_id = int.Parse(p.UserId), x.present_id, x.is_open, x.item_id, x.category, x.message, x.text_id, x.present_type, x.count,
-        x.limit_date, x.send_date, max = 0, have = 0, status = 0,
+        // status: PresentItemData.Status, 1 = can be received (no holding limit is kept here).
+        x.limit_date, x.send_date, max = 0, have = 0, status = x.is_open == 0 ? 1 : 0,
     };
 
     const int DailyBonus = 1, BonusDays = 7;
@@ -111,6 +113,9 @@ public static partial class Api
         r["review/reward"] = c => new { Result = NoList };
     }
 
+    static bool Within(string from, string to) =>
+        (!DateTime.TryParse(from, CultureInfo.InvariantCulture, out var a) || a <= DateTime.Now) && (!DateTime.TryParse(to, CultureInfo.InvariantCulture, out var b) || DateTime.Now <= b);
+
     static void Events(Dictionary<string, Func<Call, object>> r)
     {
         // Login bonus: one plain daily sheet (id 1, seven days of coins, starting over after the seventh), granted once a
@@ -157,11 +162,21 @@ public static partial class Api
         r["cmbonus/get"] = c => new { Contents = NoList };
         r["banner/get"] = c => new { Banner = NoList };
 
-        // Limited events and ekiden: none running (event_id 0 = closed).
-        r["event/detail"] = c => new
+        // Limited events: the current one is the first row of master_limited_event_detail that is open (EventStatus 1)
+        // and whose span holds now (a date left empty has no bound); none (event_id 0) when no row is. Ekiden: none running.
+        r["event/detail"] = c =>
         {
-            EventDetail = new { event_detail_id = 0, event_id = 0, event_span_id = 0, event_status = 0, span_start_date = "", span_end_date = "" },
-            Rank = 0, Before = 0, Point = 0,
+            var d = c.Master.Rows("master_limited_event_detail").FirstOrDefault(e => Master.I(e, "EventStatus") == 1
+                && Within(Master.S(e, "DetailSpanStart"), Master.S(e, "DetailSpanEnd")));
+            return new
+            {
+                EventDetail = new
+                {
+                    event_detail_id = Master.I(d, "LimitedEventDetailId"), event_id = Master.I(d, "LimitedEventId"), event_span_id = Master.I(d, "DetailSpan"),
+                    event_status = Master.I(d, "EventStatus"), span_start_date = Master.S(d, "DetailSpanStart"), span_end_date = Master.S(d, "DetailSpanEnd"),
+                },
+                Rank = 0, Before = 0, Point = 0,
+            };
         };
         r["event/point_reward_list"] = c => new { List = NoList };
         r["event/rank"] = c => new { List = NoList, Page = Math.Max(1, c.Int("page")), Count = 0, PageAll = 1, IsReward = false, EkidenResults = new { WinCount = 0, LoseCount = "0" } };

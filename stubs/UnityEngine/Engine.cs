@@ -62,6 +62,10 @@ namespace UnityEngine
             }
             ResumeCoroutines(false);
             foreach (var mb in behaviours.ToList()) if (mb.started && Runs(mb)) Call(mb, "LateUpdate");
+            // Rendering: each enabled camera hands its (blank) image to OnRenderImage of the behaviours beside it.
+            foreach (var mb in behaviours.ToList())
+                if (mb.started && Runs(mb) && mb.go.GetComponent<Camera>() is Camera cam && cam.enabled && FindMethod(mb.GetType(), "OnRenderImage", 2) is MethodInfo m)
+                    Guard(() => m.Invoke(mb, new object[] { new RenderTexture(Screen.width, Screen.height, 0), null }));
             ResumeCoroutines(true);
             foreach (var d in destroyQueue.ToList())
                 if (d.at <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.obj); }
