@@ -184,7 +184,9 @@ namespace Example
             // The friend list's row, and the profile's avatar.
             { MenuDialogId.FriendListFull, go => { var row = Prefab("FriendItem", typeof(FriendItem));
                 foreach (var s in row.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Button_yellowL", "Button_grayL", "Button_greenL", "Button_blueL");
-                Set(go.GetComponentInChildren<FriendScroll>(true), "m_CellPrefab", row); } },
+                var list = go.GetComponentInChildren<FriendScroll>(true);
+                Set(list, "m_CellPrefab", row);
+                ((RectTransform)list.transform).sizeDelta = new Vector2(1000f, 400f); } },   // the list's view: room for a page of rows
             // The mission list's rows (the list and the campaign list), and a New mark per MissionDefs.Category.
             { MenuDialogId.Mission, go => { foreach (var list in go.GetComponentsInChildren<MissionScrollControler>(true)) Set(list, "m_CellPrefab", Prefab("MissionScrollItem", typeof(MissionScrollItem)));
                 Set(go.GetComponent<MissionScrollWindow>(), "m_NoticeMarks", Array.ConvertAll(Children(go, "NewMark", Enum.GetValues(typeof(MissionDefs.Category)).Length), m => m.AddComponent<UnityEngine.UI.Image>())); } },
@@ -196,6 +198,13 @@ namespace Example
                 Set(list, "m_CellPrefab", row);
                 ((RectTransform)list.transform).sizeDelta = new Vector2(600f, 1000f); } },   // the list's view: room for a page of rows
             { MenuDialogId.PresentBoxAllReceive, go => Set(go.GetComponentInChildren<PresentBoxReceiveScroll>(true), "m_CellPrefab", Prefab("PresentBoxReceiveItem", typeof(PresentBoxReceiveItem))) },
+            // The honor list's row of three honors, built as the row prefab's own Create() builds it.
+            { MenuDialogId.Honor, go => { var row = Prefab("HonorScrollItem", typeof(HonorScrollItem));
+                Set(row.GetComponent<HonorScrollItem>(), "m_ItemPrefab", Prefab("HonorItem", typeof(HonorItem)));
+                row.GetComponent<HonorScrollItem>().Create();
+                var list = go.GetComponentInChildren<HonorScroll>(true);
+                Set(list, "m_CellPrefab", row);
+                ((RectTransform)list.transform).sizeDelta = new Vector2(600f, 1000f); } },   // the list's view: room for a page of rows
             { MenuDialogId.Profile, go => { Set(go.GetComponent<ProfileWindow>(), "m_AvatarPrefab", Prefab("Avatar", typeof(AvatarCordeSelector), typeof(Animator)));
                 foreach (var s in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Icon_friendOn", "Icon_frendOff"); } },
             // The board item shop's item cell.
@@ -212,6 +221,8 @@ namespace Example
             { MenuDialogId.CheckPointReceive, go => NpcPictures(go) },
             { MenuDialogId.CheckPointDelivery, go => NpcPictures(go) },
             { MenuDialogId.CheckPointWeekDelivery, go => NpcPictures(go) },
+            // The end-content ranking's row.
+            { MenuDialogId.EndContentsRanking, go => Set(go.GetComponentInChildren<LimitedEventRankingScroll>(true), "m_CellPrefab", Prefab("EndContentsRankingScrollItem", typeof(EndContentsRankingScrollItem))) },
             // The map select's world cell, with the worlds' pictures "Mapsel_<world>".
             { MenuDialogId.MapSelect, go => { var cell = Prefab("MapSelectItem", typeof(MapSelectItem));
                 foreach (var s in cell.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Mapsel_1", "Mapsel_2", "Mapsel_3");

@@ -1247,6 +1247,7 @@ public class UserDataManager : App.SingletonMonoBehaviour<UserDataManager>
 			m_BoardDataAPIState = UserDataAPIState.INITIAL;
 			m_AreaOpenDataAPIState = UserDataAPIState.INITIAL;
 			m_BoardItemEffectAPIState = UserDataAPIState.INITIAL;
+			m_FriendListDataAPIState = UserDataAPIState.INITIAL;
 			m_MissionDataAPIState = UserDataAPIState.INITIAL;
 			m_MultiGoalDataAPIState = UserDataAPIState.INITIAL;
 			m_MultiGoalScheduleAPIState = UserDataAPIState.INITIAL;

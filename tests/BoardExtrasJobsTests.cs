@@ -14,7 +14,7 @@ public sealed class BoardExtrasBoot : IDisposable
     public readonly GameServer.Server Server;
     public readonly string Data = Path.Combine(Path.GetTempPath(), "board-extras-" + Guid.NewGuid().ToString("N"));
     public readonly List<string> Paths = new List<string>();
-    public GameServer.Player P => Server.Players.All.Single();
+    public GameServer.Player P => Server.Players.All[0];
 
     public BoardExtrasBoot()
     {
@@ -26,8 +26,12 @@ public sealed class BoardExtrasBoot : IDisposable
         P.Worlds.AddRange(new[] { 2, 3 });
         P.TutorialEnd = 1;
         P.CheckPointId = 201;                                   // the receiving check point of world 2 is open
-        foreach (var die in new[] { 100011, 100012 }) P.Items[die] = 20;   // fixed dice (1, 2): the player walks where it means to
+        foreach (var die in new[] { 100011, 100012, 100016 }) P.Items[die] = 20;   // fixed dice (1, 2, 6): the player walks where it means to
         P.Crystals[400001] = 10;
+        P.SetMoves(99);                                         // moves for the turns the tests play
+        var friend = Server.Players.Create("friend-of-" + P.Uiid, "Friend", null, 0);   // a friend standing on world 2's road
+        friend.Positions[2] = 105100;
+        (friend.Friends, P.Friends) = (new HashSet<string> { P.UserId }, new HashSet<string> { friend.UserId });
         Engine.Reset();
         Assert.True(Host.Run(Server.HostName, resources, Data, 20000), "the second start did not reach the first board turn");
         BoardExtrasJobsTests.FooterIcons();
@@ -132,7 +136,12 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         EndTurn();
         MenuManager.Instance.GetHeader<HeaderController>().OnEndContentsButton();
         var ranking = Shown<EndContentsRankingWindow>();
-        Get(ranking, "m_TabList");
+        ranking.OnDeliveryTabButton();
+        var mine = (EndContentsRankingScrollItem)Get(ranking, "m_UserRankingInfo");
+        Assert.True(Run(() => Get(mine, "m_ItemData") is LimitedEventRankingScrollData d && d.Point == delivered + 2), "the delivery ranking did not show the player's deliveries");
+        Assert.Equal(1, ((LimitedEventRankingScrollData)Get(mine, "m_ItemData")).Rank);
+        Frames(20);
+        ranking.OnCloseButton();
         Home();
     }
 
@@ -158,6 +167,25 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.Equal(server - 1, boot.P.Items[100011]);
         EndTurn();
         Assert.Equal(100101, boot.P.Positions[2]);
+        Home();
+    }
+
+    // J14: the friends' pieces come with the world's board/npclist (a friend stands on world 2's road); the player's piece passing it
+    // (PlayerPiece.PlayMoving) -> FriendCrossDialog -> board/npcpass: 20 friend points, on both sides.
+    [Fact]
+    public void J14_PassFriendOnBoard()
+    {
+        ToWorld(2);
+        Home();
+        var friend = boot.Server.Players.All[1];
+        Assert.Contains(User.Board.FriendDatas, f => f != null && f.UserId == friend.UserId && Pos(f.Position) == 105100);
+        int points = boot.P.FriendPoint, client = User.Profile.m_FriendPoint;
+        Move(6, 106, 100);
+        Shown<FriendCrossDialog>();
+        EndTurn();
+        Assert.Equal(points + 20, boot.P.FriendPoint);
+        Assert.Equal(client + 20, User.Profile.m_FriendPoint);
+        Assert.Equal(1, boot.P.Passed[friend.UserId]);
         Home();
     }
 
@@ -242,6 +270,7 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         {
             case 100101: case 101100: Move(1, 100, 100); EndTurn(); break;
             case 102100: case 100102: Move(2, 100, 100); EndTurn(); break;
+            case 106100: Move(6, 100, 100); EndTurn(); break;
         }
         Assert.Equal(100100, Pos(GameSugorokuPartController.Instance.PlayerPosition));
     }

@@ -11,7 +11,7 @@ using Xunit;
 public sealed class SessionBoot : IDisposable
 {
     public readonly GameServer.Server Server;
-    public readonly string Resources = Path.Combine(Example.Program.FindRepo(), "Resources");
+    public readonly string Resources = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(SourceFile())), "Resources");
     public readonly string Data = Path.Combine(Path.GetTempPath(), "sessionjobs-" + Guid.NewGuid().ToString("N"));
     /// <summary>The folder of the device the game runs on now (its PlayerPrefs).</summary>
     public string Device { get; private set; }
@@ -32,6 +32,7 @@ public sealed class SessionBoot : IDisposable
         Assert.True(Host.Run(Server.HostName, Resources, dataDir, 20000), "the start did not reach the first board turn");
     }
 
+    static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
     public GameServer.Player Player => Server.Players.ByUiid(UserDataManager.Instance.UIID);
 
     public void Dispose()

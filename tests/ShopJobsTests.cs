@@ -67,7 +67,7 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
 
     static UserProfileData Profile => UserDataManager.Instance.Profile;
     static object Field(object o, string name) => o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
-    static int Part(CordeItem cell) => ((CordeItemData)typeof(CordeItem).GetField("m_ItemData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(cell)).Id;
+    static int Part(CordeItem cell) => ((CordeItemData)Field(cell, "m_ItemData")).Id;
     static void Tab(MonoBehaviour window, AvatarDefs.Parts part)
     {
         window.GetComponentsInChildren<CordeCategoryTab>(true).Single(t => t.CategoryType == part).OnClickButton();
@@ -198,8 +198,8 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
         return cell;
     }
 
-    // J21: the shop button opens the global shop; on the coin tab (gshop/list) the player buys a coin pack for gems
-    // (gshop/buy/coin), and the lineup is reloaded.
+    // J21: the shop button opens the global shop; its coin lineup (gshop/list) sells a coin pack for gems, which the player
+    // buys (gshop/buy/coin); the lineup is reloaded.
     [Fact]
     public void BuyCoinsInGlobalShop()
     {
@@ -231,7 +231,8 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
         for (int i = 0; (bool)Field(shop, "m_IsPurchasing"); i++)
         {
             Assert.True(i <= 10, "the purchase did not end");
-            if (Engine.RunUntil(() => Shown<MenuDialogDecide>() != null || !(bool)Field(shop, "m_IsPurchasing"), 1000)) { if (Shown<MenuDialogDecide>() != null) Ok(); }
+            Engine.RunUntil(() => Shown<MenuDialogDecide>() != null || !(bool)Field(shop, "m_IsPurchasing"), 1000);
+            if (Shown<MenuDialogDecide>() != null) Ok();
         }
         boot.Server.Log = null;
 

@@ -58,7 +58,14 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
 {
     readonly SocialJobsBoot boot;
     GameServer.Player Me => boot.Me;
-    public SocialJobsTests(SocialJobsBoot boot) => this.boot = boot;
+    public SocialJobsTests(SocialJobsBoot boot)
+    {
+        this.boot = boot;
+        // Whatever an earlier job left open is closed first, as a player would.
+        if (MenuDialogManager.Instance.IsOpen) MenuDialogManager.Instance.CloseAllDialog(null);
+        Engine.RunUntil(() => !MenuDialogManager.Instance.IsOpen, 600);
+        Run(30);
+    }
 
     // ---- helpers ----
 
@@ -83,7 +90,12 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         onClick();
         Run(1);
     }
-    static object Get(object o, string field) => o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o);
+    /// <summary>A serialized or private field of a game object (declared on its class or a base class).</summary>
+    static object Get(object o, string field)
+    {
+        for (var t = o.GetType(); ; t = t.BaseType)
+            if (t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly) is { } f) return f.GetValue(o);
+    }
     static UserProfileData Profile => UserDataManager.Instance.Profile;
 
     /// <summary>Another player, made through the server's own user/entry handler.</summary>
@@ -140,6 +152,18 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         WaitFor<MenuDialogDecide>().OnClickButtonOK();
         Assert.Equal(GameServer.Api.WishGift, Me.Wish[bob.UserId]);
 
+        // With a move spent (here the debug menu's move count, J34), Bob's dice are taken: one move more.
+        DebugScene();
+        Find<UIDebug>().OnButtonOpenDebug();
+        Link("玩家信息");
+        Links("▼")[2].onClick.Invoke();
+        Link("返回");
+        Link("Exit");
+        int moves = Me.Moves;
+        Row(bob).GetComponentInChildren<FriendWishButton>().OnClickButton();
+        Until(() => Me.Moves == moves + 1 && Profile.NumMove == Me.Moves, "the dice were not received");
+        Assert.Equal(GameServer.Api.WishEnd, Me.Wish[bob.UserId]);
+
         // Bob's profile from his row: remove him (confirmed).
         Row(bob).OnItemButton();
         var profile = WaitFor<ProfileWindow>();
@@ -184,17 +208,17 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
     // ---- J25 Profile ----
 
     [Fact]
-    public void J25_ProfileNameAndComment()
+    public void J25_ProfileNameCommentAndTitle()
     {
         Tap(Find<StatusBar>().OnRenameButton);
         var profile = WaitFor<ProfileWindow>();
 
-        // Rename: the field opens for typing; the name is checked, then changed.
+        // Rename: the field opens for typing; the name, cut to 12 characters, is checked, then changed.
         profile.OnRenameButton();
         var name = (UnityEngine.UI.InputField)Get(profile, "m_NameField");
-        name.text = "Renamed";
+        name.text = "RenamedPlayer123";
         profile.OnNameEditEnd();
-        Until(() => Me.UserName == "Renamed" && Profile.m_UserName == "Renamed", "the name was not changed");
+        Until(() => Me.UserName == "RenamedPlaye" && Profile.m_UserName == "RenamedPlaye", "the name was not changed");
 
         // The one-line comment.
         profile.OnMutterChangeButton();
@@ -206,6 +230,24 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         profile.OnHappyPointButton();
         WaitFor<HappyPointWindow>().OnCloseButton();
         Run(30);
+
+        // Honors: an earned title (found on its tab) is set as the player's title.
+        profile.OnDegreeButton();
+        var honors = WaitFor<HonorWindow>();
+        HonorItem earned = null;
+        foreach (var tab in new Action[] { honors.OnTabCity, honors.OnTabMap, honors.OnTabCollector, honors.OnTabMission, honors.OnTabContact, honors.OnTabOther })
+        {
+            tab();
+            Run(5);
+            earned = UnityEngine.Object.FindObjectsOfType(typeof(HonorItem)).Cast<HonorItem>().FirstOrDefault(i => ((HonorItemData)Get(i, "m_HonorData")).MasterData.Status == 2);
+            if (earned != null) break;
+        }
+        int title = ((HonorItemData)Get(earned, "m_HonorData")).MasterData.NameId;
+        earned.OnClickButton();
+        WaitFor<HonorDescriptionWindow>().OnDecideButton();
+        Until(() => Profile.m_Fame == title.ToString(), "the title was not set");
+        honors.OnCloseButton();
+        Until(() => ((UnityEngine.UI.Text)Get(profile, "m_DegreeText")).text == title.ToString(), "the profile does not show the title");
         profile.OnCloseButton();
         Run(30);
     }
@@ -314,6 +356,9 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         As(Me, "friend/request/accept", carol);
         int likes = carol.GoodCount, points = Me.FriendPoint;
 
+        // The GameScene object the host does not make yet (the harvest sender, flushed before a visit).
+        if (DecoHarvestCastManager.Instance == null) new GameObject("DecoHarvestCastManager", typeof(DecoHarvestCastManager));
+
         // Carol's profile from the friend list: go to her town.
         Tap(Find<MenuGlobal>().OnFriendButton);
         WaitFor<FriendWindowFullDialog>();
@@ -333,4 +378,92 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         Find<FooterController>().OnReturnMyMap();
         Until(() => Host.AtFirstTurn && GameSceneController.Instance.IsNowMyMap, "the player's own town did not come back", 20000);
     }
+
+    // ---- J29 Info and Other menu ----
+
+    [Fact]
+    public void J29_OtherMenu()
+    {
+        Tap(Find<MenuGlobal>().OnOtherButton);
+        var other = WaitFor<OtherTopWindow>();
+
+        // The gems, paid and free, as the server counts them.
+        Tap(other.OnDiamondDetailButton);
+        var gems = WaitFor<DiamondDetailWindow>();
+        Assert.Contains(Me.PaymentGems.ToString(), ((UnityEngine.UI.Text)Get(gems, "m_GemText")).text);
+        Assert.Contains(Me.Gems.ToString(), ((UnityEngine.UI.Text)Get(gems, "m_FreeGemText")).text);
+        Tap(other.OnBackButton);
+        Until(() => Shown<DiamondDetailWindow>() == null, "the gem window did not close");
+
+        // Help, then the terms from the etc. page: web pages.
+        Tap(other.OnHelpButton);
+        Assert.EndsWith("help.html", (string)Get(WaitFor<WebViewDisplayWindow>(), "m_url"));
+        Tap(other.OnBackButton);
+        Until(() => Shown<WebViewDisplayWindow>() == null, "the help page did not close");
+        Tap(other.OnEtcButton);
+        Tap(WaitFor<OtherEtcWindow>().OnAgreementButton);
+        Assert.EndsWith("bylaw.html", (string)Get(WaitFor<WebViewDisplayWindow>(), "m_url"));
+        Tap(Find<WebViewDisplayWindow>().OnCloseButton);
+        Run(30);
+        Tap(other.OnBackButton);
+        Run(30);
+        Tap(other.OnCloseButton);
+        Until(() => Shown<OtherTopWindow>() == null, "the Other menu did not close");
+    }
+
+    // ---- J34 Debug menu ----
+
+    [Fact]
+    public void J34_DebugMenuCheats()
+    {
+        DebugScene();
+        Find<UIDebug>().OnButtonOpenDebug();
+        var root = (Transform)Get(Find<DebugMenu>(), "m_Root");
+        Assert.True(root.gameObject.activeInHierarchy);
+
+        // Currency: type the gems; going back sends them to the server.
+        Link("货币");
+        Inputs()[2].onEndEdit.Invoke("1234");
+        Assert.Equal(1234, Profile.m_Gem);
+        Link("返回");
+        Until(() => Me.Gems == 1234, "the gems were not set on the server");
+
+        // Player info: one move less, then Save keeps the profile in PlayerPrefs.
+        Link("玩家信息");
+        int moves = Profile.NumMove;
+        Links("▼")[2].onClick.Invoke();
+        Assert.Equal(moves - 1, Profile.NumMove);
+        Link("返回");
+        Link("Save");
+        Assert.Equal(moves - 1, PlayerPrefsUtils.GetObject<UserProfileData>("profileData").NumMove);
+        Link("Exit");
+        Assert.False(root.gameObject.activeInHierarchy);
+    }
+
+    /// <summary>The GameScene's debug objects (App.Env.IsUIDebug), which the host does not make yet: the log panel with its
+    /// open button, and the menu named "DebugMenu" with its templates (a text with a disabled button, an input with its
+    /// "Text", a list with its "Content").</summary>
+    static void DebugScene()
+    {
+        if (Find<DebugMenu>() != null) return;
+        GameObject Template(string name, params Type[] types) { var go = new GameObject(name, types); go.SetActive(false); return go; }
+        var text = Template("Text", typeof(UnityEngine.UI.Text), typeof(UnityEngine.UI.Button));
+        text.GetComponent<UnityEngine.UI.Button>().enabled = false;
+        var input = Template("Input", typeof(UnityEngine.UI.InputField));
+        new GameObject("Text", typeof(UnityEngine.UI.Text)).transform.SetParent(input.transform, false);
+        var list = Template("List", typeof(UnityEngine.UI.ScrollRect));
+        new GameObject("Content").transform.SetParent(list.transform, false);
+        var menu = Engine.CreateBlankInactive("DebugMenu", typeof(DebugMenu));
+        var root = ((Transform)Get(menu.GetComponent<DebugMenu>(), "m_Root")).gameObject;
+        root.SetActive(false);
+        foreach (var (field, template) in new[] { ("m_TextTemplate", text), ("m_InputTemplate", input), ("m_ListTemplate", list), ("m_ListContentTemplate", Template("Item")) })
+            typeof(DebugMenuBase).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(menu.GetComponent<DebugMenu>(), template);
+        menu.SetActive(true);
+        Engine.CreateBlankInactive("UIDebug", typeof(UIDebug)).SetActive(true);
+        Run(2);
+    }
+    static UnityEngine.UI.Button[] Links(string label) => UnityEngine.Object.FindObjectsOfType(typeof(UnityEngine.UI.Text)).Cast<UnityEngine.UI.Text>()
+        .Where(t => t.text == label && t.GetComponent<UnityEngine.UI.Button>() is { enabled: true }).Select(t => t.GetComponent<UnityEngine.UI.Button>()).ToArray();
+    static void Link(string label) { Links(label).Single().onClick.Invoke(); Run(2); }
+    static UnityEngine.UI.InputField[] Inputs() => UnityEngine.Object.FindObjectsOfType(typeof(UnityEngine.UI.InputField)).Cast<UnityEngine.UI.InputField>().ToArray();
 }

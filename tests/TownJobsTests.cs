@@ -29,7 +29,6 @@ public sealed class TownFixture : IDisposable
         Player.Fields.Add(108130);
         Engine.Reset();
         Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the second start did not reach the first board turn");
-        HostGaps();
         // The start-of-session notices, answered as a player: the login bonus sheet waits for a tap.
         int quiet = 0;
         Assert.True(Engine.RunUntil(() =>
@@ -39,41 +38,6 @@ public sealed class TownFixture : IDisposable
             quiet = MenuDialogManager.Instance.IsOpen ? 0 : quiet + 1;
             return quiet > 60;
         }, 3000), "the start-of-session notices did not end");
-    }
-
-    // TEMP: what the scene and prefabs would set and the host (example/Host.cs) does not yet; asked of the start's owner.
-    static void HostGaps()
-    {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-        var footer = MenuManager.Instance.GetFooter<FooterController>();
-        // GameScene's ekiden characters, its harvest sender and the effect manager.
-        new GameObject("EkidenCharacterController", typeof(EkidenCharacterController));
-        new GameObject("DecoHarvestCastManager", typeof(DecoHarvestCastManager));
-        new GameObject("EffectManager", typeof(EffectManager));
-        // The footer's deco list: its "all" category tab and its cell (a DecoPartsItem prefab).
-        var list = footer.GetComponentInChildren<DecoPartsListController>(true);
-        Engine.CreateBlank(typeof(DecoPartsCategoryTab), "TabAll").transform.SetParent(((GameObject)typeof(DecoPartsListController).GetField("m_CategoryRoot", Any).GetValue(list)).transform, false);
-        typeof(UITableViewHorizontalController<DecoPartsItemData>).GetField("m_CellPrefab", Any)
-            .SetValue(footer.GetComponentInChildren<DecoPartsScroll>(true), Engine.CreateBlankInactive("DecoPartsItem", typeof(DecoPartsItem)));
-        // The capture mode's screen-capture camera films the board's camera.
-        typeof(ScreenCaptureGame).GetField("m_TargetCameraList", Any).SetValue(footer.GetComponentInChildren<ScreenCaptureGame>(true),
-            new[] { (Camera)typeof(GameCameraController).GetField("m_RouteCamera", Any).GetValue(GameCameraController.Instance) });
-        // The map's deco cursor is a sprite with a layout tile prefab (a sprite); the harvest balloon prefab is a sprite.
-        var fm = FieldMapController.Instance;
-        var sprites = fm.GetComponentInChildren<tk2dBaseSprite>(true).Collection;
-        var cursor = fm.GetComponentInChildren<DecoCursol>(true);
-        cursor.gameObject.AddComponent<tk2dSprite>().Collection = sprites;
-        var tile = Engine.CreateBlankInactive("LayoutTile", typeof(tk2dSprite));
-        tile.GetComponent<tk2dSprite>().Collection = sprites;
-        typeof(DecoCursol).GetField("m_PrefabLayout", Any).SetValue(cursor, tile);
-        var balloons = UnityEngine.Object.FindObjectsOfType(typeof(DecoInfo)).Cast<DecoInfo>().Append((DecoInfo)typeof(FieldMapController).GetField("m_PrefabDecoInfo", Any).GetValue(fm));
-        foreach (var info in balloons)
-        {
-            info.gameObject.AddComponent<tk2dSprite>().Collection = sprites;
-            info.gameObject.AddComponent<BoxCollider2D>();
-            info.IconSprite.Collection = sprites;
-            if (info.transform.localScale.x >= 1f) info.SetBatchObjectActive(true);   // what its Update failed to do without them
-        }
     }
 
     static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
@@ -121,11 +85,7 @@ public class TownJobsTests : IClassFixture<TownFixture>
 
         // The window stays open on the next copy: close it. Tap the placed part and flip it where it stands: it now covers
         // (109, 129) and (109, 130), so it goes as a move (deco/movement) that buys the one new square.
-        Console.WriteLine("DBG playing " + typeof(LayoutMenuWindow).GetField("m_IsPlaying", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(layout) + " shown " + layout.gameObject.activeInHierarchy);
         layout.OnCloseButton();
-        Engine.RunUntil(() => false, 60);
-        foreach (var d in (System.Collections.IList)typeof(MenuDialogManager).GetField("m_DialogOpenDataList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MenuDialogManager.Instance))
-            Console.WriteLine("DBG open " + string.Join(",", d.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Select(f => f.Name + "=" + f.GetValue(d))));
         WaitNoDialog();
         TapSquare(109, 129);
         layout = WaitFor<LayoutMenuWindow>();
@@ -226,20 +186,15 @@ public class TownJobsTests : IClassFixture<TownFixture>
         strengthen.GetComponentsInChildren<DecoPartsItem>().First().OnClickButton();
         strengthen.OnStrengthButton();
         WaitFor<DecoPartsStrengthenCheckWindow>().OnYesButton();
-        Run(() => deco.Level == 2 && Shown<DecoPartsStrengthenCheckWindow>() == null);
+        Run(() => deco.Level == 2 && !MenuDialogManager.Instance.IsFindDialog(MenuDialogId.DecoPartsStrengthCheck));
         Assert.Equal(2, p.Decos.Single(d => d.id == deco.UniqueId).level);
         Assert.Equal(kind - 1, p.Decos.Count(d => d.decoparts_id == 50000006));
         Assert.Equal(kind - 1, UserDataManager.Instance.Items.GetDecopartsDataListMasterID(50000006).Length);
         Assert.Equal(apples - 7, p.Apples);
         Assert.Equal(p.Apples, Profile.m_Apple);
         strengthen.OnCloseButton();
-        Run(() => Shown<DecoPartsStrengthenWindow>() == null);
-        Engine.RunUntil(() => false, 30);
-        Console.WriteLine("DBG playing " + typeof(LayoutMenuWindow).GetField("m_IsPlaying", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(layout) + " shown " + layout.gameObject.activeInHierarchy);
+        Run(() => !MenuDialogManager.Instance.IsFindDialog(MenuDialogId.DecoPartsStrength));
         layout.OnCloseButton();
-        Engine.RunUntil(() => false, 60);
-        foreach (var d in (System.Collections.IList)typeof(MenuDialogManager).GetField("m_DialogOpenDataList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MenuDialogManager.Instance))
-            Console.WriteLine("DBG open " + string.Join(",", d.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Select(f => f.Name + "=" + f.GetValue(d))));
         WaitNoDialog();
 
         // Sort the list by rarity, lowest first: the rarity-1 part leads; its details open on a long press.

@@ -113,10 +113,21 @@ public static partial class Api
             NpcList = c.P.Friends.Select(c.Players.ByUserId).Where(f => f != null && f.Positions.ContainsKey(c.Int("world_id"))).Select(f => new
             {
                 user_id = f.UserId, map_id = f.Positions[c.Int("world_id")], cordeSet = f.CordeSets[Math.Clamp(f.CordeSetId, 0, 3)],
-                is_friend = 1, passed_count = 0, passed = 0, create_date = f.CreateDate,
+                is_friend = 1, passed_count = c.P.Passed.GetValueOrDefault(f.UserId), passed = c.P.Passed.GetValueOrDefault(f.UserId) >= 5 ? 1 : 0, create_date = f.CreateDate,
             }),
         };
-        r["board/npcpass"] = c => None;
+        // Passing pieces: friend points as the client's PlayerPiece gives them (20 a friend, 5 another player), for the
+        // first five passes of each.
+        r["board/npcpass"] = c =>
+        {
+            foreach (var id in Master.A(c.Body, "npc_user_id").Select(x => x.ToString()).Distinct())
+            {
+                int n = c.P.Passed.GetValueOrDefault(id);
+                if (n < 5) c.P.FriendPoint += c.P.Friends.Contains(id) ? 20 : 5;
+                c.P.Passed[id] = n + 1;
+            }
+            return None;
+        };
 
         // Destinations: arriving (goal 1) ranks the city up and takes it off the list; shuffling draws other cities of the region.
         r["city/information"] = c =>

@@ -46,6 +46,7 @@ public sealed class Player
     public int[][] CordeSets = new int[4][];                 // [0] default wear, [1..3] wears 0..2 (server numbers are 1-based)
     public HashSet<string> Friends = new(), RequestsIn = new(), RequestsOut = new();
     public Dictionary<string, int> Wish = new();             // this player's wish button state toward each friend
+    public Dictionary<string, int> Passed = new();           // how often this player's piece passed each other player's on the board
     public List<Present> Presents = new();
     public List<Mission> Missions = new();
     public List<Effect> Effects = new();

@@ -92,9 +92,6 @@ namespace UnityEngine
             SceneManager.active = new Scene("");
         }
 
-        /// <summary>The fingers on the screen that Input reports: none, unless a host puts some down (while it drives a drag).</summary>
-        public static Touch[] Touches = new Touch[0];
-
         /// <summary>How many levels of references a blank placeholder gets filled (a deep UI prefab needs more).</summary>
         public static int BlankDepth = 3;
 

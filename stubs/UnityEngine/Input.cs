@@ -1,5 +1,4 @@
-// Stand-in for Unity's Input, Touch and TouchScreenKeyboard: there is no device, so nothing is ever pressed, and nothing
-// touches the screen unless the host puts fingers down (Engine.Touches, while it drives a drag).
+// Stand-in for Unity's Input, Touch and TouchScreenKeyboard: there is no device, so nothing is ever pressed or touched.
 namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -14,8 +13,8 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		public static int touchCount { get { return Engine.Touches.Length; } }
-		public static Touch[] touches { get { return (Touch[])Engine.Touches.Clone(); } }
+		public static int touchCount { get { return 0; } }
+		public static Touch[] touches { get { return new Touch[0]; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static bool GetMouseButtonDown(int button) { return false; }
