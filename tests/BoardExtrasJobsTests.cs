@@ -295,10 +295,20 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         FooterIcons();
     }
 
+    /// <summary>A piece prefab: a blank placeholder kept inactive (Instantiate makes the live copies).</summary>
+    static GameObject Piece(string name, Type piece)
+    {
+        var holder = new GameObject(name + "Prefab");
+        holder.SetActive(false);
+        var go = Engine.CreateBlank(piece, name);
+        go.transform.SetParent(holder.transform, false);
+        return go;
+    }
+
     /// <summary>What the GameScene's own objects hold and the host's blank scene lacks (to move into the host): the
     /// footer's item icons draw from a sprite sheet (an empty one: no art), the squares' "you may stop here" marks come
-    /// from two effect prefabs (circle, square) and a reaction sprite, item effects are made by an EffectManager, and
-    /// the turn's end tells the EkidenCharacterController.</summary>
+    /// from two effect prefabs (circle, square) and a reaction sprite, friends' and Lilizabeth's pieces from piece
+    /// prefabs, item effects are made by an EffectManager, and the turn's end tells the EkidenCharacterController.</summary>
     internal static void FooterIcons()
     {
         foreach (var icon in MenuManager.Instance.GetFooter<FooterController>().GetComponentsInChildren<ItemIconDisplay>(true))
@@ -323,6 +333,12 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
                 reaction.AddComponent<Animator>();
             }
         }
+        if (Get(FriendPlayerController.Instance, "m_pieceObject") == null)
+            typeof(FriendPlayerController).GetField("m_pieceObject", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(FriendPlayerController.Instance, Piece("FriendPiece", typeof(FriendPlayerPiece)));
+        if (Get(LilizabethController.Instance, "m_LilizabethPieceObject") == null)
+            typeof(LilizabethController).GetField("m_LilizabethPieceObject", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(LilizabethController.Instance, Piece("Lilizabeth", typeof(LilizabethPiece)));
         if (EffectManager.Instance == null) Engine.CreateBlank<EffectManager>("EffectManager");
         if (EkidenCharacterController.Instance == null) Engine.CreateBlank<EkidenCharacterController>("EkidenCharacterController");
     }

@@ -18,9 +18,7 @@ public sealed class SessionBoot : IDisposable
 
     public SessionBoot()
     {
-        var log = new StreamWriter("/tmp/G1-log-" + Environment.ProcessId + ".txt") { AutoFlush = true }; Console.SetOut(log); // DEBUG
         Server = GameServer.Server.Start(0, Resources, Data);
-        Server.Log = l => Console.WriteLine("[GameServer] " + l); Console.WriteLine("RES " + Resources + " cwd " + Directory.GetCurrentDirectory() + " base " + AppContext.BaseDirectory); // DEBUG
         Start(Data);
     }
 
@@ -109,11 +107,19 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
         var b = boot.Player;
         Assert.NotEqual(a.UserId, b.UserId);
         (_, top) = OpenTransport();
-        Tap(top.OnInputButton);
-        var input = WaitFor<TransportInputWindow>();
-        ((UnityEngine.UI.InputField)Get(input, "m_IndexInputField")).text = id;
-        ((UnityEngine.UI.InputField)Get(input, "m_CodeInputField")).text = code;
-        Tap(input.OnInputButton);
+        void Enter(string serial)
+        {
+            Tap(top.OnInputButton);
+            var input = WaitFor<TransportInputWindow>();
+            ((UnityEngine.UI.InputField)Get(input, "m_IndexInputField")).text = id;
+            ((UnityEngine.UI.InputField)Get(input, "m_CodeInputField")).text = serial;
+            Tap(input.OnInputButton);
+        }
+        // A wrong code finds no one: nothing to confirm.
+        Enter(code + "X");
+        Run(90);
+        Assert.Null(Shown<TransportInputCheckWindow>());
+        Enter(code);
         var check = WaitFor<TransportInputCheckWindow>();
         Assert.Contains(a.UserName, TextOf(check, "m_PlayerInfoText"));
         Tap(check.OnDecideButton);
@@ -199,8 +205,10 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
         var other = WaitFor<OtherTopWindow>();
         Tap(other.OnOptionButton);
         var option = WaitFor<OptionWindow>();
+        bool diceFull = Profile.GetUserDataPushDiceFullSetting();
         Tap(option.OnClickBgmButton);
         Tap(option.OnClickSeButton);
+        Tap(option.OnClickDiceFullButton);
         Assert.False(Profile.GetUserDataBgmSetting());
         Assert.False(Profile.GetUserDataSeSetting());
         Assert.Equal(0f, SoundControl.SoundManager.Instance.BgmVolume);
@@ -210,6 +218,7 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
         var saved = PlayerPrefsUtils.GetObject<UserProfileData>("profileData");
         Assert.False(saved.GetUserDataBgmSetting());
         Assert.False(saved.GetUserDataSeSetting());
+        Assert.Equal(!diceFull, saved.GetUserDataPushDiceFullSetting());
 
         Tap(other.OnOptionButton);
         option = WaitFor<OptionWindow>();
