@@ -34,7 +34,12 @@ public sealed class BoardExtrasBoot : IDisposable
         (friend.Friends, P.Friends) = (new HashSet<string> { P.UserId }, new HashSet<string> { friend.UserId });
         Engine.Reset();
         Assert.True(Host.Run(Server.HostName, resources, Data, 20000), "the second start did not reach the first board turn");
-        BoardExtrasJobsTests.FooterIcons();
+        BoardExtrasJobsTests.SceneParts();
+        BoardExtrasJobsTests.ScenePrefabs();
+        // Each later GameScene (a world change) gets them as it is built.
+        var scenes = (Dictionary<string, Action>)typeof(Engine).GetField("scenes", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+        var build = scenes["GameScene"];
+        Engine.RegisterScene("GameScene", () => { build(); BoardExtrasJobsTests.ScenePrefabs(); });
         // The day's login bonus sheet, if it shows: a tap closes it.
         LoginBonusWindow sheet = null;
         if (Engine.RunUntil(() => (sheet = UnityEngine.Object.FindObjectOfType<LoginBonusWindow>()) != null, 300))
@@ -292,7 +297,7 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Shown<MenuDialogTwoButtons>().OnClickYes();
         Assert.True(Run(() => GameSugorokuPartController.Instance != board && Host.AtFirstTurn, 20000), "world " + w + " was not reached");
         Assert.Equal(w, User.Profile.m_PlayWorld);
-        FooterIcons();
+        SceneParts();
     }
 
     /// <summary>A piece prefab: a blank placeholder kept inactive (Instantiate makes the live copies).</summary>
@@ -309,7 +314,7 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     /// footer's item icons draw from a sprite sheet (an empty one: no art), the squares' "you may stop here" marks come
     /// from two effect prefabs (circle, square) and a reaction sprite, friends' and Lilizabeth's pieces from piece
     /// prefabs, item effects are made by an EffectManager, and the turn's end tells the EkidenCharacterController.</summary>
-    internal static void FooterIcons()
+    internal static void SceneParts()
     {
         foreach (var icon in MenuManager.Instance.GetFooter<FooterController>().GetComponentsInChildren<ItemIconDisplay>(true))
             foreach (var s in icon.GetComponentsInChildren<FenreTec.ImageSelector>(true))
@@ -333,6 +338,11 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
                 reaction.AddComponent<Animator>();
             }
         }
+    }
+
+    /// <summary>The part of SceneParts the scene's objects need as they start.</summary>
+    internal static void ScenePrefabs()
+    {
         if (Get(FriendPlayerController.Instance, "m_pieceObject") == null)
             typeof(FriendPlayerController).GetField("m_pieceObject", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .SetValue(FriendPlayerController.Instance, Piece("FriendPiece", typeof(FriendPlayerPiece)));
