@@ -205,7 +205,7 @@ namespace Example
                 var list = go.GetComponentInChildren<HonorScroll>(true);
                 Set(list, "m_CellPrefab", row);
                 ((RectTransform)list.transform).sizeDelta = new Vector2(600f, 1000f); } },   // the list's view: room for a page of rows
-            { MenuDialogId.Profile, go => { Set(go.GetComponent<ProfileWindow>(), "m_AvatarPrefab", Prefab("Avatar", typeof(AvatarCordeSelector), typeof(Animator)));
+            { MenuDialogId.Profile, go => { Set(go.GetComponent<ProfileWindow>(), "m_AvatarPrefab", Avatar());
                 foreach (var s in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Icon_friendOn", "Icon_frendOff"); } },
             // The board item shop's item cell.
             { MenuDialogId.BoardItemShop, go => Set(go.GetComponentInChildren<BoardShopScroll>(true), "m_CellPrefab", Prefab("BoardShopItem", typeof(BoardShopItem))) },
@@ -230,7 +230,7 @@ namespace Example
                 Set(scroll, "m_CellPrefab", cell);
                 ((RectTransform)scroll.transform).sizeDelta = new Vector2(320f, 100f); } },   // wide enough for three cells
             // The city arrival: the player's avatar, and the station's building by route level (four sizes).
-            { MenuDialogId.CityArrivalEffect, go => { Set(go.GetComponent<ArrivalEffectWindow>(), "m_AvatarPrefab", Prefab("Avatar", typeof(AvatarCordeSelector), typeof(Animator)));
+            { MenuDialogId.CityArrivalEffect, go => { Set(go.GetComponent<ArrivalEffectWindow>(), "m_AvatarPrefab", Avatar());
                 Set(go.GetComponent<ArrivalEffectWindow>(), "m_BuildingPrefabList", new[] { Prefab("Building0"), Prefab("Building1"), Prefab("Building2"), Prefab("Building3") }); } },
             // The lucky draw's five cards, their faces "Card_00".."Card_13".
             { MenuDialogId.LuckeyEvent, go => { var cards = new LuckeyCard[5];
@@ -248,7 +248,7 @@ namespace Example
             // The arrival bonus: three reward slots in each of its rows (normal, first, early).
             { MenuDialogId.CityArrivalBonus, go => { foreach (var row in go.GetComponentsInChildren<CityBonusData>(true))
                 row.BonusElements = Array.ConvertAll(new int[3], _ => { var slot = Engine.CreateBlank(typeof(CityBonusElemDisplay), "Reward"); slot.transform.SetParent(row.transform, false); return slot.GetComponent<CityBonusElemDisplay>(); }); } },
-            { MenuDialogId.CityArrivalMultiEffect, go => Set(go.GetComponent<ArrivalEffectMultiWindow>(), "m_AvatarPrefab", Prefab("Avatar", typeof(AvatarCordeSelector), typeof(Animator))) },
+            { MenuDialogId.CityArrivalMultiEffect, go => Set(go.GetComponent<ArrivalEffectMultiWindow>(), "m_AvatarPrefab", Avatar()) },
             // The login bonus sheet: its tap receiver, and its day cells, built by the window's own CreateItemList.
             { MenuDialogId.LoginBonus, go => { var sheet = go.GetComponent<LoginBonusWindow>();
                 Set(sheet, "m_InputReceiverPrefab", Prefab("InputReceiver", typeof(InputReceiver)));
@@ -262,7 +262,7 @@ namespace Example
         {
             foreach (var preview in go.GetComponentsInChildren<CordeAvatarPreview>(true))
             {
-                Set(preview, "m_AvatarPrefab", Prefab("Avatar", typeof(AvatarCordeSelector), typeof(Animator)));
+                Set(preview, "m_AvatarPrefab", Avatar());
                 var icons = Array.ConvertAll(Children(preview.gameObject, "WearSetIcon", 3), c => c.AddComponent<FenreTec.ImageSelector>());
                 foreach (var icon in icons) icon.spritesheet = Sheet("Num_corde01a", "Num_corde01b", "Num_corde02a", "Num_corde02b", "Num_corde03a", "Num_corde03b");
                 Set(preview, "m_IconList", icons);

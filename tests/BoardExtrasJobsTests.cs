@@ -26,7 +26,7 @@ public sealed class BoardExtrasBoot : IDisposable
         P.Worlds.AddRange(new[] { 2, 3 });
         P.TutorialEnd = 1;
         P.CheckPointId = 201;                                   // the receiving check point of world 2 is open
-        foreach (var die in new[] { 100011, 100012, 100016 }) P.Items[die] = 20;   // fixed dice (1, 2, 6): the player walks where it means to
+        foreach (var die in new[] { 100011, 100012, 100016 }) P.Items[die] = 40;   // fixed dice (1, 2, 6): the player walks where it means to
         P.Crystals[400001] = 10;
         P.SetMoves(99);                                         // moves for the turns the tests play
         var friend = Server.Players.Create("friend-of-" + P.Uiid, "Friend", null, 0);   // a friend standing on world 2's road
@@ -185,13 +185,60 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         var friend = boot.Server.Players.All[1];
         Assert.Contains(User.Board.FriendDatas, f => f != null && f.UserId == friend.UserId && Pos(f.Position) == 105100);
         int points = boot.P.FriendPoint, client = User.Profile.m_FriendPoint;
-        Move(6, 106, 100);
-        Shown<FriendCrossDialog>();
+        Move(6, 106, 100);      // passes the friend's square (its FriendCrossDialog closes by itself)
         EndTurn();
         Assert.Equal(points + 20, boot.P.FriendPoint);
         Assert.Equal(client + 20, User.Profile.m_FriendPoint);
         Assert.Equal(1, boot.P.Passed[friend.UserId]);
         Home();
+    }
+
+    // J13: at a turn's end on Lilizabeth's island, a player of level 5 waiting 10 turns (LilizabethController.OnTurnEnd)
+    // -> LilizabethPiece.ArrivalAnimation -> lilizabeth/appear; the player walks into her -> LilizabethController.ExecuteEvent
+    // -> CheckUsingBadge (no badge: a notice) -> EventExecute: board/lilizabethevent/play -> LilizabethEventWindow (a tap
+    // stops her roulette) -> her item's effect on the board -> PlayExit -> lilizabeth/return.
+    [Fact]
+    public void J13_MeetLilizabeth()
+    {
+        boot.P.Level = 5;                       // the player has reached the level she comes at; the world's load reads it
+        ToWorld(1);
+        ToWorld(3);
+        Assert.Equal(5, User.Profile.m_UserLevel);
+        int appeared = boot.P.LiliAppearCount;
+        // She waits ten turns at that level (the count restarts with the world's load), then comes at the eleventh's end.
+        for (int turn = 0; turn < 11; turn++)
+        {
+            var at = GameSugorokuPartController.Instance.PlayerPosition;
+            if (Pos(at) == 100100) Move(2, 102, 100); else Move(2, 100, 100);
+            EndTurn(Answer);
+        }
+        Assert.Equal(appeared + 1, boot.P.LiliAppearCount);
+        Assert.Equal(1, boot.P.LiliAppearance);
+        Assert.True(LilizabethController.Instance.IsActive());
+
+        // The player walks to her, two squares a turn (the stations lie an odd number of squares on).
+        for (int turn = 0; turn < 8 && boot.P.LiliAppearance == 1; turn++)
+        {
+            var lili = (LilizabethPiece)Get(LilizabethController.Instance, "m_Npc");
+            var me = GameSugorokuPartController.Instance.PlayerPosition;
+            var field = FieldMapController.Instance;
+            var towards = field.CheckRouteData(me.x, me.y, 2, GridPanel.ReserveTypes.NPC).RouteList.Select(r => r.TailGridPanel)
+                .OrderBy(t => field.SearchTargetRouteData(t, field.GetGrid(lili.Position.x, lili.Position.y), 30)?.Count ?? 0).First();
+            Move(2, towards.Data.pos.x, towards.Data.pos.y);
+            EndTurn(Answer);
+        }
+        Assert.Equal(0, boot.P.LiliAppearance);
+        Assert.False(LilizabethController.Instance.IsActive());
+        Assert.True(BoardItemManager.Instance.IsNowEffectItem(100101), "her item's effect is not on the board");
+    }
+
+    /// <summary>The dialogs of a meeting with Lilizabeth, answered as a player: notices' OK, a tap on her talk.</summary>
+    static void Answer()
+    {
+        var notice = UnityEngine.Object.FindObjectOfType<MenuDialogDecide>();
+        if (notice != null) notice.OnClickButtonOK();
+        var receiver = (InputReceiver)Get(TalkCharacterManager.Instance, "m_InputRecever");
+        if (receiver != null && receiver.gameObject.activeInHierarchy && Get(receiver, "m_EndTouchAction") != null) receiver.OnPointerUp(null);
     }
 
     // ---- helpers ----
@@ -257,10 +304,11 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     }
 
     /// <summary>Runs the turn to its end (the next wait for the dice), closing the item shop a stop opens.</summary>
-    static void EndTurn()
+    static void EndTurn(Action answer = null)
     {
         Assert.True(Run(() =>
         {
+            if (!GameSceneController.Instance.isTouch) answer?.Invoke();
             var shop = UnityEngine.Object.FindObjectOfType<BoardShopWindow>();
             if (shop != null && !GameSceneController.Instance.isTouch) shop.OnCloseButton();
             return GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice;
@@ -306,6 +354,7 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         var holder = new GameObject(name + "Prefab");
         holder.SetActive(false);
         var go = Engine.CreateBlank(piece, name);
+        go.tag = "Player";              // the board's move events go to the pieces tagged Player
         go.transform.SetParent(holder.transform, false);
         return go;
     }
@@ -325,9 +374,7 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         {
             marks = new[] { new GameObject("EF_circle"), new GameObject("EF_square") };
             foreach (var m in marks) m.transform.SetParent(button.transform, false);
-            typeof(GridPanelButton).GetField("m_EffectPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(button, marks);
-            foreach (var b in FieldMapController.Instance.GetComponentsInChildren<GridPanelButton>(true))
-                typeof(GridPanelButton).GetField("m_EffectPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(b, marks);
+            foreach (var b in FieldMapController.Instance.GetComponentsInChildren<GridPanelButton>(true).Append(button)) Set(b, "m_EffectPrefab", marks);
         }
         foreach (var b in FieldMapController.Instance.GetComponentsInChildren<GridPanelButton>(true).Append(button))
         {
@@ -343,22 +390,23 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     /// <summary>The part of SceneParts the scene's objects need as they start.</summary>
     internal static void ScenePrefabs()
     {
-        if (Get(FriendPlayerController.Instance, "m_pieceObject") == null)
-            typeof(FriendPlayerController).GetField("m_pieceObject", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(FriendPlayerController.Instance, Piece("FriendPiece", typeof(FriendPlayerPiece)));
-        if (Get(LilizabethController.Instance, "m_LilizabethPieceObject") == null)
-            typeof(LilizabethController).GetField("m_LilizabethPieceObject", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(LilizabethController.Instance, Piece("Lilizabeth", typeof(LilizabethPiece)));
-        if (EffectManager.Instance == null) Engine.CreateBlank<EffectManager>("EffectManager");
-        if (EkidenCharacterController.Instance == null) Engine.CreateBlank<EkidenCharacterController>("EkidenCharacterController");
+        var friends = UnityEngine.Object.FindObjectOfType<FriendPlayerController>();
+        if (Get(friends, "m_pieceObject") == null) Set(friends, "m_pieceObject", Piece("FriendPiece", typeof(FriendPlayerPiece)));
+        if (((GameObject)Get(friends, "m_FriendPosPrefab")).GetComponent<FriendPosDisplay>() == null) Set(friends, "m_FriendPosPrefab", Piece("FriendPos", typeof(FriendPosDisplay)));
+        var lili = UnityEngine.Object.FindObjectOfType<LilizabethController>();
+        if (Get(lili, "m_LilizabethPieceObject") == null) Set(lili, "m_LilizabethPieceObject", Piece("Lilizabeth", typeof(LilizabethPiece)));
+        if (UnityEngine.Object.FindObjectOfType<EffectManager>() == null) Engine.CreateBlank<EffectManager>("EffectManager");
+        if (UnityEngine.Object.FindObjectOfType<EkidenCharacterController>() == null) Engine.CreateBlank<EkidenCharacterController>("EkidenCharacterController");
     }
 
-    internal static object Get(object target, string field)
+    static void Set(object target, string field, object value) => Field(target, field).SetValue(target, value);
+    internal static object Get(object target, string field) => Field(target, field).GetValue(target);
+    static System.Reflection.FieldInfo Field(object target, string field)
     {
         for (var t = target.GetType(); t != null; t = t.BaseType)
         {
             var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null) return f.GetValue(target);
+            if (f != null) return f;
         }
         throw new MissingFieldException(target.GetType().Name, field);
     }

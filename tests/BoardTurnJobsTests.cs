@@ -27,7 +27,6 @@ public sealed class BoardTurnBoot : IDisposable
         Server = GameServer.Server.Start(0, resources, data);
         Server.Log = line => { lock (Paths) Paths.Add(line.Split(" -> ")[0]); };
         Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the start did not reach the first board turn");
-        BoardTurnJobsTests.SceneAdditions();
     }
 
     static string SourceFile([CallerFilePath] string path = null) => path;
@@ -246,45 +245,6 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
         ((LuckeyCard[])Field(lucky, "m_CardList").GetValue(lucky))[0].OnButtonClick();
     }
     static NWLuckey.CardInfo luckyHit;
-
-    // ---- scene ----
-
-    /// <summary>What the GameScene's objects and prefabs would hold that the host's scene does not yet: the lit square's
-    /// effects and reaction sprite (GridPanelButton), the avatar's animator controller (starts in Idle), the goal
-    /// symbols' animators, EkidenCharacterController, EffectManager, the talk character's canvas and the telop prefabs
-    /// (one per TelopId).</summary>
-    internal static void SceneAdditions()
-    {
-        var field = FieldMapController.Instance;
-        var reaction = Prefab("GridReaction", typeof(tk2dSprite), typeof(Animator));
-        reaction.GetComponent<tk2dSprite>().Collection = field.GetComponentInChildren<tk2dBaseSprite>(true).Collection;
-        var effects = new[] { Prefab("EF_GridCircle"), Prefab("EF_GridSquare") };
-        foreach (var b in UnityEngine.Object.FindObjectsOfType(typeof(GridPanelButton)).Cast<GridPanelButton>().Append((GridPanelButton)Field(field, "m_PrefabGridButton").GetValue(field)))
-        {
-            Field(b, "m_EffectPrefab").SetValue(b, effects);
-            Field(b, "m_ReactionPrefab").SetValue(b, reaction);
-        }
-        foreach (var a in UnityEngine.Object.FindObjectOfType<PlayerPiece>().GetComponentsInChildren<Animator>(true))
-            a.runtimeAnimatorController = new RuntimeAnimatorController { name = "Avatar", defaultState = "Idle" };
-        var symbol = Field(field, "m_PrefabSymbol").GetValue(field);
-        foreach (var m in (GameObject[])Field(symbol, "m_Model").GetValue(symbol)) if (m.GetComponent<GridSymbolGoal>() != null) m.AddComponent<Animator>();
-        foreach (GridSymbolGoal g in UnityEngine.Object.FindObjectsOfType(typeof(GridSymbolGoal))) { g.gameObject.AddComponent<Animator>(); g.Initialize(); }
-        new GameObject("EkidenCharacterController", typeof(EkidenCharacterController));
-        new GameObject("EffectManager", typeof(EffectManager));
-        var talk = TalkCharacterManager.Instance;
-        Field(talk, "m_CanvasScalerList").SetValue(talk, new[] { new GameObject("CanvasUICharacter", typeof(Canvas), typeof(UnityEngine.UI.CanvasScaler)).GetComponent<UnityEngine.UI.CanvasScaler>() });
-        MenuSysManager.Instance.GetTelopManager().m_TelopPrefabList = Array.ConvertAll(Enum.GetNames(typeof(TelopId)), n => Prefab("Telop" + n, typeof(TelopBehaviour), typeof(Animator)));
-    }
-
-    static GameObject prefabs;
-    static GameObject Prefab(string name, params Type[] types)
-    {
-        if (prefabs == null) { prefabs = new GameObject("BoardTurnPrefabs"); prefabs.SetActive(false); UnityEngine.Object.DontDestroyOnLoad(prefabs); }
-        var go = Engine.CreateBlankInactive(name, types);
-        go.transform.SetParent(prefabs.transform, false);
-        go.SetActive(true);
-        return go;
-    }
 
     // ---- helpers ----
 

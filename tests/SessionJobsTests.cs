@@ -76,7 +76,6 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
     }
 
     static object Get(object o, string field) => o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o);
-    static void Set(object o, string field, object value) => o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(o, value);
     static string TextOf(object o, string field) => ((UnityEngine.UI.Text)Get(o, field)).text;
 
     // The Other menu's hand-over page, from the board's global menu.
@@ -168,9 +167,6 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
         var p = boot.Player;
         Assert.Equal(0, p.TutorialEnd);
         var talk = TalkCharacterManager.Instance;
-        // The talk's canvas, which the GameScene's TalkCharacterManager would hold (to be set by the host).
-        if (((Array)Get(talk, "m_CanvasScalerList")).Length == 0)
-            Set(talk, "m_CanvasScalerList", new[] { new GameObject("CanvasUICharacter", typeof(Canvas), typeof(UnityEngine.UI.CanvasScaler)).GetComponent<UnityEngine.UI.CanvasScaler>() });
         var receiver = (InputReceiver)Get(talk, "m_InputRecever");
         Assert.True(Engine.RunUntil(() => talk.IsPlaying && Get(receiver, "m_EndTouchAction") != null, 600), "the tutorial's first message did not show");
         receiver.OnPointerUp(null);
@@ -188,8 +184,6 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
     [Fact]
     public void OpeningMovieIsWatchedThenTheGameGoesOn()
     {
-        // MovieScene's objects: the movie menu (its player, picture and view as blank placeholders) and its step machine.
-        Engine.RegisterScene("MovieScene", () => Engine.CreateBlankInactive("Movie", typeof(MovieMenu), typeof(MovieMain)).SetActive(true));
         MenuManager.Instance.NextMenu(MenuId.MovieScene);
         Assert.True(Engine.RunUntil(() => MovieMenu.Instance != null && MovieMenu.Instance.IsMovieEnd(), 1200), "the movie did not play to its end");
         Assert.Equal("MovieScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);

@@ -152,11 +152,11 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         WaitFor<MenuDialogDecide>().OnClickButtonOK();
         Assert.Equal(GameServer.Api.WishGift, Me.Wish[bob.UserId]);
 
-        // With a move spent (here the debug menu's move count, J34), Bob's dice are taken: one move more.
+        // With moves below the maximum (here the debug menu's move count, J34), Bob's dice are taken: one move more.
         DebugScene();
         Find<UIDebug>().OnButtonOpenDebug();
         Link("玩家信息");
-        Links("▼")[2].onClick.Invoke();
+        while (Profile.NumMoveIsOverMax()) Links("▼")[2].onClick.Invoke();
         Link("返回");
         Link("Exit");
         int moves = Me.Moves;
