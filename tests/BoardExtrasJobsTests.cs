@@ -394,7 +394,17 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         if (Get(friends, "m_pieceObject") == null) Set(friends, "m_pieceObject", Piece("FriendPiece", typeof(FriendPlayerPiece)));
         if (((GameObject)Get(friends, "m_FriendPosPrefab")).GetComponent<FriendPosDisplay>() == null) Set(friends, "m_FriendPosPrefab", Piece("FriendPos", typeof(FriendPosDisplay)));
         var lili = UnityEngine.Object.FindObjectOfType<LilizabethController>();
-        if (Get(lili, "m_LilizabethPieceObject") == null) Set(lili, "m_LilizabethPieceObject", Piece("Lilizabeth", typeof(LilizabethPiece)));
+        if (Get(lili, "m_LilizabethPieceObject") == null)
+        {
+            var piece = Piece("Lilizabeth", typeof(LilizabethPiece));
+            foreach (var f in new[] { "m_Model", "m_PrefabEffect" })
+            {
+                var part = new GameObject(f.Substring(2), typeof(ParticleSystem));
+                part.transform.SetParent(piece.transform.parent, false);
+                Set(piece.GetComponent<LilizabethPiece>(), f, part);
+            }
+            Set(lili, "m_LilizabethPieceObject", piece);
+        }
         if (UnityEngine.Object.FindObjectOfType<EffectManager>() == null) Engine.CreateBlank<EffectManager>("EffectManager");
         if (UnityEngine.Object.FindObjectOfType<EkidenCharacterController>() == null) Engine.CreateBlank<EkidenCharacterController>("EkidenCharacterController");
     }

@@ -21,8 +21,6 @@ public sealed class SocialJobsBoot : IDisposable
         Engine.Reset();
         Server = GameServer.Server.Start(0, resources, data);
         Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the start did not reach the first board turn");
-        // Another player's town (J24) is its own scene, built as GameScene is (the host registers only the start's scenes).
-        Engine.RegisterScene("OtherUserScene", () => typeof(Host).GetMethod("BuildGameScene", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null));
         Me = Server.Players.All.Single();
         // The player comes back having finished the tutorial (its end is recorded on the server): a second start signs in.
         Me.TutorialEnd = 1;
@@ -82,7 +80,6 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
     }
     /// <summary>Answers the yes/no dialog shown now with yes.</summary>
     static void Yes() => WaitFor<MenuDialogTwoButtons>().OnClickYes();
-    static MenuDialogManager Dialogs => MenuDialogManager.Instance;
     /// <summary>A tap, once the board's touch lock (half a second after the last tap) is off.</summary>
     static void Tap(Action onClick)
     {
@@ -355,9 +352,6 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         As(carol, "friend/request", Me);
         As(Me, "friend/request/accept", carol);
         int likes = carol.GoodCount, points = Me.FriendPoint;
-
-        // The GameScene object the host does not make yet (the harvest sender, flushed before a visit).
-        if (DecoHarvestCastManager.Instance == null) new GameObject("DecoHarvestCastManager", typeof(DecoHarvestCastManager));
 
         // Carol's profile from the friend list: go to her town.
         Tap(Find<MenuGlobal>().OnFriendButton);
