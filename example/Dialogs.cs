@@ -223,6 +223,10 @@ namespace Example
             { MenuDialogId.CheckPointWeekDelivery, go => NpcPictures(go) },
             // The end-content ranking's row.
             { MenuDialogId.EndContentsRanking, go => Set(go.GetComponentInChildren<LimitedEventRankingScroll>(true), "m_CellPrefab", Prefab("EndContentsRankingScrollItem", typeof(EndContentsRankingScrollItem))) },
+            // Lilizabeth's roulette: the events' pictures "LilEvent_<nn>".
+            { MenuDialogId.LilizabethEvent, go => { foreach (var s in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("LilEvent_00", "LilEvent_01"); } },
+            // The recycle shop's item cell.
+            { MenuDialogId.RecyclingShop, go => Set(go.GetComponentInChildren<RecyclingShopScroll>(true), "m_CellPrefab", Prefab("RecyclingShopItem", typeof(RecyclingShopItem))) },
             // The map select's world cell, with the worlds' pictures "Mapsel_<world>".
             { MenuDialogId.MapSelect, go => { var cell = Prefab("MapSelectItem", typeof(MapSelectItem));
                 foreach (var s in cell.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Mapsel_1", "Mapsel_2", "Mapsel_3");

@@ -88,11 +88,13 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     }
 
     // J09: the item shop square the player stands on (world 2's start) -> GridItemshopEvent.ExecuteTouch -> shop/lineup ->
-    // BoardShopWindow -> the item's cell -> ShopItemBuyWindow -> shop/buy: the coins go down and the item is held.
+    // BoardShopWindow -> the item's cell -> ShopItemBuyWindow -> shop/buy: the coins go down and the item is held; then
+    // the recycle shop trades crystals for an item.
     [Fact]
     public void J09_BuyAtItemShop()
     {
         ToWorld(2);
+        Home();
         int coins = boot.P.Coins, held = Held(100011);
         Tap(100, 100);
         var shop = Shown<BoardShopWindow>();
@@ -103,6 +105,24 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.Equal(held + 1, boot.P.Items[100011]);
         Assert.Equal(boot.P.Coins, User.Profile.m_Coin);
         shop.OnCloseButton();
+        Assert.True(Run(() => !shop.gameObject.activeInHierarchy));
+        Frames(20);
+
+        // The recycle shop's square (a tap from afar) -> RecyclingShopWindow -> recycle/lineup -> the item's cell ->
+        // RecyclingShopBuyWindow -> recycle/trade: two crystals for a die of two.
+        int crystals = Crystals(400001), dice = Held(100012);
+        Tap(106, 106);
+        var recycle = Shown<RecyclingShopWindow>();
+        recycle.GetComponentsInChildren<RecyclingShopItem>().Single(c => ((RecycleShopItemData)Get(c, "m_ItemData")).Id == 100012).OnItemClick();
+        Shown<RecyclingShopBuyWindow>().OnExecuteButton();
+        Shown<RecyclingShopBuyResultWindow>().OnOkButton();
+        Assert.Equal(crystals - 2, boot.P.Crystals[400001]);
+        Assert.Equal(crystals - 2, Crystals(400001));
+        Assert.Equal(dice + 1, boot.P.Items[100012]);
+        Assert.Equal(dice + 1, Held(100012));
+        Frames(20);
+        recycle.OnCloseButton();
+        Assert.True(Run(() => !recycle.gameObject.activeInHierarchy));
     }
 
     // J11: stopping on the receiving check point (201) -> GridCheckPointEvent.Execute -> checkpoint/receiveinformation ->
@@ -158,13 +178,31 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Shown<MenuDialogDecide>().OnClickButtonOK();
     }
 
-    // J12: the item button -> ItemUseWindow (dice tab) -> the fixed die's cell -> YesNo -> boarditem/use ->
+    // J12: the item button -> ItemUseWindow: the crystal tab -> a crystal -> sell -> sale/price -> DecoPartsSellWindow ->
+    // sale/crystal: a crystal for its price; the dice tab -> the fixed die's cell -> YesNo -> boarditem/use ->
     // BoardItemManager.SetUseItem: the die shows the item's number and the piece stops that many squares on.
     [Fact]
-    public void J12_UseFixedDie()
+    public void J12_UseBoardItems()
     {
         ToWorld(2);
         Home();
+        int crystals = Crystals(400001), coins = boot.P.Coins;
+        ((BoardPhaseParts)Get(MenuManager.Instance.GetFooter<FooterController>().GamePhaseCtrl, "m_BoardPhase")).OnUseItemButton();
+        var items = Shown<ItemUseWindow>();
+        items.OnTabButton((int)MenuDefs.ItemTabType.Crystal);
+        Frames(30);
+        items.GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == 400001).OnButtonClick();
+        items.OnSellButton();
+        Shown<DecoPartsSellWindow>().OnYesButton();
+        Shown<DecoPartsSellResultWindow>().OnCloseButton();
+        Assert.Equal(crystals - 1, boot.P.Crystals[400001]);
+        Assert.Equal(crystals - 1, Crystals(400001));
+        Assert.Equal(coins + 1, boot.P.Coins);             // the stand-in's price: a coin a piece
+        Frames(20);
+        items.OnCloseButton();
+        Assert.True(Run(() => !items.gameObject.activeInHierarchy));
+        Frames(20);
+
         int held = Held(100011), server = boot.P.Items[100011];
         Move(1, 100, 101);
         Assert.Equal(new[] { 1 }, User.GetDiceValues());
@@ -263,7 +301,6 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     static void Tap(int x, int y)
     {
         var panel = FieldMapController.Instance.GetGrid(x, y);
-        //Console.WriteLine("DEBUG tap " + panel + " event " + panel?.gridEvent + " tutorial " + TutorialManager.Instance.IsNowEnableTutorial() + " state " + GameSugorokuPartController.Instance.state + " handlers " + string.Join(",", GameObjectUtil.FindGameObjectWithTag("GameManager", "GameSceneController").GetComponents<MonoBehaviour>().Where(m => m is ISugorokuSelectGridHandler).Select(m => m.GetType().Name + ":" + m.enabled)));
         GameObjectUtil.CallExecuteEventToFindGameObjectWithTag<ISugorokuSelectGridHandler>("GameManager", "GameSceneController", null, (r, e) => r.OnSelectGrid(panel, 0.1f));
     }
 
@@ -273,7 +310,6 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     {
         UnityEngine.Object.FindObjectOfType<BoardPhaseParts>().OnUseItemButton();
         var window = Shown<ItemUseWindow>();
-        Console.WriteLine("DEBUG items " + string.Join(",", window.GetComponentsInChildren<UseItemTableView>().Select(v => v.ItemInfo?.Id + ":" + v.ItemInfo?.HaveNum)));
         window.GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == item).OnButtonClick();
         Shown<MenuDialogTwoButtons>().OnClickYes();
         Assert.True(Run(() => !window.gameObject.activeInHierarchy && BoardItemManager.Instance.IsNowTurnItemUsed()), "the item was not used");
@@ -299,8 +335,9 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.True(Run(() => GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.SelectGrid && FieldMapController.Instance.GetGrid(x, y).childButton.isReserve), "the square was not offered");
         Frames(20);
         Tap(x, y);
-        Assert.True(Run(() => Pos(User.Board.MovedPosition) == x * 1000 + y
-            && (GameSugorokuPartController.Instance.state >= GameSugorokuPartController.State.PlayerMoveEnd || MenuDialogManager.Instance.IsOpen)), "the piece did not stop there");
+        // It stops there, or something on the way asks the player (the steps-left counter asks nothing).
+        Assert.True(Run(() => Pos(User.Board.MovedPosition) == x * 1000 + y && GameSugorokuPartController.Instance.state >= GameSugorokuPartController.State.PlayerMoveEnd
+            || MenuDialogManager.Instance.IsOpen && MenuDialogManager.Instance.GetForgroundDialogId() != MenuDialogId.LeftStep), "the piece did not stop there");
     }
 
     /// <summary>Runs the turn to its end (the next wait for the dice), closing the item shop a stop opens.</summary>
@@ -362,9 +399,14 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     /// <summary>What the GameScene's own objects hold and the host's blank scene lacks (to move into the host): the
     /// footer's item icons draw from a sprite sheet (an empty one: no art), the squares' "you may stop here" marks come
     /// from two effect prefabs (circle, square) and a reaction sprite, friends' and Lilizabeth's pieces from piece
-    /// prefabs, item effects are made by an EffectManager, and the turn's end tells the EkidenCharacterController.</summary>
+    /// prefabs (her body's animator starting idle), item effects are made by an EffectManager, and the turn's end tells
+    /// the EkidenCharacterController.</summary>
     internal static void SceneParts()
     {
+        // Lilizabeth's body: its animator controller starts in "idle_L" (her arrival waits for it).
+        var body = ResourceManager.Instance.GetResource(ResourceCategory.ObjectInGame, "GameAvatarBodyResource", "NPC300001") as GameObject;
+        if (body != null && body.GetComponent<Animator>().runtimeAnimatorController == null)
+            body.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { defaultState = "idle_L" };
         foreach (var icon in MenuManager.Instance.GetFooter<FooterController>().GetComponentsInChildren<ItemIconDisplay>(true))
             foreach (var s in icon.GetComponentsInChildren<FenreTec.ImageSelector>(true))
                 if (s.spritesheet == null) s.spritesheet = ScriptableObject.CreateInstance<FenreTec.Spritesheet>();

@@ -1,6 +1,6 @@
 // Stand-in for the game server's board paths: game data, moves, turn end, destinations, board events (lucky cards,
 // slots and Lilizabeth deal the master data's own cards), check points. The prizes the client shows as the server's
-// (the hit lucky card, the red reel's cell, a city's arrival bonus, a petit square's item) go on the record too, since
+// (the hit lucky card, the red reel's cell, a city's arrival bonus, a petit square's item, Lilizabeth's item as an effect) go on the record too, since
 // the client takes coins and moves back from the record at turn end.
 using System.Text.Json;
 
@@ -206,6 +206,13 @@ public static partial class Api
             var (cards, hit) = Deal(c.Master.Rows("master_roulette_lilizabeth")
                 .Where(x => Master.I(x, "ActiveRankMin") <= c.P.Level && (Master.I(x, "ActiveRankMax") == 0 || c.P.Level <= Master.I(x, "ActiveRankMax")))
                 .Select(x => new { effect_type = Master.I(x, "Id"), item_id = Master.I(x, "BoardItemId"), item_num = 1 }));
+            // Her item works on the board for its master DurationTime turns, as Lilizabeth's (BoardItemManager.ItemUserType 2).
+            int turns = hit >= 0 && c.Master.Row("master_boarditems", cards[hit].item_id) is JsonElement m ? Master.I(m, "DurationTime") : 0;
+            if (turns > 0)
+            {
+                c.P.Effects.RemoveAll(e => e.item_id == cards[hit].item_id);
+                c.P.Effects.Add(new Effect { use_type = 2, item_id = cards[hit].item_id, remained_turn = turns });
+            }
             return new { Hit_key = hit, Card_list = cards };
         };
         r["lilizabeth/appear"] = c =>

@@ -1,5 +1,6 @@
 // Stand-in for the game server's item and decoration paths: board items, crystals, sales (1 coin a piece: the stand-in
-// has no price table), the recycle shop (no lineup), and the player's deco parts (placing, harvesting, strengthening).
+// has no price table), the recycle shop (the shop items that take crystals), and the player's deco parts (placing,
+// harvesting, strengthening).
 using System.Globalization;
 using System.Text.Json;
 
@@ -23,7 +24,7 @@ public static partial class Api
             if (turns > 0)
             {
                 p.Effects.RemoveAll(e => e.item_id == id);
-                p.Effects.Add(new Effect { item_id = id, remained_turn = turns });
+                p.Effects.Add(new Effect { use_type = 1, item_id = id, remained_turn = turns });   // BoardItemManager.ItemUserType.player
             }
             return new { Effect_info = Effects(p) };
         };
@@ -56,8 +57,31 @@ public static partial class Api
             p.Coins += n * SalePrice;
             return new { User_info = p.Info(), Price = n * SalePrice };
         };
-        r["recycle/lineup"] = c => new { ShuffleCount = 0, ShuffleCostType = 0, ShuffleCost = 0, User_info = c.P.Info(), Lineup = NoList };
-        r["recycle/trade"] = c => new Fail(InvalidRequest);     // nothing is on the (empty) lineup
+        // Recycle shop: the master_shopitems rows that take crystals (NeedElemList), one of the item each; no shuffles.
+        IEnumerable<(int id, int num)> Needs(JsonElement row) =>
+            Master.A(row, "NeedElemList").Select(n => (Master.I(n, "Id"), Master.I(n, "Value"))).Where(n => n.Item1 > 0);
+        r["recycle/lineup"] = c => new
+        {
+            ShuffleCount = 0, ShuffleCostType = 0, ShuffleCost = 0, User_info = c.P.Info(),
+            Lineup = c.Master.Rows("master_shopitems").Where(x => Needs(x).Any()).Select((x, i) => new
+            {
+                lineup_column_id = i, recycle_id = Master.I(x, "Id"), trade_count = c.P.Bought.GetValueOrDefault("recycle/" + Master.I(x, "Id")),
+                crystal_id = Master.I(x, "Id"), crystal_num = 1, pay_type = Master.I(x, "PayType"), pay_value = Master.I(x, "PayValue"), limit_num = 0,
+                need_crystal_list = Needs(x).Select(n => new { crystal_id = n.id, crystal_num = n.num }),
+            }),
+        };
+        r["recycle/trade"] = c =>
+        {
+            var p = c.P;
+            int id = c.Int("recycle_id");
+            if (c.Master.Row("master_shopitems", id) is not JsonElement row || !Needs(row).Any()) return new Fail(InvalidRequest);
+            if (!Needs(row).All(n => p.Crystals.GetValueOrDefault(n.id) >= n.num) || !Pay(p, Master.I(row, "PayType"), Master.I(row, "PayValue")))
+                return new Fail(InvalidRequest);
+            foreach (var n in Needs(row)) p.AddCrystal(n.id, -n.num);
+            Give(p, id, 1);
+            p.Bought["recycle/" + id] = p.Bought.GetValueOrDefault("recycle/" + id) + 1;
+            return new { User_info = p.Info() };
+        };
     }
 
     /// <summary>What a deco part has grown since its last harvest, as the client's UserDecopartsData.NowResource reckons
