@@ -78,7 +78,7 @@ public class GridRedEvent : GridEvent
 		};
 		// This opens through GameMenuController, not MenuDialogManager as the other tiles do.
 		App.SingletonMonoBehaviour<GameMenuController>.Instance.OpenDialog(
-			MenuDialogId.RedSlot,
+			SlotDialogId,
 			callback,
 			openParam,
 			true
@@ -89,6 +89,9 @@ public class GridRedEvent : GridEvent
 			yield return null;
 		}
 	}
+
+	/// <summary>The slot this tile opens.</summary>
+	protected virtual MenuDialogId SlotDialogId { get { return MenuDialogId.RedSlot; } }
 
 	public override IEnumerator ExecuteTrap()
 	{
