@@ -27,7 +27,8 @@ public static partial class Api
             return new { User_info = u };
         };
         r["user/login"] = c => new { c.P.GoodCount, User_info = c.P.Info(), DateTime = Now(), Bonus30Diff = 0 };
-        r["user/name/check"] = c => new { Reason = "" };
+        // A name another player already holds is refused (NameSettingWindow then clears its field).
+        r["user/name/check"] = c => c.Players.All.Any(x => x != c.P && x.UserName == c.Str("user_name")) ? new Fail(InvalidRequest) : (object)new { Reason = "" };
         r["user/name/change"] = c => { c.P.UserName = c.Str("user_name"); return new { Reason = "" }; };
         r["user/mutter/change"] = c => { c.P.Mutter = c.Str("mutter"); return None; };
         r["tutorial/end"] = c => { c.P.TutorialEnd = 1; return None; };

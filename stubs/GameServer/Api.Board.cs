@@ -21,7 +21,7 @@ public static partial class Api
         return (list, list.Length == 0 ? -1 : Random.Shared.Next(list.Length));
     }
 
-    const int BlueSquare = 9, PetitSquare = 13;   // MasterData.GridType.Blue, .Petit
+    const int BlueSquare = 9, PetitSquare = 13, CheckPointSquare = 14;   // MasterData.GridType.Blue, .Petit, .CheckPoint
 
     /// <summary>A city's bonus (master_citybonus row named by the city's field) as reward items.</summary>
     static RewardItem[] CityBonus(Call c, JsonElement? city, string field) =>
@@ -44,6 +44,12 @@ public static partial class Api
         {
             var p = c.P;
             if (c.Int("world_id") > 0) p.World = c.Int("world_id");
+            // A new player's check point: the world's first receiving point (the first square of its map naming one).
+            if (p.CheckPointId == 0)
+                p.CheckPointId = c.Master.Rows(c.Master.Row("master_world", p.World) is JsonElement mw ? Master.S(mw, "GridFileName") : "", "RouteDatas")
+                    .Where(x => Master.I(x, "type") == CheckPointSquare).Select(x => c.Master.Row("master_check_point", Master.I(x, "eventParamId")))
+                    .Where(x => x is JsonElement e && Master.I(e, "CheckPointType") == 2)
+                    .Select(x => Master.I(x.Value, "Id")).FirstOrDefault();
             // A new player's destinations: the world's cities marked InitDist (the client counts on the server for them).
             if (Goals(p, p.World).Count == 0)
                 Goals(p, p.World).AddRange(c.Master.Rows("master_city").Where(x => Master.I(x, "WorldId") == p.World && Master.I(x, "InitDist") != 0).Select(x => Master.I(x, "Id")));
@@ -97,7 +103,12 @@ public static partial class Api
             int world = c.Int("world_id") > 0 ? c.Int("world_id") : p.World;
             int at = c.Int("dice_map_id") > 0 ? c.Int("dice_map_id") : c.Int("bonus_map_id");
             if (at > 0) p.Positions[world] = at;
-            if (c.Master.Square(world, at) is JsonElement sq && Master.I(sq, "type") == PetitSquare) Give(p, Master.I(sq, "eventParamId"), Master.I(sq, "eventParamValue"));
+            // A petit square pays on its first stop only, until an arrival at a destination resets it (as the client's ResetAllEventEnd).
+            if (c.Master.Square(world, at) is JsonElement sq && Master.I(sq, "type") == PetitSquare && !p.PetitSpent.Contains(world * 1000000 + at))
+            {
+                Give(p, Master.I(sq, "eventParamId"), Master.I(sq, "eventParamValue"));
+                p.PetitSpent.Add(world * 1000000 + at);
+            }
             // goal_id: the square (map id) of the new destination's station; the record keeps its city.
             int goal = c.Master.Square(world, c.Int("goal_id")) is JsonElement g ? Master.I(g, "eventParamId") : 0;
             if (goal > 0 && !Goals(p, world).Contains(goal)) Goals(p, world).Add(goal);
@@ -139,13 +150,18 @@ public static partial class Api
             var none = new { early_bonus = NoList, first_bonus = NoList, normal_bonus = NoList };
             var next = new { early_bonus = NoList, first_bonus = NoList, normal_bonus = CityBonus(c, row, "NormalBonusId") };
             if (c.Int("goal") != 1) return new { GoalReward = none, NextGoalReward = next, EarlyBonusTurn = 0, UnlockLineup = new { shop_item_id = 0 } };
-            // Arriving pays the normal bonus (and the first one on a first arrival) and ranks the city up.
-            var reward = new { early_bonus = NoList, first_bonus = rank == 0 ? CityBonus(c, row, "FirstBonusId") : [], normal_bonus = CityBonus(c, row, "NormalBonusId") };
+            // Arriving pays the normal bonus (and the first one on a first arrival) and ranks the city up from its master Rank
+            // (the client's route level starts there too); the city's shop item that the new rank unlocks is named.
+            bool first = !p.CityRank.ContainsKey(city);
+            if (first && row is JsonElement r0) rank = Master.I(r0, "Rank");
+            var reward = new { early_bonus = NoList, first_bonus = first ? CityBonus(c, row, "FirstBonusId") : [], normal_bonus = CityBonus(c, row, "NormalBonusId") };
             foreach (var b in reward.first_bonus.Concat(reward.normal_bonus)) Give(p, b.reward_item_id, b.reward_item_num);
             p.CityRank[city] = rank + 1;
+            int unlock = row is JsonElement r1 ? Master.A(r1, "ShopItems").Where(s => Master.I(s, "UnlockRank") == rank + 1).Select(s => Master.I(s, "Id")).FirstOrDefault() : 0;
             Goals(p, p.World).Remove(city);
             p.DestTurnCount = 0;
-            return new { GoalReward = reward, NextGoalReward = next, EarlyBonusTurn = 0, UnlockLineup = new { shop_item_id = 0 } };
+            p.PetitSpent.Clear();
+            return new { GoalReward = reward, NextGoalReward = next, EarlyBonusTurn = 0, UnlockLineup = new { shop_item_id = unlock } };
         };
         r["goalcity/set"] = c => { var g = Goals(c.P, c.Int("world_id")); if (!g.Contains(c.Int("map_id"))) g.Add(c.Int("map_id")); return None; };
         r["goalcity/shuffle"] = c =>
@@ -187,6 +203,7 @@ public static partial class Api
                 var card = cards[hit];
                 int item = card.effect_type switch { 2 => 100001, 3 => 100002, 5 => 100004, 1 or 4 => card.item_id, _ => 0 };
                 Give(c.P, item, card.item_num);
+                if (card.effect_type == 13) c.P.PetitSpent.Clear();   // the card that makes petit presents ready again
             }
             return new { Hit_key = hit, Card_list = cards };
         };
@@ -255,7 +272,7 @@ public static partial class Api
         // players, 20 a page; the stand-in keeps no past weeks, so last week's ranking is this week's.
         r["ranking/list"] = c =>
         {
-            Func<Player, int> point = c.Int("ranking_id") switch { 1 => x => x.HappyPoint, 2 => x => x.CityRank.Values.Sum(), _ => x => x.CheckPointSolo };
+            Func<Player, int> point = c.Int("ranking_id") switch { 1 => x => x.HappyPoint, 2 => x => x.CityRank.Sum(k => k.Value - (c.Master.Row("master_city", k.Key) is JsonElement m ? Master.I(m, "Rank") : 0)), _ => x => x.CheckPointSolo };
             var ranked = c.Players.All.OrderByDescending(point).Select((x, i) => new { user_id = int.Parse(x.UserId), user_name = x.UserName, rank = i + 1, point = point(x) }).ToList();
             var me = ranked.Single(x => x.user_id == int.Parse(c.P.UserId));
             int page = Math.Max(1, c.Int("page"));

@@ -1,5 +1,5 @@
-// Stand-in for the game server's item and decoration paths: board items, crystals, sales (1 coin a piece: the stand-in
-// has no price table), the recycle shop (the shop items that take crystals), and the player's deco parts (placing,
+// Stand-in for the game server's item and decoration paths: board items, crystals, sales (the coin price master_shopitems
+// gives the thing, else 1 coin a piece), the recycle shop (the shop items that take crystals), and the player's deco parts (placing,
 // harvesting, strengthening).
 using System.Globalization;
 using System.Text.Json;
@@ -8,7 +8,9 @@ namespace GameServer;
 
 public static partial class Api
 {
-    const int SalePrice = 1;
+    /// <summary>What one of a thing sells for: its coin price in master_shopitems (by item id; apples are 100002), else 1 coin.</summary>
+    static int SalePrice(Call c, int id) =>
+        c.Master.Row("master_shopitems", id) is JsonElement r && Master.I(r, "PayType") == 0 && Master.I(r, "PayValue") > 0 ? Master.I(r, "PayValue") : 1;
 
     static void Items(Dictionary<string, Func<Call, object>> r)
     {
@@ -38,15 +40,15 @@ public static partial class Api
             return new { ItemList = new[] { id, get }.Select(x => new { item_id = x, item_num = p.Items.GetValueOrDefault(x) }) };
         };
         r["deco/ripen"] = c => { c.P.AddItem(c.Int("item_id"), -1); return None; };
-        r["sale/price"] = c => new { Price = SalePrice };
+        r["sale/price"] = c => new { Price = SalePrice(c, c.Int("category") == 2 ? 100002 : c.Int("item_id")) };
         r["sale/crystal"] = c =>
         {
             var p = c.P;
             int id = c.Int("crystal_id"), n = c.Int("count");
             if (n <= 0 || p.Crystals.GetValueOrDefault(id) < n) return new Fail(InvalidRequest);
             p.AddCrystal(id, -n);
-            p.Coins += n * SalePrice;
-            return new { User_info = p.Info(), Price = n * SalePrice, CrystalId = id, CrystalNum = p.Crystals.GetValueOrDefault(id) };
+            p.Coins += n * SalePrice(c, id);
+            return new { User_info = p.Info(), Price = n * SalePrice(c, id), CrystalId = id, CrystalNum = p.Crystals.GetValueOrDefault(id) };
         };
         r["sale/apple"] = c =>
         {
@@ -54,8 +56,8 @@ public static partial class Api
             int n = c.Int("count");
             if (n <= 0 || p.Apples < n) return new Fail(InvalidRequest);
             p.Apples -= n;
-            p.Coins += n * SalePrice;
-            return new { User_info = p.Info(), Price = n * SalePrice };
+            p.Coins += n * SalePrice(c, 100002);
+            return new { User_info = p.Info(), Price = n * SalePrice(c, 100002) };
         };
         // Recycle shop: the master_shopitems rows that take crystals (NeedElemList), one of the item each; no shuffles.
         IEnumerable<(int id, int num)> Needs(JsonElement row) =>
@@ -171,9 +173,9 @@ public static partial class Api
             if (c.Int("preview") == 0)
             {
                 p.Decos.RemoveAll(sold.Contains);
-                p.Coins += sold.Count * SalePrice;
+                p.Coins += sold.Sum(d => SalePrice(c, d.decoparts_id));
             }
-            return new { User_info = p.Info(), SaleDecoList = sold.Select(d => new { d.id, price = SalePrice }) };
+            return new { User_info = p.Info(), SaleDecoList = sold.Select(d => new { d.id, price = SalePrice(c, d.decoparts_id) }) };
         };
     }
 }

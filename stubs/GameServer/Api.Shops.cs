@@ -76,16 +76,23 @@ public static partial class Api
             .Where(s => Master.I(s, "Id") == id).Select(s => Master.I(s, "UnlockRank")).DefaultIfEmpty(0).Min();
         IEnumerable<(int id, int num)> Needs(JsonElement row) =>
             Master.A(row, "NeedElemList").Select(n => (Master.I(n, "Id"), Master.I(n, "Value"))).Where(n => n.Item1 > 0);
-        r["shop/lineup"] = c => new
+        // At a station (map_id names a station square): the city's own ShopItems, each at the rank that unlocks it.
+        r["shop/lineup"] = c =>
         {
-            Lineup = c.Master.Rows("master_shopitems").Select(x => new
+            var goods = c.Master.Square(c.Int("world_id"), c.Int("map_id")) is JsonElement sq && c.Master.Row("master_city", Master.I(sq, "eventParamId")) is JsonElement city
+                ? Master.A(city, "ShopItems").Where(s => c.Master.Row("master_shopitems", Master.I(s, "Id")) != null).Select(s => (x: c.Master.Row("master_shopitems", Master.I(s, "Id")).Value, rank: Master.I(s, "UnlockRank")))
+                : c.Master.Rows("master_shopitems").Select(x => (x, rank: Unlock(c, Master.I(x, "Id"))));
+            return new
             {
-                shop_item_id = Master.I(x, "Id"), category = Master.I(x, "Category"), pay_type = Master.I(x, "PayType"),
-                pay_value = Master.I(x, "PayValue"), have_extra_price = Master.I(x, "HaveExtraPrice"), pay_type_ex = Master.I(x, "PayTypeEx"),
-                pay_value_ex = Master.I(x, "PayValueEx"), unlock_rank = Unlock(c, Master.I(x, "Id")), sale_limit = 0,
-                buy_count = c.P.Bought.GetValueOrDefault("shop/" + Master.I(x, "Id")), limited_time = 0,
-                need_crystal_list = Needs(x).Select(n => new { crystal_id = n.id, crystal_num = n.num }),
-            }),
+                Lineup = goods.Select(g => new
+                {
+                    shop_item_id = Master.I(g.x, "Id"), category = Master.I(g.x, "Category"), pay_type = Master.I(g.x, "PayType"),
+                    pay_value = Master.I(g.x, "PayValue"), have_extra_price = Master.I(g.x, "HaveExtraPrice"), pay_type_ex = Master.I(g.x, "PayTypeEx"),
+                    pay_value_ex = Master.I(g.x, "PayValueEx"), unlock_rank = g.rank, sale_limit = 0,
+                    buy_count = c.P.Bought.GetValueOrDefault("shop/" + Master.I(g.x, "Id")), limited_time = 0,
+                    need_crystal_list = Needs(g.x).Select(n => new { crystal_id = n.id, crystal_num = n.num }),
+                }),
+            };
         };
         r["shop/buy"] = c =>
         {
