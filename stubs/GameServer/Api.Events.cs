@@ -101,7 +101,14 @@ public static partial class Api
                 p.MovesMax = Master.I(levels[p.Level++], "Stamina");
                 p.SetMoves(Math.Min(p.Moves + p.MovesMax, p.MovesMax * 2));
             }
-            return new { UserProfile = new { exp_point = exp }, Reward = rewards, Present = NoList, AreaOpen = NoList, NewGoalCity = NoInts, WorldChange = 0 };
+            // An area opening (10: world, level) and a world change (16: the world) go in AreaOpen and WorldChange, as the client reads them.
+            return new
+            {
+                UserProfile = new { exp_point = exp }, Reward = rewards.Where(x => x.category is not (10 or 16)), Present = NoList,
+                AreaOpen = rewards.Where(x => x.category == 10).Select(x => new { reward_type = 10, reward_id = x.item_id, reward_value = x.count }),
+                NewGoalCity = rewards.Where(x => x.category == 10).SelectMany(x => AreaDestinations(c, x.item_id, x.count)).ToArray(),
+                WorldChange = rewards.Where(x => x.category == 16).Select(x => x.count).FirstOrDefault(),
+            };
         };
         r["mission/delete"] = c => { c.P.Missions.RemoveAll(m => c.Ints("mission_ids").Contains(m.mission_id)); return None; };
         r["mission/categoryreset"] = c =>

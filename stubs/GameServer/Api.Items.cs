@@ -12,6 +12,8 @@ public static partial class Api
     static int SalePrice(Call c, int id) =>
         c.Master.Row("master_shopitems", id) is JsonElement r && Master.I(r, "PayType") == 0 && Master.I(r, "PayValue") > 0 ? Master.I(r, "PayValue") : 1;
 
+    const int RecycleLineupSize = 2, RecycleShuffles = 3, RecycleShuffleCost = 100, RecycleShuffleEnd = 3100;   // 3100: NetWorkError SERVER_ERROR_RECYCLE_SHUFFLE_END
+
     static void Items(Dictionary<string, Func<Call, object>> r)
     {
         r["item/list"] = c => new { ItemList = c.P.Items.Where(x => x.Value > 0).Select(x => new { item_id = x.Key, item_num = x.Value }) };
@@ -59,18 +61,38 @@ public static partial class Api
             p.Coins += n * SalePrice(c, 100002);
             return new { User_info = p.Info(), Price = n * SalePrice(c, 100002) };
         };
-        // Recycle shop: the master_shopitems rows that take crystals (NeedElemList), one of the item each; no shuffles.
+        // Recycle shop: a lineup of RecycleLineupSize of the master_shopitems rows that take crystals (NeedElemList), one of the
+        // item each, kept on the record; a shuffle (RecycleShuffles a day, RecycleShuffleCost coins each) draws another: the
+        // rows not shown first, in random order.
         IEnumerable<(int id, int num)> Needs(JsonElement row) =>
             Master.A(row, "NeedElemList").Select(n => (Master.I(n, "Id"), Master.I(n, "Value"))).Where(n => n.Item1 > 0);
-        r["recycle/lineup"] = c => new
+        r["recycle/lineup"] = c =>
         {
-            ShuffleCount = 0, ShuffleCostType = 0, ShuffleCost = 0, User_info = c.P.Info(),
-            Lineup = c.Master.Rows("master_shopitems").Where(x => Needs(x).Any()).Select((x, i) => new
+            var p = c.P;
+            string today = DateTime.Now.ToString("yyyy-MM-dd");
+            if (p.RecycleShuffleDate != today) (p.RecycleShuffleDate, p.RecycleShuffles) = (today, 0);
+            var rows = c.Master.Rows("master_shopitems").Where(x => Needs(x).Any()).Select(x => Master.I(x, "Id")).ToList();
+            if (c.Int("shuffle") != 0)
             {
-                lineup_column_id = i, recycle_id = Master.I(x, "Id"), trade_count = c.P.Bought.GetValueOrDefault("recycle/" + Master.I(x, "Id")),
-                crystal_id = Master.I(x, "Id"), crystal_num = 1, pay_type = Master.I(x, "PayType"), pay_value = Master.I(x, "PayValue"), limit_num = 0,
-                need_crystal_list = Needs(x).Select(n => new { crystal_id = n.id, crystal_num = n.num }),
-            }),
+                if (p.RecycleShuffles >= RecycleShuffles) return new Fail(RecycleShuffleEnd);
+                if (!Pay(p, 0, RecycleShuffleCost)) return new Fail(InvalidRequest);
+                p.RecycleShuffles++;
+            }
+            if (p.RecycleLineup.Count == 0 || c.Int("shuffle") != 0)
+            {
+                var shown = p.RecycleLineup;
+                p.RecycleLineup = rows.OrderBy(shown.Contains).ThenBy(_ => Random.Shared.Next()).Take(RecycleLineupSize).ToList();
+            }
+            return new
+            {
+                ShuffleCount = RecycleShuffles - p.RecycleShuffles, ShuffleCostType = 0, ShuffleCost = RecycleShuffleCost, User_info = p.Info(),
+                Lineup = p.RecycleLineup.Select(id => c.Master.Row("master_shopitems", id)).Where(x => x != null).Select(x => x.Value).Select((x, i) => new
+                {
+                    lineup_column_id = i, recycle_id = Master.I(x, "Id"), trade_count = p.Bought.GetValueOrDefault("recycle/" + Master.I(x, "Id")),
+                    crystal_id = Master.I(x, "Id"), crystal_num = 1, pay_type = Master.I(x, "PayType"), pay_value = Master.I(x, "PayValue"), limit_num = 0,
+                    need_crystal_list = Needs(x).Select(n => new { crystal_id = n.id, crystal_num = n.num }),
+                }),
+            };
         };
         r["recycle/trade"] = c =>
         {

@@ -82,14 +82,25 @@ public static partial class Api
             case 6: p.AddItem(id, count); break;
             case 7: for (int i = 0; i < Math.Max(1, count); i++) p.AddDeco(id); break;
             case 8: if (!p.Corde.Contains(id)) p.Corde.Add(id); break;
-            case 10: if (!p.Areas.Contains((p.World, count))) p.Areas.Add((p.World, count)); break;
+            case 10: if (!p.Areas.Contains((id, count))) p.Areas.Add((id, count)); break;        // world id, area level
             case 11: p.HappyPoint += count; break;
             case 12: p.GachaTickets += count; break;
             case 13: p.DiceTickets += count; break;
             case 14: p.FriendPoint += count; break;
             case 15: p.PaymentGems += count; break;
-            case 16: if (!p.Worlds.Contains(id)) p.Worlds.Add(id); break;
+            case 16: if (!p.Worlds.Contains(count)) p.Worlds.Add(count); break;                  // the world is the value, as the client reads it
         }
+    }
+
+    /// <summary>The destinations an area opening adds (as the client's AreaAddDistination): the world's cities of each
+    /// opened region up to area level `level`, until the region has three.</summary>
+    static int[] AreaDestinations(Call c, int world, int level)
+    {
+        var goals = Goals(c.P, world);
+        var added = c.Master.Rows("master_city").Where(x => Master.I(x, "WorldId") == world && Master.I(x, "RegionId") <= level).GroupBy(x => Master.I(x, "RegionId"))
+            .SelectMany(g => g.Select(x => Master.I(x, "Id")).Where(id => !goals.Contains(id)).Take(Math.Max(0, 3 - g.Count(x => goals.Contains(Master.I(x, "Id")))))).ToArray();
+        goals.AddRange(added);
+        return added;
     }
 
     /// <summary>The notification counts of board/gamedata and board/turnend.</summary>

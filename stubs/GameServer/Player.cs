@@ -40,6 +40,9 @@ public sealed class Player
     public Dictionary<int, List<int>> Goals = new();                        // per world: destination cities
     public List<int> Fields = new(), Developed = new(), Worlds = new() { 1 }, Corde = new();
     public List<int> PetitSpent = new();                                   // petit squares paid (world * 1000000 + map id) since the last arrival
+    public List<int> RecycleLineup = new();                                // the recycle shop's lineup (master_shopitems ids)
+    public string RecycleShuffleDate = "";                                 // the day RecycleShuffles counts
+    public int RecycleShuffles;
     public List<(int world, int area)> Areas = new() { (1, 1) };
     public Dictionary<int, int> Items = new(), Crystals = new();
     public Dictionary<string, int> Bought = new();            // "shop/<id>", "gshop/<id>": how many were bought
