@@ -25,7 +25,6 @@ public sealed class BoardExtrasBoot : IDisposable
         Assert.True(Host.Run(Server.HostName, resources, Data, 20000), "the first start did not reach the first board turn");
         P.Worlds.AddRange(new[] { 2, 3 });
         P.TutorialEnd = 1;
-        P.CheckPointId = 201;                                   // the receiving check point of world 2 is open
         foreach (var die in new[] { 100011, 100012, 100016 }) P.Items[die] = 40;   // fixed dice (1, 2, 6): the player walks where it means to
         P.Crystals[400001] = 10;
         P.SetMoves(99);                                         // moves for the turns the tests play
@@ -108,18 +107,45 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.True(Run(() => !shop.gameObject.activeInHierarchy));
         Frames(20);
 
-        // The recycle shop's square (a tap from afar) -> RecyclingShopWindow -> recycle/lineup -> the item's cell ->
-        // RecyclingShopBuyWindow -> recycle/trade: two crystals for a die of two.
-        int crystals = Crystals(400001), dice = Held(100012);
+        // A city's station (a tap from afar) -> GridStationEvent.ExecuteTouch -> shop/lineup -> CityShopWindow: the city's own
+        // items, each at the rank that unlocks it.
+        Tap(106, 102);
+        var city = Shown<CityShopWindow>();
+        var lineup = ((CityShopWindow.OpenParameter)Get(city, "m_OpenParam")).LineupData;
+        var own = MasterDataManager.Instance.GetMasterCityData(2100001).ShopItems;
+        Assert.Equal(own.Select(x => (x.Id, x.UnlockRank)).OrderBy(x => x), lineup.Select(l => (l.shop_item_id, l.unlock_rank)).OrderBy(x => x));
+        city.OnCloseButton();
+        Assert.True(Run(() => !city.gameObject.activeInHierarchy));
+        Frames(20);
+
+        // The recycle shop's square (a tap from afar) -> RecyclingShopWindow -> recycle/lineup; its shuffle button ->
+        // RecyclingShopShuffleCheckWindow -> Yes -> recycle/lineup (shuffle): coins paid, one shuffle fewer, another lineup
+        // (the item left out before comes in); then the first item's cell -> RecyclingShopBuyWindow -> recycle/trade: the
+        // crystals it needs for one of the item.
         Tap(106, 106);
         var recycle = Shown<RecyclingShopWindow>();
-        recycle.GetComponentsInChildren<RecyclingShopItem>().Single(c => ((RecycleShopItemData)Get(c, "m_ItemData")).Id == 100012).OnItemClick();
+        Assert.True(Run(() => Get(recycle, "m_LineupDataList") != null), "no recycle lineup");
+        var before = ((RecycleShopItemData[])Get(recycle, "m_LineupDataList")).Select(d => d.ShopItemId).ToArray();
+        int rest = (int)Get(recycle, "m_ShuffleRestCount"), cost = (int)Get(recycle, "m_ShufflePrice");
+        coins = boot.P.Coins;
+        recycle.OnShuffleButton();
+        Shown<RecyclingShopShuffleCheckWindow>().OnYesButton();
+        Assert.True(Run(() => (int)Get(recycle, "m_ShuffleRestCount") == rest - 1), "the shuffle was not counted");
+        var after = ((RecycleShopItemData[])Get(recycle, "m_LineupDataList")).Select(d => d.ShopItemId).ToArray();
+        Assert.NotEqual(before.OrderBy(x => x), after.OrderBy(x => x));
+        Assert.Equal(after, boot.P.RecycleLineup);
+        Assert.Equal(coins - cost, boot.P.Coins);
+        Assert.Equal(boot.P.Coins, User.Profile.m_Coin);
+        Frames(20);
+        var item = ((RecycleShopItemData[])Get(recycle, "m_LineupDataList"))[0];
+        int need = item.NeedElements.Single(n => n.Id == 400001).Value, crystals = Crystals(400001), had = Held(item.Id);
+        recycle.GetComponentsInChildren<RecyclingShopItem>().Single(c => ((RecycleShopItemData)Get(c, "m_ItemData")).ShopItemId == item.ShopItemId).OnItemClick();
         Shown<RecyclingShopBuyWindow>().OnExecuteButton();
         Shown<RecyclingShopBuyResultWindow>().OnOkButton();
-        Assert.Equal(crystals - 2, boot.P.Crystals[400001]);
-        Assert.Equal(crystals - 2, Crystals(400001));
-        Assert.Equal(dice + 1, boot.P.Items[100012]);
-        Assert.Equal(dice + 1, Held(100012));
+        Assert.Equal(crystals - need, boot.P.Crystals[400001]);
+        Assert.Equal(crystals - need, Crystals(400001));
+        Assert.Equal(had + 1, boot.P.Items[item.Id]);
+        Assert.Equal(had + 1, Held(item.Id));
         Frames(20);
         recycle.OnCloseButton();
         Assert.True(Run(() => !recycle.gameObject.activeInHierarchy));
@@ -197,7 +223,8 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Shown<DecoPartsSellResultWindow>().OnCloseButton();
         Assert.Equal(crystals - 1, boot.P.Crystals[400001]);
         Assert.Equal(crystals - 1, Crystals(400001));
-        Assert.Equal(coins + 1, boot.P.Coins);             // the stand-in's price: a coin a piece
+        Assert.Equal(coins + MasterDataManager.Instance.GetMasterShopItemsData(400001).PayValue, boot.P.Coins);   // its coin price in the shop
+        Assert.Equal(boot.P.Coins, User.Profile.m_Coin);
         Frames(20);
         items.OnCloseButton();
         Assert.True(Run(() => !items.gameObject.activeInHierarchy));
@@ -268,7 +295,24 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.Equal(0, boot.P.LiliAppearance);
         Assert.False(LilizabethController.Instance.IsActive());
         Assert.True(BoardItemManager.Instance.IsNowEffectItem(100101), "her item's effect is not on the board");
+
+        // On to a destination of world 3 (fixed dice of 1, 2 or 6): its arrival draws a new destination from the world's
+        // cities (GridStationEvent -> UserBoardData.RenewDistination), the one city of the area that was not one.
+        for (int turn = 0; turn < 6 && !Arrived(); turn++)
+        {
+            var me = GameSugorokuPartController.Instance.PlayerPosition;
+            var field = FieldMapController.Instance;
+            var (to, face) = new[] { 1, 2, 6 }.SelectMany(f => field.CheckRouteData(me.x, me.y, f, GridPanel.ReserveTypes.NPC).RouteList.Select(r => (r.TailGridPanel, f)))
+                .OrderBy(t => t.TailGridPanel.Data.type == MasterData.GridType.Station && User.Board.IsDistinationCity(t.TailGridPanel.Data.eventParamId) ? 0 : 1).ThenBy(t => t.f == 2 ? 0 : 1).First();
+            Move(face, to.Data.pos.x, to.Data.pos.y);
+            EndTurn(Answer);
+        }
+        Assert.True(Arrived(), "no destination of world 3 was reached");
+        Assert.Contains(3100007, User.Board.Distinations);
+        Assert.Equal(User.Board.Distinations.Where(d => d > 0).OrderBy(d => d), boot.P.Goals[3].OrderBy(d => d));
     }
+
+    bool Arrived() => boot.P.CityRank.Keys.Any(k => k / 1000000 == 3);
 
     /// <summary>The dialogs of a meeting with Lilizabeth, answered as a player: notices' OK, a tap on her talk.</summary>
     static void Answer()

@@ -130,12 +130,17 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
     {
         EnsureMoves();
         var (to, _) = Reachable(p => p.childButton.gridType == GridType.Station && Board.IsDistinationCity(p.Data.eventParamId)).First();
-        int city = to.Data.eventParamId, rank = boot.P.CityRank.GetValueOrDefault(city), coins = boot.P.Coins;
+        int city = to.Data.eventParamId, coins = boot.P.Coins, level = to.Data.GetUserRouteData().Level;
+        bool first = !boot.P.CityRank.ContainsKey(city);
         var master = MasterDataManager.Instance.GetMasterCityData(city);
-        int bonus = Coins(master.NormalBonusId) + (rank == 0 ? Coins(master.FirstBonusId) : 0);
+        int bonus = Coins(master.NormalBonusId) + (first ? Coins(master.FirstBonusId) : 0);
+        unlocked = null;
         Turn(p => p == to);
 
-        Assert.Equal(rank + 1, boot.P.CityRank[city]);
+        // The city ranks up on both sides, and the shop item its new rank unlocks is shown (CityUnlockItemWindow).
+        Assert.Equal(level + 1, to.Data.GetUserRouteData().Level);
+        Assert.Equal(level + 1, boot.P.CityRank[city]);
+        Assert.Equal(master.ShopItems.Single(s => s.UnlockRank == level + 1).Id, unlocked.Id);
         Assert.Equal(coins + bonus, boot.P.Coins);
         Assert.Equal(boot.P.Coins, Profile.m_Coin);
         Assert.False(Board.IsDistinationCity(city));
@@ -174,6 +179,15 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
                 }
             else Assert.NotEqual(coins, boot.P.Coins);
         }
+
+        // The petit square, spent, pays nothing on a second stop (until an arrival at a destination resets it).
+        Func<GridPanel, bool> spentPetit = p => p.Data.type == GridType.Petit && Board.IsEventEndRouteData(p.Data.routeId) && p.childButton.gridType == GridType.Magenta;
+        for (int i = 0; i < 6 && !Reachable(spentPetit).Any(); i++) { EnsureMoves(); Turn(p => p.childButton.gridType == GridType.Magenta && !spentPetit(p), p => !(p.childButton.gridType == GridType.Station && Board.IsDistinationCity(p.Data.eventParamId))); }
+        EnsureMoves();
+        int before = boot.P.Coins;
+        Turn(spentPetit);
+        Assert.Equal(before, boot.P.Coins);
+        Assert.Equal(before, Profile.m_Coin);
     }
 
     // ---- playing ----
@@ -238,6 +252,8 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
     {
         foreach (InputReceiver r in UnityEngine.Object.FindObjectsOfType(typeof(InputReceiver)))
             if (r.gameObject.activeInHierarchy) { r.OnPointerDown(new PointerEventData(null)); r.OnPointerUp(new PointerEventData(null)); }
+        var unlock = Shown<CityUnlockItemWindow>();
+        if (unlock != null) unlocked = ((BoardShopItemData)Field(Field(unlock, "m_ItemDisplay").GetValue(unlock), "m_ItemData").GetValue(Field(unlock, "m_ItemDisplay").GetValue(unlock))).MasterData;
         var lucky = Shown<LuckeyEventWindow>();
         if (lucky == null) return;
         var dealt = (LuckeyEventWindow.OpenParameter)Field(lucky, "m_InitialParam").GetValue(lucky);
@@ -245,6 +261,7 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
         ((LuckeyCard[])Field(lucky, "m_CardList").GetValue(lucky))[0].OnButtonClick();
     }
     static NWLuckey.CardInfo luckyHit;
+    static MasterData.MasterShopItemsData unlocked;
 
     // ---- helpers ----
 
