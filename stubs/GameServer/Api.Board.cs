@@ -38,6 +38,30 @@ public static partial class Api
         return c.Master.Rows("master_check_point_contents").Cast<JsonElement?>().FirstOrDefault(r => Master.I(r.Value, "CheckPointGroup") == group);
     }
 
+    /// <summary>Today's co-op windows of a world (none where master_world does not enable co-op goals).</summary>
+    static IEnumerable<JsonElement> Windows(Call c, int world) => c.Master.Row("master_world", world) is JsonElement w && Master.I(w, "IsEnableMultiGoal") != 0
+        ? c.Master.Rows("multigoal_schedule").Where(x => Master.I(x, "WorldId") == world) : Enumerable.Empty<JsonElement>();
+    static JsonElement? Window(Call c) => Windows(c, c.Int("world_id") > 0 ? c.Int("world_id") : c.P.World).Cast<JsonElement?>()
+        .FirstOrDefault(x => string.CompareOrdinal(Master.S(x.Value, "StartTime"), DateTime.Now.ToString("HH:mm:ss")) <= 0 && string.CompareOrdinal(DateTime.Now.ToString("HH:mm:ss"), Master.S(x.Value, "EndTime")) <= 0);
+    static string WindowKey(JsonElement w) => DateTime.Now.ToString("yyyy-MM-dd ") + Master.S(w, "StartTime");
+    static object Schedule(Call c, JsonElement w) => new
+    {
+        bonus = Master.I(w, "Bonus"), start_time = Master.S(w, "StartTime"), end_time = Master.S(w, "EndTime"),
+        goal_city = Master.A(w, "GoalCities").Select(x => new
+        {
+            city_id = x.GetInt32().ToString(),
+            bonus_list = Enumerable.Range(1, 4).Select(rank => new { start_rank = rank, end_rank = rank, reward = MultiReward(c, x.GetInt32(), rank) }),
+        }),
+    };
+    /// <summary>A co-op goal city's reward for an arrival rank (1..4, later ranks as the 4th), in RewardItemType numbering.</summary>
+    static MultiRewardItem[] MultiReward(Call c, int city, int rank) =>
+        c.Master.Row("master_city", city) is JsonElement m && c.Master.Row("master_city_multibonus", Master.I(m, "MultiBonusId")) is JsonElement b
+            ? Master.A(b, new[] { "Item1st", "Item2nd", "Item3rd", "Item4th" }[Math.Clamp(rank, 1, 4) - 1]).Where(x => Master.I(x, "ItemId") > 0)
+                .Select(x => new MultiRewardItem(RewardType(Master.I(x, "ItemId")), Master.I(x, "ItemId"), Master.I(x, "Value"), false)).ToArray() : [];
+    record MultiRewardItem(int reward_item_type, int reward_item_id, int reward_item_num, bool is_present);
+    /// <summary>An item id's GameDefs.RewardItemType, as the client's MenuUtility.GetRewardItemType reads ids.</summary>
+    static int RewardType(int id) => id switch { 100001 => 1, 100002 => 2, 100003 => 3, 100004 => 4, <= 199999 => 6, <= 399999 => 7, <= 899999 => 5, _ => 8 };
+
     static void Board(Dictionary<string, Func<Call, object>> r)
     {
         r["board/gamedata"] = c =>
@@ -115,7 +139,7 @@ public static partial class Api
             p.DestTurnCount++;
             foreach (var e in p.Effects) e.remained_turn--;
             p.Effects.RemoveAll(e => e.remained_turn <= 0);
-            return new { p.GoodCount, NowMulti = 0, Effect_info = Effects(p), User_info = p.Info(), Batch = Batch(p), EkidenCharaList = NoList };
+            return new { p.GoodCount, NowMulti = Window(c) != null ? 1 : 0, Effect_info = Effects(p), User_info = p.Info(), Batch = Batch(p), EkidenCharaList = NoList };
         };
 
         // Friends' pieces on the board: the player's friends who have a square in this world.
@@ -186,9 +210,23 @@ public static partial class Api
             p.LastGoalShuffle = Now();
             return new { NewGoalCityList = cities };
         };
-        r["multigoal/nowinformation"] = c => new { IsGoal = 0, NowInfo = new { bonus = 0, start_time = "", end_time = "", goal_city = NoList } };
-        r["multigoal/todayschedule"] = c => new { TodaySchedule = NoList };
-        r["multigoal/goal"] = c => new { Rank = 0, Reward = NoList, Present = NoList, Bonus = 0 };
+        // Co-op destinations, in worlds whose master_world has IsEnableMultiGoal: today's windows (multigoal_schedule rows of
+        // the world, times of day), the goal cities of the open one with their rank rewards (master_city_multibonus of the
+        // city's MultiBonusId); reaching one ranks the player among this window's arrivals and credits the rank's reward
+        // times the window's bonus.
+        r["multigoal/nowinformation"] = c => new { IsGoal = Window(c) is JsonElement w && c.P.MultiGoal == WindowKey(w) ? 1 : 0, NowInfo = Window(c) is JsonElement o ? Schedule(c, o) : null };
+        r["multigoal/todayschedule"] = c => new { TodaySchedule = Windows(c, c.Int("world_id")).Select(w => Schedule(c, w)) };
+        r["multigoal/goal"] = c =>
+        {
+            var p = c.P;
+            int city = c.Master.Square(c.Int("world_id"), c.Int("map_id")) is JsonElement sq ? Master.I(sq, "eventParamId") : 0;
+            if (Window(c) is not JsonElement w || !Master.A(w, "GoalCities").Any(x => x.GetInt32() == city) || p.MultiGoal == WindowKey(w)) return new Fail(InvalidRequest);
+            p.MultiGoal = WindowKey(w);
+            int rank = c.Players.All.Count(x => x.MultiGoal == p.MultiGoal), bonus = Math.Max(1, Master.I(w, "Bonus"));
+            var reward = MultiReward(c, city, rank).Select(x => new { category = x.reward_item_type, item_id = x.reward_item_id, count = x.reward_item_num * bonus }).ToArray();
+            foreach (var x in reward) GiveReward(p, x.category, x.item_id, x.count);
+            return new { Rank = rank, Reward = reward, Present = NoList, Bonus = bonus };
+        };
 
         // Board events: the master data's cards / reel cells, in random order, one of them hit.
         r["board/luckeyevent/play"] = c =>

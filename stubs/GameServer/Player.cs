@@ -43,6 +43,7 @@ public sealed class Player
     public List<int> RecycleLineup = new();                                // the recycle shop's lineup (master_shopitems ids)
     public string RecycleShuffleDate = "";                                 // the day RecycleShuffles counts
     public int RecycleShuffles;
+    public string MultiGoal = "";                                          // the co-op window (day and start) whose goal was reached
     public List<(int world, int area)> Areas = new() { (1, 1) };
     public Dictionary<int, int> Items = new(), Crystals = new();
     public Dictionary<string, int> Bought = new();            // "shop/<id>", "gshop/<id>": how many were bought
