@@ -72,8 +72,6 @@ public static partial class Api
     static void Shops(Dictionary<string, Func<Call, object>> r)
     {
         // Board item shop and city shops: master_shopitems; a city's unlock rank from master_city ShopItems.
-        int Unlock(Call c, int id) => c.Master.Rows("master_city").SelectMany(x => Master.A(x, "ShopItems"))
-            .Where(s => Master.I(s, "Id") == id).Select(s => Master.I(s, "UnlockRank")).DefaultIfEmpty(0).Min();
         IEnumerable<(int id, int num)> Needs(JsonElement row) =>
             Master.A(row, "NeedElemList").Select(n => (Master.I(n, "Id"), Master.I(n, "Value"))).Where(n => n.Item1 > 0);
         // At a station (map_id names a station square): the city's own ShopItems, each at the rank that unlocks it.
@@ -81,7 +79,7 @@ public static partial class Api
         {
             var goods = c.Master.Square(c.Int("world_id"), c.Int("map_id")) is JsonElement sq && c.Master.Row("master_city", Master.I(sq, "eventParamId")) is JsonElement city
                 ? Master.A(city, "ShopItems").Where(s => c.Master.Row("master_shopitems", Master.I(s, "Id")) != null).Select(s => (x: c.Master.Row("master_shopitems", Master.I(s, "Id")).Value, rank: Master.I(s, "UnlockRank")))
-                : c.Master.Rows("master_shopitems").Select(x => (x, rank: Unlock(c, Master.I(x, "Id"))));
+                : c.Master.Rows("master_shopitems").Select(x => (x, rank: 0));
             return new
             {
                 Lineup = goods.Select(g => new
