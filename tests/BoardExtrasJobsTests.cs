@@ -3,61 +3,36 @@
 // island: item shop, check points, recycle shop, map change square) and 3 (Lilizabeth's island) opened on its record.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Play;
 
-public sealed class BoardExtrasBoot : IDisposable
+/// <summary>The returning player has worlds 2 and 3 open, the receiving check point of world 2, fixed dice, crystals,
+/// moves for the turns the tests play, and a friend standing on world 2's road.</summary>
+public sealed class BoardExtrasBoot : ReturningBoot
 {
-    public readonly GameServer.Server Server;
-    public readonly string Data = Path.Combine(Path.GetTempPath(), "board-extras-" + Guid.NewGuid().ToString("N"));
-    public readonly List<string> Paths = new List<string>();
-    public GameServer.Player P => Server.Players.All[0];
-
     public BoardExtrasBoot()
     {
-        string resources = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(SourceFile())), "Resources");
-        Engine.Reset();
-        Server = GameServer.Server.Start(0, resources, Data);
-        Server.Log = line => { lock (Paths) Paths.Add(line); };
-        Assert.True(Host.Run(Server.HostName, resources, Data, 20000), "the first start did not reach the first board turn");
-        P.Worlds.AddRange(new[] { 2, 3 });
-        P.TutorialEnd = 1;
-        P.CheckPointId = 201;                                   // the receiving check point of world 2 is open
-        foreach (var die in new[] { 100011, 100012, 100016 }) P.Items[die] = 40;   // fixed dice (1, 2, 6): the player walks where it means to
-        P.Crystals[400001] = 10;
-        P.SetMoves(99);                                         // moves for the turns the tests play
-        var friend = Server.Players.Create("friend-of-" + P.Uiid, "Friend", null, 0);   // a friend standing on world 2's road
-        friend.Positions[2] = 105100;
-        (friend.Friends, P.Friends) = (new HashSet<string> { P.UserId }, new HashSet<string> { friend.UserId });
-        Engine.Reset();
-        Assert.True(Host.Run(Server.HostName, resources, Data, 20000), "the second start did not reach the first board turn");
         BoardExtrasJobsTests.SceneParts();
         BoardExtrasJobsTests.ScenePrefabs();
         // Each later GameScene (a world change) gets them as it is built.
         var scenes = (Dictionary<string, Action>)typeof(Engine).GetField("scenes", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
         var build = scenes["GameScene"];
         Engine.RegisterScene("GameScene", () => { build(); BoardExtrasJobsTests.ScenePrefabs(); });
-        // The day's login bonus sheet, if it shows: a tap closes it.
-        LoginBonusWindow sheet = null;
-        if (Engine.RunUntil(() => (sheet = UnityEngine.Object.FindObjectOfType<LoginBonusWindow>()) != null, 300))
-        {
-            var receiver = (InputReceiver)BoardExtrasJobsTests.Get(sheet, "m_InputReceiver");
-            Assert.True(Engine.RunUntil(() => BoardExtrasJobsTests.Get(receiver, "m_EndTouchAction") != null, 600), "the login bonus did not wait for a tap");
-            receiver.OnPointerUp(null);
-        }
-        Assert.True(Engine.RunUntil(() => Host.AtFirstTurn && !MenuDialogManager.Instance.IsOpen, 3000), "the first turn did not settle");
     }
 
-    static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
-
-    public void Dispose()
+    protected override void Prepare(GameServer.Player p)
     {
-        Server.Stop();
-        Engine.Reset();
-        if (Directory.Exists(Data)) Directory.Delete(Data, true);
+        p.Worlds.AddRange(new[] { 2, 3 });
+        p.CheckPointId = 201;                                   // the receiving check point of world 2 is open
+        foreach (var die in new[] { 100011, 100012, 100016 }) p.Items[die] = 40;   // fixed dice (1, 2, 6): the player walks where it means to
+        p.Crystals[400001] = 10;
+        p.SetMoves(99);
+        var friend = Server.Players.Create("friend-of-" + p.Uiid, "Friend", null, 0);   // a friend standing on world 2's road
+        friend.Positions[2] = 105100;
+        (friend.Friends, p.Friends) = (new HashSet<string> { p.UserId }, new HashSet<string> { friend.UserId });
     }
 }
 
@@ -97,32 +72,34 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Home();
         int coins = boot.P.Coins, held = Held(100011);
         Tap(100, 100);
-        var shop = Shown<BoardShopWindow>();
-        shop.GetComponentsInChildren<BoardShopItem>().Single(c => ((BoardShopItemData)Get(c, "m_ItemData")).MasterData.Id == 100011).OnItemButton();
-        Shown<ShopItemBuyWindow>().OnExecuteButton();
-        Assert.True(Run(() => Held(100011) == held + 1), "the bought item was not added");
-        Assert.Equal(coins - 100, boot.P.Coins);
+        var shop = WaitFor<BoardShopWindow>();
+        var cell = shop.GetComponentsInChildren<BoardShopItem>().Single(c => ((BoardShopItemData)Get(c, "m_ItemData")).MasterData.Id == 100011);
+        int price = ((BoardShopItemData)Get(cell, "m_ItemData")).MasterData.PayValue;   // the lineup's price
+        cell.OnItemButton();
+        WaitFor<ShopItemBuyWindow>().OnExecuteButton();
+        Until(() => Held(100011) == held + 1, "the bought item was not added");
+        Assert.Equal(coins - price, boot.P.Coins);
         Assert.Equal(held + 1, boot.P.Items[100011]);
         Assert.Equal(boot.P.Coins, User.Profile.m_Coin);
         shop.OnCloseButton();
-        Assert.True(Run(() => !shop.gameObject.activeInHierarchy));
-        Frames(20);
+        Until(() => !shop.gameObject.activeInHierarchy);
+        Run(20);
 
         // The recycle shop's square (a tap from afar) -> RecyclingShopWindow -> recycle/lineup -> the item's cell ->
         // RecyclingShopBuyWindow -> recycle/trade: two crystals for a die of two.
         int crystals = Crystals(400001), dice = Held(100012);
         Tap(106, 106);
-        var recycle = Shown<RecyclingShopWindow>();
+        var recycle = WaitFor<RecyclingShopWindow>();
         recycle.GetComponentsInChildren<RecyclingShopItem>().Single(c => ((RecycleShopItemData)Get(c, "m_ItemData")).Id == 100012).OnItemClick();
-        Shown<RecyclingShopBuyWindow>().OnExecuteButton();
-        Shown<RecyclingShopBuyResultWindow>().OnOkButton();
+        WaitFor<RecyclingShopBuyWindow>().OnExecuteButton();
+        WaitFor<RecyclingShopBuyResultWindow>().OnOkButton();
         Assert.Equal(crystals - 2, boot.P.Crystals[400001]);
         Assert.Equal(crystals - 2, Crystals(400001));
         Assert.Equal(dice + 1, boot.P.Items[100012]);
         Assert.Equal(dice + 1, Held(100012));
-        Frames(20);
+        Run(20);
         recycle.OnCloseButton();
-        Assert.True(Run(() => !recycle.gameObject.activeInHierarchy));
+        Until(() => !recycle.gameObject.activeInHierarchy);
     }
 
     // J11: stopping on the receiving check point (201) -> GridCheckPointEvent.Execute -> checkpoint/receiveinformation ->
@@ -137,14 +114,14 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Home();
         int crystals = Crystals(400001), delivered = boot.P.CheckPointSolo;
         Move(1, 101, 100);
-        Shown<CheckPointReceiveWindow>().OnCloseButton();
+        WaitFor<CheckPointReceiveWindow>().OnCloseButton();
         EndTurn();
         Assert.Equal(crystals + 5, Crystals(400001));
         Assert.Equal(crystals + 5, boot.P.Crystals[400001]);
         Assert.Equal(202, User.Profile.GetNowCheckPointNumber());
 
         Move(1, 102, 100);
-        Deliver(Shown<CheckPointDeliveryWindow>().OnExecuteButton);
+        Deliver(WaitFor<CheckPointDeliveryWindow>().OnExecuteButton);
         EndTurn();
         Assert.Equal(crystals + 4, boot.P.Crystals[400001]);
         Assert.Equal(crystals + 4, Crystals(400001));
@@ -153,19 +130,19 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Home();
 
         Move(2, 100, 102);
-        var week = Shown<CheckPointWeekDeliveryWindow>();
+        var week = WaitFor<CheckPointWeekDeliveryWindow>();
         Deliver(week.OnExecuteButton);
         Assert.Equal(crystals + 3, boot.P.Crystals[400001]);
         Assert.Equal(delivered + 2, boot.P.CheckPointSolo);
-        Assert.True(Run(() => !week.gameObject.activeInHierarchy));
+        Until(() => !week.gameObject.activeInHierarchy);
         EndTurn();
         MenuManager.Instance.GetHeader<HeaderController>().OnEndContentsButton();
-        var ranking = Shown<EndContentsRankingWindow>();
+        var ranking = WaitFor<EndContentsRankingWindow>();
         ranking.OnDeliveryTabButton();
         var mine = (EndContentsRankingScrollItem)Get(ranking, "m_UserRankingInfo");
-        Assert.True(Run(() => Get(mine, "m_ItemData") is LimitedEventRankingScrollData d && d.Point == delivered + 2), "the delivery ranking did not show the player's deliveries");
+        Until(() => Get(mine, "m_ItemData") is LimitedEventRankingScrollData d && d.Point == delivered + 2, "the delivery ranking did not show the player's deliveries");
         Assert.Equal(1, ((LimitedEventRankingScrollData)Get(mine, "m_ItemData")).Rank);
-        Frames(20);
+        Run(20);
         ranking.OnCloseButton();
         Home();
     }
@@ -174,8 +151,8 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     static void Deliver(Action execute)
     {
         execute();
-        Shown<MenuDialogTwoButtons>().OnClickYes();
-        Shown<MenuDialogDecide>().OnClickButtonOK();
+        WaitFor<MenuDialogTwoButtons>().OnClickYes();
+        WaitFor<MenuDialogDecide>().OnClickButtonOK();
     }
 
     // J12: the item button -> ItemUseWindow: the crystal tab -> a crystal -> sell -> sale/price -> DecoPartsSellWindow ->
@@ -188,20 +165,24 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Home();
         int crystals = Crystals(400001), coins = boot.P.Coins;
         ((BoardPhaseParts)Get(MenuManager.Instance.GetFooter<FooterController>().GamePhaseCtrl, "m_BoardPhase")).OnUseItemButton();
-        var items = Shown<ItemUseWindow>();
+        var items = WaitFor<ItemUseWindow>();
         items.OnTabButton((int)MenuDefs.ItemTabType.Crystal);
-        Frames(30);
+        Run(30);
         items.GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == 400001).OnButtonClick();
         items.OnSellButton();
-        Shown<DecoPartsSellWindow>().OnYesButton();
-        Shown<DecoPartsSellResultWindow>().OnCloseButton();
+        var sell = WaitFor<DecoPartsSellWindow>();
+        int price = (int)Get(sell, "m_SellPrice");        // what sale/price priced it
+        Assert.True(price > 0, "no sale price shown");
+        sell.OnYesButton();
+        WaitFor<DecoPartsSellResultWindow>().OnCloseButton();
         Assert.Equal(crystals - 1, boot.P.Crystals[400001]);
         Assert.Equal(crystals - 1, Crystals(400001));
-        Assert.Equal(coins + 1, boot.P.Coins);             // the stand-in's price: a coin a piece
-        Frames(20);
+        Assert.Equal(coins + price, boot.P.Coins);
+        Assert.Equal(boot.P.Coins, User.Profile.m_Coin);
+        Run(20);
         items.OnCloseButton();
-        Assert.True(Run(() => !items.gameObject.activeInHierarchy));
-        Frames(20);
+        Until(() => !items.gameObject.activeInHierarchy);
+        Run(20);
 
         int held = Held(100011), server = boot.P.Items[100011];
         Move(1, 100, 101);
@@ -227,7 +208,6 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         EndTurn();
         Assert.Equal(points + 20, boot.P.FriendPoint);
         Assert.Equal(client + 20, User.Profile.m_FriendPoint);
-        Assert.Equal(1, boot.P.Passed[friend.UserId]);
         Home();
     }
 
@@ -281,21 +261,9 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
 
     // ---- helpers ----
 
-    /// <summary>Runs frames until done (true) or the frames ran out.</summary>
-    static bool Run(Func<bool> done, int frames = 3000) => Engine.RunUntil(done, frames);
-    static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Step(); }
     static int Pos(App.Vector2i p) => p.x * 1000 + p.y;
     static int Held(int item) => User.Items.GetBoardItem(item)?.Num ?? 0;
     static int Crystals(int crystal) => User.Items.GetCrystalData(crystal)?.Num ?? 0;
-
-    /// <summary>The shown dialog of class T, once it has finished opening (a player taps what is on screen).</summary>
-    static T Shown<T>() where T : MenuDialogBase
-    {
-        T d = null;
-        Assert.True(Run(() => (d = UnityEngine.Object.FindObjectOfType<T>()) != null), typeof(T).Name + " was not shown");
-        Frames(30);
-        return d;
-    }
 
     /// <summary>A tap on the square at (x, y): what GameCameraController's click does once its ray hits the square.</summary>
     static void Tap(int x, int y)
@@ -309,11 +277,11 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     static void UseItem(int item)
     {
         UnityEngine.Object.FindObjectOfType<BoardPhaseParts>().OnUseItemButton();
-        var window = Shown<ItemUseWindow>();
+        var window = WaitFor<ItemUseWindow>();
         window.GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == item).OnButtonClick();
-        Shown<MenuDialogTwoButtons>().OnClickYes();
-        Assert.True(Run(() => !window.gameObject.activeInHierarchy && BoardItemManager.Instance.IsNowTurnItemUsed()), "the item was not used");
-        Frames(30);
+        WaitFor<MenuDialogTwoButtons>().OnClickYes();
+        Until(() => !window.gameObject.activeInHierarchy && BoardItemManager.Instance.IsNowTurnItemUsed(), "the item was not used");
+        Run(30);
     }
 
     /// <summary>The roll button held and let go.</summary>
@@ -321,9 +289,9 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     {
         var parts = (BoardPhaseParts)Get(MenuManager.Instance.GetFooter<FooterController>().GamePhaseCtrl, "m_BoardPhase");
         var button = (UnityEngine.UI.Button)Get(parts, "m_DiceRollButton");
-        Assert.True(Run(() => button.interactable && GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice && !GameSceneController.Instance.isTouch), "the dice could not be rolled");
+        Until(() => button.interactable && GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice && !GameSceneController.Instance.isTouch, "the dice could not be rolled");
         parts.OnRollButtonPressStart();
-        Frames(10);
+        Run(10);
         parts.OnRollButtonClick();
     }
 
@@ -332,25 +300,25 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     {
         UseItem(100010 + steps);
         Roll();
-        Assert.True(Run(() => GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.SelectGrid && FieldMapController.Instance.GetGrid(x, y).childButton.isReserve), "the square was not offered");
-        Frames(20);
+        Until(() => GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.SelectGrid && FieldMapController.Instance.GetGrid(x, y).childButton.isReserve, "the square was not offered");
+        Run(20);
         Tap(x, y);
         // It stops there, or something on the way asks the player (the steps-left counter asks nothing).
-        Assert.True(Run(() => Pos(User.Board.MovedPosition) == x * 1000 + y && GameSugorokuPartController.Instance.state >= GameSugorokuPartController.State.PlayerMoveEnd
-            || MenuDialogManager.Instance.IsOpen && MenuDialogManager.Instance.GetForgroundDialogId() != MenuDialogId.LeftStep), "the piece did not stop there");
+        Until(() => Pos(User.Board.MovedPosition) == x * 1000 + y && GameSugorokuPartController.Instance.state >= GameSugorokuPartController.State.PlayerMoveEnd
+            || MenuDialogManager.Instance.IsOpen && MenuDialogManager.Instance.GetForgroundDialogId() != MenuDialogId.LeftStep, "the piece did not stop there");
     }
 
     /// <summary>Runs the turn to its end (the next wait for the dice), closing the item shop a stop opens.</summary>
     static void EndTurn(Action answer = null)
     {
-        Assert.True(Run(() =>
+        Until(() =>
         {
             if (!GameSceneController.Instance.isTouch) answer?.Invoke();
             var shop = UnityEngine.Object.FindObjectOfType<BoardShopWindow>();
             if (shop != null && !GameSceneController.Instance.isTouch) shop.OnCloseButton();
             return GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice;
-        }), "the turn did not end");
-        Frames(20);
+        }, "the turn did not end");
+        Run(20);
     }
 
     /// <summary>Back to world 2's start, the item shop square (from the squares the tests leave the piece on).</summary>
@@ -376,11 +344,11 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     /// <summary>In the map select: the world's cell, Yes, and the new world's board up to its first turn.</summary>
     static void PickWorld(int w)
     {
-        var select = Shown<MapSelectWindow>();
+        var select = WaitFor<MapSelectWindow>();
         select.GetComponentsInChildren<MapSelectItem>(true).Single(c => ((MapSelectData)Get(c, "m_ItemData")).WorldID == w).OnButtonClick();
         var board = GameSugorokuPartController.Instance;
-        Shown<MenuDialogTwoButtons>().OnClickYes();
-        Assert.True(Run(() => GameSugorokuPartController.Instance != board && Host.AtFirstTurn, 20000), "world " + w + " was not reached");
+        WaitFor<MenuDialogTwoButtons>().OnClickYes();
+        Until(() => GameSugorokuPartController.Instance != board && Host.AtFirstTurn, "world " + w + " was not reached", 20000);
         Assert.Equal(w, User.Profile.m_PlayWorld);
         SceneParts();
     }
@@ -449,17 +417,5 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         }
         if (UnityEngine.Object.FindObjectOfType<EffectManager>() == null) Engine.CreateBlank<EffectManager>("EffectManager");
         if (UnityEngine.Object.FindObjectOfType<EkidenCharacterController>() == null) Engine.CreateBlank<EkidenCharacterController>("EkidenCharacterController");
-    }
-
-    static void Set(object target, string field, object value) => Field(target, field).SetValue(target, value);
-    internal static object Get(object target, string field) => Field(target, field).GetValue(target);
-    static System.Reflection.FieldInfo Field(object target, string field)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null) return f;
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
     }
 }

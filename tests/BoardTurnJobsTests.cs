@@ -4,48 +4,18 @@
 // against the server stand-in. The board is Resources/map_sample.json, a loop of 12 squares.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.CompilerServices;
-using Example;
 using MasterData;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
-
-public sealed class BoardTurnBoot : IDisposable
-{
-    public readonly GameServer.Server Server;
-    public readonly List<string> Paths = new List<string>();
-    readonly string data = Path.Combine(Path.GetTempPath(), "board-turn-" + Guid.NewGuid().ToString("N"));
-
-    public BoardTurnBoot()
-    {
-        string resources = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(SourceFile())), "Resources");
-        Engine.Reset();
-        Server = GameServer.Server.Start(0, resources, data);
-        Server.Log = line => { lock (Paths) Paths.Add(line.Split(" -> ")[0]); };
-        Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the start did not reach the first board turn");
-    }
-
-    static string SourceFile([CallerFilePath] string path = null) => path;
-
-    public GameServer.Player P => Server.Players.All.Single();
-
-    public void Dispose()
-    {
-        Engine.Reset();
-        Server.Stop();
-        if (Directory.Exists(data)) Directory.Delete(data, true);
-    }
-}
+using static Play;
 
 [Collection("Engine")]
-public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
+public class BoardTurnJobsTests : IClassFixture<Boot>
 {
-    readonly BoardTurnBoot boot;
-    public BoardTurnJobsTests(BoardTurnBoot boot) => this.boot = boot;
+    readonly Boot boot;
+    public BoardTurnJobsTests(Boot boot) => this.boot = boot;
 
     static UserProfileData Profile => UserDataManager.Instance.Profile;
     static UserBoardData Board => UserDataManager.Instance.Board;
@@ -66,7 +36,7 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
         Assert.Equal(moves - 1, Profile.NumMove);
         Assert.Equal(Profile.NumMove, boot.P.Moves);
         var paths = boot.Paths.Skip(from).ToList();
-        Assert.True(paths.IndexOf("dice/use") >= 0 && paths.IndexOf("dice/use") < paths.IndexOf("board/turnend"), string.Join(",", paths));
+        Assert.True(paths.IndexOf("dice/use -> 0") >= 0 && paths.IndexOf("dice/use -> 0") < paths.IndexOf("board/turnend -> 0"), string.Join(",", paths));
     }
 
     // J05: out of moves, the roll button offers a refill for gems; yes refills a full bar.
@@ -78,7 +48,7 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
 
         Roll();
         WaitFor<MenuDialogTwoButtons>().OnClickYes();
-        Assert.True(Engine.RunUntil(() => boot.Paths.Contains("dice/recovery") && Profile.NumMove > 0, 600), "no refill");
+        Assert.True(Engine.RunUntil(() => boot.Paths.Contains("dice/recovery -> 0") && Profile.NumMove > 0, 600), "no refill");
         WaitFor<MenuDialogDecide>().OnClickButtonOK();
 
         Assert.Equal(Profile.m_MaxMove, Profile.NumMove);
@@ -115,7 +85,7 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
         WaitFor<DistinationShuffleWindow>().OnClickYes();
         WaitFor<MenuDialogDecide>(1200).OnClickButtonOK();   // the new destinations shown, the notice closes
         Run(30);
-        Assert.Contains("goalcity/shuffle/2", boot.Paths.Skip(from));
+        Assert.Contains("goalcity/shuffle/2 -> 0", boot.Paths.Skip(from));
 
         var now = Board.GetDistinations(region);
         Assert.NotEqual(old.OrderBy(x => x), now.OrderBy(x => x));
@@ -154,9 +124,15 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
         foreach (var type in new[] { GridType.Lucky, GridType.Red, GridType.Blue, GridType.Petit })
         {
             EnsureMoves();
-            if (!Reachable(p => p.childButton.gridType == type).Any()) continue;   // spent already, until the next arrival
+            // A spent square comes back with the next arrival at a destination city (GridStationEvent resets them all).
+            for (int i = 0; !Reachable(p => p.childButton.gridType == type).Any(); i++)
+            {
+                Assert.True(i < 6, type + " square out of reach");
+                Turn(p => p.childButton.gridType == GridType.Station && Board.IsDistinationCity(p.Data.eventParamId), p => true);
+                EnsureMoves();
+            }
             int coins = boot.P.Coins, items = boot.P.Items.Values.Sum(), moves = boot.P.Moves - 1, apples = boot.P.Apples;
-            luckyHit = null;
+            LuckyHit = null;
             var to = Turn(p => p.childButton.gridType == type);
 
             Assert.Equal(GridType.Magenta, to.childButton.gridType);
@@ -165,61 +141,15 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
             Assert.Equal(boot.P.Moves, Profile.NumMove);
             if (type == GridType.Petit) Assert.Equal(coins + to.Data.eventParamValue, boot.P.Coins);
             else if (type == GridType.Lucky)
-                switch (luckyHit.effect_type)   // the hit card (master_luckeyevent): 2 coins, 3 apples, 4 a board item, 5 moves
+                switch (LuckyHit.effect_type)   // the hit card (master_luckeyevent): 2 coins, 3 apples, 4 a board item, 5 moves
                 {
-                    case 2: Assert.Equal(coins + luckyHit.item_num, boot.P.Coins); break;
-                    case 3: Assert.Equal(apples + luckyHit.item_num, boot.P.Apples); break;
-                    case 4: Assert.Equal(items + luckyHit.item_num, boot.P.Items.Values.Sum()); break;
-                    case 5: Assert.Equal(moves + luckyHit.item_num, boot.P.Moves); break;
+                    case 2: Assert.Equal(coins + LuckyHit.item_num, boot.P.Coins); break;
+                    case 3: Assert.Equal(apples + LuckyHit.item_num, boot.P.Apples); break;
+                    case 4: Assert.Equal(items + LuckyHit.item_num, boot.P.Items.Values.Sum()); break;
+                    case 5: Assert.Equal(moves + LuckyHit.item_num, boot.P.Moves); break;
                 }
             else Assert.NotEqual(coins, boot.P.Coins);
         }
-    }
-
-    // ---- playing ----
-
-    /// <summary>Where a turn goes that is about the roll only: a spent square, else a station that is not a destination,
-    /// else anywhere.</summary>
-    static readonly Func<GridPanel, bool>[] Plain = { p => p.childButton.gridType == GridType.Magenta,
-        p => p.childButton.gridType == GridType.Station && !Board.IsDistinationCity(p.Data.eventParamId), p => true };
-
-    /// <summary>The squares a roll of 1 to 6 can end on (the game's own route search), with the face that reaches each.</summary>
-    static IEnumerable<(GridPanel panel, int face)> Reachable(Func<GridPanel, bool> want)
-    {
-        for (int face = 1; face <= 6; face++)
-            foreach (var route in FieldMapController.Instance.CheckRouteData(Board.Position.x, Board.Position.y, face, GridPanel.ReserveTypes.NPC).RouteList)
-                if (want(route.TailGridPanel)) yield return (route.TailGridPanel, face);
-    }
-
-    /// <summary>One turn to a square that want picks: the roll, the tap on it, the walk, its event (played as a player
-    /// would), the turn end, back to waiting for the dice.</summary>
-    GridPanel Turn(params Func<GridPanel, bool>[] wants)
-    {
-        var (panel, face) = wants.Select(w => Reachable(w).FirstOrDefault()).First(x => x.panel != null);
-        Roll(face);
-        Assert.True(Engine.RunUntil(() => State == GameSugorokuPartController.State.SelectGrid, 600), "no square to choose");
-        Run(30);
-        Assert.True(panel.childButton.isReserve, "the square is not lit");
-        GameObjectUtil.CallExecuteEventToFindGameObjectWithTag<ISugorokuSelectGridHandler>("GameManager", "GameSceneController", null, (r, y) => r.OnSelectGrid(panel, 0.1f));
-        Assert.True(Engine.RunUntil(() => State != GameSugorokuPartController.State.SelectGrid, 60));
-        int n = 0;
-        Assert.True(Engine.RunUntil(() => { if (++n % 20 == 0) PlayAlong(); return State == GameSugorokuPartController.State.WaitDice; }, 6000), "the turn did not end");
-        Run(30);
-        return panel;
-    }
-
-    /// <summary>Press and release the roll button; a face fixes the roll, the way the game replays a cached roll.</summary>
-    static void Roll(int face = 0)
-    {
-        if (face > 0)
-        {
-            UserDataManager.Instance.CacheDiceValues(new[] { face });
-            GameSceneController.Instance.SetShotDice(GameDefs.DiceType.Default, 1);
-        }
-        var button = UnityEngine.Object.FindObjectOfType<BoardPhaseParts>();
-        button.OnRollButtonPressStart();
-        Run(10);
-        button.OnRollButtonClick();
     }
 
     /// <summary>With no moves left, refill for gems as J05 does.</summary>
@@ -230,37 +160,5 @@ public class BoardTurnJobsTests : IClassFixture<BoardTurnBoot>
         WaitFor<MenuDialogTwoButtons>().OnClickYes();
         Assert.True(Engine.RunUntil(() => Profile.NumMove > 0, 600), "no refill");
         WaitFor<MenuDialogDecide>().OnClickButtonOK();
-    }
-
-    /// <summary>What a player taps while a square's event plays: the talk bubble and slot reels (their input receivers)
-    /// and the first lucky card.</summary>
-    static void PlayAlong()
-    {
-        foreach (InputReceiver r in UnityEngine.Object.FindObjectsOfType(typeof(InputReceiver)))
-            if (r.gameObject.activeInHierarchy) { r.OnPointerDown(new PointerEventData(null)); r.OnPointerUp(new PointerEventData(null)); }
-        var lucky = Shown<LuckeyEventWindow>();
-        if (lucky == null) return;
-        var dealt = (LuckeyEventWindow.OpenParameter)Field(lucky, "m_InitialParam").GetValue(lucky);
-        luckyHit = dealt.CardList[dealt.HitKey];
-        ((LuckeyCard[])Field(lucky, "m_CardList").GetValue(lucky))[0].OnButtonClick();
-    }
-    static NWLuckey.CardInfo luckyHit;
-
-    // ---- helpers ----
-
-    static void Run(int frames) => Engine.RunUntil(() => false, frames);
-    static T Shown<T>() where T : Component { var d = UnityEngine.Object.FindObjectOfType<T>(); return d != null && d.gameObject.activeInHierarchy ? d : null; }
-    static T WaitFor<T>(int frames = 600) where T : Component
-    {
-        T d = null;
-        Assert.True(Engine.RunUntil(() => (d = Shown<T>()) != null, frames), typeof(T).Name + " did not show");
-        Run(30);
-        return d;
-    }
-    static FieldInfo Field(object o, string name)
-    {
-        for (var t = o.GetType(); t != null; t = t.BaseType)
-            if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;
-        throw new MissingFieldException(o.GetType().Name, name);
     }
 }

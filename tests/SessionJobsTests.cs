@@ -7,64 +7,15 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
-
-public sealed class SessionBoot : IDisposable
-{
-    public readonly GameServer.Server Server;
-    public readonly string Resources = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(SourceFile())), "Resources");
-    public readonly string Data = Path.Combine(Path.GetTempPath(), "sessionjobs-" + Guid.NewGuid().ToString("N"));
-    /// <summary>The folder of the device the game runs on now (its PlayerPrefs).</summary>
-    public string Device { get; private set; }
-
-    public SessionBoot()
-    {
-        Server = GameServer.Server.Start(0, Resources, Data);
-        Start(Data);
-    }
-
-    /// <summary>The game started afresh on a device keeping its PlayerPrefs in dataDir, up to the first board turn.</summary>
-    public void Start(string dataDir)
-    {
-        Engine.Reset();
-        Device = dataDir;
-        Assert.True(Host.Run(Server.HostName, Resources, dataDir, 20000), "the start did not reach the first board turn");
-    }
-
-    static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
-    public GameServer.Player Player => Server.Players.ByUiid(UserDataManager.Instance.UIID);
-
-    public void Dispose()
-    {
-        Engine.Reset();
-        Server.Stop();
-        if (Directory.Exists(Data)) Directory.Delete(Data, true);
-    }
-}
+using static Play;
 
 [Collection("Engine")]
-public class SessionJobsTests : IClassFixture<SessionBoot>
+public class SessionJobsTests : IClassFixture<Boot>
 {
-    readonly SessionBoot boot;
-    public SessionJobsTests(SessionBoot boot) => this.boot = boot;
+    readonly Boot boot;
+    public SessionJobsTests(Boot boot) => this.boot = boot;
 
     static UserProfileData Profile => UserDataManager.Instance.Profile;
-    static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
-    static T Shown<T>() where T : MenuDialogBase { var d = Find<T>(); return d != null && d.gameObject.activeInHierarchy ? d : null; }
-    static void Run(int frames) => Engine.RunUntil(() => false, frames);
-    static T WaitFor<T>(int frames = 600) where T : MenuDialogBase
-    {
-        T d = null;
-        Assert.True(Engine.RunUntil(() => (d = Shown<T>()) != null, frames), typeof(T).Name + " did not show");
-        Run(30);
-        return d;
-    }
-    // A tap, once the board's touch lock (half a second after the last tap) is off.
-    static void Tap(Action onClick)
-    {
-        Engine.RunUntil(() => GameSceneController.Instance == null || !GameSceneController.Instance.isTouch, 100);
-        onClick();
-        Run(1);
-    }
 
     // At the title (after the game went back to it): the player taps start and the game signs in up to the first board turn.
     static void SignInAgain()
@@ -75,7 +26,6 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
         Assert.True(Engine.RunUntil(() => Host.AtFirstTurn, 20000), "the sign-in did not reach the first board turn");
     }
 
-    static object Get(object o, string field) => o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o);
     static string TextOf(object o, string field) => ((UnityEngine.UI.Text)Get(o, field)).text;
 
     // The Other menu's hand-over page, from the board's global menu.
@@ -92,7 +42,7 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
     {
         // Player A on its own device (a new player), then a second device.
         boot.Start(Path.Combine(boot.Data, "deviceA"));
-        var a = boot.Player;
+        var a = boot.P;
         var (_, top) = OpenTransport();
         Tap(top.OnOutputButton);
         Tap(WaitFor<TransportOutputCheckWindow>().OnOutputButton);
@@ -103,7 +53,7 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
 
         // The new device: a fresh install signs up as a new player, then enters A's id and code.
         boot.Start(Path.Combine(boot.Data, "deviceB"));
-        var b = boot.Player;
+        var b = boot.P;
         Assert.NotEqual(a.UserId, b.UserId);
         (_, top) = OpenTransport();
         void Enter(string serial)
@@ -127,7 +77,7 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
 
         // Back at the title, this device signs in as A.
         SignInAgain();
-        Assert.Equal(a, boot.Player);
+        Assert.Equal(a, boot.P);
         Assert.Equal(a.UserId, Profile.m_UserID);
         Assert.Null(b.Uiid);
     }
@@ -136,7 +86,7 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
     public void DailyLoginBonusIsShownAndGrantedOnceADay()
     {
         // A player past the tutorial starts the game again on a day the bonus is not yet taken.
-        var p = boot.Player;
+        var p = boot.P;
         p.TutorialEnd = 1;
         p.LoginBonusDate = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
         int presents = p.Presents.Count, day = p.LoginBonusDays % 7 + 1;
@@ -164,7 +114,7 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
     {
         // A new player on a new device: the tutorial starts with the first turn.
         boot.Start(Path.Combine(boot.Data, "tutorial"));
-        var p = boot.Player;
+        var p = boot.P;
         Assert.Equal(0, p.TutorialEnd);
         var talk = TalkCharacterManager.Instance;
         var receiver = (InputReceiver)Get(talk, "m_InputRecever");

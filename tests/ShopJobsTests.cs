@@ -1,88 +1,28 @@
 // J18-J22: outfits, outfit shop, gacha, global shop and gems, each from the running game (after the start reached the
 // first board turn) through the menu's own handlers and the dialogs' own buttons, against the server stand-in.
 using System;
-using System.IO;
 using System.Linq;
-using Example;
 using UnityEngine;
 using Xunit;
-
-public sealed class ShopJobsBoot : IDisposable
-{
-    public readonly GameServer.Server Server;
-    readonly string data = Path.Combine(Path.GetTempPath(), "shopjobs-" + Guid.NewGuid().ToString("N"));
-
-    public ShopJobsBoot()
-    {
-        string resources = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(SourceFile())), "Resources");
-        Engine.Reset();
-        Server = GameServer.Server.Start(0, resources, data);
-        Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the start did not reach the first board turn");
-        // The player comes back having finished the tutorial (its end is recorded on the server): a second start signs in,
-        // and the login bonus sheet that opens the session waits for a tap.
-        Player.TutorialEnd = 1;
-        Engine.Reset();
-        Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the second start did not reach the first board turn");
-        int quiet = 0;
-        Assert.True(Engine.RunUntil(() =>
-        {
-            foreach (LoginBonusWindow sheet in UnityEngine.Object.FindObjectsOfType(typeof(LoginBonusWindow)))
-                foreach (var tap in sheet.GetComponentsInChildren<InputReceiver>()) tap.OnPointerUp(null);
-            quiet = MenuDialogManager.Instance.IsOpen ? 0 : quiet + 1;
-            return quiet > 60;
-        }, 3000), "the start-of-session notices did not end");
-    }
-
-    static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
-    public GameServer.Player Player => Server.Players.All.Single();
-
-    public void Dispose()
-    {
-        Engine.Reset();
-        Server.Stop();
-        if (Directory.Exists(data)) Directory.Delete(data, true);
-    }
-}
+using static Play;
 
 [Collection("Engine")]
-public class ShopJobsTests : IClassFixture<ShopJobsBoot>
+public class ShopJobsTests : IClassFixture<ReturningBoot>
 {
-    readonly ShopJobsBoot boot;
-    public ShopJobsTests(ShopJobsBoot boot)
+    readonly ReturningBoot boot;
+    public ShopJobsTests(ReturningBoot boot)
     {
         this.boot = boot;
         Run(30);    // a second on the board between jobs: the last tap's touch lock (half a second) is over
     }
 
-    static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
-    static T Shown<T>() where T : MenuDialogBase { var d = Find<T>(); return d != null && d.gameObject.activeInHierarchy ? d : null; }
-    static void Run(int frames) => Engine.RunUntil(() => false, frames);
-    static T WaitFor<T>(int frames = 600) where T : MenuDialogBase
-    {
-        T d = null;
-        Assert.True(Engine.RunUntil(() => (d = Shown<T>()) != null, frames), typeof(T).Name + " did not show");
-        Run(30);
-        return d;
-    }
-
     static UserProfileData Profile => UserDataManager.Instance.Profile;
-    static object Field(object o, string name) => o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
-    static int Part(CordeItem cell) => ((CordeItemData)Field(cell, "m_ItemData")).Id;
+    static int Part(CordeItem cell) => ((CordeItemData)Get(cell, "m_ItemData")).Id;
     static void Tab(MonoBehaviour window, AvatarDefs.Parts part)
     {
         window.GetComponentsInChildren<CordeCategoryTab>(true).Single(t => t.CategoryType == part).OnClickButton();
         Run(5);
     }
-
-    // A tap on a dialog's button, then the frames until the dialog has gone.
-    static void Tap<T>(Action<T> button) where T : MenuDialogBase
-    {
-        var d = WaitFor<T>();
-        button(d);
-        Assert.True(Engine.RunUntil(() => d == null || !d.gameObject.activeInHierarchy, 600), typeof(T).Name + " did not close");
-    }
-    static void Yes() => Tap<MenuDialogTwoButtons>(d => d.OnClickYes());
-    static void Ok() => Tap<MenuDialogDecide>(d => d.OnClickButtonOK());
 
     // J18: the outfit button opens the dress-up window; the player goes to wear set 2, takes a worn part off, saves the
     // sets (corde/set) and closes, which makes set 2 the worn one (corde/change).
@@ -99,13 +39,13 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
         window.OnSaveButton();
         Yes();
         Ok();
-        Tap<CordeWindowFullDialog>(w => w.OnCloseButton());
+        Close<CordeWindowFullDialog>(w => w.OnCloseButton());
 
         Assert.Equal(1, Profile.m_SelectedWear);
         Assert.DoesNotContain(part, Profile.m_Wears[1].PartsList);
-        Assert.DoesNotContain(part, boot.Player.CordeSets[2]);
-        Assert.Contains(part, boot.Player.CordeSets[1]);
-        Assert.Equal(2, boot.Player.CordeSetId);
+        Assert.DoesNotContain(part, boot.P.CordeSets[2]);
+        Assert.Contains(part, boot.P.CordeSets[1]);
+        Assert.Equal(2, boot.P.CordeSetId);
     }
 
     // J18, the profile's part: from the status bar's profile the player taps the avatar, switches the hair and saves;
@@ -118,13 +58,13 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
         var window = WaitFor<AvatarSettingWindow>();
         int hair = Profile.m_DefaultWears.PartsList[0];
         window.OnHairRightButton();
-        Tap<AvatarSettingWindow>(w => w.OnSaveButton());
+        Close<AvatarSettingWindow>(w => w.OnSaveButton());
         int now = Profile.m_DefaultWears.PartsList[0];
         Assert.NotEqual(hair, now);
         Assert.Equal(AvatarDefs.Parts.Hair, MasterDataManager.Instance.GetMasterCordeData(now).CategoryId);
-        Assert.Equal(now, boot.Player.CordeSets[0][0]);
-        Assert.All(boot.Player.CordeSets, set => Assert.Equal(now, set[0]));
-        Tap<ProfileWindow>(w => w.OnCloseButton());
+        Assert.Equal(now, boot.P.CordeSets[0][0]);
+        Assert.All(boot.P.CordeSets, set => Assert.Equal(now, set[0]));
+        Close<ProfileWindow>(w => w.OnCloseButton());
     }
 
     // J19: from the dress-up window the player goes to the outfit shop (corde/shop/list), puts a coin-priced top and a
@@ -134,7 +74,7 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
     {
         int coins = Profile.m_Coin, gems = Profile.m_Gem;
         Find<MenuGlobal>().OnCordeButton();
-        Tap<CordeWindowFullDialog>(w => w.OnMoveToShop());
+        Close<CordeWindowFullDialog>(w => w.OnMoveToShop());
         var shop = WaitFor<CordeShopFullWindow>();
         Tab(shop, AvatarDefs.Parts.Tops);
         shop.GetComponentsInChildren<CordeItem>(true).Single(c => Part(c) == 6000003).OnClickButton();
@@ -142,19 +82,19 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
         shop.GetComponentsInChildren<CordeItem>(true).Single(c => Part(c) == 6000004).OnClickButton();
         shop.OnPurchaseButton();
         WaitFor<CordeShopCartWindow>().OnPurchaseButton();
-        Tap<CordeShopPurchaseCheckWindow>(d => d.OnYesButton());
-        Tap<CordeShopPurchaseResultWindow>(d => d.OnCloseButton());
-        Tap<MenuDialogTwoButtons>(d => d.OnClickNo());     // not now to the dress-up window
+        Close<CordeShopPurchaseCheckWindow>(d => d.OnYesButton());
+        Close<CordeShopPurchaseResultWindow>(d => d.OnCloseButton());
+        Close<MenuDialogTwoButtons>(d => d.OnClickNo());     // not now to the dress-up window
         Assert.True(Engine.RunUntil(() => Shown<CordeShopCartWindow>() == null, 600));
 
         Assert.Equal((coins - 300, gems - 20), (Profile.m_Coin, Profile.m_Gem));
-        Assert.Equal((coins - 300, gems - 20), (boot.Player.Coins, boot.Player.Gems + boot.Player.PaymentGems));
-        Assert.Contains(6000003, boot.Player.Corde);
-        Assert.Contains(6000004, boot.Player.Corde);
+        Assert.Equal((coins - 300, gems - 20), (boot.P.Coins, boot.P.Gems + boot.P.PaymentGems));
+        Assert.Contains(6000003, boot.P.Corde);
+        Assert.Contains(6000004, boot.P.Corde);
         var owned = UserDataManager.Instance.Items.GetAvatarPartsWardrobeDataList().Select(x => x.MasterId).ToArray();
         Assert.Contains(6000003, owned);
         Assert.Contains(6000004, owned);
-        Tap<CordeShopFullWindow>(w => w.OnAndroidBackButton());     // back to the board
+        Close<CordeShopFullWindow>(w => w.OnAndroidBackButton());     // back to the board
     }
 
     // J20: the gacha button opens the gacha list (gacha/list); the player draws once for gems, confirms the spend, and the
@@ -162,24 +102,24 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
     [Fact]
     public void DrawGacha()
     {
-        int gems = Profile.m_Gem, decos = boot.Player.Decos.Count;
+        int gems = Profile.m_Gem, decos = boot.P.Decos.Count;
         Find<MenuGlobal>().OnGachaButton();
         var gacha = WaitFor<GachaFullWindow>();
         gacha.GetComponentInChildren<GachaItem>(true).OnBuyButton(0);
-        Tap<GachaExpendWindow>(d => d.OnYesButton());
+        Close<GachaExpendWindow>(d => d.OnYesButton());
         // The draw: the player taps the machine once it opens, skips the show, and closes the result.
         GachaPhaseParts phase = null;
-        Assert.True(Engine.RunUntil(() => (phase = Find<GachaPhaseParts>()) != null && (bool)Field(phase, "m_CanTapBox"), 600), "the machine did not open");
+        Assert.True(Engine.RunUntil(() => (phase = Find<GachaPhaseParts>()) != null && (bool)Get(phase, "m_CanTapBox"), 600), "the machine did not open");
         phase.OnGachaMachineButtonClick();
-        Assert.True(Engine.RunUntil(() => (bool)Field(phase, "m_CanSkip"), 600));
+        Assert.True(Engine.RunUntil(() => (bool)Get(phase, "m_CanSkip"), 600));
         phase.OnSkipAllButtonClick();
-        Tap<GachaSingleResultWindow>(d => d.OnOkButton());
+        Close<GachaSingleResultWindow>(d => d.OnOkButton());
         Assert.True(Engine.RunUntil(() => Find<MenuGachaAct>() == null, 600), "the draw did not end");
 
         Assert.Equal(gems - 5, Profile.m_Gem);
-        Assert.Equal(gems - 5, boot.Player.Gems + boot.Player.PaymentGems);
-        Assert.Equal(decos + 1, boot.Player.Decos.Count);
-        Tap<GachaFullWindow>(w => w.OnCloseButton());
+        Assert.Equal(gems - 5, boot.P.Gems + boot.P.PaymentGems);
+        Assert.Equal(decos + 1, boot.P.Decos.Count);
+        Close<GachaFullWindow>(w => w.OnCloseButton());
     }
 
     // The global shop from the menu's shop button (its own move on to the recommended packs falls within the button's
@@ -193,7 +133,7 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
         var shop = WaitFor<GameMoneyShopAllWindow>();
         GameMoneyShopItem cell = null;
         Assert.True(Engine.RunUntil(() => (cell = shop.GetComponentsInChildren<GameMoneyShopItem>(true)
-            .FirstOrDefault(c => ((GameMoneyShopItemData)Field(c, "m_ItemData"))?.MasterId == id)) != null, 600), "item " + id + " is not on the " + tab + " tab");
+            .FirstOrDefault(c => ((GameMoneyShopItemData)Get(c, "m_ItemData"))?.MasterId == id)) != null, 600), "item " + id + " is not on the " + tab + " tab");
         Run(30);
         return cell;
     }
@@ -205,13 +145,13 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
     {
         int coins = Profile.m_Coin, gems = Profile.m_Gem;
         ShopItem(MenuDefs.ShopType.Coin, 2).OnClickButton();
-        Tap<BuyGlobalShopItemNoticeWindow>(d => d.OnYesButton());
+        Close<BuyGlobalShopItemNoticeWindow>(d => d.OnYesButton());
         Ok();
         Run(60);
         Assert.Equal((coins + 1000, gems - 10), (Profile.m_Coin, Profile.m_Gem));
-        Assert.Equal((coins + 1000, gems - 10), (boot.Player.Coins, boot.Player.Gems + boot.Player.PaymentGems));
-        Assert.Equal(1, boot.Player.Bought["gshop/2"]);
-        Tap<GameMoneyShopAllWindow>(w => w.OnCloseButton());
+        Assert.Equal((coins + 1000, gems - 10), (boot.P.Coins, boot.P.Gems + boot.P.PaymentGems));
+        Assert.Equal(1, boot.P.Bought["gshop/2"]);
+        Close<GameMoneyShopAllWindow>(w => w.OnCloseButton());
     }
 
     // J22: on the gem tab the player buys a gem pack with money. The payment SDK answers unpaid unless a test says
@@ -220,25 +160,22 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
     [Fact]
     public void BuyGemsIsRefused()
     {
-        int gems = Profile.m_Gem;
-        var paths = new System.Collections.Generic.List<string>();
-        boot.Server.Log = line => { lock (paths) paths.Add(line); };
+        int gems = Profile.m_Gem, from = boot.Paths.Count;
         ShopItem(MenuDefs.ShopType.Gem, 1).OnClickButton();
         quicksdk.QuickSDK.PayNextOrder();
-        Tap<BuyGlobalShopItemNoticeWindow>(d => d.OnYesButton());
+        Close<BuyGlobalShopItemNoticeWindow>(d => d.OnYesButton());
         // Each refusal shows the network error notice, which the player closes; the game asks again up to ten times.
         var shop = Find<GameMoneyShopAllWindow>();
-        for (int i = 0; (bool)Field(shop, "m_IsPurchasing"); i++)
+        for (int i = 0; (bool)Get(shop, "m_IsPurchasing"); i++)
         {
             Assert.True(i <= 10, "the purchase did not end");
-            Engine.RunUntil(() => Shown<MenuDialogDecide>() != null || !(bool)Field(shop, "m_IsPurchasing"), 1000);
+            Engine.RunUntil(() => Shown<MenuDialogDecide>() != null || !(bool)Get(shop, "m_IsPurchasing"), 1000);
             if (Shown<MenuDialogDecide>() != null) Ok();
         }
-        boot.Server.Log = null;
 
-        lock (paths) Assert.Contains(paths, l => l.StartsWith("quick/sdk/check/quick/pay") && !l.EndsWith(" 0"));
+        lock (boot.Paths) Assert.Contains(boot.Paths.Skip(from), l => l.StartsWith("quick/sdk/check/quick/pay") && !l.EndsWith(" 0"));
         Assert.Equal(gems, Profile.m_Gem);
-        Assert.Equal(gems, boot.Player.Gems + boot.Player.PaymentGems);
-        Tap<GameMoneyShopAllWindow>(w => w.OnCloseButton());
+        Assert.Equal(gems, boot.P.Gems + boot.P.PaymentGems);
+        Close<GameMoneyShopAllWindow>(w => w.OnCloseButton());
     }
 }

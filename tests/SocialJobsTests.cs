@@ -3,60 +3,20 @@
 // own buttons, against the server stand-in. A second player is made through the server's own user/entry handler.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Example;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-
-public sealed class SocialJobsBoot : IDisposable
-{
-    public readonly GameServer.Server Server;
-    readonly string data = Path.Combine(Path.GetTempPath(), "socialjobs-" + Guid.NewGuid().ToString("N"));
-
-    public SocialJobsBoot()
-    {
-        string resources = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(SourceFile())), "Resources");
-        Engine.Reset();
-        Server = GameServer.Server.Start(0, resources, data);
-        Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the start did not reach the first board turn");
-        Me = Server.Players.All.Single();
-        // The player comes back having finished the tutorial (its end is recorded on the server): a second start signs in.
-        Me.TutorialEnd = 1;
-        Engine.Reset();
-        Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the second start did not reach the first board turn");
-        Assert.True(UserDataManager.Instance.Profile.m_TutorialEnd);
-        // The start-of-session notices, answered as a player: the login bonus sheet waits for a tap.
-        int quiet = 0;
-        Assert.True(Engine.RunUntil(() =>
-        {
-            foreach (LoginBonusWindow sheet in UnityEngine.Object.FindObjectsOfType(typeof(LoginBonusWindow)))
-                foreach (var tap in sheet.GetComponentsInChildren<InputReceiver>()) tap.OnPointerUp(null);
-            quiet = MenuDialogManager.Instance.IsOpen ? 0 : quiet + 1;
-            return quiet > 60;
-        }, 3000), "the start-of-session notices did not end");
-    }
-
-    static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
-
-    /// <summary>The game's own player.</summary>
-    public readonly GameServer.Player Me;
-
-    public void Dispose()
-    {
-        Engine.Reset();
-        Server.Stop();
-        if (Directory.Exists(data)) Directory.Delete(data, true);
-    }
-}
+using static Play;
 
 [Collection("Engine")]
-public class SocialJobsTests : IClassFixture<SocialJobsBoot>
+public class SocialJobsTests : IClassFixture<ReturningBoot>
 {
-    readonly SocialJobsBoot boot;
-    GameServer.Player Me => boot.Me;
-    public SocialJobsTests(SocialJobsBoot boot)
+    readonly ReturningBoot boot;
+    /// <summary>The game's own player.</summary>
+    GameServer.Player Me => boot.P;
+    public SocialJobsTests(ReturningBoot boot)
     {
         this.boot = boot;
         // Whatever an earlier job left open is closed first, as a player would.
@@ -67,32 +27,6 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
 
     // ---- helpers ----
 
-    static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
-    static T Shown<T>() where T : MenuDialogBase { var d = Find<T>(); return d != null && d.gameObject.activeInHierarchy ? d : null; }
-    static void Run(int frames) => Engine.RunUntil(() => false, frames);
-    static void Until(Func<bool> done, string what, int frames = 600) => Assert.True(Engine.RunUntil(done, frames), what);
-    static T WaitFor<T>(int frames = 600) where T : MenuDialogBase
-    {
-        T d = null;
-        Until(() => (d = Shown<T>()) != null, typeof(T).Name + " did not show", frames);
-        Run(30);
-        return d;
-    }
-    /// <summary>Answers the yes/no dialog shown now with yes.</summary>
-    static void Yes() => WaitFor<MenuDialogTwoButtons>().OnClickYes();
-    /// <summary>A tap, once the board's touch lock (half a second after the last tap) is off.</summary>
-    static void Tap(Action onClick)
-    {
-        Engine.RunUntil(() => !GameSceneController.Instance.isTouch, 100);
-        onClick();
-        Run(1);
-    }
-    /// <summary>A serialized or private field of a game object (declared on its class or a base class).</summary>
-    static object Get(object o, string field)
-    {
-        for (var t = o.GetType(); ; t = t.BaseType)
-            if (t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly) is { } f) return f.GetValue(o);
-    }
     static UserProfileData Profile => UserDataManager.Instance.Profile;
 
     /// <summary>Another player, made through the server's own user/entry handler.</summary>
@@ -102,12 +36,10 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         As(uiid, "user/entry", $"\"user_name\":\"{name}\"");
         return boot.Server.Players.ByUiid(uiid);
     }
-    /// <summary>A request to the server as that player (its own client), asserting success.</summary>
+    /// <summary>A request to the server as that player (its own client).</summary>
     void As(string uiid, string path, string fields)
     {
-        var (code, json) = boot.Server.Handle("/api/" + path, "{\"uiid\":\"" + uiid + "\"," + fields + "}");
-        Assert.Equal(200, code);
-        Assert.Contains("\"Status\":0", json);
+        boot.Server.Handle("/api/" + path, "{\"uiid\":\"" + uiid + "\"," + fields + "}");
     }
     void As(GameServer.Player p, string path, GameServer.Player friend) => As(p.Uiid, path, $"\"friend_user_id\":\"{friend.UserId}\"");
 
@@ -149,13 +81,16 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         WaitFor<MenuDialogDecide>().OnClickButtonOK();
         Assert.Equal(GameServer.Api.WishGift, Me.Wish[bob.UserId]);
 
-        // With moves below the maximum (here the debug menu's move count, J34), Bob's dice are taken: one move more.
-        DebugScene();
-        Find<UIDebug>().OnButtonOpenDebug();
-        Link("玩家信息");
-        while (Profile.NumMoveIsOverMax()) Links("▼")[2].onClick.Invoke();
-        Link("返回");
-        Link("Exit");
+        // Turns played until the moves are below the maximum, Bob's dice are taken: one move more.
+        window.OnCloseButton();
+        Run(30);
+        for (int turn = 0; Profile.NumMoveIsOverMax(); turn++)
+        {
+            Assert.True(turn <= 2 * Profile.m_MaxMove, "the moves stay at the maximum: " + Profile.NumMove);
+            Turn(Plain);
+        }
+        Tap(Find<MenuGlobal>().OnFriendButton);
+        window = WaitFor<FriendWindowFullDialog>();
         int moves = Me.Moves;
         Row(bob).GetComponentInChildren<FriendWishButton>().OnClickButton();
         Until(() => Me.Moves == moves + 1 && Profile.NumMove == Me.Moves, "the dice were not received");

@@ -2,39 +2,31 @@
 // a second run signs the same player in again from the saved PlayerPrefs, without user/entry.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using Example;
-using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class StartTests
+public class StartTests : IClassFixture<Boot>
 {
+    readonly Boot boot;
+    public StartTests(Boot boot) => this.boot = boot;
+
     [Fact]
     public void NewPlayerReachesFirstTurnAndSignsInAgain()
     {
-        string repo = Path.GetDirectoryName(Path.GetDirectoryName(SourceFile()));
-        string resources = Path.Combine(repo, "Resources");
-        string data = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
-        try
-        {
-            var first = Run(resources, data, out var players1);
-            Assert.Equal(new[] { "location", "maintenance/check", "user/name/check", "user/entry", "user/login" }, first.Where(SignIn).ToArray());
-            Assert.Empty(AfterLogin.Except(first.SkipWhile(p => p != "user/login")));
-            var player = Assert.Single(players1);
+        var first = Called(0);
+        Assert.Equal(new[] { "location", "maintenance/check", "user/name/check", "user/entry", "user/login" }, first.Where(SignIn).ToArray());
+        Assert.Empty(AfterLogin.Except(first.SkipWhile(p => p != "user/login")));
+        var player = Assert.Single(boot.Server.Players.All);
 
-            var second = Run(resources, data, out var players2);
-            Assert.DoesNotContain("user/entry", second);
-            Assert.Equal(new[] { "location", "maintenance/check", "user/login" }, second.Where(SignIn).ToArray());
-            Assert.Empty(AfterLogin.Except(second.SkipWhile(p => p != "user/login")));
-            Assert.Equal(player, Assert.Single(players2));
-        }
-        finally
-        {
-            Engine.Reset();
-            if (Directory.Exists(data)) Directory.Delete(data, true);
-        }
+        int from = boot.Paths.Count;
+        boot.Start(boot.Data);
+        var second = Called(from);
+        Assert.DoesNotContain("user/entry", second);
+        Assert.Equal(new[] { "location", "maintenance/check", "user/login" }, second.Where(SignIn).ToArray());
+        Assert.Empty(AfterLogin.Except(second.SkipWhile(p => p != "user/login")));
+        Assert.Equal(player, Assert.Single(boot.Server.Players.All));
+        Assert.Equal(player, boot.P);
     }
 
     // The 19 loads of UserDataManager.LoadUserDataFromAPIAfterLogin.
@@ -42,20 +34,8 @@ public class StartTests
         "boarditem/effect", "board/npclist", "mission/list", "corde/having/list", "corde/get", "multigoal/nowinformation", "gshop/birthday/check",
         "loginbonus/check", "cmbonus/check", "multigoal/todayschedule", "event/detail", "gshop/recommend/list", "banner/get" };
 
-    static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
-
     static bool SignIn(string path) => path is "location" or "maintenance/check" or "user/name/check" or "user/entry" or "user/login";
 
-    // One start on a fresh engine and a fresh server keeping its records in data: the paths the server answered, in order.
-    static List<string> Run(string resources, string data, out string[] players)
-    {
-        Engine.Reset();
-        var paths = new List<string>();
-        using var server = GameServer.Server.Start(0, resources, data);
-        server.Log = line => { lock (paths) paths.Add(line.Split(" -> ")[0]); };
-        Assert.True(Host.Run(server.HostName, resources, data, 20000), "the start did not reach the first board turn");
-        server.Stop();
-        players = server.Players.All.Select(p => p.UserId + "/" + p.Uiid).ToArray();
-        lock (paths) return paths.ToList();
-    }
+    /// <summary>The paths the server answered since the from'th.</summary>
+    List<string> Called(int from) { lock (boot.Paths) return boot.Paths.Skip(from).Select(l => l.Split(" -> ")[0]).ToList(); }
 }

@@ -4,58 +4,28 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Example;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using static Play;
 
-public sealed class TownFixture : IDisposable
+/// <summary>The returning player has a coin-bearing part (50000006, 1x1) standing on its own square (108, 130).</summary>
+public sealed class TownBoot : ReturningBoot
 {
-    public readonly GameServer.Server Server;
-    readonly string data = Path.Combine(Path.GetTempPath(), "town-test-" + Guid.NewGuid().ToString("N"));
-
-    public TownFixture()
+    protected override void Prepare(GameServer.Player p)
     {
-        string resources = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(SourceFile())), "Resources");
-        Engine.Reset();
-        Server = GameServer.Server.Start(0, resources, data);
-        Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the start did not reach the first board turn");
-        // The player comes back having finished the tutorial (its end is recorded on the server) and with a coin-bearing part
-        // (50000006, 1x1) standing on its own square (108, 130): a second start signs in.
-        Player.TutorialEnd = 1;
-        var coinDeco = Player.Decos.First(d => d.decoparts_id == 50000006);
+        var coinDeco = p.Decos.First(d => d.decoparts_id == 50000006);
         (coinDeco.world_id, coinDeco.region, coinDeco.position_x, coinDeco.position_y) = (1, 1, 108, 130);
-        Player.Fields.Add(108130);
-        Engine.Reset();
-        Assert.True(Host.Run(Server.HostName, resources, data, 20000), "the second start did not reach the first board turn");
-        // The start-of-session notices, answered as a player: the login bonus sheet waits for a tap.
-        int quiet = 0;
-        Assert.True(Engine.RunUntil(() =>
-        {
-            foreach (LoginBonusWindow sheet in UnityEngine.Object.FindObjectsOfType(typeof(LoginBonusWindow)))
-                foreach (var tap in sheet.GetComponentsInChildren<InputReceiver>()) tap.OnPointerUp(null);
-            quiet = MenuDialogManager.Instance.IsOpen ? 0 : quiet + 1;
-            return quiet > 60;
-        }, 3000), "the start-of-session notices did not end");
-    }
-
-    static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
-    public GameServer.Player Player => Server.Players.All.Single();
-
-    public void Dispose()
-    {
-        Engine.Reset();
-        Server.Stop();
-        if (Directory.Exists(data)) Directory.Delete(data, true);
+        p.Fields.Add(108130);
     }
 }
 
 [Collection("Engine")]
-public class TownJobsTests : IClassFixture<TownFixture>
+public class TownJobsTests : IClassFixture<TownBoot>
 {
-    readonly TownFixture game;
-    public TownJobsTests(TownFixture game) => this.game = game;
+    readonly TownBoot boot;
+    public TownJobsTests(TownBoot boot) => this.boot = boot;
 
     static UserProfileData Profile => UserDataManager.Instance.Profile;
     static FieldMapController Map => FieldMapController.Instance;
@@ -63,7 +33,7 @@ public class TownJobsTests : IClassFixture<TownFixture>
     [Fact]
     public void J15_DecorateTown()
     {
-        var p = game.Player;
+        var p = boot.P;
         int apples = p.Apples, coins = p.Coins;
         ToDecoPhase();
 
@@ -73,7 +43,7 @@ public class TownJobsTests : IClassFixture<TownFixture>
         var layout = WaitFor<LayoutMenuWindow>();
         TapSquare(109, 129);
         layout.OnPutButton();
-        Run(() => Placed(50000015) != null && !Map.BuiltWait());
+        Until(() => Placed(50000015) != null && !Map.BuiltWait());
         var deco = Placed(50000015);
         var onServer = p.Decos.Single(d => d.id == deco.UniqueId);
         Assert.Equal((50000015, 1, 109, 129), (deco.MasterId, deco.World, deco.Position.x, deco.Position.y));
@@ -91,7 +61,7 @@ public class TownJobsTests : IClassFixture<TownFixture>
         layout = WaitFor<LayoutMenuWindow>();
         layout.OnRollButton();
         layout.OnPutButton();
-        Run(() => deco.Invert && !Map.BuiltWait());
+        Until(() => deco.Invert && !Map.BuiltWait());
         Assert.Equal((1, 109, 129), (onServer.reversal, onServer.position_x, onServer.position_y));
         Assert.Contains(109130, p.Fields);
         Assert.Equal(apples - 300, p.Apples);
@@ -103,7 +73,7 @@ public class TownJobsTests : IClassFixture<TownFixture>
         layout = WaitFor<LayoutMenuWindow>();
         layout.OnRemoveButton();
         WaitFor<MenuDialogTwoButtons>().OnClickYes();
-        Run(() => deco.World == 0 && !Map.BuiltWait());
+        Until(() => deco.World == 0 && !Map.BuiltWait());
         Assert.Equal(0, onServer.world_id);
         Assert.Equal(0, Map.GetDeco(Screen(109, 129)));
 
@@ -115,7 +85,7 @@ public class TownJobsTests : IClassFixture<TownFixture>
         layout = WaitFor<LayoutMenuWindow>();
         layout.OnRollButton();
         layout.OnPutButton();
-        Run(() => coinPart.Invert != flipped && !Map.BuiltWait());
+        Until(() => coinPart.Invert != flipped && !Map.BuiltWait());
         Assert.Equal(coinPart.Invert ? 1 : 0, p.Decos.Single(d => d.id == coinPart.UniqueId).reversal);
         Assert.Equal(apples - 300, p.Apples);
 
@@ -123,7 +93,7 @@ public class TownJobsTests : IClassFixture<TownFixture>
         WaitNoDialog();
         TapSquare(106, 129);
         WaitFor<LevelingGroundWindow>().OnYesButton();
-        Run(() => UserDataManager.Instance.Board.IsFieldDevelopment(106, 129));
+        Until(() => UserDataManager.Instance.Board.IsFieldDevelopment(106, 129));
         Assert.Contains(106129, p.Developed);
         Assert.Equal(coins - 100, p.Coins);
         Assert.Equal(p.Coins, Profile.m_Coin);
@@ -135,19 +105,19 @@ public class TownJobsTests : IClassFixture<TownFixture>
     [Fact]
     public void J16_HarvestDecorations()
     {
-        var p = game.Player;
+        var p = boot.P;
         // The coin part at (108, 130) grows a coin a second (up to 10): once its balloon shows, the player touches it on the
         // board, and the harvest goes to the server half a second later (deco/harvest).
-        Run(AtBoard);
+        Until(AtBoard);
         var deco = Placed(50000006);
         var onServer = p.Decos.Single(d => d.id == deco.UniqueId);
-        var info = ((GameObject)typeof(GridPanelDeco).GetField("m_InfoBaroon", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Map.GetGridPanelDeco(deco.UniqueId))).GetComponent<DecoInfo>();
-        Run(() => deco.NowResource > 0 && info.transform.localScale.x >= 1f);
+        var info = ((GameObject)Get(Map.GetGridPanelDeco(deco.UniqueId), "m_InfoBaroon")).GetComponent<DecoInfo>();
+        Until(() => deco.NowResource > 0 && info.transform.localScale.x >= 1f);
         int coins = p.Coins;
         long harvested = deco.BeforeHarvest;
         string harvestedOnServer = onServer.last_harvest_date;
         Tap(GameCameraController.Instance.GetWorld2Screen(info.transform.localPosition + Map.transform.position));
-        Run(() => p.Coins > coins && Profile.m_Coin == p.Coins);
+        Until(() => p.Coins > coins && Profile.m_Coin == p.Coins);
         Assert.NotEqual(harvestedOnServer, onServer.last_harvest_date);
         Assert.True(deco.BeforeHarvest > harvested);
     }
@@ -155,22 +125,25 @@ public class TownJobsTests : IClassFixture<TownFixture>
     [Fact]
     public void J17_ManageDecoPartsAndApples()
     {
-        var p = game.Player;
+        var p = boot.P;
         ToDecoPhase();
 
         // Sell: pick the list's first part (50000015, rarity 3) and press sell; the rarity check asks first, then one is sold
-        // (deco/sale) for what the server's preview priced it (1 coin).
+        // (deco/sale) for what the server's preview priced it.
         var item = FirstItem();
         int part = item.ItemData.UserDecoData.MasterId, owned = p.Decos.Count(d => d.decoparts_id == part), coins = p.Coins;
         item.OnClickButton();
         WaitFor<LayoutMenuWindow>();
         MenuManager.Instance.GetFooter<FooterController>().GetComponentInChildren<DecoPartsListController>(true).OnSellButton();
         WaitFor<DecoPartsSellCheckWindow>().OnDecideButton();
-        WaitFor<DecoPartsSellWindow>().OnYesButton();
+        var sell = WaitFor<DecoPartsSellWindow>();
+        int price = (int)Get(sell, "m_SellPrice");
+        Assert.True(price > 0, "no sale price shown");
+        sell.OnYesButton();
         WaitFor<DecoPartsSellResultWindow>().OnCloseButton();
         Assert.Equal(owned - 1, p.Decos.Count(d => d.decoparts_id == part));
         Assert.Equal(owned - 1, UserDataManager.Instance.Items.GetDecopartsDataListMasterID(part).Length);
-        Assert.Equal(coins + 1, p.Coins);
+        Assert.Equal(coins + price, p.Coins);
         Assert.Equal(p.Coins, Profile.m_Coin);
 
         // Strengthen: tap the coin part standing at (108, 130), level it up with another of its kind (deco/strengthen):
@@ -186,36 +159,39 @@ public class TownJobsTests : IClassFixture<TownFixture>
         strengthen.GetComponentsInChildren<DecoPartsItem>().First().OnClickButton();
         strengthen.OnStrengthButton();
         WaitFor<DecoPartsStrengthenCheckWindow>().OnYesButton();
-        Run(() => deco.Level == 2 && !MenuDialogManager.Instance.IsFindDialog(MenuDialogId.DecoPartsStrengthCheck));
+        Until(() => deco.Level == 2 && !MenuDialogManager.Instance.IsFindDialog(MenuDialogId.DecoPartsStrengthCheck));
         Assert.Equal(2, p.Decos.Single(d => d.id == deco.UniqueId).level);
         Assert.Equal(kind - 1, p.Decos.Count(d => d.decoparts_id == 50000006));
         Assert.Equal(kind - 1, UserDataManager.Instance.Items.GetDecopartsDataListMasterID(50000006).Length);
         Assert.Equal(apples - 7, p.Apples);
         Assert.Equal(p.Apples, Profile.m_Apple);
         strengthen.OnCloseButton();
-        Run(() => !MenuDialogManager.Instance.IsFindDialog(MenuDialogId.DecoPartsStrength));
+        Until(() => !MenuDialogManager.Instance.IsFindDialog(MenuDialogId.DecoPartsStrength));
         layout.OnCloseButton();
         WaitNoDialog();
 
         // Sort the list by rarity, lowest first: the rarity-1 part leads; its details open on a long press.
         MenuManager.Instance.GetFooter<FooterController>().GetComponentInChildren<DecoPartsListController>(true).OnSortButton();
         WaitFor<DecoPartsSortWindow>().OnRarityAscButton();
-        Run(() => FirstItem()?.ItemData.UserDecoData.MasterId == 50000006);
+        Until(() => FirstItem()?.ItemData.UserDecoData.MasterId == 50000006);
         FirstItem().OnLongPressButton();
         var detail = WaitFor<DecoPartsDetailWindow>();
-        Assert.Equal(50000006, ((DecoPartsDetailWindow.OpenParameter)typeof(DecoPartsDetailWindow).GetField("m_CustomParam", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(detail)).Id);
+        Assert.Equal(50000006, ((DecoPartsDetailWindow.OpenParameter)Get(detail, "m_CustomParam")).Id);
         detail.OnCloseButton();
         WaitNoDialog();
         ToBoardPhase();
 
-        // Apples: the header's apple count sells them (sale/price, then sale/apple): one apple for one coin.
+        // Apples: the header's apple count sells them (sale/price, then sale/apple): an apple for its price.
         apples = p.Apples; coins = p.Coins;
         var info = MenuManager.Instance.GetHeader<HeaderController>().GetComponentInChildren<UserInfoDisplay>(true);
-        ((UserResourceDisplay)typeof(UserInfoDisplay).GetField("m_AppleParts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(info)).OpenAppleSellCheck();
+        ((UserResourceDisplay)Get(info, "m_AppleParts")).OpenAppleSellCheck();
         WaitFor<DecoPartsSellCheckWindow>().OnDecideButton();
-        WaitFor<DecoPartsSellWindow>().OnYesButton();
+        sell = WaitFor<DecoPartsSellWindow>();
+        price = (int)Get(sell, "m_SellPrice");
+        Assert.True(price > 0, "no sale price shown");
+        sell.OnYesButton();
         WaitFor<DecoPartsSellResultWindow>().OnCloseButton();
-        Assert.Equal((apples - 1, coins + 1), (p.Apples, p.Coins));
+        Assert.Equal((apples - 1, coins + price), (p.Apples, p.Coins));
         Assert.Equal((p.Apples, p.Coins), (Profile.m_Apple, Profile.m_Coin));
     }
 
@@ -225,39 +201,39 @@ public class TownJobsTests : IClassFixture<TownFixture>
         // The global menu's capture button: the header goes and the footer shows the shutter. The shutter saves a picture of
         // the screen as the next free imageN.png in the data folder and shows it in the share window; closing it ends
         // capture mode.
-        Run(() => !GameSceneController.Instance.isTouch);
+        Until(() => !GameSceneController.Instance.isTouch);
         UnityEngine.Object.FindObjectOfType<MenuGlobal>().OnCaptureButton();
-        Run(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Capture);
+        Until(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Capture);
         var shots = Directory.GetFiles(Application.persistentDataPath, "image*.png");
         MenuManager.Instance.GetFooter<FooterController>().GetComponentInChildren<CapturePhaseParts>(true).OnClickDecide();
         var share = WaitFor<ShareImageWindow>();
         string shot = Assert.Single(Directory.GetFiles(Application.persistentDataPath, "image*.png").Except(shots));
-        Assert.Equal(shot, typeof(ShareImageWindow).GetField("m_ShareImagePath", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(share));
+        Assert.Equal(shot, Get(share, "m_ShareImagePath"));
         var png = File.ReadAllBytes(shot);
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
         Assert.Equal(UnityEngine.Screen.width, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
         share.OnClickClose();
-        Run(() => AtBoard() && MenuManager.Instance.GetHeader<HeaderController>().gameObject.activeSelf);
+        Until(() => AtBoard() && MenuManager.Instance.GetHeader<HeaderController>().gameObject.activeSelf);
     }
 
     // ---- the player's taps ----
 
     static void ToDecoPhase()
     {
-        Run(() => !GameSceneController.Instance.isTouch);
+        Until(() => !GameSceneController.Instance.isTouch);
         MenuManager.Instance.GetHeader<HeaderController>().OnChangeToDecoButton();
-        Run(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Deco && UnityEngine.Object.FindObjectOfType(typeof(DecoPartsItem)) != null);
+        Until(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Deco && UnityEngine.Object.FindObjectOfType(typeof(DecoPartsItem)) != null);
     }
 
     static void ToBoardPhase()
     {
-        Run(() => !GameSceneController.Instance.isTouch);
+        Until(() => !GameSceneController.Instance.isTouch);
         MenuManager.Instance.GetHeader<HeaderController>().OnChangeToBoardButton();
-        Run(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Sugoroku && AtBoard());
+        Until(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Sugoroku && AtBoard());
     }
 
     // The board's turn waits for the dice and the map takes touches again (the turn loop turns scrolling back on).
-    static bool AtBoard() => Host.AtFirstTurn && (bool)typeof(GameCameraController).GetField("m_isDragEnable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameCameraController.Instance);
+    static bool AtBoard() => Host.AtFirstTurn && (bool)Get(GameCameraController.Instance, "m_isDragEnable");
 
     // The footer list's first cell.
     static DecoPartsItem FirstItem() => MenuManager.Instance.GetFooter<FooterController>().GetComponentsInChildren<DecoPartsItem>().FirstOrDefault();
@@ -270,7 +246,7 @@ public class TownJobsTests : IClassFixture<TownFixture>
     static void TapSquare(int x, int y) => Tap(Screen(x, y));
     static void Tap(Vector2 at)
     {
-        Run(() => !GameSceneController.Instance.isTouch);
+        Until(() => !GameSceneController.Instance.isTouch);
         var cam = GameCameraController.Instance;
         var ev = new PointerEventData(null) { position = at };
         cam.OnPointerDown(ev);
@@ -279,14 +255,5 @@ public class TownJobsTests : IClassFixture<TownFixture>
         Engine.Step();
     }
 
-    static T Shown<T>() where T : MenuDialogBase { var d = UnityEngine.Object.FindObjectOfType<T>(); return d != null && d.gameObject.activeInHierarchy ? d : null; }
-    static T WaitFor<T>(int frames = 600) where T : MenuDialogBase
-    {
-        T d = null;
-        Assert.True(Engine.RunUntil(() => (d = Shown<T>()) != null, frames), typeof(T).Name + " did not show");
-        Engine.RunUntil(() => false, 30);
-        return d;
-    }
-    static void WaitNoDialog() => Run(() => !MenuDialogManager.Instance.IsOpen);
-    static void Run(Func<bool> done, int frames = 600) => Assert.True(Engine.RunUntil(done, frames));
+    static void WaitNoDialog() => Until(() => !MenuDialogManager.Instance.IsOpen);
 }

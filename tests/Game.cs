@@ -1,0 +1,181 @@
+// What every job test shares: Boot, the start (the server stand-in and Host.Run, once per test class), and Play, a
+// player's ways with the running game (wait for a dialog, tap, read a serialized field).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Example;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+/// <summary>A new player's start up to the first board turn, against a server stand-in keeping its records in Data.</summary>
+public class Boot : IDisposable
+{
+    public readonly string Resources = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(SourceFile())), "Resources");
+    public readonly string Data = Path.Combine(Path.GetTempPath(), "jobs-" + Guid.NewGuid().ToString("N"));
+    public readonly GameServer.Server Server;
+    /// <summary>What the server answered, in order: "path -> Status".</summary>
+    public readonly List<string> Paths = new List<string>();
+    /// <summary>The folder of the device the game runs on now (its PlayerPrefs).</summary>
+    public string Device { get; private set; }
+    /// <summary>The server's record of the game's own player.</summary>
+    public GameServer.Player P => Server.Players.ByUiid(UserDataManager.Instance.UIID);
+
+    public Boot()
+    {
+        Server = GameServer.Server.Start(0, Resources, Data);
+        Server.Log = line => { lock (Paths) Paths.Add(line); };
+        Start(Data);
+    }
+
+    /// <summary>The game started afresh on a device keeping its PlayerPrefs in dataDir, up to the first board turn.</summary>
+    public void Start(string dataDir)
+    {
+        Engine.Reset();
+        Device = dataDir;
+        Assert.True(Host.Run(Server.HostName, Resources, dataDir, 20000), "the start did not reach the first board turn");
+    }
+
+    static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        Server.Stop();
+        if (Directory.Exists(Data)) Directory.Delete(Data, true);
+    }
+}
+
+/// <summary>The player comes back having finished the tutorial (its end is recorded on the server), with what Prepare
+/// puts on its record: a second start signs in, and the start-of-session notices are answered as a player (the login
+/// bonus sheet waits for a tap).</summary>
+public class ReturningBoot : Boot
+{
+    public ReturningBoot()
+    {
+        P.TutorialEnd = 1;
+        Prepare(P);
+        Start(Device);
+        int quiet = 0;
+        Assert.True(Engine.RunUntil(() =>
+        {
+            foreach (LoginBonusWindow sheet in UnityEngine.Object.FindObjectsOfType(typeof(LoginBonusWindow)))
+                foreach (var tap in sheet.GetComponentsInChildren<InputReceiver>()) tap.OnPointerUp(null);
+            quiet = MenuDialogManager.Instance.IsOpen || !Host.AtFirstTurn ? 0 : quiet + 1;
+            return quiet > 60;
+        }, 3000), "the start-of-session notices did not end");
+    }
+
+    protected virtual void Prepare(GameServer.Player p) { }
+}
+
+public static class Play
+{
+    public static void Run(int frames) => Engine.RunUntil(() => false, frames);
+    public static void Until(Func<bool> done, string what = "the game did not get there", int frames = 3000) => Assert.True(Engine.RunUntil(done, frames), what);
+    public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+    public static T Shown<T>() where T : Component { var d = Find<T>(); return d != null && d.gameObject.activeInHierarchy ? d : null; }
+
+    /// <summary>The shown T, once it has finished opening (a player taps what is on screen).</summary>
+    public static T WaitFor<T>(int frames = 3000) where T : Component
+    {
+        T d = null;
+        Until(() => (d = Shown<T>()) != null, typeof(T).Name + " did not show", frames);
+        Run(30);
+        return d;
+    }
+
+    /// <summary>A tap, once the board's touch lock (half a second after the last tap) is off.</summary>
+    public static void Tap(Action onClick)
+    {
+        Engine.RunUntil(() => GameSceneController.Instance == null || !GameSceneController.Instance.isTouch, 100);
+        onClick();
+        Run(1);
+    }
+
+    /// <summary>A tap on a dialog's button, then the frames until the dialog has gone.</summary>
+    public static void Close<T>(Action<T> button) where T : Component
+    {
+        var d = WaitFor<T>();
+        button(d);
+        Until(() => d == null || !d.gameObject.activeInHierarchy, typeof(T).Name + " did not close");
+    }
+    public static void Yes() => Close<MenuDialogTwoButtons>(d => d.OnClickYes());
+    public static void Ok() => Close<MenuDialogDecide>(d => d.OnClickButtonOK());
+
+    /// <summary>A serialized or private field of a game object (declared on its class or a base class).</summary>
+    public static object Get(object o, string field) => Field(o, field).GetValue(o);
+    public static void Set(object o, string field, object value) => Field(o, field).SetValue(o, value);
+    public static FieldInfo Field(object o, string name)
+    {
+        for (var t = o.GetType(); t != null; t = t.BaseType)
+            if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;
+        throw new MissingFieldException(o.GetType().Name, name);
+    }
+
+    // ---- a board turn ----
+
+    static UserBoardData Board => UserDataManager.Instance.Board;
+    static GameSugorokuPartController.State State => GameSugorokuPartController.Instance.state;
+
+    /// <summary>Where a turn goes that is about the roll only: a spent square, else a station that is not a destination,
+    /// else anywhere.</summary>
+    public static readonly Func<GridPanel, bool>[] Plain = { p => p.childButton.gridType == MasterData.GridType.Magenta,
+        p => p.childButton.gridType == MasterData.GridType.Station && !Board.IsDistinationCity(p.Data.eventParamId), p => true };
+
+    /// <summary>The squares a roll of 1 to 6 can end on (the game's own route search), with the face that reaches each.</summary>
+    public static IEnumerable<(GridPanel panel, int face)> Reachable(Func<GridPanel, bool> want)
+    {
+        for (int face = 1; face <= 6; face++)
+            foreach (var route in FieldMapController.Instance.CheckRouteData(Board.Position.x, Board.Position.y, face, GridPanel.ReserveTypes.NPC).RouteList)
+                if (want(route.TailGridPanel)) yield return (route.TailGridPanel, face);
+    }
+
+    /// <summary>One turn to a square that want picks: the roll, the tap on it, the walk, its event (played as a player
+    /// would), the turn end, back to waiting for the dice.</summary>
+    public static GridPanel Turn(params Func<GridPanel, bool>[] wants)
+    {
+        var (panel, face) = wants.Select(w => Reachable(w).FirstOrDefault()).First(x => x.panel != null);
+        Roll(face);
+        Until(() => State == GameSugorokuPartController.State.SelectGrid, "no square to choose", 600);
+        Run(30);
+        Assert.True(panel.childButton.isReserve, "the square is not lit");
+        GameObjectUtil.CallExecuteEventToFindGameObjectWithTag<ISugorokuSelectGridHandler>("GameManager", "GameSceneController", null, (r, y) => r.OnSelectGrid(panel, 0.1f));
+        Until(() => State != GameSugorokuPartController.State.SelectGrid, frames: 60);
+        int n = 0;
+        Until(() => { if (++n % 20 == 0) PlayAlong(); return State == GameSugorokuPartController.State.WaitDice; }, "the turn did not end", 6000);
+        Run(30);
+        return panel;
+    }
+
+    /// <summary>Press and release the roll button; a face fixes the roll, the way the game replays a cached roll.</summary>
+    public static void Roll(int face = 0)
+    {
+        if (face > 0)
+        {
+            UserDataManager.Instance.CacheDiceValues(new[] { face });
+            GameSceneController.Instance.SetShotDice(GameDefs.DiceType.Default, 1);
+        }
+        var button = UnityEngine.Object.FindObjectOfType<BoardPhaseParts>();
+        button.OnRollButtonPressStart();
+        Run(10);
+        button.OnRollButtonClick();
+    }
+
+    /// <summary>What a player taps while a square's event plays: the talk bubble and slot reels (their input receivers)
+    /// and the first lucky card.</summary>
+    public static void PlayAlong()
+    {
+        foreach (InputReceiver r in UnityEngine.Object.FindObjectsOfType(typeof(InputReceiver)))
+            if (r.gameObject.activeInHierarchy) { r.OnPointerDown(new PointerEventData(null)); r.OnPointerUp(new PointerEventData(null)); }
+        var lucky = Shown<LuckeyEventWindow>();
+        if (lucky == null) return;
+        var dealt = (LuckeyEventWindow.OpenParameter)Get(lucky, "m_InitialParam");
+        LuckyHit = dealt.CardList[dealt.HitKey];
+        ((LuckeyCard[])Get(lucky, "m_CardList"))[0].OnButtonClick();
+    }
+    /// <summary>The card the last lucky square dealt as its hit.</summary>
+    public static NWLuckey.CardInfo LuckyHit;
+}
