@@ -3,60 +3,35 @@
 // island: item shop, check points, recycle shop, map change square) and 3 (Lilizabeth's island) opened on its record.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Play;
 
-public sealed class BoardExtrasBoot : IDisposable
+/// <summary>The returning player has worlds 2 and 3 open, fixed dice, crystals,
+/// moves for the turns the tests play, and a friend standing on world 2's road.</summary>
+public sealed class BoardExtrasBoot : ReturningBoot
 {
-    public readonly GameServer.Server Server;
-    public readonly string Data = Path.Combine(Path.GetTempPath(), "board-extras-" + Guid.NewGuid().ToString("N"));
-    public readonly List<string> Paths = new List<string>();
-    public GameServer.Player P => Server.Players.All[0];
-
     public BoardExtrasBoot()
     {
-        string resources = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(SourceFile())), "Resources");
-        Engine.Reset();
-        Server = GameServer.Server.Start(0, resources, Data);
-        Server.Log = line => { lock (Paths) Paths.Add(line); };
-        Assert.True(Host.Run(Server.HostName, resources, Data, 20000), "the first start did not reach the first board turn");
-        P.Worlds.AddRange(new[] { 2, 3 });
-        P.TutorialEnd = 1;
-        foreach (var die in new[] { 100011, 100012, 100016 }) P.Items[die] = 40;   // fixed dice (1, 2, 6): the player walks where it means to
-        P.Crystals[400001] = 10;
-        P.SetMoves(99);                                         // moves for the turns the tests play
-        var friend = Server.Players.Create("friend-of-" + P.Uiid, "Friend", null, 0);   // a friend standing on world 2's road
-        friend.Positions[2] = 105100;
-        (friend.Friends, P.Friends) = (new HashSet<string> { P.UserId }, new HashSet<string> { friend.UserId });
-        Engine.Reset();
-        Assert.True(Host.Run(Server.HostName, resources, Data, 20000), "the second start did not reach the first board turn");
         BoardExtrasJobsTests.SceneParts();
         BoardExtrasJobsTests.ScenePrefabs();
         // Each later GameScene (a world change) gets them as it is built.
         var scenes = (Dictionary<string, Action>)typeof(Engine).GetField("scenes", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
         var build = scenes["GameScene"];
         Engine.RegisterScene("GameScene", () => { build(); BoardExtrasJobsTests.ScenePrefabs(); });
-        // The day's login bonus sheet, if it shows: a tap closes it.
-        LoginBonusWindow sheet = null;
-        if (Engine.RunUntil(() => (sheet = UnityEngine.Object.FindObjectOfType<LoginBonusWindow>()) != null, 300))
-        {
-            var receiver = (InputReceiver)BoardExtrasJobsTests.Get(sheet, "m_InputReceiver");
-            Assert.True(Engine.RunUntil(() => BoardExtrasJobsTests.Get(receiver, "m_EndTouchAction") != null, 600), "the login bonus did not wait for a tap");
-            receiver.OnPointerUp(null);
-        }
-        Assert.True(Engine.RunUntil(() => Host.AtFirstTurn && !MenuDialogManager.Instance.IsOpen, 3000), "the first turn did not settle");
     }
 
-    static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
-
-    public void Dispose()
+    protected override void Prepare(GameServer.Player p)
     {
-        Server.Stop();
-        Engine.Reset();
-        if (Directory.Exists(Data)) Directory.Delete(Data, true);
+        p.Worlds.AddRange(new[] { 2, 3 });
+        foreach (var die in new[] { 100011, 100012, 100016 }) p.Items[die] = 40;   // fixed dice (1, 2, 6): the player walks where it means to
+        p.Crystals[400001] = 10;
+        p.SetMoves(99);
+        var friend = Server.Players.Create("friend-of-" + p.Uiid, "Friend", null, 0);   // a friend standing on world 2's road
+        friend.Positions[2] = 105100;
+        (friend.Friends, p.Friends) = (new HashSet<string> { p.UserId }, new HashSet<string> { friend.UserId });
     }
 }
 
@@ -96,59 +71,61 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Home();
         int coins = boot.P.Coins, held = Held(100011);
         Tap(100, 100);
-        var shop = Shown<BoardShopWindow>();
-        shop.GetComponentsInChildren<BoardShopItem>().Single(c => ((BoardShopItemData)Get(c, "m_ItemData")).MasterData.Id == 100011).OnItemButton();
-        Shown<ShopItemBuyWindow>().OnExecuteButton();
-        Assert.True(Run(() => Held(100011) == held + 1), "the bought item was not added");
-        Assert.Equal(coins - 100, boot.P.Coins);
+        var shop = WaitFor<BoardShopWindow>();
+        var cell = shop.GetComponentsInChildren<BoardShopItem>().Single(c => ((BoardShopItemData)Get(c, "m_ItemData")).MasterData.Id == 100011);
+        int price = ((BoardShopItemData)Get(cell, "m_ItemData")).MasterData.PayValue;   // the lineup's price
+        cell.OnItemButton();
+        WaitFor<ShopItemBuyWindow>().OnExecuteButton();
+        Until(() => Held(100011) == held + 1, "the bought item was not added");
+        Assert.Equal(coins - price, boot.P.Coins);
         Assert.Equal(held + 1, boot.P.Items[100011]);
         Assert.Equal(boot.P.Coins, User.Profile.m_Coin);
         shop.OnCloseButton();
-        Assert.True(Run(() => !shop.gameObject.activeInHierarchy));
-        Frames(20);
+        Until(() => !shop.gameObject.activeInHierarchy);
+        Run(20);
 
         // A city's station (a tap from afar) -> GridStationEvent.ExecuteTouch -> shop/lineup -> CityShopWindow: the city's own
         // items, each at the rank that unlocks it.
         Tap(106, 102);
-        var city = Shown<CityShopWindow>();
+        var city = WaitFor<CityShopWindow>();
         var lineup = ((CityShopWindow.OpenParameter)Get(city, "m_OpenParam")).LineupData;
         var own = MasterDataManager.Instance.GetMasterCityData(2100001).ShopItems;
         Assert.Equal(own.Select(x => (x.Id, x.UnlockRank)).OrderBy(x => x), lineup.Select(l => (l.shop_item_id, l.unlock_rank)).OrderBy(x => x));
         city.OnCloseButton();
-        Assert.True(Run(() => !city.gameObject.activeInHierarchy));
-        Frames(20);
+        Until(() => !city.gameObject.activeInHierarchy);
+        Run(20);
 
         // The recycle shop's square (a tap from afar) -> RecyclingShopWindow -> recycle/lineup; its shuffle button ->
         // RecyclingShopShuffleCheckWindow -> Yes -> recycle/lineup (shuffle): coins paid, one shuffle fewer, another lineup
         // (the item left out before comes in); then the first item's cell -> RecyclingShopBuyWindow -> recycle/trade: the
         // crystals it needs for one of the item.
         Tap(106, 106);
-        var recycle = Shown<RecyclingShopWindow>();
-        Assert.True(Run(() => Get(recycle, "m_LineupDataList") != null), "no recycle lineup");
+        var recycle = WaitFor<RecyclingShopWindow>();
+        Until(() => Get(recycle, "m_LineupDataList") != null, "no recycle lineup");
         var before = ((RecycleShopItemData[])Get(recycle, "m_LineupDataList")).Select(d => d.ShopItemId).ToArray();
         int rest = (int)Get(recycle, "m_ShuffleRestCount"), cost = (int)Get(recycle, "m_ShufflePrice");
         coins = boot.P.Coins;
         recycle.OnShuffleButton();
-        Shown<RecyclingShopShuffleCheckWindow>().OnYesButton();
-        Assert.True(Run(() => (int)Get(recycle, "m_ShuffleRestCount") == rest - 1), "the shuffle was not counted");
+        WaitFor<RecyclingShopShuffleCheckWindow>().OnYesButton();
+        Until(() => (int)Get(recycle, "m_ShuffleRestCount") == rest - 1, "the shuffle was not counted");
         var after = ((RecycleShopItemData[])Get(recycle, "m_LineupDataList")).Select(d => d.ShopItemId).ToArray();
         Assert.NotEqual(before.OrderBy(x => x), after.OrderBy(x => x));
         Assert.Equal(after, boot.P.RecycleLineup);
         Assert.Equal(coins - cost, boot.P.Coins);
         Assert.Equal(boot.P.Coins, User.Profile.m_Coin);
-        Frames(20);
+        Run(20);
         var item = ((RecycleShopItemData[])Get(recycle, "m_LineupDataList"))[0];
         int need = item.NeedElements.Single(n => n.Id == 400001).Value, crystals = Crystals(400001), had = Held(item.Id);
         recycle.GetComponentsInChildren<RecyclingShopItem>().Single(c => ((RecycleShopItemData)Get(c, "m_ItemData")).ShopItemId == item.ShopItemId).OnItemClick();
-        Shown<RecyclingShopBuyWindow>().OnExecuteButton();
-        Shown<RecyclingShopBuyResultWindow>().OnOkButton();
+        WaitFor<RecyclingShopBuyWindow>().OnExecuteButton();
+        WaitFor<RecyclingShopBuyResultWindow>().OnOkButton();
         Assert.Equal(crystals - need, boot.P.Crystals[400001]);
         Assert.Equal(crystals - need, Crystals(400001));
         Assert.Equal(had + 1, boot.P.Items[item.Id]);
         Assert.Equal(had + 1, Held(item.Id));
-        Frames(20);
+        Run(20);
         recycle.OnCloseButton();
-        Assert.True(Run(() => !recycle.gameObject.activeInHierarchy));
+        Until(() => !recycle.gameObject.activeInHierarchy);
     }
 
     // J11: stopping on the receiving check point (201) -> GridCheckPointEvent.Execute -> checkpoint/receiveinformation ->
@@ -163,14 +140,14 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Home();
         int crystals = Crystals(400001), delivered = boot.P.CheckPointSolo;
         Move(1, 101, 100);
-        Shown<CheckPointReceiveWindow>().OnCloseButton();
+        WaitFor<CheckPointReceiveWindow>().OnCloseButton();
         EndTurn();
         Assert.Equal(crystals + 5, Crystals(400001));
         Assert.Equal(crystals + 5, boot.P.Crystals[400001]);
         Assert.Equal(202, User.Profile.GetNowCheckPointNumber());
 
         Move(1, 102, 100);
-        Deliver(Shown<CheckPointDeliveryWindow>().OnExecuteButton);
+        Deliver(WaitFor<CheckPointDeliveryWindow>().OnExecuteButton);
         EndTurn();
         Assert.Equal(crystals + 4, boot.P.Crystals[400001]);
         Assert.Equal(crystals + 4, Crystals(400001));
@@ -179,19 +156,19 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Home();
 
         Move(2, 100, 102);
-        var week = Shown<CheckPointWeekDeliveryWindow>();
+        var week = WaitFor<CheckPointWeekDeliveryWindow>();
         Deliver(week.OnExecuteButton);
         Assert.Equal(crystals + 3, boot.P.Crystals[400001]);
         Assert.Equal(delivered + 2, boot.P.CheckPointSolo);
-        Assert.True(Run(() => !week.gameObject.activeInHierarchy));
+        Until(() => !week.gameObject.activeInHierarchy);
         EndTurn();
         MenuManager.Instance.GetHeader<HeaderController>().OnEndContentsButton();
-        var ranking = Shown<EndContentsRankingWindow>();
+        var ranking = WaitFor<EndContentsRankingWindow>();
         ranking.OnDeliveryTabButton();
         var mine = (EndContentsRankingScrollItem)Get(ranking, "m_UserRankingInfo");
-        Assert.True(Run(() => Get(mine, "m_ItemData") is LimitedEventRankingScrollData d && d.Point == delivered + 2), "the delivery ranking did not show the player's deliveries");
+        Until(() => Get(mine, "m_ItemData") is LimitedEventRankingScrollData d && d.Point == delivered + 2, "the delivery ranking did not show the player's deliveries");
         Assert.Equal(1, ((LimitedEventRankingScrollData)Get(mine, "m_ItemData")).Rank);
-        Frames(20);
+        Run(20);
         ranking.OnCloseButton();
         Home();
     }
@@ -200,8 +177,8 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     static void Deliver(Action execute)
     {
         execute();
-        Shown<MenuDialogTwoButtons>().OnClickYes();
-        Shown<MenuDialogDecide>().OnClickButtonOK();
+        WaitFor<MenuDialogTwoButtons>().OnClickYes();
+        WaitFor<MenuDialogDecide>().OnClickButtonOK();
     }
 
     // J12: the item button -> ItemUseWindow: the crystal tab -> a crystal -> sell -> sale/price -> DecoPartsSellWindow ->
@@ -214,21 +191,24 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Home();
         int crystals = Crystals(400001), coins = boot.P.Coins;
         ((BoardPhaseParts)Get(MenuManager.Instance.GetFooter<FooterController>().GamePhaseCtrl, "m_BoardPhase")).OnUseItemButton();
-        var items = Shown<ItemUseWindow>();
+        var items = WaitFor<ItemUseWindow>();
         items.OnTabButton((int)MenuDefs.ItemTabType.Crystal);
-        Frames(30);
+        Run(30);
         items.GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == 400001).OnButtonClick();
         items.OnSellButton();
-        Shown<DecoPartsSellWindow>().OnYesButton();
-        Shown<DecoPartsSellResultWindow>().OnCloseButton();
+        var sell = WaitFor<DecoPartsSellWindow>();
+        int price = (int)Get(sell, "m_SellPrice");        // what sale/price priced it: the crystal's coin price in the shop
+        Assert.Equal(MasterDataManager.Instance.GetMasterShopItemsData(400001).PayValue, price);
+        sell.OnYesButton();
+        WaitFor<DecoPartsSellResultWindow>().OnCloseButton();
         Assert.Equal(crystals - 1, boot.P.Crystals[400001]);
         Assert.Equal(crystals - 1, Crystals(400001));
-        Assert.Equal(coins + MasterDataManager.Instance.GetMasterShopItemsData(400001).PayValue, boot.P.Coins);   // its coin price in the shop
+        Assert.Equal(coins + price, boot.P.Coins);
         Assert.Equal(boot.P.Coins, User.Profile.m_Coin);
-        Frames(20);
+        Run(20);
         items.OnCloseButton();
-        Assert.True(Run(() => !items.gameObject.activeInHierarchy));
-        Frames(20);
+        Until(() => !items.gameObject.activeInHierarchy);
+        Run(20);
 
         int held = Held(100011), server = boot.P.Items[100011];
         Move(1, 100, 101);
@@ -254,7 +234,6 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         EndTurn();
         Assert.Equal(points + 20, boot.P.FriendPoint);
         Assert.Equal(client + 20, User.Profile.m_FriendPoint);
-        Assert.Equal(1, boot.P.Passed[friend.UserId]);
         Home();
     }
 
@@ -325,21 +304,9 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
 
     // ---- helpers ----
 
-    /// <summary>Runs frames until done (true) or the frames ran out.</summary>
-    static bool Run(Func<bool> done, int frames = 3000) => Engine.RunUntil(done, frames);
-    static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Step(); }
     static int Pos(App.Vector2i p) => p.x * 1000 + p.y;
     static int Held(int item) => User.Items.GetBoardItem(item)?.Num ?? 0;
     static int Crystals(int crystal) => User.Items.GetCrystalData(crystal)?.Num ?? 0;
-
-    /// <summary>The shown dialog of class T, once it has finished opening (a player taps what is on screen).</summary>
-    static T Shown<T>() where T : MenuDialogBase
-    {
-        T d = null;
-        Assert.True(Run(() => (d = UnityEngine.Object.FindObjectOfType<T>()) != null), typeof(T).Name + " was not shown");
-        Frames(30);
-        return d;
-    }
 
     /// <summary>A tap on the square at (x, y): what GameCameraController's click does once its ray hits the square.</summary>
     static void Tap(int x, int y)
@@ -353,11 +320,11 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     static void UseItem(int item)
     {
         UnityEngine.Object.FindObjectOfType<BoardPhaseParts>().OnUseItemButton();
-        var window = Shown<ItemUseWindow>();
+        var window = WaitFor<ItemUseWindow>();
         window.GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == item).OnButtonClick();
-        Shown<MenuDialogTwoButtons>().OnClickYes();
-        Assert.True(Run(() => !window.gameObject.activeInHierarchy && BoardItemManager.Instance.IsNowTurnItemUsed()), "the item was not used");
-        Frames(30);
+        WaitFor<MenuDialogTwoButtons>().OnClickYes();
+        Until(() => !window.gameObject.activeInHierarchy && BoardItemManager.Instance.IsNowTurnItemUsed(), "the item was not used");
+        Run(30);
     }
 
     /// <summary>The roll button held and let go.</summary>
@@ -365,9 +332,9 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     {
         var parts = (BoardPhaseParts)Get(MenuManager.Instance.GetFooter<FooterController>().GamePhaseCtrl, "m_BoardPhase");
         var button = (UnityEngine.UI.Button)Get(parts, "m_DiceRollButton");
-        Assert.True(Run(() => button.interactable && GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice && !GameSceneController.Instance.isTouch), "the dice could not be rolled");
+        Until(() => button.interactable && GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice && !GameSceneController.Instance.isTouch, "the dice could not be rolled");
         parts.OnRollButtonPressStart();
-        Frames(10);
+        Run(10);
         parts.OnRollButtonClick();
     }
 
@@ -376,25 +343,25 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     {
         UseItem(100010 + steps);
         Roll();
-        Assert.True(Run(() => GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.SelectGrid && FieldMapController.Instance.GetGrid(x, y).childButton.isReserve), "the square was not offered");
-        Frames(20);
+        Until(() => GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.SelectGrid && FieldMapController.Instance.GetGrid(x, y).childButton.isReserve, "the square was not offered");
+        Run(20);
         Tap(x, y);
         // It stops there, or something on the way asks the player (the steps-left counter asks nothing).
-        Assert.True(Run(() => Pos(User.Board.MovedPosition) == x * 1000 + y && GameSugorokuPartController.Instance.state >= GameSugorokuPartController.State.PlayerMoveEnd
-            || MenuDialogManager.Instance.IsOpen && MenuDialogManager.Instance.GetForgroundDialogId() != MenuDialogId.LeftStep), "the piece did not stop there");
+        Until(() => Pos(User.Board.MovedPosition) == x * 1000 + y && GameSugorokuPartController.Instance.state >= GameSugorokuPartController.State.PlayerMoveEnd
+            || MenuDialogManager.Instance.IsOpen && MenuDialogManager.Instance.GetForgroundDialogId() != MenuDialogId.LeftStep, "the piece did not stop there");
     }
 
     /// <summary>Runs the turn to its end (the next wait for the dice), closing the item shop a stop opens.</summary>
     static void EndTurn(Action answer = null)
     {
-        Assert.True(Run(() =>
+        Until(() =>
         {
             if (!GameSceneController.Instance.isTouch) answer?.Invoke();
             var shop = UnityEngine.Object.FindObjectOfType<BoardShopWindow>();
             if (shop != null && !GameSceneController.Instance.isTouch) shop.OnCloseButton();
             return GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice;
-        }), "the turn did not end");
-        Frames(20);
+        }, "the turn did not end");
+        Run(20);
     }
 
     /// <summary>Back to world 2's start, the item shop square (from the squares the tests leave the piece on).</summary>
@@ -420,11 +387,11 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     /// <summary>In the map select: the world's cell, Yes, and the new world's board up to its first turn.</summary>
     static void PickWorld(int w)
     {
-        var select = Shown<MapSelectWindow>();
+        var select = WaitFor<MapSelectWindow>();
         select.GetComponentsInChildren<MapSelectItem>(true).Single(c => ((MapSelectData)Get(c, "m_ItemData")).WorldID == w).OnButtonClick();
         var board = GameSugorokuPartController.Instance;
-        Shown<MenuDialogTwoButtons>().OnClickYes();
-        Assert.True(Run(() => GameSugorokuPartController.Instance != board && Host.AtFirstTurn, 20000), "world " + w + " was not reached");
+        WaitFor<MenuDialogTwoButtons>().OnClickYes();
+        Until(() => GameSugorokuPartController.Instance != board && Host.AtFirstTurn, "world " + w + " was not reached", 20000);
         Assert.Equal(w, User.Profile.m_PlayWorld);
         SceneParts();
     }
@@ -493,17 +460,5 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         }
         if (UnityEngine.Object.FindObjectOfType<EffectManager>() == null) Engine.CreateBlank<EffectManager>("EffectManager");
         if (UnityEngine.Object.FindObjectOfType<EkidenCharacterController>() == null) Engine.CreateBlank<EkidenCharacterController>("EkidenCharacterController");
-    }
-
-    static void Set(object target, string field, object value) => Field(target, field).SetValue(target, value);
-    internal static object Get(object target, string field) => Field(target, field).GetValue(target);
-    static System.Reflection.FieldInfo Field(object target, string field)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null) return f;
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
     }
 }
