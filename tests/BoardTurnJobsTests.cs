@@ -92,6 +92,15 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
         Assert.Equal(now.OrderBy(x => x), boot.P.Goals[1].OrderBy(x => x));
         Assert.Equal(gems - UserProfileData.SHUFFLE_PLAY_GEMS, Profile.m_Gem);
         Assert.Equal(Profile.m_Gem, boot.P.Gems);
+
+        // The header's co-op notice -> multigoal/todayschedule -> MultiDestNoticeWindow: today's windows of the world
+        // (Resources/multigoal_schedule.json), each with its goal city.
+        Find<HeaderController>().MultiEventNoticeCtrl.OnMultiNoticeButton();
+        var notice = WaitFor<MultiDestNoticeWindow>();
+        var today = ((MultiDestNoticeWindow.OpenParameter)Get(notice, "m_OpenParam")).TodaySchedule;
+        Assert.Equal(new[] { "00:00:00", "08:00:00", "16:00:00" }, today.Select(t => t.start_time));
+        Assert.Equal(new[] { "1100001", "1100003", "1100005" }, today.Select(t => t.goal_city.Single().city_id));
+        Close<MultiDestNoticeWindow>(w => w.OnCloseButton());
     }
 
     // J07: stopping on a destination city: arrival, its bonus (coins), the city's rank up, and a new destination.
@@ -99,7 +108,7 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
     public void ArriveAtADestinationCity()
     {
         EnsureMoves();
-        var (to, _) = Reachable(p => p.childButton.gridType == GridType.Station && Board.IsDistinationCity(p.Data.eventParamId)).First();
+        var (to, _) = Reachable(p => p.childButton.gridType == GridType.Station && Board.IsDistinationCity(p.Data.eventParamId) && !Coop(p)).First();
         int city = to.Data.eventParamId, coins = boot.P.Coins, level = to.Data.GetUserRouteData().Level;
         bool first = !boot.P.CityRank.ContainsKey(city);
         var master = MasterDataManager.Instance.GetMasterCityData(city);
@@ -116,6 +125,31 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
         Assert.False(Board.IsDistinationCity(city));
         Assert.Equal(3, Board.GetDistinations(Board.OnArea).Length);
         Assert.Equal(Board.GetDistinations(Board.OnArea).OrderBy(x => x), boot.P.Goals[1].OrderBy(x => x));
+
+        // The co-op destination of the open window (Board.MultiDistinations, from multigoal/nowinformation): stopping on it
+        // -> multigoal/goal -> the arrival effect and MultiDestReward: the player's rank among this window's arrivals, and
+        // the rank's reward (master_city_multibonus) times the window's bonus, on the record and in the profile.
+        int coop = Board.GetActiveMultiDistinationCityID().Single();
+        for (int i = 0; !Reachable(p => p.Data.eventParamId == coop).Any(); i++)
+        {
+            Assert.True(i < 8, "the co-op destination is out of reach");
+            EnsureMoves();
+            Turn(p => p.childButton.gridType != GridType.Station, p => true);
+        }
+        EnsureMoves();
+        master = MasterDataManager.Instance.GetMasterCityData(coop);
+        first = !boot.P.CityRank.ContainsKey(coop);
+        coins = boot.P.Coins;
+        bonus = Board.IsDistinationCity(coop) ? Coins(master.NormalBonusId) + (first ? Coins(master.FirstBonusId) : 0) : 0;
+        Turn(p => p.Data.eventParamId == coop);
+
+        Assert.Contains(boot.Paths, l => l == "multigoal/goal -> 0");
+        Assert.Equal(1, Board.GetMultiDistinationCityData(coop).Ranking);      // the one player: first of this window
+        Assert.False(Board.IsNowPlayableMultiDistination());
+        var multi = MasterDataManager.Instance.GetMasterCityMultiBonusData(master.MultiBonusId).GetData(1);
+        int times = DateTime.Now.Hour is >= 8 and < 16 ? 2 : 1;   // the window's bonus (multigoal_schedule.json)
+        Assert.Equal(coins + bonus + multi.Where(x => x.ItemId == 100001).Sum(x => x.Value) * times, boot.P.Coins);
+        Assert.Equal(boot.P.Coins, Profile.m_Coin);
     }
 
     /// <summary>The coins of a city bonus (master_citybonus).</summary>
@@ -133,7 +167,7 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
             for (int i = 0; !Reachable(p => p.childButton.gridType == type).Any(); i++)
             {
                 Assert.True(i < 6, type + " square out of reach");
-                Turn(p => p.childButton.gridType == GridType.Station && Board.IsDistinationCity(p.Data.eventParamId), p => true);
+                Turn(p => p.childButton.gridType == GridType.Station && Board.IsDistinationCity(p.Data.eventParamId) && !Coop(p), p => !Coop(p));
                 EnsureMoves();
             }
             int coins = boot.P.Coins, items = boot.P.Items.Values.Sum(), moves = boot.P.Moves - 1, apples = boot.P.Apples;
@@ -161,7 +195,7 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
         for (int i = 0; i < 6 && !Reachable(spentPetit).Any(); i++)
         {
             EnsureMoves();
-            Turn(p => p.childButton.gridType == GridType.Magenta && !spentPetit(p), p => !(p.childButton.gridType == GridType.Station && Board.IsDistinationCity(p.Data.eventParamId)));
+            Turn(p => p.childButton.gridType == GridType.Magenta && !spentPetit(p), p => !(p.childButton.gridType == GridType.Station && Board.IsDistinationCity(p.Data.eventParamId)) && !Coop(p));
         }
         EnsureMoves();
         int before = boot.P.Coins;

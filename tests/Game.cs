@@ -120,10 +120,12 @@ public static class Play
     static UserBoardData Board => UserDataManager.Instance.Board;
     static GameSugorokuPartController.State State => GameSugorokuPartController.Instance.state;
 
-    /// <summary>Where a turn goes that is about the roll only: a spent square, else a station that is not a destination,
-    /// else anywhere.</summary>
+    /// <summary>Where a turn goes that is about the roll only: a spent square, else a station that is not a destination
+    /// (nor the co-op one), else anywhere but the co-op destination, else anywhere.</summary>
     public static readonly Func<GridPanel, bool>[] Plain = { p => p.childButton.gridType == MasterData.GridType.Magenta,
-        p => p.childButton.gridType == MasterData.GridType.Station && !Board.IsDistinationCity(p.Data.eventParamId), p => true };
+        p => p.childButton.gridType == MasterData.GridType.Station && !Board.IsDistinationCity(p.Data.eventParamId) && !Coop(p), p => !Coop(p), p => true };
+    /// <summary>The square is the open co-op destination's station.</summary>
+    public static bool Coop(GridPanel p) => Board.IsMultiDistinationCity(p.Data.eventParamId);
 
     /// <summary>The squares a roll of 1 to 6 can end on (the game's own route search), with the face that reaches each.</summary>
     public static IEnumerable<(GridPanel panel, int face)> Reachable(Func<GridPanel, bool> want)
