@@ -41,7 +41,19 @@ public static partial class Api
             p.AddItem(get, 1);
             return new { ItemList = new[] { id, get }.Select(x => new { item_id = x, item_num = p.Items.GetValueOrDefault(x) }) };
         };
-        r["deco/ripen"] = c => { c.P.AddItem(c.Int("item_id"), -1); return None; };
+        // Ripening: as the client's ResetHarvestTimeDecopartsData (100053: every part; another id: the parts that grow it),
+        // each placed part of the world not yet full has its harvest clock set back by a full load ((max / amount + 1) batches).
+        r["deco/ripen"] = c =>
+        {
+            int id = c.Int("item_id");
+            c.P.AddItem(id, -1);
+            foreach (var d in c.P.Decos.Where(d => d.world_id == c.Int("world_id")))
+                if (c.Master.Row("master_decoparts", d.decoparts_id) is JsonElement m && Master.I(m, "NormalHarvestAmount") > 0 && (id == 100053 || Master.I(m, "NormalHarvestItemId") == id)
+                    && Grown(c, d).amount < Master.I(m, "NormalHarvestMaxValue"))
+                    d.last_harvest_date = Date(DateTime.Parse(d.last_harvest_date, CultureInfo.InvariantCulture)
+                        .AddSeconds(-(Master.I(m, "NormalHarvestMaxValue") / Master.I(m, "NormalHarvestAmount") + 1) * Master.I(m, "NormalHarvestAddingSpeed_s")));
+            return None;
+        };
         r["sale/price"] = c => new { Price = SalePrice(c, c.Int("category") == 2 ? 100002 : c.Int("item_id")) };
         r["sale/crystal"] = c =>
         {
