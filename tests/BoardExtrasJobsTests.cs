@@ -27,6 +27,7 @@ public sealed class BoardExtrasBoot : ReturningBoot
     {
         p.Worlds.AddRange(new[] { 2, 3 });
         foreach (var die in new[] { 100011, 100012, 100016 }) p.Items[die] = 40;   // fixed dice (1, 2, 6): the player walks where it means to
+        p.Items[100026] = 1;                                    // a random warp ticket, as the item shop sells it
         p.Crystals[400001] = 10;
         p.SetMoves(99);
         var friend = Server.Players.Create("friend-of-" + p.Uiid, "Friend", null, 0);   // a friend standing on world 2's road
@@ -218,6 +219,25 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         EndTurn();
         Assert.Equal(100101, boot.P.Positions[2]);
         Home();
+
+        // The board item tab -> the random warp ticket (one on the record; the item shop sells them) -> its YesNo ->
+        // boarditem/use -> a random city of its area (ItemUseWindow.RandomSelectCityFromRegion) -> the warp, which ends the
+        // turn there: the ticket is spent and the piece stands on that city's station, on both sides.
+        int tickets = Held(100026), kept = boot.P.Items.GetValueOrDefault(100026);
+        ((BoardPhaseParts)Get(MenuManager.Instance.GetFooter<FooterController>().GamePhaseCtrl, "m_BoardPhase")).OnUseItemButton();
+        items = WaitFor<ItemUseWindow>();
+        items.OnTabButton((int)MenuDefs.ItemTabType.BoardItem);
+        Run(30);
+        items.GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == 100026).OnButtonClick();
+        WaitFor<MenuDialogTwoButtons>().OnClickYes();
+        Until(() => Pos(GameSugorokuPartController.Instance.PlayerPosition) != 100100 && GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice, "the warp did not happen");
+        EndTurn(Answer);
+        var at = GameSugorokuPartController.Instance.PlayerPosition;
+        Assert.Equal(MasterData.GridType.Station, FieldMapController.Instance.GetGrid(at.x, at.y).Data.type);
+        Assert.Equal(Pos(at), boot.P.Positions[2]);
+        Assert.Equal(tickets - 1, Held(100026));
+        Assert.Equal(kept - 1, boot.P.Items[100026]);
+        Home();
     }
 
     // J14: the friends' pieces come with the world's board/npclist (a friend stands on world 2's road); the player's piece passing it
@@ -372,8 +392,36 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
             case 100101: case 101100: Move(1, 100, 100); EndTurn(); break;
             case 102100: case 100102: Move(2, 100, 100); EndTurn(); break;
             case 106100: Move(6, 100, 100); EndTurn(); break;
+            case var far when far != 100100: WalkTo(100, 100); break;
         }
         Assert.Equal(100100, Pos(GameSugorokuPartController.Instance.PlayerPosition));
+    }
+
+    /// <summary>Walks to (x, y) with the fixed dice (1, 2, 6), by the fewest turns, stopping on no shop, check point or map
+    /// change square on the way (the game's own route search from each square reached).</summary>
+    static void WalkTo(int x, int y)
+    {
+        var field = FieldMapController.Instance;
+        var goal = field.GetGrid(x, y);
+        bool Special(GridPanel t) => t != goal && t.Data.type is MasterData.GridType.CheckPoint or MasterData.GridType.MapChange or MasterData.GridType.RecycleC or MasterData.GridType.Itemshop;
+        for (int turn = 0; Pos(GameSugorokuPartController.Instance.PlayerPosition) != x * 1000 + y; turn++)
+        {
+            Assert.True(turn < 8, "no way to " + (x * 1000 + y));
+            var me = GameSugorokuPartController.Instance.PlayerPosition;
+            var start = field.GetGrid(me.x, me.y);
+            var first = new Dictionary<GridPanel, (GridPanel step, int face)> { [start] = (null, 0) };
+            var queue = new Queue<GridPanel>(new[] { start });
+            while (queue.Count > 0 && !first.ContainsKey(goal))
+            {
+                var at = queue.Dequeue();
+                foreach (int f in new[] { 1, 2, 6 })
+                    foreach (var t in field.CheckRouteData(at.Data.pos.x, at.Data.pos.y, f, GridPanel.ReserveTypes.NPC).RouteList.Select(r => r.TailGridPanel))
+                        if (!first.ContainsKey(t) && !Special(t)) { first[t] = at == start ? (t, f) : first[at]; queue.Enqueue(t); }
+            }
+            var (step, face) = first[goal];
+            Move(face, step.Data.pos.x, step.Data.pos.y);
+            EndTurn(Answer);
+        }
     }
 
     /// <summary>Goes to world w through the header's map button, as a player does.</summary>
