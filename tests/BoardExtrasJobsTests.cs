@@ -60,7 +60,54 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.Equal(1, User.Profile.m_PlayWorld);
         Assert.Equal(1, boot.P.World);
         Assert.Equal(107128, Pos(GameSugorokuPartController.Instance.PlayerPosition));
+
+        // A mission whose reward opens an area of world 3 and changes the world (master_mission 7000512, tap the header's
+        // destination display, given from level 2 on): the first mission (look at the profile) levels the player up, the
+        // second is claimed from the mission list -> mission/reward -> AreaOpen and WorldChange (NetworkRequestMissionReward)
+        // -> GameSugorokuPartWaitDice.OnWorldChange -> world 3.
+        ClaimMission(7000503, () => { Play.Tap(Find<StatusBar>().OnRenameButton); WaitFor<ProfileWindow>().OnCloseButton(); });
+        Play.Tap(Find<MenuGlobal>().OnMissionListButton);          // the list again: the new mission is given
+        var list = WaitFor<MissionScrollWindow>();
+        Until(() => boot.P.Missions.Any(m => m.mission_id == 7000512), "the world-change mission was not given");
+        Play.Tap(list.OnClick_Button_Close);
+        Until(() => !MenuDialogManager.Instance.IsFindDialog(MenuDialogId.Mission), "the mission list did not close");
+        var board = GameSugorokuPartController.Instance;
+        ClaimMission(7000512, () => Play.Tap(MenuManager.Instance.GetHeader<HeaderController>().OnTargetDisplayButton));
+        Until(() => GameSugorokuPartController.Instance != board && Host.AtFirstTurn, "the world did not change", 20000);
+        SceneParts();
+        Assert.Equal(3, User.Profile.m_PlayWorld);
+        Assert.Equal(3, boot.P.World);
+        Assert.Contains((3, 1), boot.P.Areas);
     }
+
+    /// <summary>A mission claimed as a player does (J26): what it asks done, the mission list, the mission's report
+    /// button, the report's pages and the level-up notice, then the list closed.</summary>
+    void ClaimMission(int id, Action achieve)
+    {
+        var mission = boot.P.Missions.Single(m => m.mission_id == id);
+        achieve();
+        Run(30);
+        Play.Tap(Find<MenuGlobal>().OnMissionListButton);
+        var window = WaitFor<MissionScrollWindow>();
+        Until(() => mission.achieved == 1, "mission " + id + " was not achieved on the server");
+        Until(() => FindRow(id) != null, "mission " + id + " is not listed");
+        Play.Tap(FindRow(id).OnClick_MissionReport);
+        Until(() => mission.rewarded == 1, "mission " + id + "'s reward was not claimed");
+        var report = WaitFor<MissionReportWindow>();
+        report.OnNextButton();
+        Until(() =>
+        {
+            if (Shown<RankUpWindow>() is RankUpWindow up) up.OnCloseButton();
+            else if (Shown<MissionReportWindow>() != null) Play.Tap(report.OnCloseButton);
+            return Shown<MissionReportWindow>() == null && Shown<RankUpWindow>() == null;
+        }, "the report did not close");
+        Play.Tap(window.OnClick_Button_Close);
+        Until(() => !MenuDialogManager.Instance.IsFindDialog(MenuDialogId.Mission), "the mission list did not close");
+        Run(30);
+    }
+
+    static MissionScrollItem FindRow(int id) => UnityEngine.Object.FindObjectsOfType(typeof(MissionScrollItem)).Cast<MissionScrollItem>()
+        .FirstOrDefault(r => r.gameObject.activeInHierarchy && Get(r, "m_UseMissionData") is MissionScrollItemData d && d.m_MissionInfo.Id == id);
 
     // J09: the item shop square the player stands on (world 2's start) -> GridItemshopEvent.ExecuteTouch -> shop/lineup ->
     // BoardShopWindow -> the item's cell -> ShopItemBuyWindow -> shop/buy: the coins go down and the item is held; then

@@ -111,10 +111,13 @@ public static partial class Api
             };
         };
         r["mission/delete"] = c => { c.P.Missions.RemoveAll(m => c.Ints("mission_ids").Contains(m.mission_id)); return None; };
+        // A mission tab seen (MissionManager.ResetNoticeViaChangeMissionTab): its missions' notices are cleared, not the
+        // missions (Main covers Character, as the client sends it).
         r["mission/categoryreset"] = c =>
         {
             int category = int.TryParse(c.Str("category"), out int k) ? k : -1;
-            c.P.Missions.RemoveAll(m => c.Master.Row("master_mission", m.mission_id) is JsonElement e && Master.I(e, "Category") == category);
+            foreach (var m in c.P.Missions.Where(m => c.Master.Row("master_mission", m.mission_id) is JsonElement e && (Master.I(e, "Category") == category || category == 0 && Master.I(e, "Category") == 2)))
+                m.indicate_notice = 0;
             return None;
         };
         r["review/check"] = c => new { Result = NoList };
