@@ -61,6 +61,18 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.Equal(1, boot.P.World);
         Assert.Equal(107128, Pos(GameSugorokuPartController.Instance.PlayerPosition));
 
+        // World 1 runs co-op destinations: the open window's goal station, held (a long tap) -> GridStationEvent.ExecuteTouch
+        // -> TargetMultiCityInfoWindow, showing the goal's rewards by rank (multigoal/nowinformation: master_city_multibonus).
+        int coop = User.Board.GetActiveMultiDistinationCityID().Single();
+        var station = FieldMapController.Instance.SearchStationGrid(coop);
+        GameObjectUtil.CallExecuteEventToFindGameObjectWithTag<ISugorokuSelectGridHandler>("GameManager", "GameSceneController", null, (r, e) => r.OnSelectGrid(station, 0.5f));
+        var info = WaitFor<TargetMultiCityInfoWindow>();
+        var multi = MasterDataManager.Instance.GetMasterCityMultiBonusData(MasterDataManager.Instance.GetMasterCityData(coop).MultiBonusId);
+        Assert.Equal(Enumerable.Range(1, 4).Select(rank => multi.GetData(rank).Single().Value), User.Board.GetMultiDistinationCityData(coop).Bonus.Select(t => t.reward.Single().reward_item_num));
+        info.OnCloseButton();
+        Until(() => !info.gameObject.activeInHierarchy, "the co-op city's window did not close");
+        Run(20);
+
         // A mission whose reward opens an area of world 3 and changes the world (master_mission 7000512, tap the header's
         // destination display, given from level 2 on): the first mission (look at the profile) levels the player up, the
         // second is claimed from the mission list -> mission/reward -> AreaOpen and WorldChange (NetworkRequestMissionReward)
@@ -408,9 +420,17 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     /// <summary>A turn with the fixed die of `steps` (board item 10001<steps>): the piece is sent to (x, y) and stops there.</summary>
     static void Move(int steps, int x, int y)
     {
+        if (User.Profile.NumMove <= 0)      // out of moves (a level-up leaves at most twice the maximum): refilled for gems, as J05
+        {
+            Roll();
+            WaitFor<MenuDialogTwoButtons>().OnClickYes();
+            Until(() => User.Profile.NumMove > 0, "no refill");
+            WaitFor<MenuDialogDecide>().OnClickButtonOK();
+        }
         UseItem(100010 + steps);
         Roll();
-        Until(() => GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.SelectGrid && FieldMapController.Instance.GetGrid(x, y).childButton.isReserve, "the square was not offered");
+        Until(() => GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.SelectGrid && FieldMapController.Instance.GetGrid(x, y).childButton.isReserve,
+            "the square " + (x * 1000 + y) + " was not offered from " + Pos(GameSugorokuPartController.Instance.PlayerPosition) + " in world " + User.Profile.m_PlayWorld);
         Run(20);
         Tap(x, y);
         // It stops there, or something on the way asks the player (the steps-left counter asks nothing).
