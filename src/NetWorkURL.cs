@@ -54,7 +54,7 @@ public class NetWorkURL
 	//1 素材の入ったURLをここに
 	public static string GetURLBaseImage()
 	{
-		return "http://203.0.113.10";
+		return DomainBase;
 	}
 	//2 ムービーの入ったアドレスをここに
 	public static string GetURLBaseMovie()
@@ -147,7 +147,7 @@ public class NetWorkURL
 		}
 	}
 
-	private static readonly string URLNotice = "http://203.0.113.10/"; 
+	private static string URLNotice { get { return DomainBase + "/"; } }
 
 
 

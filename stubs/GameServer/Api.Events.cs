@@ -161,7 +161,8 @@ public static partial class Api
         r["loginbonus/pickup/view"] = c => None;
         r["cmbonus/check"] = c => new { CMID = NoInts, isGet = NoInts, Contents = NoList };
         r["cmbonus/get"] = c => new { Contents = NoList };
-        r["banner/get"] = c => new { Banner = NoList };
+        // Banners: the rows of Resources/banners.json for the place asked (NWBannerGet.BANNER_ID); the server serves their pictures.
+        r["banner/get"] = c => new { Banner = c.Master.Rows("banners").Where(b => Master.I(b, "place_id") == c.Int("place_id")) };
 
         // Limited events: the current one is the first row of master_limited_event_detail that is open (EventStatus 1)
         // and whose span holds now (a date left empty has no bound); none (event_id 0) when no row is. Ekiden: none running.

@@ -8,14 +8,20 @@ namespace GameServer;
 
 public static partial class Api
 {
-    static readonly string[] DressBonusFields =
+    /// <summary>The outfit bonus of wear set `setId` (1..3), as the client's UserAvatarWearSetData.GetNormalBonus reckons it:
+    /// the parts' master_corde DressingPoint summed, the last master_cordedresspoint row whose BorderValue it reaches, and
+    /// that row's text id and value per bonus (in its slot order: blue/red, lucky, Lilizabeth, harvest, goal). No series bonus.</summary>
+    static object Skill(Call c, int setId)
     {
-        "dress_point_id", "blue_red_add_id", "blue_red_add_value", "luckey_add_id", "luckey_add_value", "lilizabeth_sub_id",
-        "lilizabeth_sub_value", "goal_reward_id", "goal_reward_value", "deco_harvest_id", "deco_harvest_value",
-    };
-
-    /// <summary>Outfit bonuses: none (the stand-in computes no bonus).</summary>
-    static object NoSkill => new { DressBonus = DressBonusFields.ToDictionary(f => f, _ => 0), SeriesBonus = NoList };
+        var set = setId is > 0 and < 4 ? c.P.CordeSets[setId] ?? NoInts : NoInts;
+        int point = set.Where(id => id != 0).Sum(id => c.Master.Row("master_corde", id) is JsonElement m ? Master.I(m, "DressingPoint") : 0);
+        var row = c.Master.Rows("master_cordedresspoint").LastOrDefault(x => Master.I(x, "BorderValue") <= point);
+        int[] ids = Master.A(row, "CorrectTextId").Select(x => x.GetInt32()).ToArray(), values = Master.A(row, "ParameterCorrectValue").Select(x => x.GetInt32()).ToArray();
+        var bonus = new Dictionary<string, int> { ["dress_point_id"] = Master.I(row, "Id") };
+        foreach (var (slot, i) in new[] { ("blue_red_add", 0), ("luckey_add", 1), ("lilizabeth_sub", 2), ("deco_harvest", 3), ("goal_reward", 4) })
+            (bonus[slot + "_id"], bonus[slot + "_value"]) = i < values.Length ? (ids.ElementAtOrDefault(i), values[i]) : (0, 0);
+        return new { DressBonus = bonus, SeriesBonus = NoList };
+    }
 
     static void Cordes(Dictionary<string, Func<Call, object>> r)
     {
@@ -26,9 +32,9 @@ public static partial class Api
             for (int i = 0; i < 4; i++)
                 if (c.Ints("corde_set" + i) is { Length: > 0 } set) c.P.CordeSets[i] = set;
             if (c.Int("corde_set_id") > 0) c.P.CordeSetId = c.Int("corde_set_id");
-            return new { Skill = NoSkill };
+            return new { Skill = Skill(c, c.Int("corde_set_id")) };
         };
-        r["corde/change"] = c => { if (c.Int("corde_set_id") > 0) c.P.CordeSetId = c.Int("corde_set_id"); return new { Skill = NoSkill }; };
+        r["corde/change"] = c => { if (c.Int("corde_set_id") > 0) c.P.CordeSetId = c.Int("corde_set_id"); return new { Skill = Skill(c, c.Int("corde_set_id")) }; };
         r["list"] = c =>     // NWAvatarChange ("/list"): [0] default wear, [1..] the wears
         {
             var sets = Master.A(c.Body, "corde_sets").Select(s => Master.A(s, "corde_set").Select(x => x.GetInt32()).ToArray()).ToArray();
@@ -150,7 +156,7 @@ public static partial class Api
         int[] Pool(Call c) => c.Master.Rows("master_decoparts").Select(x => Master.I(x, "Id")).ToArray();
         r["gacha/list"] = c => new
         {
-            Banner = NoList,
+            Banner = c.Master.Rows("banners").Where(b => Master.I(b, "place_id") == 5).Select(b => new { gacha_id = Master.I(b, "target_id"), image_path = Master.S(b, "image_path") }),
             List = c.Master.Rows("master_gacha").SelectMany(g => Master.A(g, "ButtonDataList").Select(b => new
             {
                 gacha_id = Master.I(g, "Id"), button = Master.I(b, "ButtonId"), priority = 0, gacha_type = Master.I(g, "Type"),
