@@ -18,7 +18,7 @@ public static partial class Api
         x.limit_date, x.send_date, max = 0, have = 0, status = x.is_open == 0 ? 1 : 0,
     };
 
-    const int DailyBonus = 1, BonusDays = 7;
+    const int DailyBonus = 1, BonusDays = 7, ReviewId = 1;
     static bool BonusDue(Player p) => p.LoginBonusDate != DateTime.Now.ToString("yyyy-MM-dd");
     /// <summary>Day n of the daily sheet: 100 x n coins (GameDefs.RewardItemType.Coin).</summary>
     static BonusContent BonusDay(int day) => new(day, DailyBonus, day, 1, 100001, 100 * day, "Login bonus: day " + day);
@@ -110,12 +110,41 @@ public static partial class Api
             c.P.Missions.RemoveAll(m => c.Master.Row("master_mission", m.mission_id) is JsonElement e && Master.I(e, "Category") == category);
             return None;
         };
-        r["review/check"] = c => new { Result = NoList };
-        r["review/reward"] = c => new { Result = NoList };
+        // The app-review invite: one review (id 1) offers 10 gems (what the client adds) until they were paid, once.
+        object Review(Player p) => new { Result = new[] { new { review_id = ReviewId, flag = !p.Reviewed, is_get = p.Reviewed } } };
+        r["review/check"] = c => Review(c.P);
+        r["review/reward"] = c =>
+        {
+            if (c.Int("review_id") != ReviewId || c.P.Reviewed) return new Fail(InvalidRequest);
+            c.P.Reviewed = true;
+            c.P.Gems += 10;
+            return Review(c.P);
+        };
     }
 
     static bool Within(string from, string to) =>
         (!DateTime.TryParse(from, CultureInfo.InvariantCulture, out var a) || a <= DateTime.Now) && (!DateTime.TryParse(to, CultureInfo.InvariantCulture, out var b) || DateTime.Now <= b);
+
+    const int EventPage = 20;
+
+    /// <summary>The current limited event: the first row of master_limited_event_detail that is open (EventStatus 1) and whose
+    /// span holds now (a date left empty has no bound); none (a default row, event 0) when no row is.</summary>
+    static JsonElement CurrentEvent(Call c) => c.Master.Rows("master_limited_event_detail").FirstOrDefault(e => Master.I(e, "EventStatus") == 1
+        && Within(Master.S(e, "DetailSpanStart"), Master.S(e, "DetailSpanEnd")));
+
+    /// <summary>The players with points in event `ev`, most first (ties: the earlier player first).</summary>
+    static List<Player> Ranked(Call c, int ev) => c.Players.All.Where(p => p.EventPoints.GetValueOrDefault(ev) > 0).OrderByDescending(p => p.EventPoints[ev]).ToList();
+
+    /// <summary>A player's rank in event `ev` (1 = most points); 0 without points.</summary>
+    static int EventRank(Call c, Player p, int ev) => Ranked(c, ev).IndexOf(p) + 1;
+
+    /// <summary>Sends the point rewards of event `ev` that the player's points reach to the present box, each once.</summary>
+    static void PayPointRewards(Call c, Player p, int ev)
+    {
+        foreach (var x in c.Master.Rows("event_rewards", "PointRewards"))
+            if (Master.I(x, "event_id") == ev && p.EventPoints.GetValueOrDefault(ev) >= Master.I(x, "target_value") && p.Rewarded.Add("event/point/" + Master.I(x, "mission_id")))
+                AddPresent(p, Master.I(x, "reward_type1"), Master.I(x, "reward_id1"), Master.I(x, "reward_value1"), "Event point reward");
+    }
 
     static void Events(Dictionary<string, Func<Call, object>> r)
     {
@@ -164,26 +193,67 @@ public static partial class Api
         // Banners: the rows of Resources/banners.json for the place asked (NWBannerGet.BANNER_ID); the server serves their pictures.
         r["banner/get"] = c => new { Banner = c.Master.Rows("banners").Where(b => Master.I(b, "place_id") == c.Int("place_id")) };
 
-        // Limited events: the current one is the first row of master_limited_event_detail that is open (EventStatus 1)
-        // and whose span holds now (a date left empty has no bound); none (event_id 0) when no row is. Ekiden: none running.
+        // Limited events (the current one: CurrentEvent). A player's points in event n are the items 800000 + n it earns.
         r["event/detail"] = c =>
         {
-            var d = c.Master.Rows("master_limited_event_detail").FirstOrDefault(e => Master.I(e, "EventStatus") == 1
-                && Within(Master.S(e, "DetailSpanStart"), Master.S(e, "DetailSpanEnd")));
+            var d = CurrentEvent(c);
+            int ev = Master.I(d, "LimitedEventId"), rank = EventRank(c, c.P, ev);
+            PayPointRewards(c, c.P, ev);
             return new
             {
                 EventDetail = new
                 {
-                    event_detail_id = Master.I(d, "LimitedEventDetailId"), event_id = Master.I(d, "LimitedEventId"), event_span_id = Master.I(d, "DetailSpan"),
+                    event_detail_id = Master.I(d, "LimitedEventDetailId"), event_id = ev, event_span_id = Master.I(d, "DetailSpan"),
                     event_status = Master.I(d, "EventStatus"), span_start_date = Master.S(d, "DetailSpanStart"), span_end_date = Master.S(d, "DetailSpanEnd"),
                 },
-                Rank = 0, Before = 0, Point = 0,
+                Rank = rank, Before = rank, Point = c.P.EventPoints.GetValueOrDefault(ev),
             };
         };
-        r["event/point_reward_list"] = c => new { List = NoList };
-        r["event/rank"] = c => new { List = NoList, Page = Math.Max(1, c.Int("page")), Count = 0, PageAll = 1, IsReward = false, EkidenResults = new { WinCount = 0, LoseCount = "0" } };
-        r["event/reward"] = c => new { Reward = NoList };
-        r["event/reward_list"] = c => new { List = NoList };
+        // Point rewards (event_rewards.json PointRewards): each paid once, into the present box, when the player's points reach it.
+        r["event/point_reward_list"] = c =>
+        {
+            int ev = c.Int("event_id");
+            PayPointRewards(c, c.P, ev);
+            return new
+            {
+                List = c.Master.Rows("event_rewards", "PointRewards").Where(x => Master.I(x, "event_id") == ev).Select(x => new
+                {
+                    mission_id = Master.I(x, "mission_id"), achieved = c.P.Rewarded.Contains("event/point/" + Master.I(x, "mission_id")) ? 1 : 0,
+                    target_value = Master.I(x, "target_value"), reward_type1 = Master.I(x, "reward_type1"), reward_id1 = Master.I(x, "reward_id1"),
+                    reward_value1 = Master.I(x, "reward_value1"),
+                }),
+            };
+        };
+        // The ranking: every player with points in the event, most points first, 20 to a page.
+        r["event/rank"] = c =>
+        {
+            int ev = c.Int("event_id");
+            var ranked = Ranked(c, ev);
+            int pages = Math.Max(1, (ranked.Count + EventPage - 1) / EventPage), page = Math.Clamp(c.Int("page"), 1, pages);
+            return new
+            {
+                List = ranked.Skip((page - 1) * EventPage).Take(EventPage).Select((p, i) => new { user_id = int.Parse(p.UserId), user_name = p.UserName, rank = (page - 1) * EventPage + i + 1, point = p.EventPoints[ev] }),
+                Page = page, Count = EventPage, PageAll = pages, IsReward = c.P.Rewarded.Contains("event/rank/" + ev), EkidenResults = new { WinCount = 0, LoseCount = "0" },
+            };
+        };
+        // Rank rewards (event_rewards.json RankRewards): the tier of the player's rank, paid once.
+        r["event/reward_list"] = c => new { List = c.Master.Rows("event_rewards", "RankRewards").Where(x => Master.I(x, "event_id") == c.Int("event_id")) };
+        r["event/reward"] = c =>
+        {
+            int ev = c.Int("event_id"), rank = EventRank(c, c.P, ev);
+            var tier = c.Master.Rows("event_rewards", "RankRewards").Cast<JsonElement?>().FirstOrDefault(x => Master.I(x.Value, "event_id") == ev
+                && Master.I(x.Value, "start_rank") <= rank && rank <= Master.I(x.Value, "end_rank"));
+            if (rank == 0 || tier is not JsonElement t || !c.P.Rewarded.Add("event/rank/" + ev)) return new Fail(InvalidRequest);
+            foreach (var x in Master.A(t, "Items")) GiveReward(c.P, Master.I(x, "category"), Master.I(x, "item_id"), Master.I(x, "count"));
+            return new
+            {
+                Reward = Master.A(t, "Items").Select(x => new
+                {
+                    master_id = Master.I(t, "master_id"), event_id = ev, start_rank = Master.I(t, "start_rank"), end_rank = Master.I(t, "end_rank"),
+                    category = Master.I(x, "category"), item_id = Master.I(x, "item_id"), count = Master.I(x, "count"),
+                }),
+            };
+        };
         r["ekiden/detail"] = c => new
         {
             Ekiden = new

@@ -50,6 +50,9 @@ public sealed class Player
     public List<Present> Presents = new();
     public List<Mission> Missions = new();
     public List<Effect> Effects = new();
+    public Dictionary<int, int> EventPoints = new();         // per limited event: its points (items 800000 + event id)
+    public HashSet<string> Rewarded = new();                 // the once-only rewards paid: "event/point/<id>", "event/rank/<event>"
+    public bool Reviewed;                                    // the app-review reward was paid
     [System.Text.Json.Serialization.JsonInclude] int nextId;
 
     public int NextId() => ++nextId;
@@ -101,7 +104,11 @@ public sealed class Player
         LastMovesUpdate = Moves >= MovesMax ? "" : Api.Date(since.AddSeconds(n * 300));
     }
 
-    public void AddCrystal(int id, int n) => Crystals[id] = Math.Max(0, Crystals.GetValueOrDefault(id) + n);
+    public void AddCrystal(int id, int n)
+    {
+        if (id > 800000) EventPoints[id - 800000] = Math.Max(0, EventPoints.GetValueOrDefault(id - 800000) + n);
+        else Crystals[id] = Math.Max(0, Crystals.GetValueOrDefault(id) + n);
+    }
     public void AddItem(int id, int n) => Items[id] = Math.Max(0, Items.GetValueOrDefault(id) + n);
 
     public Deco AddDeco(int partsId)
