@@ -1,6 +1,6 @@
 // Stand-in for the game server's outfit (corde) and shop paths. Lineups and prices are the master data's own
 // (master_shopitems, master_cordeshopitems, master_gamemoneyshopitems, master_gacha); the recommended and convenience
-// packs have no master table, so their lineups are empty. Real-money items are never paid for. A gacha draw gives
+// packs, which have no table of their own, are master_shopitems' board items. Real-money items are never paid for. A gacha draw gives
 // deco parts taken at random from master_decoparts (the stand-in has no drop table).
 using System.Text.Json;
 
@@ -75,6 +75,8 @@ public static partial class Api
         };
     }
 
+    const int PackSize = 3;
+
     static void Shops(Dictionary<string, Func<Call, object>> r)
     {
         // Board item shop and city shops: master_shopitems; a city's unlock rank from master_city ShopItems.
@@ -144,10 +146,33 @@ public static partial class Api
             p.Bought["gshop/" + id] = p.Bought.GetValueOrDefault("gshop/" + id) + 1;
             return None;
         };
-        r["gshop/recommend/list"] = c => new { List = NoList, SetContents = NoList, tab_sale = NoInts, tab_limit = NoInts };
-        r["gshop/utility/list"] = c => new { List = NoList, tab_sale = NoInts, tab_limit = NoInts };
-        r["gshop/recommend/buy"] = c => new Fail(InvalidRequest);     // nothing is on the (empty) lineups
-        r["gshop/utility/buy"] = c => new Fail(InvalidRequest);
+        // Recommended packs and convenience items: the board items of master_shopitems sold for coins or gems (no crystals), a pack
+        // of PackSize (category 6: GameDefs.RewardItemType.Board) at PackSize times the item's price, a convenience item one at a time.
+        IEnumerable<JsonElement> Offers(Call c) => c.Master.Rows("master_shopitems").Where(x => !Needs(x).Any() && Master.I(x, "PayValue") > 0);
+        object Offer(Call c, JsonElement x, string shop, int count) => new
+        {
+            shop_contents_id = Master.I(x, "Id"), icon_id = Master.I(x, "Id"), set_id = Master.I(x, "Id"), priority = 0, sort = 0, category = 6,
+            item_id = Master.I(x, "Id"), count, description = "", price_type = Master.I(x, "PayType"), price_value = Master.I(x, "PayValue") * count,
+            limit_num = 0, limit_interval_date = "", sale_type = 0, sale_value = 0, exist_start_date = "", exist_end_date = "", week_day = "", month_day = "",
+            open_time = "", close_time = "", biginner_hour = "", buy_enable = true, buy_num = c.P.Bought.GetValueOrDefault(shop + Master.I(x, "Id")), rest_buy = 0,
+        };
+        object Buy(Call c, string shop, int size)
+        {
+            int id = c.Int("shop_contents_id"), n = Math.Max(1, c.Int("count"));
+            if (Offers(c).Cast<JsonElement?>().FirstOrDefault(x => Master.I(x.Value, "Id") == id) is not JsonElement row) return new Fail(InvalidRequest);
+            if (!Pay(c.P, Master.I(row, "PayType"), Master.I(row, "PayValue") * size * n)) return new Fail(InvalidRequest);
+            GiveReward(c.P, 6, id, size * n);
+            c.P.Bought[shop + id] = c.P.Bought.GetValueOrDefault(shop + id) + n;
+            return None;
+        }
+        r["gshop/recommend/list"] = c => new
+        {
+            List = Offers(c).Select(x => Offer(c, x, "recommend/", PackSize)), tab_sale = NoInts, tab_limit = NoInts,
+            SetContents = Offers(c).Select(x => new { set_id = Master.I(x, "Id"), category = 6, item_id = Master.I(x, "Id"), count = PackSize }),
+        };
+        r["gshop/utility/list"] = c => new { List = Offers(c).Select(x => Offer(c, x, "utility/", 1)), tab_sale = NoInts, tab_limit = NoInts };
+        r["gshop/recommend/buy"] = c => Buy(c, "recommend/", PackSize);
+        r["gshop/utility/buy"] = c => Buy(c, "utility/", 1);
 
         // Gacha (master_gacha: one lineup entry per button).
         JsonElement? Button(Call c) => c.Master.Row("master_gacha", c.Int("gacha_id")) is JsonElement g
