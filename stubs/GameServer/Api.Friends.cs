@@ -107,7 +107,9 @@ public static partial class Api
             var t = Other(c);
             if (t == null) return new Fail(FriendNotFind);
             int at = t.Positions.TryGetValue(t.World, out int m) ? m : 0;
-            return new { IsFriend = c.P.Friends.Contains(t.UserId) ? 1 : 0, FriendMapId = at, FriendInfo = t.Info(own: false), HarvestDecoIdList = NoInts, DecoList = DecoList(t.Decos) };
+            // Her parts this visitor harvested that have not grown anything since.
+            var harvested = c.P.HarvestedFrom.TryGetValue(t.UserId, out var h) ? t.Decos.Where(d => h.Contains(d.id) && Grown(c, d).amount == 0).Select(d => d.id).ToArray() : NoInts;
+            return new { IsFriend = c.P.Friends.Contains(t.UserId) ? 1 : 0, FriendMapId = at, FriendInfo = t.Info(own: false), HarvestDecoIdList = harvested, DecoList = DecoList(t.Decos) };
         };
 
         // Dice wishes: I ask a friend (SEND for me, RED for them), they grant it (GIFT for me), I take one move.

@@ -144,11 +144,22 @@ public static partial class Api
             }
             return new { User_info = c.P.Info() };
         };
+        // A visitor harvests a friend's placed parts: what each has grown goes to the visitor, the part starts growing again,
+        // and it is listed as harvested by this visitor (friend/map's HarvestDecoIdList) until it has grown again.
         r["friend/harvest"] = c =>
         {
             var f = c.Players.ByUserId(c.Str("friend_user_id"));
-            if (f == null) return new Fail(FriendNotFind);
-            return new { User_info = f.Info(own: false), HarvestDecoIdList = c.Ints("id_list").Where(id => f.Decos.Exists(d => d.id == id)).ToArray() };
+            if (f == null || f == c.P) return new Fail(FriendNotFind);
+            var done = c.P.HarvestedFrom.TryGetValue(f.UserId, out var h) ? h : c.P.HarvestedFrom[f.UserId] = new();
+            var got = f.Decos.Where(d => d.world_id != 0 && c.Ints("id_list").Contains(d.id) && Grown(c, d).amount > 0).ToList();
+            foreach (var d in got)
+            {
+                var (item, amount) = Grown(c, d);
+                Give(c.P, item, amount);
+                d.last_harvest_date = Now();
+                done.Add(d.id);
+            }
+            return new { User_info = f.Info(own: false), HarvestDecoIdList = got.Select(d => d.id).ToArray() };
         };
         r["deco/strengthen"] = c =>
         {

@@ -52,6 +52,7 @@ public sealed class Player
     public List<Effect> Effects = new();
     public Dictionary<int, int> EventPoints = new();         // per limited event: its points (items 800000 + event id)
     public HashSet<string> Rewarded = new();                 // the once-only rewards paid: "event/point/<id>", "event/rank/<event>"
+    public Dictionary<string, HashSet<int>> HarvestedFrom = new();   // per friend: her parts this player harvested
     public bool Reviewed;                                    // the app-review reward was paid
     [System.Text.Json.Serialization.JsonInclude] int nextId;
 
