@@ -258,6 +258,11 @@ namespace Example
                 Set(sheet, "m_InputReceiverPrefab", Prefab("InputReceiver", typeof(InputReceiver)));
                 Set(sheet, "m_RewardItemPrefab", Prefab("LoginBonusItem", typeof(LoginBonusItem)));
                 sheet.CreateItemList(); } },
+            // The event login bonus sheet: its tap receiver and its seven day cells.
+            { MenuDialogId.EventLoginBonus, go => { var sheet = go.GetComponent<EventLoginBonusWindow>();
+                Set(sheet, "m_InputReceiverPrefab", Prefab("InputReceiver", typeof(InputReceiver)));
+                var cell = Prefab("LoginBonusItem", typeof(LoginBonusItem));
+                Set(sheet, "m_ItemList", new List<LoginBonusItem>(Array.ConvertAll(new int[7], _ => UnityEngine.Object.Instantiate(cell, go.transform).GetComponent<LoginBonusItem>()))); } },
         };
 
         /// <summary>The outfit windows' shared parts: the preview's avatar and its wear set icons (lit "Num_corde0<n>a" when

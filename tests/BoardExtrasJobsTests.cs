@@ -48,7 +48,14 @@ public sealed class BoardExtrasBoot : IDisposable
             Assert.True(Engine.RunUntil(() => BoardExtrasJobsTests.Get(receiver, "m_EndTouchAction") != null, 600), "the login bonus did not wait for a tap");
             receiver.OnPointerUp(null);
         }
-        Assert.True(Engine.RunUntil(() => Host.AtFirstTurn && !MenuDialogManager.Instance.IsOpen, 3000), "the first turn did not settle");
+        // Then the event sheet (a tap) and the pickup banner (its close).
+        Assert.True(Engine.RunUntil(() =>
+        {
+            foreach (EventLoginBonusWindow sheet in UnityEngine.Object.FindObjectsOfType(typeof(EventLoginBonusWindow)))
+                foreach (var tap in sheet.GetComponentsInChildren<InputReceiver>()) tap.OnPointerUp(null);
+            foreach (LoginBonusPickupWindow pickup in UnityEngine.Object.FindObjectsOfType(typeof(LoginBonusPickupWindow))) if (pickup.gameObject.activeInHierarchy) pickup.OnTapClose();
+            return Host.AtFirstTurn && !MenuDialogManager.Instance.IsOpen;
+        }, 3000), "the first turn did not settle");
     }
 
     static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;

@@ -38,6 +38,21 @@ public static partial class Api
         return c.Master.Rows("master_check_point_contents").Cast<JsonElement?>().FirstOrDefault(r => Master.I(r.Value, "CheckPointGroup") == group);
     }
 
+    /// <summary>A player's point in weekly ranking `id` (1 happy points, 2 city arrivals, 3 check point deliveries).</summary>
+    static int WeekPoint(Player x, int id) => id switch { 1 => x.HappyPoint, 2 => x.CityRank.Values.Sum(), _ => x.CheckPointSolo };
+
+    /// <summary>The weekly result of the arrival (2) and delivery (3) rankings the player has points in, with their rank
+    /// among all players; sent once a week (the stand-in keeps no past weeks: this week's standing is last week's result).</summary>
+    static object[] WeekResults(Call c)
+    {
+        int week = System.Globalization.ISOWeek.GetWeekOfYear(DateTime.Now);
+        if (c.P.WeekResultShown == week) return NoList;
+        var rows = new[] { 2, 3 }.Where(id => WeekPoint(c.P, id) > 0)
+            .Select(id => (object)new { ranking_id = id, week_id = week, rank = c.Players.All.Count(x => WeekPoint(x, id) > WeekPoint(c.P, id)) + 1 }).ToArray();
+        if (rows.Length > 0) c.P.WeekResultShown = week;
+        return rows;
+    }
+
     static void Board(Dictionary<string, Func<Call, object>> r)
     {
         r["board/gamedata"] = c =>
@@ -58,7 +73,7 @@ public static partial class Api
                     appearance = p.LiliAppearance, appearance_count = p.LiliAppearCount,
                 },
                 CheckPointId = p.CheckPointId, SoloDeliveryCount = p.CheckPointSolo, CheckPointLaps = p.CheckPointLaps,
-                Ranking = false, RankingResult = NoList, WorldList = p.Worlds, EkidenCharaList = NoList,
+                Ranking = WeekPoint(p, 2) + WeekPoint(p, 3) > 0, RankingResult = WeekResults(c), WorldList = p.Worlds, EkidenCharaList = NoList,
             };
         };
         r["user/field/list"] = c => new { FieldList = c.P.Fields };
@@ -255,7 +270,7 @@ public static partial class Api
         // players, 20 a page; the stand-in keeps no past weeks, so last week's ranking is this week's.
         r["ranking/list"] = c =>
         {
-            Func<Player, int> point = c.Int("ranking_id") switch { 1 => x => x.HappyPoint, 2 => x => x.CityRank.Values.Sum(), _ => x => x.CheckPointSolo };
+            Func<Player, int> point = x => WeekPoint(x, c.Int("ranking_id"));
             var ranked = c.Players.All.OrderByDescending(point).Select((x, i) => new { user_id = int.Parse(x.UserId), user_name = x.UserName, rank = i + 1, point = point(x) }).ToList();
             var me = ranked.Single(x => x.user_id == int.Parse(c.P.UserId));
             int page = Math.Max(1, c.Int("page"));

@@ -19,9 +19,24 @@ public static partial class Api
     };
 
     const int DailyBonus = 1, BonusDays = 7, ReviewId = 1;
-    static bool BonusDue(Player p) => p.LoginBonusDate != DateTime.Now.ToString("yyyy-MM-dd");
+    static string Today() => DateTime.Now.ToString("yyyy-MM-dd");
     /// <summary>Day n of the daily sheet: 100 x n coins (GameDefs.RewardItemType.Coin).</summary>
     static BonusContent BonusDay(int day) => new(day, DailyBonus, day, 1, 100001, 100 * day, "Login bonus: day " + day);
+    /// <summary>An event sheet's row of login_bonus.json (none for the daily sheet).</summary>
+    static JsonElement Sheet(Call c, int id) => c.Master.Rows("login_bonus", "Sheets").FirstOrDefault(x => Master.I(x, "login_bonus_id") == id);
+    /// <summary>A sheet's days: the daily sheet's, or an event sheet's Days (category, item_id, count).</summary>
+    static List<BonusContent> SheetDays(Call c, int id) => id == DailyBonus ? Enumerable.Range(1, BonusDays).Select(BonusDay).ToList()
+        : Master.A(Sheet(c, id), "Days").Select((d, i) => new BonusContent(id * 100 + i + 1, id, i + 1, Master.I(d, "category"), Master.I(d, "item_id"),
+            Master.I(d, "count"), "Login bonus: day " + (i + 1))).ToList();
+    /// <summary>The sheet to grant now: the daily sheet if not yet today, else the first event sheet not yet today with days
+    /// left; -1 for none.</summary>
+    static int DueSheet(Call c)
+    {
+        var p = c.P;
+        if (p.LoginBonusDate != Today()) return DailyBonus;
+        return c.Master.Rows("login_bonus", "Sheets").Select(x => Master.I(x, "login_bonus_id")).Where(id => p.EventBonusDate.GetValueOrDefault(id) != Today()
+            && p.EventBonusDays.GetValueOrDefault(id) < SheetDays(c, id).Count).DefaultIfEmpty(-1).First();
+    }
     record BonusContent(int master_id, int login_bonus_id, int login_day, int category, int item_id, int count, string message);
 
     static object MissionEntry(Mission m) => new
@@ -148,46 +163,53 @@ public static partial class Api
 
     static void Events(Dictionary<string, Func<Call, object>> r)
     {
-        // Login bonus: one plain daily sheet (id 1, seven days of coins, starting over after the seventh), granted once a
-        // day by loginbonus/get into the present box. Id -1 is "no bonus now" (NetworkRequestLoginBonusCheck treats any id
-        // >= 0 as one).
-        r["loginbonus/check"] = c => new
+        // Login bonus: one plain daily sheet (id 1, seven days of coins, starting over after the seventh) and the event sheets
+        // of Resources/login_bonus.json (Sheets: one day a calendar day, ending after their last day), each granted once a day
+        // by loginbonus/get into the present box, one sheet at a time. Id -1 is "no sheet now" (NetworkRequestLoginBonusCheck
+        // treats any id >= 0 as one); the pickup banners (Pickups) are offered until loginbonus/pickup/view reports them seen.
+        object Info(Call c, int id) => new
         {
-            LoginBonus = new
+            login_bonus_id = id, sort = 0, titletext_id = id, title_logo = "", chara_id = 0, message_text_ids = NoInts,
+            end_message_text_id = "", is_loop = id == DailyBonus ? 1 : 0, limit_text = "", exist_start_date = "", exist_end_date = "", install_check_date = "",
+            is_buck_ground = 0, is_filtering_user = 0, color_id = Master.I(Sheet(c, id), "color_id"), sheet_type = Master.I(Sheet(c, id), "sheet_type"),
+        };
+        r["loginbonus/check"] = c =>
+        {
+            int id = DueSheet(c);
+            return new
             {
-                login_bonus_id = BonusDue(c.P) ? DailyBonus : -1, sort = 0, titletext_id = DailyBonus, title_logo = "", chara_id = 0, message_text_ids = NoInts,
-                end_message_text_id = "", is_loop = 1, limit_text = "", exist_start_date = "", exist_end_date = "", install_check_date = "", is_buck_ground = 0, is_filtering_user = 0,
-            },
-            Contents = BonusDue(c.P) ? Enumerable.Range(1, BonusDays).Select(BonusDay).ToArray() : NoList,
-            Pickup = NoList,
+                LoginBonus = Info(c, id), Contents = id < 0 ? [] : SheetDays(c, id),
+                Pickup = c.Master.Rows("login_bonus", "Pickups").Where(x => !c.P.PickupsSeen.Contains(Master.I(x, "login_bonus_id"))),
+            };
         };
         r["loginbonus/get"] = c =>
         {
             var p = c.P;
-            if (c.Int("login_bonus_id") != DailyBonus || !BonusDue(p)) return new Fail(InvalidRequest);
-            int day = p.LoginBonusDays % BonusDays + 1;
-            p.LoginBonusDays = day;
-            p.LoginBonusDate = DateTime.Now.ToString("yyyy-MM-dd");
-            var today = BonusDay(day);
+            int id = c.Int("login_bonus_id");
+            if (id < 0 || id != DueSheet(c)) return new Fail(InvalidRequest);
+            var days = SheetDays(c, id);
+            int day = id == DailyBonus ? p.LoginBonusDays % BonusDays + 1 : p.EventBonusDays.GetValueOrDefault(id) + 1;
+            if (id == DailyBonus) (p.LoginBonusDays, p.LoginBonusDate) = (day, Today());
+            else (p.EventBonusDays[id], p.EventBonusDate[id]) = (day, Today());
+            var today = days[day - 1];
             AddPresent(p, today.category, today.item_id, today.count, today.message);
             return new
             {
-                LoginBonus = new
-                {
-                    login_bonus_id = DailyBonus, sort = 0, titletext_id = DailyBonus, title_logo = "", chara_id = 0, message_text_ids = 0,
-                    end_message_text_id = "", is_loop = 1, exist_start_date = "", exist_end_date = "", install_check_date = "", is_buck_ground = 0,
-                    is_filtering_user = 0, color_id = 0, sheet_type = 0,
-                },
+                LoginBonus = Info(c, id),
                 Contents = new[] { today },
                 FriendBonus = new
                 {
                     user_id = int.Parse(p.UserId), kitty_coins_num = 0, apples_num = 0, good_count = 0, contact_count = 0, friend_point = 0,
                     harvest_friend_count = 0, update_date = Now(), create_date = p.CreateDate, delete_flag = 0,
                 },
-                LastDay = day == BonusDays ? 1 : 0,
+                LastDay = day == days.Count ? 1 : 0,
             };
         };
-        r["loginbonus/pickup/view"] = c => None;
+        r["loginbonus/pickup/view"] = c =>
+        {
+            c.P.PickupsSeen.UnionWith(c.Ints("login_bonus_ids").Concat(c.Ints("not_view_ever")));
+            return None;
+        };
         r["cmbonus/check"] = c => new { CMID = NoInts, isGet = NoInts, Contents = NoList };
         r["cmbonus/get"] = c => new { Contents = NoList };
         // Banners: the rows of Resources/banners.json for the place asked (NWBannerGet.BANNER_ID); the server serves their pictures.

@@ -31,6 +31,9 @@ public sealed class Player
     public string LastMovesUpdate = "", LastGoalShuffle = "", Serial, AuthCode;
     public string LoginBonusDate = "";                                    // the day the daily login bonus was last granted
     public int LoginBonusDays;                                             // its days granted, within the current sheet
+    public Dictionary<int, string> EventBonusDate = new();                 // per event login-bonus sheet: the day last granted
+    public Dictionary<int, int> EventBonusDays = new();                    // per event login-bonus sheet: its days granted
+    public HashSet<int> PickupsSeen = new();                               // the login-bonus pickup banners reported seen
     public int Mode, Level = 1, Exp, HappyPoint, HappyPointMax, Coins, Apples, ApplesMax, Gems, PaymentGems;
     public int Moves, MovesMax, DiceTickets, FriendPoint, GachaTickets, TutorialNum, TutorialEnd;
     public int CordeSetId = 1, World = 1, GoodCount, BirthYear, BirthMonth, MonthPay;
@@ -53,6 +56,7 @@ public sealed class Player
     public Dictionary<int, int> EventPoints = new();         // per limited event: its points (items 800000 + event id)
     public HashSet<string> Rewarded = new();                 // the once-only rewards paid: "event/point/<id>", "event/rank/<event>"
     public Dictionary<string, HashSet<int>> HarvestedFrom = new();   // per friend: her parts this player harvested
+    public int WeekResultShown;                              // the week whose ranking result was sent
     public bool Reviewed;                                    // the app-review reward was paid
     [System.Text.Json.Serialization.JsonInclude] int nextId;
 
