@@ -88,7 +88,9 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
     static void Ok() => Tap<MenuDialogDecide>(d => d.OnClickButtonOK());
 
     // J18: the outfit button opens the dress-up window; the player goes to wear set 2, takes a worn part off, saves the
-    // sets (corde/set) and closes, which makes set 2 the worn one (corde/change).
+    // sets (corde/set), puts it on again and saves, then closes, which makes set 2 the worn one (corde/change). The set's
+    // bonus comes from its parts' dressing points: the four parts worn (40) reach master_cordedresspoint's second row
+    // (+10 %), three (30) do not.
     [Fact]
     public void DressTheAvatar()
     {
@@ -102,13 +104,24 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
         window.OnSaveButton();
         Yes();
         Ok();
+        Assert.DoesNotContain(part, Profile.m_Wears[1].PartsList);
+        Assert.DoesNotContain(part, boot.Player.CordeSets[2]);
+        Assert.Equal(1f, Profile.m_Wears[1].normalBonusPer.collectValue[0]);
+        Assert.True(Engine.RunUntil(() => !(bool)Field(window, "m_IsSavingCorde"), 600), "the save did not end");
+
+        window.GetComponentsInChildren<CordeItem>().First(c => Part(c) == part).OnClickButton();
+        window.OnSaveButton();
+        Yes();
+        Ok();
         Tap<CordeWindowFullDialog>(w => w.OnCloseButton());
 
         Assert.Equal(1, Profile.m_SelectedWear);
-        Assert.DoesNotContain(part, Profile.m_Wears[1].PartsList);
-        Assert.DoesNotContain(part, boot.Player.CordeSets[2]);
+        Assert.Contains(part, Profile.m_Wears[1].PartsList);
+        Assert.Contains(part, boot.Player.CordeSets[2]);
         Assert.Contains(part, boot.Player.CordeSets[1]);
         Assert.Equal(2, boot.Player.CordeSetId);
+        Assert.Equal(1.1f, Profile.m_Wears[1].normalBonusPer.collectValue[0], 3);
+        Assert.Equal(1.1f, Profile.m_Wears[1].normalBonusPer.collectValue[3], 3);
     }
 
     // J18, the profile's part: from the status bar's profile the player taps the avatar, switches the hair and saves;
