@@ -173,17 +173,50 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
         Tap<CordeShopFullWindow>(w => w.OnAndroidBackButton());     // back to the board
     }
 
-    // J20: the gacha button opens the gacha list (gacha/list); the player draws once for gems, confirms the spend, and the
-    // draw (gacha/play) gives a deco part.
+    // J20: the gacha button opens the gacha list (banner/get, gacha/list) with its banner's picture from the server; the
+    // player draws once for gems, confirms the spend, and the draw (gacha/play) gives a deco part. A ticket draw without a
+    // ticket is refused by the game; the event login bonus's first day sent one to the present box: received, it pays a
+    // ticket draw.
     [Fact]
     public void DrawGacha()
     {
         int gems = Profile.m_Gem, decos = boot.Player.Decos.Count;
         Find<MenuGlobal>().OnGachaButton();
         var gacha = WaitFor<GachaFullWindow>();
-        gacha.GetComponentInChildren<GachaItem>(true).OnBuyButton(0);
+        var banner = ((System.Collections.Generic.List<UIRawImageDownload>)Field(gacha, "m_DownloadBannerImages")).Single();
+        Assert.True(Engine.RunUntil(() => banner.IsDone, 600), "the banner picture did not load");
+        Assert.Equal(boot.Server.Address + "/banner/gacha_1.png", (string)Field(banner, "m_TextureURL"));
+
+        Assert.Equal(0, Profile.m_Ticket);
+        gacha.GetComponentInChildren<GachaItem>(true).OnBuyButton(1);
+        Ok();
+        Draw(gacha, 0);
+        Assert.Equal(gems - 5, Profile.m_Gem);
+        Assert.Equal(gems - 5, boot.Player.Gems + boot.Player.PaymentGems);
+        Assert.Equal(decos + 1, boot.Player.Decos.Count);
+        Tap<GachaFullWindow>(w => w.OnCloseButton());
+
+        Run(30);    // the menu's touch lock
+        Find<MenuGlobal>().OnPresentBoxButton();
+        WaitFor<PresentBoxFullWindow>().OnAllGetButton();
+        Tap<PresentBoxAllReceiveWindow>(w => w.OnCloseButton());
+        Tap<PresentBoxFullWindow>(w => w.OnCloseButton());
+        Assert.Equal((1, 1), (boot.Player.GachaTickets, Profile.m_Ticket));
+
+        Run(30);
+        Find<MenuGlobal>().OnGachaButton();
+        Draw(WaitFor<GachaFullWindow>(), 1);
+        Assert.Equal((0, 0), (boot.Player.GachaTickets, Profile.m_Ticket));
+        Assert.Equal(decos + 2, boot.Player.Decos.Count);
+        Tap<GachaFullWindow>(w => w.OnCloseButton());
+    }
+
+    // A draw from the gacha's button `button`: the player confirms the spend, taps the machine once it opens, skips the
+    // show, and closes the result.
+    static void Draw(GachaFullWindow gacha, int button)
+    {
+        gacha.GetComponentInChildren<GachaItem>(true).OnBuyButton(button);
         Tap<GachaExpendWindow>(d => d.OnYesButton());
-        // The draw: the player taps the machine once it opens, skips the show, and closes the result.
         GachaPhaseParts phase = null;
         Assert.True(Engine.RunUntil(() => (phase = Find<GachaPhaseParts>()) != null && (bool)Field(phase, "m_CanTapBox"), 600), "the machine did not open");
         phase.OnGachaMachineButtonClick();
@@ -191,11 +224,6 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
         phase.OnSkipAllButtonClick();
         Tap<GachaSingleResultWindow>(d => d.OnOkButton());
         Assert.True(Engine.RunUntil(() => Find<MenuGachaAct>() == null, 600), "the draw did not end");
-
-        Assert.Equal(gems - 5, Profile.m_Gem);
-        Assert.Equal(gems - 5, boot.Player.Gems + boot.Player.PaymentGems);
-        Assert.Equal(decos + 1, boot.Player.Decos.Count);
-        Tap<GachaFullWindow>(w => w.OnCloseButton());
     }
 
     // The global shop from the menu's shop button (its own move on to the recommended packs falls within the button's
