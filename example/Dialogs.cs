@@ -174,7 +174,8 @@ namespace Example
                 var cell = Prefab("GameMoneyShopItem", typeof(GameMoneyShopItem));
                 foreach (var icon in cell.GetComponentsInChildren<FenreTec.ImageSelector>(true)) icon.spritesheet = Sheet("Icon_coin", "Icon_gold");
                 Set(go.GetComponentInChildren<GameMoneyShopScroll>(true), "m_CellPrefab", cell); } },
-            { MenuDialogId.BuyGlobalShopItemNotice, ShopNotice },
+            { MenuDialogId.BuyGlobalShopItemNotice, go => { ShopNotice(go); Set(go.GetComponent<BuyGlobalShopItemNoticeWindow>(), "m_Numbercounter", null); } },   // a recommended set: no count
+            { MenuDialogId.MyItemsFull, ShopNotice },   // a convenience item: its count
             { MenuDialogId.BuyGlobalShopItemNoticeNonScale, go => { ShopNotice(go); Set(go.GetComponent<BuyGlobalShopItemNoticeWindow>(), "m_Numbercounter", null); } },   // one at a time: no count
             // The gacha list: its banner cell and its ticket and friend point icons; the spend check's currency icons.
             { MenuDialogId.GachaFull, go => {

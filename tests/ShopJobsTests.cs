@@ -233,11 +233,12 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
     {
         Find<MenuGlobal>().OnShopButton();
         var top = WaitFor<ShopTopWindow>();
-        if (tab == MenuDefs.ShopType.Coin) top.OnCoinButton(); else top.OnDiamondButton();
+        ((Action)(tab switch { MenuDefs.ShopType.Coin => top.OnCoinButton, MenuDefs.ShopType.Gem => top.OnDiamondButton,
+            MenuDefs.ShopType.Recommend => top.OnOsusumeButton, _ => top.OnBenriitemButton }))();
         var shop = WaitFor<GameMoneyShopAllWindow>();
         GameMoneyShopItem cell = null;
-        Assert.True(Engine.RunUntil(() => (cell = shop.GetComponentsInChildren<GameMoneyShopItem>(true)
-            .FirstOrDefault(c => ((GameMoneyShopItemData)Field(c, "m_ItemData"))?.MasterId == id)) != null, 600), "item " + id + " is not on the " + tab + " tab");
+        Assert.True(Engine.RunUntil(() => (cell = shop.GetComponentsInChildren<GameMoneyShopItem>()
+            .FirstOrDefault(c => (GameMoneyShopItemData)Field(c, "m_ItemData") is { } d && (tab >= MenuDefs.ShopType.Gem ? d.MasterId : d.Shop_contents_id) == id)) != null, 600), "item " + id + " is not on the " + tab + " tab");
         Run(30);
         return cell;
     }
@@ -255,6 +256,25 @@ public class ShopJobsTests : IClassFixture<ShopJobsBoot>
         Assert.Equal((coins + 1000, gems - 10), (Profile.m_Coin, Profile.m_Gem));
         Assert.Equal((coins + 1000, gems - 10), (boot.Player.Coins, boot.Player.Gems + boot.Player.PaymentGems));
         Assert.Equal(1, boot.Player.Bought["gshop/2"]);
+        Tap<GameMoneyShopAllWindow>(w => w.OnCloseButton());
+
+        // A recommended pack of three of board item 100011 (100 coins each in master_shopitems), then one more from the
+        // convenience items: each charges its price and gives the items, on the client and on the server.
+        coins = Profile.m_Coin;
+        int items = System.Collections.Generic.CollectionExtensions.GetValueOrDefault(boot.Player.Items, 100011);
+        Run(30);
+        ShopItem(MenuDefs.ShopType.Recommend, 100011).OnClickButton();
+        Tap<BuyGlobalShopItemNoticeWindow>(d => d.OnYesButton());
+        Ok();
+        Assert.Equal((coins - 300, coins - 300), (Profile.m_Coin, boot.Player.Coins));
+        Assert.Equal((items + 3, items + 3), (UserDataManager.Instance.Items.GetBoardItemNum(100011), boot.Player.Items[100011]));
+        Tap<GameMoneyShopAllWindow>(w => w.OnCloseButton());
+        Run(30);
+        ShopItem(MenuDefs.ShopType.Benriitem, 100011).OnClickButton();
+        Tap<BuyGlobalShopItemNoticeWindow>(d => d.OnYesButton());
+        Ok();
+        Assert.Equal((coins - 400, coins - 400), (Profile.m_Coin, boot.Player.Coins));
+        Assert.Equal((items + 4, items + 4), (UserDataManager.Instance.Items.GetBoardItemNum(100011), boot.Player.Items[100011]));
         Tap<GameMoneyShopAllWindow>(w => w.OnCloseButton());
     }
 

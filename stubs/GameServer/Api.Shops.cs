@@ -75,7 +75,7 @@ public static partial class Api
         };
     }
 
-    const int PackSize = 3;
+    const int PackSize = 3, UtilityLimit = 10;
 
     static void Shops(Dictionary<string, Func<Call, object>> r)
     {
@@ -147,19 +147,23 @@ public static partial class Api
             return None;
         };
         // Recommended packs and convenience items: the board items of master_shopitems sold for coins or gems (no crystals), a pack
-        // of PackSize (category 6: GameDefs.RewardItemType.Board) at PackSize times the item's price, a convenience item one at a time.
+        // of PackSize (category 6: GameDefs.RewardItemType.Board) at PackSize times the item's price, a convenience item by the
+        // piece, up to UtilityLimit of each.
         IEnumerable<JsonElement> Offers(Call c) => c.Master.Rows("master_shopitems").Where(x => !Needs(x).Any() && Master.I(x, "PayValue") > 0);
         object Offer(Call c, JsonElement x, string shop, int count) => new
         {
             shop_contents_id = Master.I(x, "Id"), icon_id = Master.I(x, "Id"), set_id = Master.I(x, "Id"), priority = 0, sort = 0, category = 6,
             item_id = Master.I(x, "Id"), count, description = "", price_type = Master.I(x, "PayType"), price_value = Master.I(x, "PayValue") * count,
-            limit_num = 0, limit_interval_date = "", sale_type = 0, sale_value = 0, exist_start_date = "", exist_end_date = "", week_day = "", month_day = "",
-            open_time = "", close_time = "", biginner_hour = "", buy_enable = true, buy_num = c.P.Bought.GetValueOrDefault(shop + Master.I(x, "Id")), rest_buy = 0,
+            limit_num = Limit(shop), limit_interval_date = "", sale_type = 0, sale_value = 0, exist_start_date = "", exist_end_date = "", week_day = "", month_day = "",
+            open_time = "", close_time = "", biginner_hour = "", buy_enable = true, buy_num = c.P.Bought.GetValueOrDefault(shop + Master.I(x, "Id")),
+            rest_buy = Limit(shop) - c.P.Bought.GetValueOrDefault(shop + Master.I(x, "Id")),
         };
+        int Limit(string shop) => shop == "utility/" ? UtilityLimit : 0;
         object Buy(Call c, string shop, int size)
         {
             int id = c.Int("shop_contents_id"), n = Math.Max(1, c.Int("count"));
             if (Offers(c).Cast<JsonElement?>().FirstOrDefault(x => Master.I(x.Value, "Id") == id) is not JsonElement row) return new Fail(InvalidRequest);
+            if (Limit(shop) > 0 && c.P.Bought.GetValueOrDefault(shop + id) + n > Limit(shop)) return new Fail(InvalidRequest);
             if (!Pay(c.P, Master.I(row, "PayType"), Master.I(row, "PayValue") * size * n)) return new Fail(InvalidRequest);
             GiveReward(c.P, 6, id, size * n);
             c.P.Bought[shop + id] = c.P.Bought.GetValueOrDefault(shop + id) + n;
