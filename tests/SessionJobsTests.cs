@@ -132,6 +132,9 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
         Assert.Null(b.Uiid);
     }
 
+    // J03: the start-of-session notices of a player past the tutorial on a new day: the daily sheet, the event sheet of
+    // Resources/login_bonus.json (day 1 of 3: a gacha ticket), its pickup banner (with its picture from the server), and
+    // last week's delivery ranking result (the player delivered twice, no one more); each once.
     [Fact]
     public void DailyLoginBonusIsShownAndGrantedOnceADay()
     {
@@ -139,6 +142,7 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
         var p = boot.Player;
         p.TutorialEnd = 1;
         p.LoginBonusDate = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
+        p.CheckPointSolo = 2;
         int presents = p.Presents.Count, day = p.LoginBonusDays % 7 + 1;
         boot.Start(boot.Device);   // the board's turn goes on to the dice while the bonus flow runs
         var sheet = WaitFor<LoginBonusWindow>();
@@ -146,17 +150,40 @@ public class SessionJobsTests : IClassFixture<SessionBoot>
         var receiver = (InputReceiver)Get(sheet, "m_InputReceiver");
         Assert.True(Engine.RunUntil(() => Get(receiver, "m_EndTouchAction") != null, 300), "the sheet did not wait for a tap");
         receiver.OnPointerUp(null);
-        Assert.True(Engine.RunUntil(() => Host.AtFirstTurn, 3000), "the turn did not go on after the bonus");
+
+        var eventSheet = WaitFor<EventLoginBonusWindow>();
+        var param = (EventLoginBonusWindow.OpenParameter)Get(eventSheet, "m_CustomParam");
+        Assert.Equal((2, 1, 3), (param.BonusInfo.login_bonus_id, param.LoginDayNum, param.Contents.Length));
+        receiver = (InputReceiver)Get(eventSheet, "m_InputReceiver");
+        Assert.True(Engine.RunUntil(() => Get(receiver, "m_EndTouchAction") != null, 300), "the event sheet did not wait for a tap");
+        receiver.OnPointerUp(null);
+
+        var pickup = WaitFor<LoginBonusPickupWindow>();
+        var picture = (UIRawImageDownload)Get(pickup, "m_PickupRawImage");
+        Assert.True(Engine.RunUntil(() => picture.IsDone, 600), "the pickup picture did not load");
+        Assert.Equal(boot.Server.Address + "/banner/pickup_1.png", (string)Get(picture, "m_TextureURL"));
+        pickup.OnTapClose();
+
+        var week = WaitFor<WeekRankingNotifyResultWindow>();
+        Assert.Equal((1, 0), ((int)Get(week, "m_DeliveryRankingNo"), (int)Get(week, "m_DestinationRankingNo")));
+        week.OnNextButton();
+        Assert.True(Engine.RunUntil(() => Host.AtFirstTurn && !MenuDialogManager.Instance.IsOpen, 3000), "the turn did not go on after the notices");
         Assert.False(Profile.m_IsLoginBonus);
         Assert.Equal(day, p.LoginBonusDays);
-        var gift = Assert.Single(p.Presents.Skip(presents));
-        Assert.Equal((1, 100 * day), (gift.category, gift.count));
+        Assert.Equal(1, p.EventBonusDays[2]);
+        Assert.Contains(2, p.PickupsSeen);
+        Assert.Equal(System.Globalization.ISOWeek.GetWeekOfYear(DateTime.Now), p.WeekResultShown);
+        var gifts = p.Presents.Skip(presents).Select(x => (x.category, x.count)).ToArray();
+        Assert.Equal(new[] { (1, 100 * day), (12, 1) }, gifts);
 
-        // The same day again: no sheet, nothing more.
+        // The same day again: no sheet, no banner, no result, nothing more.
         boot.Start(boot.Device);
         Run(300);
         Assert.Null(Shown<LoginBonusWindow>());
-        Assert.Equal(presents + 1, p.Presents.Count);
+        Assert.Null(Shown<EventLoginBonusWindow>());
+        Assert.Null(Shown<LoginBonusPickupWindow>());
+        Assert.Null(Shown<WeekRankingNotifyResultWindow>());
+        Assert.Equal(presents + 2, p.Presents.Count);
     }
 
     [Fact]
