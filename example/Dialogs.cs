@@ -259,6 +259,13 @@ namespace Example
                 Set(sheet, "m_InputReceiverPrefab", Prefab("InputReceiver", typeof(InputReceiver)));
                 Set(sheet, "m_RewardItemPrefab", Prefab("LoginBonusItem", typeof(LoginBonusItem)));
                 sheet.CreateItemList(); } },
+            // The limited event's reward tabs (point and rank rewards) and its ranking: their cells.
+            { MenuDialogId.LimitedEventReward, go => {
+                foreach (var list in go.GetComponentsInChildren<LimitedEventPointRewardScroll>(true)) Set(list, "m_CellPrefab", Prefab("PointRewardItem", typeof(LimitedEventPointRewardScrollItem)));
+                foreach (var list in go.GetComponentsInChildren<LimitedEventRankingRewardScroll>(true)) Set(list, "m_CellPrefab", Prefab("RankRewardItem", typeof(LimitedEventRankingRewardScrollItem))); } },
+            { MenuDialogId.LimitedEventRanking, go => {
+                foreach (var list in go.GetComponentsInChildren<LimitedEventRankingScroll>(true)) Set(list, "m_CellPrefab", Prefab("RankingItem", typeof(LimitedEventRankingScrollItem)));
+                foreach (var list in go.GetComponentsInChildren<LimitedEventRankingRewardScroll>(true)) Set(list, "m_CellPrefab", Prefab("RankRewardItem", typeof(LimitedEventRankingRewardScrollItem))); } },
             // The event login bonus sheet: its tap receiver and its seven day cells.
             { MenuDialogId.EventLoginBonus, go => { var sheet = go.GetComponent<EventLoginBonusWindow>();
                 Set(sheet, "m_InputReceiverPrefab", Prefab("InputReceiver", typeof(InputReceiver)));

@@ -332,14 +332,64 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         Assert.True(Profile.GetIsNowLimitedEventOpen());
         Assert.Equal(1, Profile.GetNowEventDetailID());
 
+        // Event points are the event's items (800001 for event 1): Dave opens 300 from his present box (his own device),
+        // the player 120 from hers, in the game.
+        var dave = NewPlayer("Dave");
+        As(dave.Uiid, "user/present/open", $"\"present_ids\":[{GameServer.Api.AddPresent(dave, 5, 800001, 300).present_id}]");
+        GameServer.Api.AddPresent(Me, 5, 800001, 120);
+        Tap(Find<MenuGlobal>().OnPresentBoxButton);
+        WaitFor<PresentBoxFullWindow>().OnAllGetButton();
+        WaitFor<PresentBoxAllReceiveWindow>().OnCloseButton();
+        Run(30);
+        Find<PresentBoxFullWindow>().OnCloseButton();
+        Run(30);
+        Assert.Equal((300, 120), (dave.EventPoints[1], Me.EventPoints[1]));
+
+        // The event window: the player's points and rank (second), its banners' pictures from the server; the first point
+        // reward (100 points: 300 coins) went to the present box, once.
         Tap(Find<LimitedEventNotice>().OnLimitedEventNoticeButton);
         var window = WaitFor<LimitedEventWindow>();
+        Assert.Equal(120, (int)Get(window, "m_LimitedEventPoint"));
+        Assert.Equal(2, Profile.GetNowEventRank());
+        foreach (var image in new[] { "m_TopImage", "m_BannerImage" })
+        {
+            var picture = (UIRawImageDownload)Get(window, image);
+            Until(() => picture.IsDone, image + " did not load");
+            Assert.StartsWith(boot.Server.Address + "/banner/event_", (string)Get(picture, "m_TextureURL"));
+        }
+        Assert.Single(Me.Presents, x => x.category == 1 && x.count == 300 && x.is_open == 0);
+
         window.OnRewardButton();
-        WaitFor<LimitedEventRewardWindow>().OnCloseButton();
+        var rewards = WaitFor<LimitedEventRewardWindow>();
+        var points = ((LimitedEventRewardWindow.OpenParameter)Get(rewards, "m_CustomParam")).PointRewardDataList;
+        Assert.Equal(new[] { (100, true), (500, false) }, points.Select(x => (x.NeedPoint, x.Achieved)));
+        rewards.OnCloseButton();
         Run(30);
+
+        // The ranking: second of two; its reward (ranks 2-100: 30 gems) is claimed once, a second claim is refused.
+        window.OnRankingButton();
+        var ranking = WaitFor<LimitedEventRankingWindow>();
+        var mine = (LimitedEventRankingWindow.OpenParameter)Get(ranking, "m_CustomParam");
+        Assert.Equal((2, 120), (mine.UserRank, mine.EventPoint));
+        int gems = Me.Gems;
+        Until(() => !(bool)Get(ranking, "m_IsPlaying"), "the ranking did not load");
+        ranking.OnRewardButton();
+        WaitFor<MenuDialogDecide>().OnClickButtonOK();
+        Run(30);
+        Assert.Equal(gems + 30, Me.Gems);
+        Until(() => Shown<MenuDialogDecide>() == null && !(bool)Get(ranking, "m_IsPlaying"), "the reward notice did not close");
+        ranking.OnRewardButton();
+        WaitFor<MenuDialogDecide>().OnClickButtonOK();     // the server's refusal, as the game shows it
+        Run(30);
+        Assert.Equal(gems + 30, Me.Gems);
+        Assert.Contains("event/rank/1", Me.Rewarded);
+        ranking.OnCloseButton();
+        Run(30);
+
         window.OnDetailButton();
         var detail = WaitFor<LimitedEventDetailWindow>();
         Assert.EndsWith("event/1.html", (string)Get(detail, "m_url"));
+        Assert.StartsWith(boot.Server.Address, (string)Get(detail, "m_url"));
         detail.OnCloseButton();
         Run(30);
         window.OnCloseButton();
