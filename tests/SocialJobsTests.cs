@@ -257,9 +257,10 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
     [Fact]
     public void J26_MissionRewardLevelsUp()
     {
-        // The master's one mission (look at your own profile, 100 exp and 100 coins) was given at sign-in.
+        // The master's main missions (look at your own profile: 100 exp and 100 coins; reach level 1: 900 exp and a gacha
+        // ticket), its daily one (three moves) and, with the event open, its event one (five gems) were given at sign-in.
         var mission = Assert.Single(Me.Missions, m => m.mission_id == 7000503);
-        int level = Profile.m_UserLevel, coins = Me.Coins;
+        int level = Profile.m_UserLevel, coins = Me.Coins, tickets = Me.GachaTickets;
 
         Tap(Find<StatusBar>().OnRenameButton);
         WaitFor<ProfileWindow>().OnCloseButton();
@@ -269,9 +270,8 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         Tap(Find<MenuGlobal>().OnMissionListButton);
         var window = WaitFor<MissionScrollWindow>();
         Until(() => mission.achieved == 1, "the mission was not achieved on the server");
-        var row = UnityEngine.Object.FindObjectsOfType(typeof(MissionScrollItem)).Cast<MissionScrollItem>().Single();
-        Tap(row.OnClick_MissionReport);
-        Until(() => mission.rewarded == 1, "the reward was not claimed");
+        Assert.Equal(new[] { 7000503, 7000504 }, Rows().Select(r => r.m_MissionInfo.Id).OrderBy(x => x));
+        Report(7000503);
         Assert.Equal(level + 1, Me.Level);
         Assert.Equal(coins + 100, Me.Coins);
         var report = WaitFor<MissionReportWindow>();
@@ -283,8 +283,46 @@ public class SocialJobsTests : IClassFixture<SocialJobsBoot>
         Assert.Equal(level + 1, Profile.m_UserLevel);
         Assert.Equal(Me.Coins, Profile.m_Coin);
         Assert.True(UserDataManager.Instance.Mission.MissionGet(7000503).IsRewardReceived);
+
+        // The second: 900 exp make level 5, and a gacha ticket. (Level 5 would invite a review of the app only once every
+        // area of the world is open.)
+        int gems = Me.Gems;
+        Report(7000504);
+        Assert.Equal((5, tickets + 1), (Me.Level, Me.GachaTickets));
+        report = WaitFor<MissionReportWindow>();
+        report.OnNextButton();
+        WaitFor<RankUpWindow>(900).OnCloseButton();
+        Until(() => { if (Shown<MissionReportWindow>() != null) Tap(report.OnCloseButton); return Shown<MissionReportWindow>() == null; }, "the report did not close");
+        Assert.Equal((5, tickets + 1), (Profile.m_UserLevel, Profile.m_Ticket));
+
+        // The daily and event tabs: one row each, claimed: three moves, five gems.
+        int moves = Me.Moves;
+        Until(() => { if (!(bool)Get(window, "m_IsChange")) Tap(() => window.OnClickTab((int)MissionDefs.Category.Daily));
+            return (MissionDefs.Category)Get(window, "m_SelectCategory") == MissionDefs.Category.Daily && !(bool)Get(window, "m_IsChange"); }, "the daily tab did not open");
+        Run(10);
+        Report(7100001);
+        Until(() => { foreach (var r in new[] { Shown<MissionReportWindow>() }) if (r != null) { r.OnNextButton(); Tap(r.OnCloseButton); } return Shown<MissionReportWindow>() == null; }, "the daily report did not close");
+        Assert.Equal(moves + 3, Me.Moves);
+        Until(() => { if (!(bool)Get(window, "m_IsChange")) Tap(() => window.OnClickTab((int)MissionDefs.Category.Event));
+            return (MissionDefs.Category)Get(window, "m_SelectCategory") == MissionDefs.Category.Event && !(bool)Get(window, "m_IsChange"); }, "the event tab did not open");
+        Run(10);
+        Report(7300001);
+        Until(() => { foreach (var r in new[] { Shown<MissionReportWindow>() }) if (r != null) { r.OnNextButton(); Tap(r.OnCloseButton); } return Shown<MissionReportWindow>() == null; }, "the event report did not close");
+        Assert.Equal((gems + 5, gems + 5), (Me.Gems, Profile.m_Gem));
+        Assert.All(new[] { 7100001, 7300001 }, id => Assert.Equal(1, Me.Missions.Single(m => m.mission_id == id).rewarded));
         window.OnClick_Button_Close();
         Run(30);
+    }
+
+    /// <summary>The mission rows of the tab shown now (its list's data: the blank layout has room for one cell only).</summary>
+    static MissionScrollItemData[] Rows() => UnityEngine.Object.FindObjectsOfType(typeof(MissionScrollControler)).Cast<MissionScrollControler>()
+        .Where(c => c.gameObject.activeInHierarchy).SelectMany(c => (System.Collections.Generic.List<MissionScrollItemData>)Get(c, "m_TableData")).ToArray();
+    /// <summary>Claims mission `id` from its row's report button, until the server has it rewarded.</summary>
+    void Report(int id)
+    {
+        var row = UnityEngine.Object.FindObjectsOfType(typeof(MissionScrollItem)).Cast<MissionScrollItem>().Single(r => ((MissionScrollItemData)Get(r, "m_UseMissionData")).m_MissionInfo.Id == id);
+        Tap(row.OnClick_MissionReport);
+        Until(() => Me.Missions.Single(m => m.mission_id == id).rewarded == 1, "mission " + id + " was not rewarded");
     }
 
     // ---- J28 Present box ----
