@@ -148,7 +148,8 @@ namespace Example
             { MenuDialogId.LeftStep, go => { foreach (var s in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Num01_0", 10); } },
             // The dress-up window and the outfit shop: the preview, two banner slots, the part lists' cell; the shop's
             // category tabs (the set tab, then one per wearable category); the cart's list.
-            { MenuDialogId.CordeFull, go => { CordeWindow(go); Set(go.GetComponent<CordeWindowFullDialog>(), "m_BannerDisplayObjects", Children(go, "Banner", 2)); } },
+            { MenuDialogId.CordeFull, go => { CordeWindow(go); Set(go.GetComponent<CordeWindowFullDialog>(), "m_BannerDisplayObjects",
+                Array.ConvertAll(Children(go, "Banner", 2), b => { b.AddComponent<UnityEngine.UI.RawImage>(); b.AddComponent<UIRawImageDownload>(); return b; })); } },
             { MenuDialogId.CordeShopFull, go => {
                 CordeWindow(go);
                 Set(go.GetComponent<CordeShopFullWindow>(), "m_BannerDisplayObjects", Children(go, "Banner", 2));

@@ -98,6 +98,18 @@ public static class Play
         Run(1);
     }
 
+    /// <summary>A tap on the map at a screen point, as the event system hands it to the camera controller.</summary>
+    public static void Tap(Vector2 at)
+    {
+        Until(() => !GameSceneController.Instance.isTouch);
+        var cam = GameCameraController.Instance;
+        var ev = new PointerEventData(null) { position = at };
+        cam.OnPointerDown(ev);
+        cam.OnPointerUp(ev);
+        cam.OnPointerClick(ev);
+        Engine.Step();
+    }
+
     /// <summary>A tap on a dialog's button, then the frames until the dialog has gone.</summary>
     public static void Close<T>(Action<T> button) where T : Component
     {

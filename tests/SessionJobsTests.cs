@@ -84,7 +84,8 @@ public class SessionJobsTests : IClassFixture<Boot>
 
     // J03: the start-of-session notices of a player past the tutorial on a new day: the daily sheet, the event sheet of
     // Resources/login_bonus.json (day 1 of 3: a gacha ticket), its pickup banner (with its picture from the server), and
-    // last week's delivery ranking result (the player delivered twice, no one more); each once.
+    // last week's delivery ranking result (the player delivered twice, no one more); each once. Then the footer's rotating
+    // banners (J29), loaded with the session.
     [Fact]
     public void DailyLoginBonusIsShownAndGrantedOnceADay()
     {
@@ -125,6 +126,19 @@ public class SessionJobsTests : IClassFixture<Boot>
         Assert.Equal(System.Globalization.ISOWeek.GetWeekOfYear(DateTime.Now), p.WeekResultShown);
         var gifts = p.Presents.Skip(presents).Select(x => (x.category, x.count)).ToArray();
         Assert.Equal(new[] { (1, 100 * day), (12, 1) }, gifts);
+
+        // The footer's rotating banners (banner/get, place 11): both pictures come from the server; a tap on the one shown
+        // follows its link (5: the gacha, 6: the outfit shop).
+        var rotation = Find<RotationBannerParts>();
+        Until(() => ((System.Collections.Generic.List<Texture>)Get(rotation, "m_TextureCache")).Count == 2, "the rotating banners did not load");
+        var banners = Profile.GetRotationBannerList();
+        Assert.Equal(new[] { "/banner/rotation_gacha.png", "/banner/rotation_corde.png" }, banners.Select(b => b.image_path));
+        Until(() => !(bool)Get(rotation, "m_IsAnimation"));
+        int link = banners[(int)Get(rotation, "m_TargetIndex")].link_id;
+        Tap(rotation.OnClickBanner);
+        if (link == 5) Close<GachaFullWindow>(w => w.OnCloseButton());
+        else Close<CordeShopFullWindow>(w => w.OnAndroidBackButton());
+        Run(30);
 
         // The same day again: no sheet, no banner, no result, nothing more.
         boot.Start(boot.Device);

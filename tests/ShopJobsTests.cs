@@ -33,6 +33,10 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
     {
         Find<MenuGlobal>().OnCordeButton();
         var window = WaitFor<CordeWindowFullDialog>();
+        // Its banners (banner/get, places 1 and 2) with their pictures from the server.
+        var banners = ((GameObject[])Get(window, "m_BannerDisplayObjects")).Select(b => b.GetComponent<UIRawImageDownload>()).ToArray();
+        Until(() => banners.All(b => b.IsDone), "the outfit banners did not load");
+        Assert.Equal(new[] { "/banner/corde_shop.png", "/banner/corde_event.png" }.Select(p => boot.Server.Address + p), banners.Select(b => (string)Get(b, "m_TextureURL")));
         var preview = window.GetComponentInChildren<CordeAvatarPreview>(true);
         preview.OnNextButton();
         var cell = window.GetComponentsInChildren<CordeItem>(true).First(c => Profile.m_Wears[1].PartsList.Contains(Part(c)));

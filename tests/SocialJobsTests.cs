@@ -371,7 +371,12 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
     [Fact]
     public void J24_VisitFriendsTown()
     {
+        // Carol places her coin part (50000006, a coin a second up to 10) on her square (108, 130), as her own device sends
+        // it (deco/build), and becomes the player's friend.
         var carol = NewPlayer("Carol");
+        var part = carol.Decos.First(d => d.decoparts_id == 50000006);
+        As(carol.Uiid, "deco/build", $"\"id\":{part.id},\"map_id\":108130,\"world_id\":1,\"site\":[108130]");
+        Assert.Equal(1, part.world_id);
         As(carol, "friend/request", Me);
         As(Me, "friend/request/accept", carol);
         int likes = carol.GoodCount, points = Me.FriendPoint;
@@ -391,9 +396,23 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         Until(() => carol.GoodCount == likes + 1, "the like did not reach the server");
         Assert.True(Me.FriendPoint > points);
 
+        // Her part's balloon shows what it grew: the player touches it, and the harvest (friend/harvest) is the player's;
+        // her part starts growing again, and her town lists it as harvested by the player.
+        var map = FieldMapController.Instance;
+        var info = ((GameObject)Get(map.GetGridPanelDeco(part.id), "m_InfoBaroon")).GetComponent<DecoInfo>();
+        Until(() => GameSceneController.Instance.GetNowUserData().GetDecopartsData(part.id).NowResource > 0 && info.transform.localScale.x >= 1f, "her part's balloon did not show");
+        int coins = Me.Coins;
+        string grown = part.last_harvest_date;
+        Tap(GameCameraController.Instance.GetWorld2Screen(info.transform.localPosition + map.transform.position));
+        Until(() => Me.Coins > coins, "the harvest did not reach the player");
+        Assert.NotEqual(grown, part.last_harvest_date);
+        Assert.Contains(part.id, Me.HarvestedFrom[carol.UserId]);
+        Assert.Contains(part.id, GameSceneController.Instance.GetNowUserData().HarvestedDecoID);
+
         // Home again.
         Find<FooterController>().OnReturnMyMap();
         Until(() => Host.AtFirstTurn && GameSceneController.Instance.IsNowMyMap, "the player's own town did not come back", 20000);
+        Assert.Equal(Me.Coins, Profile.m_Coin);    // the harvested coins, as the player's own town loads them
     }
 
     // ---- J29 Info and Other menu ----

@@ -242,18 +242,8 @@ public class TownJobsTests : IClassFixture<TownBoot>
 
     static Vector2 Screen(int x, int y) => GameCameraController.Instance.GetWorld2Screen((Vector3)Map.GetWorldPosition(x, y) + Map.transform.position);
 
-    // A tap on the map at a screen point (on the square (x, y)), as the event system hands it to the camera controller.
+    // A tap on the map on the square (x, y).
     static void TapSquare(int x, int y) => Tap(Screen(x, y));
-    static void Tap(Vector2 at)
-    {
-        Until(() => !GameSceneController.Instance.isTouch);
-        var cam = GameCameraController.Instance;
-        var ev = new PointerEventData(null) { position = at };
-        cam.OnPointerDown(ev);
-        cam.OnPointerUp(ev);
-        cam.OnPointerClick(ev);
-        Engine.Step();
-    }
 
     static void WaitNoDialog() => Until(() => !MenuDialogManager.Instance.IsOpen);
 }
