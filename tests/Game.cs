@@ -20,11 +20,15 @@ public class Boot : IDisposable
     public readonly List<string> Paths = new List<string>();
     /// <summary>The folder of the device the game runs on now (its PlayerPrefs).</summary>
     public string Device { get; private set; }
+    /// <summary>What the game printed (its Debug log, one line a message) since the fixture began.</summary>
+    public readonly StringWriter Output = new StringWriter();
+    readonly TextWriter console = Console.Out;
     /// <summary>The server's record of the game's own player.</summary>
     public GameServer.Player P => Server.Players.ByUiid(UserDataManager.Instance.UIID);
 
     public Boot()
     {
+        Console.SetOut(TextWriter.Synchronized(Output));
         Server = GameServer.Server.Start(0, Resources, Data);
         Server.Log = line => { lock (Paths) Paths.Add(line); };
         Start(Data);
@@ -42,6 +46,7 @@ public class Boot : IDisposable
 
     public void Dispose()
     {
+        Console.SetOut(console);
         Engine.Reset();
         Server.Stop();
         if (Directory.Exists(Data)) Directory.Delete(Data, true);

@@ -18,6 +18,11 @@ public class StartTests : IClassFixture<Boot>
         Assert.Equal(new[] { "location", "maintenance/check", "user/name/check", "user/entry", "user/login" }, first.Where(SignIn).ToArray());
         Assert.Empty(AfterLogin.Except(first.SkipWhile(p => p != "user/login")));
         var player = Assert.Single(boot.Server.Players.All);
+        // The outfit dialog's arrows (the next hair and face, as the host taps them) ran without an exception and the
+        // chosen parts are worn, on the record and in the profile.
+        Assert.DoesNotContain("[Exception]", boot.Output.ToString());
+        Assert.Equal(new[] { 6000102, 6000202 }, new[] { player.CordeSets[0][0], player.CordeSets[0][2] });
+        Assert.Equal(player.CordeSets[0], UserDataManager.Instance.Profile.m_DefaultWears.PartsList);
 
         int from = boot.Paths.Count;
         boot.Start(boot.Data);
