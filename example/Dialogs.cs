@@ -148,17 +148,8 @@ namespace Example
             { MenuDialogId.LeftStep, go => { foreach (var s in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Num01_0", 10); } },
             // The dress-up window and the outfit shop: the preview, two banner slots, the part lists' cell; the shop's
             // category tabs (the set tab, then one per wearable category); the cart's list.
-            { MenuDialogId.CordeFull, go => { CordeWindow(go); Set(go.GetComponent<CordeWindowFullDialog>(), "m_BannerDisplayObjects", Children(go, "Banner", 2)); } },
-            { MenuDialogId.CordeShopFull, go => {
-                CordeWindow(go);
-                Set(go.GetComponent<CordeShopFullWindow>(), "m_BannerDisplayObjects", Children(go, "Banner", 2));
-                var tabs = (GameObject)Get(go.GetComponent<CordeShopFullWindow>(), "m_CategoryTabRoot");
-                foreach (var part in new[] { AvatarDefs.Parts.Num, AvatarDefs.Parts.Head, AvatarDefs.Parts.Eyeware, AvatarDefs.Parts.Tops, AvatarDefs.Parts.Bottom, AvatarDefs.Parts.Hand, AvatarDefs.Parts.Accessary })
-                {
-                    var tab = Make("Tab" + part, tabs.transform, typeof(CordeCategoryTab));
-                    Set(tab.GetComponent<CordeCategoryTab>(), "m_CategoryType", part);
-                    tab.SetActive(true);
-                } } },
+            { MenuDialogId.CordeFull, go => { CordeWindow(go); Set(go.GetComponent<CordeWindowFullDialog>(), "m_BannerDisplayObjects", Children(go, "Banner", 2)); CordeTabs(go); } },
+            { MenuDialogId.CordeShopFull, go => { CordeWindow(go); Set(go.GetComponent<CordeShopFullWindow>(), "m_BannerDisplayObjects", Children(go, "Banner", 2)); CordeTabs(go); } },
             { MenuDialogId.CordeShopCart, CordeWindow },
             { MenuDialogId.AvatarSetting, CordeWindow },
             { MenuDialogId.CordePurchaseCheck, go => { foreach (var icon in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) icon.spritesheet = Sheet("Icon_gold", "Icon_coin"); } },
@@ -207,8 +198,15 @@ namespace Example
                 ((RectTransform)list.transform).sizeDelta = new Vector2(600f, 1000f); } },   // the list's view: room for a page of rows
             { MenuDialogId.Profile, go => { Set(go.GetComponent<ProfileWindow>(), "m_AvatarPrefab", Avatar());
                 foreach (var s in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Icon_friendOn", "Icon_frendOff"); } },
-            // The board item shop's item cell.
-            { MenuDialogId.BoardItemShop, go => Set(go.GetComponentInChildren<BoardShopScroll>(true), "m_CellPrefab", Prefab("BoardShopItem", typeof(BoardShopItem))) },
+            // The board item shop's item cell, and its list's view: room for a page of rows.
+            { MenuDialogId.BoardItemShop, go => List(go.GetComponentInChildren<BoardShopScroll>(true), Prefab("BoardShopItem", typeof(BoardShopItem)), 600f, 1000f) },
+            // The city shop's item cell (a horizontal list, a screen wide), the warp's city cell and the exchange's item cell.
+            { MenuDialogId.CityShop, go => List(go.GetComponentInChildren<CityShopItemScroll>(true), Prefab("CityShopItem", typeof(CityShopItem)), 1000f, 100f) },
+            { MenuDialogId.SelectCity, go => List(go.GetComponentInChildren<SelectCityScroll>(true), Prefab("SelectCityTableView", typeof(SelectCityTableView)), 600f, 1000f) },
+            { MenuDialogId.SelectExchangeItem, go => List(go.GetComponentInChildren<SelectExchangeItemScroll>(true), Prefab("SelectItem", typeof(SelectItem)), 600f, 1000f) },
+            // The item purchase's counter: its change calls the window's OnNumUpdate.
+            { MenuDialogId.ShopItemBuy, go => { var window = go.GetComponent<ShopItemBuyWindow>();
+                ((UnityEngine.Events.UnityEventBase)Get(Get(window, "m_NumberCounter"), "m_OnNumberUpdate")).AddPersistentListener(window, "OnNumUpdate"); } },
             // The item window's cell: two item views side by side.
             { MenuDialogId.ItemUse, go => { var cell = Prefab("UseItemTableData", typeof(UseItemTableData));
                 var views = new UseItemTableView[2];
@@ -279,6 +277,18 @@ namespace Example
             foreach (var list in go.GetComponentsInChildren<CordeItemScrollVertical>(true)) { Set(list, "m_CellPrefab", cell); ((RectTransform)list.transform).sizeDelta = new Vector2(800f, 800f); }
         }
 
+        /// <summary>The dress-up and outfit shop windows' category tabs: the set tab, then one per wearable category.</summary>
+        static void CordeTabs(GameObject go)
+        {
+            var tabs = (GameObject)Get(go.GetComponent<MenuDialogBase>(), "m_CategoryTabRoot");
+            foreach (var part in new[] { AvatarDefs.Parts.Num, AvatarDefs.Parts.Head, AvatarDefs.Parts.Eyeware, AvatarDefs.Parts.Tops, AvatarDefs.Parts.Bottom, AvatarDefs.Parts.Hand, AvatarDefs.Parts.Accessary })
+            {
+                var tab = Make("Tab" + part, tabs.transform, typeof(CordeCategoryTab));
+                Set(tab.GetComponent<CordeCategoryTab>(), "m_CategoryType", part);
+                tab.SetActive(true);
+            }
+        }
+
         /// <summary>A slot of this colour: the tap receiver it makes, and the note shown with a slot item (its root and text).</summary>
         static void Slot(GameObject go, SlotWindow.SlotType type)
         {
@@ -293,6 +303,13 @@ namespace Example
             var reel = ((Component)Get(slot, "m_ReelScroll")).gameObject;
             reel.AddComponent<InifiniteScrollItemCtrl>();
             reel.transform.parent.gameObject.AddComponent<UnityEngine.UI.ScrollRect>();
+        }
+
+        /// <summary>A list's cell prefab, and the size of its view.</summary>
+        static void List(Component list, GameObject cell, float width, float height)
+        {
+            Set(list, "m_CellPrefab", cell);
+            ((RectTransform)list.transform).sizeDelta = new Vector2(width, height);
         }
 
         /// <summary>The global shop's purchase check: the price's currency icon.</summary>

@@ -13,16 +13,6 @@ using static Play;
 /// moves for the turns the tests play, and a friend standing on world 2's road.</summary>
 public sealed class BoardExtrasBoot : ReturningBoot
 {
-    public BoardExtrasBoot()
-    {
-        BoardExtrasJobsTests.SceneParts();
-        BoardExtrasJobsTests.ScenePrefabs();
-        // Each later GameScene (a world change) gets them as it is built.
-        var scenes = (Dictionary<string, Action>)typeof(Engine).GetField("scenes", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
-        var build = scenes["GameScene"];
-        Engine.RegisterScene("GameScene", () => { build(); BoardExtrasJobsTests.ScenePrefabs(); });
-    }
-
     protected override void Prepare(GameServer.Player p)
     {
         p.Worlds.AddRange(new[] { 2, 3 });
@@ -350,72 +340,5 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         WaitFor<MenuDialogTwoButtons>().OnClickYes();
         Until(() => GameSugorokuPartController.Instance != board && Host.AtFirstTurn, "world " + w + " was not reached", 20000);
         Assert.Equal(w, User.Profile.m_PlayWorld);
-        SceneParts();
-    }
-
-    /// <summary>A piece prefab: a blank placeholder kept inactive (Instantiate makes the live copies).</summary>
-    static GameObject Piece(string name, Type piece)
-    {
-        var holder = new GameObject(name + "Prefab");
-        holder.SetActive(false);
-        var go = Engine.CreateBlank(piece, name);
-        go.tag = "Player";              // the board's move events go to the pieces tagged Player
-        go.transform.SetParent(holder.transform, false);
-        return go;
-    }
-
-    /// <summary>What the GameScene's own objects hold and the host's blank scene lacks (to move into the host): the
-    /// footer's item icons draw from a sprite sheet (an empty one: no art), the squares' "you may stop here" marks come
-    /// from two effect prefabs (circle, square) and a reaction sprite, friends' and Lilizabeth's pieces from piece
-    /// prefabs (her body's animator starting idle), item effects are made by an EffectManager, and the turn's end tells
-    /// the EkidenCharacterController.</summary>
-    internal static void SceneParts()
-    {
-        // Lilizabeth's body: its animator controller starts in "idle_L" (her arrival waits for it).
-        var body = ResourceManager.Instance.GetResource(ResourceCategory.ObjectInGame, "GameAvatarBodyResource", "NPC300001") as GameObject;
-        if (body != null && body.GetComponent<Animator>().runtimeAnimatorController == null)
-            body.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { defaultState = "idle_L" };
-        foreach (var icon in MenuManager.Instance.GetFooter<FooterController>().GetComponentsInChildren<ItemIconDisplay>(true))
-            foreach (var s in icon.GetComponentsInChildren<FenreTec.ImageSelector>(true))
-                if (s.spritesheet == null) s.spritesheet = ScriptableObject.CreateInstance<FenreTec.Spritesheet>();
-        var button = (GridPanelButton)Get(FieldMapController.Instance, "m_PrefabGridButton");
-        var marks = (GameObject[])Get(button, "m_EffectPrefab");   // "you may stop here" marks
-        if (marks == null || marks.Length == 0)
-        {
-            marks = new[] { new GameObject("EF_circle"), new GameObject("EF_square") };
-            foreach (var m in marks) m.transform.SetParent(button.transform, false);
-            foreach (var b in FieldMapController.Instance.GetComponentsInChildren<GridPanelButton>(true).Append(button)) Set(b, "m_EffectPrefab", marks);
-        }
-        foreach (var b in FieldMapController.Instance.GetComponentsInChildren<GridPanelButton>(true).Append(button))
-        {
-            var reaction = (GameObject)Get(b, "m_ReactionPrefab");
-            if (reaction != null && reaction.GetComponent<tk2dSprite>() == null)
-            {
-                reaction.AddComponent<tk2dSprite>().Collection = ((tk2dSprite)Get(b, "m_Sprite")).Collection;
-                reaction.AddComponent<Animator>();
-            }
-        }
-    }
-
-    /// <summary>The part of SceneParts the scene's objects need as they start.</summary>
-    internal static void ScenePrefabs()
-    {
-        var friends = UnityEngine.Object.FindObjectOfType<FriendPlayerController>();
-        if (Get(friends, "m_pieceObject") == null) Set(friends, "m_pieceObject", Piece("FriendPiece", typeof(FriendPlayerPiece)));
-        if (((GameObject)Get(friends, "m_FriendPosPrefab")).GetComponent<FriendPosDisplay>() == null) Set(friends, "m_FriendPosPrefab", Piece("FriendPos", typeof(FriendPosDisplay)));
-        var lili = UnityEngine.Object.FindObjectOfType<LilizabethController>();
-        if (Get(lili, "m_LilizabethPieceObject") == null)
-        {
-            var piece = Piece("Lilizabeth", typeof(LilizabethPiece));
-            foreach (var f in new[] { "m_Model", "m_PrefabEffect" })
-            {
-                var part = new GameObject(f.Substring(2), typeof(ParticleSystem));
-                part.transform.SetParent(piece.transform.parent, false);
-                Set(piece.GetComponent<LilizabethPiece>(), f, part);
-            }
-            Set(lili, "m_LilizabethPieceObject", piece);
-        }
-        if (UnityEngine.Object.FindObjectOfType<EffectManager>() == null) Engine.CreateBlank<EffectManager>("EffectManager");
-        if (UnityEngine.Object.FindObjectOfType<EkidenCharacterController>() == null) Engine.CreateBlank<EkidenCharacterController>("EkidenCharacterController");
     }
 }

@@ -345,7 +345,6 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
     [Fact]
     public void J34_DebugMenuCheats()
     {
-        DebugScene();
         Find<UIDebug>().OnButtonOpenDebug();
         var root = (Transform)Get(Find<DebugMenu>(), "m_Root");
         Assert.True(root.gameObject.activeInHierarchy);
@@ -369,28 +368,6 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         Assert.False(root.gameObject.activeInHierarchy);
     }
 
-    /// <summary>The GameScene's debug objects (App.Env.IsUIDebug), which the host does not make yet: the log panel with its
-    /// open button, and the menu named "DebugMenu" with its templates (a text with a disabled button, an input with its
-    /// "Text", a list with its "Content").</summary>
-    static void DebugScene()
-    {
-        if (Find<DebugMenu>() != null) return;
-        GameObject Template(string name, params Type[] types) { var go = new GameObject(name, types); go.SetActive(false); return go; }
-        var text = Template("Text", typeof(UnityEngine.UI.Text), typeof(UnityEngine.UI.Button));
-        text.GetComponent<UnityEngine.UI.Button>().enabled = false;
-        var input = Template("Input", typeof(UnityEngine.UI.InputField));
-        new GameObject("Text", typeof(UnityEngine.UI.Text)).transform.SetParent(input.transform, false);
-        var list = Template("List", typeof(UnityEngine.UI.ScrollRect));
-        new GameObject("Content").transform.SetParent(list.transform, false);
-        var menu = Engine.CreateBlankInactive("DebugMenu", typeof(DebugMenu));
-        var root = ((Transform)Get(menu.GetComponent<DebugMenu>(), "m_Root")).gameObject;
-        root.SetActive(false);
-        foreach (var (field, template) in new[] { ("m_TextTemplate", text), ("m_InputTemplate", input), ("m_ListTemplate", list), ("m_ListContentTemplate", Template("Item")) })
-            typeof(DebugMenuBase).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(menu.GetComponent<DebugMenu>(), template);
-        menu.SetActive(true);
-        Engine.CreateBlankInactive("UIDebug", typeof(UIDebug)).SetActive(true);
-        Run(2);
-    }
     static UnityEngine.UI.Button[] Links(string label) => UnityEngine.Object.FindObjectsOfType(typeof(UnityEngine.UI.Text)).Cast<UnityEngine.UI.Text>()
         .Where(t => t.text == label && t.GetComponent<UnityEngine.UI.Button>() is { enabled: true }).Select(t => t.GetComponent<UnityEngine.UI.Button>()).ToArray();
     static void Link(string label) { Links(label).Single().onClick.Invoke(); Run(2); }
