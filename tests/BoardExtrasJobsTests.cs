@@ -53,7 +53,8 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     }
 
     // J09: the item shop square the player stands on (world 2's start) -> GridItemshopEvent.ExecuteTouch -> shop/lineup ->
-    // BoardShopWindow -> the item's cell -> ShopItemBuyWindow -> shop/buy: the coins go down and the item is held; then
+    // BoardShopWindow (a cell per item) -> the item's cell -> ShopItemBuyWindow, "+" -> shop/buy: the coins go down and two
+    // of the item are held; then
     // the recycle shop trades crystals for an item.
     [Fact]
     public void J09_BuyAtItemShop()
@@ -63,13 +64,17 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         int coins = boot.P.Coins, held = Held(100011);
         Tap(100, 100);
         var shop = WaitFor<BoardShopWindow>();
-        var cell = shop.GetComponentsInChildren<BoardShopItem>().Single(c => ((BoardShopItemData)Get(c, "m_ItemData")).MasterData.Id == 100011);
+        var cells = shop.GetComponentsInChildren<BoardShopItem>();
+        Assert.Equal(((BoardShopWindow.OpenParameter)Get(shop, "m_OpenParam")).LineupData.Length, cells.Length);   // every item of the lineup
+        var cell = cells.Single(c => ((BoardShopItemData)Get(c, "m_ItemData")).MasterData.Id == 100011);
         int price = ((BoardShopItemData)Get(cell, "m_ItemData")).MasterData.PayValue;   // the lineup's price
         cell.OnItemButton();
-        WaitFor<ShopItemBuyWindow>().OnExecuteButton();
-        Until(() => Held(100011) == held + 1, "the bought item was not added");
-        Assert.Equal(coins - price, boot.P.Coins);
-        Assert.Equal(held + 1, boot.P.Items[100011]);
+        var buy = WaitFor<ShopItemBuyWindow>();
+        ((NumberCounter)Get(buy, "m_NumberCounter")).OnAddButton();     // two of it
+        buy.OnExecuteButton();
+        Until(() => Held(100011) == held + 2, "the bought items were not added");
+        Assert.Equal(coins - 2 * price, boot.P.Coins);
+        Assert.Equal(held + 2, boot.P.Items[100011]);
         Assert.Equal(boot.P.Coins, User.Profile.m_Coin);
         shop.OnCloseButton();
         Until(() => !shop.gameObject.activeInHierarchy);

@@ -24,8 +24,8 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         Run(5);
     }
 
-    // J18: the outfit button opens the dress-up window; the player goes to wear set 2, takes a worn part off, saves the
-    // sets (corde/set) and closes, which makes set 2 the worn one (corde/change).
+    // J18: the outfit button opens the dress-up window; the player goes to wear set 2, takes a worn top off (the tops
+    // tab), saves the sets (corde/set) and closes, which makes set 2 the worn one (corde/change).
     [Fact]
     public void DressTheAvatar()
     {
@@ -33,7 +33,10 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         var window = WaitFor<CordeWindowFullDialog>();
         var preview = window.GetComponentInChildren<CordeAvatarPreview>(true);
         preview.OnNextButton();
-        var cell = window.GetComponentsInChildren<CordeItem>(true).First(c => Profile.m_Wears[1].PartsList.Contains(Part(c)));
+        Tab(window, AvatarDefs.Parts.Tops);     // the tops tab lists the tops only
+        var cells = window.GetComponentsInChildren<CordeItem>();
+        Assert.All(cells, c => Assert.Equal(AvatarDefs.Parts.Tops, MasterDataManager.Instance.GetMasterCordeData(Part(c)).CategoryId));
+        var cell = cells.First(c => Profile.m_Wears[1].PartsList.Contains(Part(c)));
         int part = Part(cell);
         cell.OnClickButton();
         window.OnSaveButton();

@@ -36,6 +36,8 @@ public class TownJobsTests : IClassFixture<TownBoot>
         var p = boot.P;
         int apples = p.Apples, coins = p.Coins;
         ToDecoPhase();
+        // The footer's list shows a cell for every kind of part the player holds.
+        Assert.Equal(p.Decos.Select(d => d.decoparts_id).Distinct().Count(), MenuManager.Instance.GetFooter<FooterController>().GetComponentsInChildren<DecoPartsItem>().Length);
 
         // Pick the list's first part (the 2x1 part 50000015), tap the ground at (109, 129) and put it there: the two squares
         // are bought with apples (rank 1: 100 each).
