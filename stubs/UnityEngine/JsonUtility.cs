@@ -30,7 +30,6 @@ namespace UnityEngine
             Overwrite(Parse(json), obj);
             return obj;
         }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) => Overwrite(Parse(json), objectToOverwrite);
 
         static JsonElement Parse(string json)
         {

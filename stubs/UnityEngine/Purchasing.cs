@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing), a billing stand-in: initialisation and purchases fail (unpaid) unless a test sets UnityPurchasing.TestReceipt.
+// Stand-in for Unity IAP (UnityEngine.Purchasing), a billing stand-in: there is no store, so initialisation fails and nothing is bought (unpaid).
 using System;
 using System.Collections.Generic;
 
@@ -109,34 +109,10 @@ namespace UnityEngine.Purchasing
 
 	public static class UnityPurchasing
 	{
-		// The stand-in's own test hook (not Unity API): null (as it starts) means there is no store, so initialisation
-		// and purchases fail; a test that sets it brings the store up, and a purchase then succeeds with this receipt.
-		public static string TestReceipt;
-
+		// There is no store: initialisation fails, so nothing can be bought.
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
-			if (TestReceipt == null) { listener.OnInitializeFailed(InitializationFailureReason.PurchasingUnavailable); return; }
-			foreach (var p in builder.products) p.availableToPurchase = true;
-			var store = new Store(listener, builder.products);
-			listener.OnInitialized(store, store);
-		}
-
-		private class Store : IStoreController, IExtensionProvider, IAppleExtensions
-		{
-			private readonly IStoreListener m_Listener;
-			public ProductCollection products { get; private set; }
-			public Store(IStoreListener listener, List<Product> list) { m_Listener = listener; products = new ProductCollection(list); }
-
-			public void InitiatePurchase(Product product, string payload)
-			{
-				if (TestReceipt == null) { m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
-				product.receipt = TestReceipt;
-				m_Listener.ProcessPurchase(new PurchaseEventArgs(product));
-			}
-
-			public void ConfirmPendingPurchase(Product product) { }
-			public T GetExtension<T>() where T : IStoreExtension { return (T)(object)this; }
-			public void RestoreTransactions(Action<bool> callback) { callback(false); }
+			listener.OnInitializeFailed(InitializationFailureReason.PurchasingUnavailable);
 		}
 	}
 }

@@ -6,7 +6,7 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-	// A landscape phone screen; the host may change it with SetResolution.
+	// A landscape phone screen.
 	public static class Screen
 	{
 		public static int width { get; private set; } = 1334;
@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float dpi { get; private set; } = 326f;
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
 	}
 
 	public struct Resolution { public int width; public int height; }
