@@ -112,8 +112,7 @@ public static class Play
 
     /// <summary>A serialized or private field of a game object (declared on its class or a base class).</summary>
     public static object Get(object o, string field) => Field(o, field).GetValue(o);
-    public static void Set(object o, string field, object value) => Field(o, field).SetValue(o, value);
-    public static FieldInfo Field(object o, string name)
+    static FieldInfo Field(object o, string name)
     {
         for (var t = o.GetType(); t != null; t = t.BaseType)
             if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;
