@@ -24,10 +24,10 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         Run(5);
     }
 
-    // J18: the outfit button opens the dress-up window; the player goes to wear set 2, takes a worn part off, saves the
-    // sets (corde/set), puts it on again and saves, then closes, which makes set 2 the worn one (corde/change). The set's
-    // bonus comes from its parts' dressing points: the four parts worn (40) reach master_cordedresspoint's second row
-    // (+10 %), three (30) do not.
+    // J18: the outfit button opens the dress-up window; the player goes to wear set 2, takes a worn top off (the tops
+    // tab), saves the sets (corde/set), puts it on again and saves, then closes, which makes set 2 the worn one
+    // (corde/change). The set's bonus comes from its parts' dressing points: the four parts worn (40) reach
+    // master_cordedresspoint's second row (+10 %), three (30) do not.
     [Fact]
     public void DressTheAvatar()
     {
@@ -39,7 +39,10 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         Assert.Equal(new[] { "/banner/corde_shop.png", "/banner/corde_event.png" }.Select(p => boot.Server.Address + p), banners.Select(b => (string)Get(b, "m_TextureURL")));
         var preview = window.GetComponentInChildren<CordeAvatarPreview>(true);
         preview.OnNextButton();
-        var cell = window.GetComponentsInChildren<CordeItem>(true).First(c => Profile.m_Wears[1].PartsList.Contains(Part(c)));
+        Tab(window, AvatarDefs.Parts.Tops);     // the tops tab lists the tops only
+        var cells = window.GetComponentsInChildren<CordeItem>();
+        Assert.All(cells, c => Assert.Equal(AvatarDefs.Parts.Tops, MasterDataManager.Instance.GetMasterCordeData(Part(c)).CategoryId));
+        var cell = cells.First(c => Profile.m_Wears[1].PartsList.Contains(Part(c)));
         int part = Part(cell);
         cell.OnClickButton();
         window.OnSaveButton();
