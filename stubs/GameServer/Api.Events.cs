@@ -1,7 +1,8 @@
 // Stand-in for the game server's present box, missions (targets and rewards as master_mission gives them), and the
 // timed offers: login bonuses, ad bonuses, banners, limited events, ekiden, reviews. The limited event is the one the
-// master data has open now, and the login bonus one plain daily sheet; the stand-in runs no other timed offer or event,
-// so those answer "none".
+// master data has open now; the login bonuses a plain daily sheet and the sheets of Resources/login_bonus.json; banners
+// and event rewards come from Resources/banners.json and event_rewards.json. No ad bonus or relay (ekiden) runs: those
+// answer "none".
 using System.Globalization;
 using System.Text.Json;
 
