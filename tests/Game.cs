@@ -20,11 +20,15 @@ public class Boot : IDisposable
     public readonly List<string> Paths = new List<string>();
     /// <summary>The folder of the device the game runs on now (its PlayerPrefs).</summary>
     public string Device { get; private set; }
+    /// <summary>What the game printed (its Debug log, one line a message) since the fixture began.</summary>
+    public readonly StringWriter Output = new StringWriter();
+    readonly TextWriter console = Console.Out;
     /// <summary>The server's record of the game's own player.</summary>
     public GameServer.Player P => Server.Players.ByUiid(UserDataManager.Instance.UIID);
 
     public Boot()
     {
+        Console.SetOut(TextWriter.Synchronized(Output));
         Server = GameServer.Server.Start(0, Resources, Data);
         Server.Log = line => { lock (Paths) Paths.Add(line); };
         Start(Data);
@@ -42,6 +46,7 @@ public class Boot : IDisposable
 
     public void Dispose()
     {
+        Console.SetOut(console);
         Engine.Reset();
         Server.Stop();
         if (Directory.Exists(Data)) Directory.Delete(Data, true);
@@ -50,7 +55,7 @@ public class Boot : IDisposable
 
 /// <summary>The player comes back having finished the tutorial (its end is recorded on the server), with what Prepare
 /// puts on its record: a second start signs in, and the start-of-session notices are answered as a player (the login
-/// bonus sheet waits for a tap).</summary>
+/// bonus sheets wait for a tap, the pickup banner for its close).</summary>
 public class ReturningBoot : Boot
 {
     public ReturningBoot()
@@ -63,6 +68,9 @@ public class ReturningBoot : Boot
         {
             foreach (LoginBonusWindow sheet in UnityEngine.Object.FindObjectsOfType(typeof(LoginBonusWindow)))
                 foreach (var tap in sheet.GetComponentsInChildren<InputReceiver>()) tap.OnPointerUp(null);
+            foreach (EventLoginBonusWindow sheet in UnityEngine.Object.FindObjectsOfType(typeof(EventLoginBonusWindow)))
+                foreach (var tap in sheet.GetComponentsInChildren<InputReceiver>()) tap.OnPointerUp(null);
+            foreach (LoginBonusPickupWindow pickup in UnityEngine.Object.FindObjectsOfType(typeof(LoginBonusPickupWindow))) if (pickup.gameObject.activeInHierarchy) pickup.OnTapClose();
             quiet = MenuDialogManager.Instance.IsOpen || !Host.AtFirstTurn ? 0 : quiet + 1;
             return quiet > 60;
         }, 3000), "the start-of-session notices did not end");
@@ -95,6 +103,18 @@ public static class Play
         Run(1);
     }
 
+    /// <summary>A tap on the map at a screen point, as the event system hands it to the camera controller.</summary>
+    public static void Tap(Vector2 at)
+    {
+        Until(() => !GameSceneController.Instance.isTouch);
+        var cam = GameCameraController.Instance;
+        var ev = new PointerEventData(null) { position = at };
+        cam.OnPointerDown(ev);
+        cam.OnPointerUp(ev);
+        cam.OnPointerClick(ev);
+        Engine.Step();
+    }
+
     /// <summary>A tap on a dialog's button, then the frames until the dialog has gone.</summary>
     public static void Close<T>(Action<T> button) where T : Component
     {
@@ -107,8 +127,7 @@ public static class Play
 
     /// <summary>A serialized or private field of a game object (declared on its class or a base class).</summary>
     public static object Get(object o, string field) => Field(o, field).GetValue(o);
-    public static void Set(object o, string field, object value) => Field(o, field).SetValue(o, value);
-    public static FieldInfo Field(object o, string name)
+    static FieldInfo Field(object o, string name)
     {
         for (var t = o.GetType(); t != null; t = t.BaseType)
             if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;

@@ -1,6 +1,6 @@
 // Stand-in for the game server's outfit (corde) and shop paths. Lineups and prices are the master data's own
 // (master_shopitems, master_cordeshopitems, master_gamemoneyshopitems, master_gacha); the recommended and convenience
-// packs have no master table, so their lineups are empty. Real-money items are never paid for. A gacha draw gives
+// packs, which have no table of their own, are master_shopitems' board items. Real-money items are never paid for. A gacha draw gives
 // deco parts taken at random from master_decoparts (the stand-in has no drop table).
 using System.Text.Json;
 
@@ -8,14 +8,20 @@ namespace GameServer;
 
 public static partial class Api
 {
-    static readonly string[] DressBonusFields =
+    /// <summary>The outfit bonus of wear set `setId` (1..3), as the client's UserAvatarWearSetData.GetNormalBonus reckons it:
+    /// the parts' master_corde DressingPoint summed, the last master_cordedresspoint row whose BorderValue it reaches, and
+    /// that row's text id and value per bonus (in its slot order: blue/red, lucky, Lilizabeth, harvest, goal). No series bonus.</summary>
+    static object Skill(Call c, int setId)
     {
-        "dress_point_id", "blue_red_add_id", "blue_red_add_value", "luckey_add_id", "luckey_add_value", "lilizabeth_sub_id",
-        "lilizabeth_sub_value", "goal_reward_id", "goal_reward_value", "deco_harvest_id", "deco_harvest_value",
-    };
-
-    /// <summary>Outfit bonuses: none (the stand-in computes no bonus).</summary>
-    static object NoSkill => new { DressBonus = DressBonusFields.ToDictionary(f => f, _ => 0), SeriesBonus = NoList };
+        var set = setId is > 0 and < 4 ? c.P.CordeSets[setId] ?? NoInts : NoInts;
+        int point = set.Where(id => id != 0).Sum(id => c.Master.Row("master_corde", id) is JsonElement m ? Master.I(m, "DressingPoint") : 0);
+        var row = c.Master.Rows("master_cordedresspoint").LastOrDefault(x => Master.I(x, "BorderValue") <= point);
+        int[] ids = Master.A(row, "CorrectTextId").Select(x => x.GetInt32()).ToArray(), values = Master.A(row, "ParameterCorrectValue").Select(x => x.GetInt32()).ToArray();
+        var bonus = new Dictionary<string, int> { ["dress_point_id"] = Master.I(row, "Id") };
+        foreach (var (slot, i) in new[] { ("blue_red_add", 0), ("luckey_add", 1), ("lilizabeth_sub", 2), ("deco_harvest", 3), ("goal_reward", 4) })
+            (bonus[slot + "_id"], bonus[slot + "_value"]) = i < values.Length ? (ids.ElementAtOrDefault(i), values[i]) : (0, 0);
+        return new { DressBonus = bonus, SeriesBonus = NoList };
+    }
 
     static void Cordes(Dictionary<string, Func<Call, object>> r)
     {
@@ -26,9 +32,9 @@ public static partial class Api
             for (int i = 0; i < 4; i++)
                 if (c.Ints("corde_set" + i) is { Length: > 0 } set) c.P.CordeSets[i] = set;
             if (c.Int("corde_set_id") > 0) c.P.CordeSetId = c.Int("corde_set_id");
-            return new { Skill = NoSkill };
+            return new { Skill = Skill(c, c.Int("corde_set_id")) };
         };
-        r["corde/change"] = c => { if (c.Int("corde_set_id") > 0) c.P.CordeSetId = c.Int("corde_set_id"); return new { Skill = NoSkill }; };
+        r["corde/change"] = c => { if (c.Int("corde_set_id") > 0) c.P.CordeSetId = c.Int("corde_set_id"); return new { Skill = Skill(c, c.Int("corde_set_id")) }; };
         r["list"] = c =>     // NWAvatarChange ("/list"): [0] default wear, [1..] the wears
         {
             var sets = Master.A(c.Body, "corde_sets").Select(s => Master.A(s, "corde_set").Select(x => x.GetInt32()).ToArray()).ToArray();
@@ -68,6 +74,8 @@ public static partial class Api
             return None;
         };
     }
+
+    const int PackSize = 3, UtilityLimit = 10;
 
     static void Shops(Dictionary<string, Func<Call, object>> r)
     {
@@ -143,10 +151,37 @@ public static partial class Api
             p.Bought["gshop/" + id] = p.Bought.GetValueOrDefault("gshop/" + id) + 1;
             return None;
         };
-        r["gshop/recommend/list"] = c => new { List = NoList, SetContents = NoList, tab_sale = NoInts, tab_limit = NoInts };
-        r["gshop/utility/list"] = c => new { List = NoList, tab_sale = NoInts, tab_limit = NoInts };
-        r["gshop/recommend/buy"] = c => new Fail(InvalidRequest);     // nothing is on the (empty) lineups
-        r["gshop/utility/buy"] = c => new Fail(InvalidRequest);
+        // Recommended packs and convenience items: the board items of master_shopitems sold for coins or gems (no crystals), a pack
+        // of PackSize (category 6: GameDefs.RewardItemType.Board) at PackSize times the item's price, a convenience item by the
+        // piece, up to UtilityLimit of each.
+        IEnumerable<JsonElement> Offers(Call c) => c.Master.Rows("master_shopitems").Where(x => !Needs(x).Any() && Master.I(x, "PayValue") > 0);
+        object Offer(Call c, JsonElement x, string shop, int count) => new
+        {
+            shop_contents_id = Master.I(x, "Id"), icon_id = Master.I(x, "Id"), set_id = Master.I(x, "Id"), priority = 0, sort = 0, category = 6,
+            item_id = Master.I(x, "Id"), count, description = "", price_type = Master.I(x, "PayType"), price_value = Master.I(x, "PayValue") * count,
+            limit_num = Limit(shop), limit_interval_date = "", sale_type = 0, sale_value = 0, exist_start_date = "", exist_end_date = "", week_day = "", month_day = "",
+            open_time = "", close_time = "", biginner_hour = "", buy_enable = true, buy_num = c.P.Bought.GetValueOrDefault(shop + Master.I(x, "Id")),
+            rest_buy = Limit(shop) - c.P.Bought.GetValueOrDefault(shop + Master.I(x, "Id")),
+        };
+        int Limit(string shop) => shop == "utility/" ? UtilityLimit : 0;
+        object Buy(Call c, string shop, int size)
+        {
+            int id = c.Int("shop_contents_id"), n = Math.Max(1, c.Int("count"));
+            if (Offers(c).Cast<JsonElement?>().FirstOrDefault(x => Master.I(x.Value, "Id") == id) is not JsonElement row) return new Fail(InvalidRequest);
+            if (Limit(shop) > 0 && c.P.Bought.GetValueOrDefault(shop + id) + n > Limit(shop)) return new Fail(InvalidRequest);
+            if (!Pay(c.P, Master.I(row, "PayType"), Master.I(row, "PayValue") * size * n)) return new Fail(InvalidRequest);
+            GiveReward(c.P, 6, id, size * n);
+            c.P.Bought[shop + id] = c.P.Bought.GetValueOrDefault(shop + id) + n;
+            return None;
+        }
+        r["gshop/recommend/list"] = c => new
+        {
+            List = Offers(c).Select(x => Offer(c, x, "recommend/", PackSize)), tab_sale = NoInts, tab_limit = NoInts,
+            SetContents = Offers(c).Select(x => new { set_id = Master.I(x, "Id"), category = 6, item_id = Master.I(x, "Id"), count = PackSize }),
+        };
+        r["gshop/utility/list"] = c => new { List = Offers(c).Select(x => Offer(c, x, "utility/", 1)), tab_sale = NoInts, tab_limit = NoInts };
+        r["gshop/recommend/buy"] = c => Buy(c, "recommend/", PackSize);
+        r["gshop/utility/buy"] = c => Buy(c, "utility/", 1);
 
         // Gacha (master_gacha: one lineup entry per button).
         JsonElement? Button(Call c) => c.Master.Row("master_gacha", c.Int("gacha_id")) is JsonElement g
@@ -155,7 +190,7 @@ public static partial class Api
         int[] Pool(Call c) => c.Master.Rows("master_decoparts").Select(x => Master.I(x, "Id")).ToArray();
         r["gacha/list"] = c => new
         {
-            Banner = NoList,
+            Banner = c.Master.Rows("banners").Where(b => Master.I(b, "place_id") == 5).Select(b => new { gacha_id = Master.I(b, "target_id"), image_path = Master.S(b, "image_path") }),
             List = c.Master.Rows("master_gacha").SelectMany(g => Master.A(g, "ButtonDataList").Select(b => new
             {
                 gacha_id = Master.I(g, "Id"), button = Master.I(b, "ButtonId"), priority = 0, gacha_type = Master.I(g, "Type"),
