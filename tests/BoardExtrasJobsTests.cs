@@ -17,7 +17,7 @@ public sealed class BoardExtrasBoot : ReturningBoot
     {
         p.Worlds.AddRange(new[] { 2, 3 });
         foreach (var die in new[] { 100011, 100012, 100016 }) p.Items[die] = 40;   // fixed dice (1, 2, 6): the player walks where it means to
-        p.Items[100026] = 1;                                    // a random warp ticket, as the item shop sells it
+        p.Items[100026] = 1;                                    // a random warp ticket, as the cities' shops sell them
         p.Crystals[400001] = 10;
         p.SetMoves(99);
         var friend = Server.Players.Create("friend-of-" + p.Uiid, "Friend", null, 0);   // a friend standing on world 2's road
@@ -273,7 +273,7 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.Equal(100101, boot.P.Positions[2]);
         Home();
 
-        // The board item tab -> the random warp ticket (one on the record; the item shop sells them) -> its YesNo ->
+        // The board item tab -> the random warp ticket (one on the record; the cities' shops sell them) -> its YesNo ->
         // boarditem/use -> a random city of its area (ItemUseWindow.RandomSelectCityFromRegion) -> the warp, which ends the
         // turn there: the ticket is spent and the piece stands on that city's station, on both sides.
         int tickets = Held(100026), kept = boot.P.Items.GetValueOrDefault(100026);

@@ -82,12 +82,14 @@ public static partial class Api
         // Board item shop and city shops: master_shopitems; a city's unlock rank from master_city ShopItems.
         IEnumerable<(int id, int num)> Needs(JsonElement row) =>
             Master.A(row, "NeedElemList").Select(n => (Master.I(n, "Id"), Master.I(n, "Value"))).Where(n => n.Item1 > 0);
-        // At a station (map_id names a station square): the city's own ShopItems, each at the rank that unlocks it.
+        // At a station (map_id names a station square): the city's own ShopItems, each at the rank that unlocks it; at an item
+        // shop square: the board items that take no crystals and that no city keeps for a higher rank.
         r["shop/lineup"] = c =>
         {
             var goods = c.Master.Square(c.Int("world_id"), c.Int("map_id")) is JsonElement sq && c.Master.Row("master_city", Master.I(sq, "eventParamId")) is JsonElement city
                 ? Master.A(city, "ShopItems").Where(s => c.Master.Row("master_shopitems", Master.I(s, "Id")) != null).Select(s => (x: c.Master.Row("master_shopitems", Master.I(s, "Id")).Value, rank: Master.I(s, "UnlockRank")))
-                : c.Master.Rows("master_shopitems").Select(x => (x, rank: 0));
+                : c.Master.Rows("master_shopitems").Where(x => Master.I(x, "Id") < 200000 && !Needs(x).Any() && !c.Master.Rows("master_city").SelectMany(m => Master.A(m, "ShopItems"))
+                    .Any(s => Master.I(s, "Id") == Master.I(x, "Id") && Master.I(s, "UnlockRank") > 1)).Select(x => (x, rank: 0));
             return new
             {
                 Lineup = goods.Select(g => new
