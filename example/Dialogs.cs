@@ -198,10 +198,10 @@ namespace Example
                 ((RectTransform)list.transform).sizeDelta = new Vector2(600f, 1000f); } },   // the list's view: room for a page of rows
             { MenuDialogId.Profile, go => { Set(go.GetComponent<ProfileWindow>(), "m_AvatarPrefab", Avatar());
                 foreach (var s in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Icon_friendOn", "Icon_frendOff"); } },
-            // The board item shop's item cell, and its list's view: room for a page of rows.
-            { MenuDialogId.BoardItemShop, go => List(go.GetComponentInChildren<BoardShopScroll>(true), Prefab("BoardShopItem", typeof(BoardShopItem)), 600f, 1000f) },
+            // The board item shop's item cell, and its list's view: a screen wide (its cells stand side by side).
+            { MenuDialogId.BoardItemShop, go => List(go.GetComponentInChildren<BoardShopScroll>(true), Prefab("BoardShopItem", typeof(BoardShopItem)), 1334f, 1000f) },
             // The city shop's item cell (a horizontal list, a screen wide), the warp's city cell and the exchange's item cell.
-            { MenuDialogId.CityShop, go => List(go.GetComponentInChildren<CityShopItemScroll>(true), Prefab("CityShopItem", typeof(CityShopItem)), 1000f, 100f) },
+            { MenuDialogId.CityShop, go => List(go.GetComponentInChildren<CityShopItemScroll>(true), Prefab("CityShopItem", typeof(CityShopItem)), 1334f, 100f) },
             { MenuDialogId.SelectCity, go => List(go.GetComponentInChildren<SelectCityScroll>(true), Prefab("SelectCityTableView", typeof(SelectCityTableView)), 600f, 1000f) },
             { MenuDialogId.SelectExchangeItem, go => List(go.GetComponentInChildren<SelectExchangeItemScroll>(true), Prefab("SelectItem", typeof(SelectItem)), 600f, 1000f) },
             // The item purchase's counter: its change calls the window's OnNumUpdate.

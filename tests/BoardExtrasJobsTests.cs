@@ -66,7 +66,7 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         var shop = WaitFor<BoardShopWindow>();
         var cells = shop.GetComponentsInChildren<BoardShopItem>();
         Assert.Equal(((BoardShopWindow.OpenParameter)Get(shop, "m_OpenParam")).LineupData.Length, cells.Length);   // every item of the lineup
-        var cell = cells.Single(c => ((BoardShopItemData)Get(c, "m_ItemData")).MasterData.Id == 100011);
+        var cell = cells.Single(c => (Get(c, "m_ItemData") as BoardShopItemData)?.MasterData.Id == 100011);   // (a cell of an item that is no board item keeps no data)
         int price = ((BoardShopItemData)Get(cell, "m_ItemData")).MasterData.PayValue;   // the lineup's price
         cell.OnItemButton();
         var buy = WaitFor<ShopItemBuyWindow>();
