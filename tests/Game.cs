@@ -55,7 +55,7 @@ public class Boot : IDisposable
 
 /// <summary>The player comes back having finished the tutorial (its end is recorded on the server), with what Prepare
 /// puts on its record: a second start signs in, and the start-of-session notices are answered as a player (the login
-/// bonus sheet waits for a tap).</summary>
+/// bonus sheets wait for a tap, the pickup banner for its close).</summary>
 public class ReturningBoot : Boot
 {
     public ReturningBoot()
@@ -68,6 +68,9 @@ public class ReturningBoot : Boot
         {
             foreach (LoginBonusWindow sheet in UnityEngine.Object.FindObjectsOfType(typeof(LoginBonusWindow)))
                 foreach (var tap in sheet.GetComponentsInChildren<InputReceiver>()) tap.OnPointerUp(null);
+            foreach (EventLoginBonusWindow sheet in UnityEngine.Object.FindObjectsOfType(typeof(EventLoginBonusWindow)))
+                foreach (var tap in sheet.GetComponentsInChildren<InputReceiver>()) tap.OnPointerUp(null);
+            foreach (LoginBonusPickupWindow pickup in UnityEngine.Object.FindObjectsOfType(typeof(LoginBonusPickupWindow))) if (pickup.gameObject.activeInHierarchy) pickup.OnTapClose();
             quiet = MenuDialogManager.Instance.IsOpen || !Host.AtFirstTurn ? 0 : quiet + 1;
             return quiet > 60;
         }, 3000), "the start-of-session notices did not end");
@@ -98,6 +101,18 @@ public static class Play
         Engine.RunUntil(() => GameSceneController.Instance == null || !GameSceneController.Instance.isTouch, 100);
         onClick();
         Run(1);
+    }
+
+    /// <summary>A tap on the map at a screen point, as the event system hands it to the camera controller.</summary>
+    public static void Tap(Vector2 at)
+    {
+        Until(() => !GameSceneController.Instance.isTouch);
+        var cam = GameCameraController.Instance;
+        var ev = new PointerEventData(null) { position = at };
+        cam.OnPointerDown(ev);
+        cam.OnPointerUp(ev);
+        cam.OnPointerClick(ev);
+        Engine.Step();
     }
 
     /// <summary>A tap on a dialog's button, then the frames until the dialog has gone.</summary>

@@ -25,12 +25,18 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
     }
 
     // J18: the outfit button opens the dress-up window; the player goes to wear set 2, takes a worn top off (the tops
-    // tab), saves the sets (corde/set) and closes, which makes set 2 the worn one (corde/change).
+    // tab), saves the sets (corde/set), puts it on again and saves, then closes, which makes set 2 the worn one
+    // (corde/change). The set's bonus comes from its parts' dressing points: the four parts worn (40) reach
+    // master_cordedresspoint's second row (+10 %), three (30) do not.
     [Fact]
     public void DressTheAvatar()
     {
         Find<MenuGlobal>().OnCordeButton();
         var window = WaitFor<CordeWindowFullDialog>();
+        // Its banners (banner/get, places 1 and 2) with their pictures from the server.
+        var banners = ((GameObject[])Get(window, "m_BannerDisplayObjects")).Select(b => b.GetComponent<UIRawImageDownload>()).ToArray();
+        Until(() => banners.All(b => b.IsDone), "the outfit banners did not load");
+        Assert.Equal(new[] { "/banner/corde_shop.png", "/banner/corde_event.png" }.Select(p => boot.Server.Address + p), banners.Select(b => (string)Get(b, "m_TextureURL")));
         var preview = window.GetComponentInChildren<CordeAvatarPreview>(true);
         preview.OnNextButton();
         Tab(window, AvatarDefs.Parts.Tops);     // the tops tab lists the tops only
@@ -42,13 +48,24 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         window.OnSaveButton();
         Yes();
         Ok();
+        Assert.DoesNotContain(part, Profile.m_Wears[1].PartsList);
+        Assert.DoesNotContain(part, boot.P.CordeSets[2]);
+        Assert.Equal(1f, Profile.m_Wears[1].normalBonusPer.collectValue[0]);
+        Assert.True(Engine.RunUntil(() => !(bool)Get(window, "m_IsSavingCorde"), 600), "the save did not end");
+
+        window.GetComponentsInChildren<CordeItem>().First(c => Part(c) == part).OnClickButton();
+        window.OnSaveButton();
+        Yes();
+        Ok();
         Close<CordeWindowFullDialog>(w => w.OnCloseButton());
 
         Assert.Equal(1, Profile.m_SelectedWear);
-        Assert.DoesNotContain(part, Profile.m_Wears[1].PartsList);
-        Assert.DoesNotContain(part, boot.P.CordeSets[2]);
+        Assert.Contains(part, Profile.m_Wears[1].PartsList);
+        Assert.Contains(part, boot.P.CordeSets[2]);
         Assert.Contains(part, boot.P.CordeSets[1]);
         Assert.Equal(2, boot.P.CordeSetId);
+        Assert.Equal(1.1f, Profile.m_Wears[1].normalBonusPer.collectValue[0], 3);
+        Assert.Equal(1.1f, Profile.m_Wears[1].normalBonusPer.collectValue[3], 3);
     }
 
     // J18, the profile's part: from the status bar's profile the player taps the avatar, switches the hair and saves;
@@ -100,17 +117,50 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         Close<CordeShopFullWindow>(w => w.OnAndroidBackButton());     // back to the board
     }
 
-    // J20: the gacha button opens the gacha list (gacha/list); the player draws once for gems, confirms the spend, and the
-    // draw (gacha/play) gives a deco part.
+    // J20: the gacha button opens the gacha list (banner/get, gacha/list) with its banner's picture from the server; the
+    // player draws once for gems, confirms the spend, and the draw (gacha/play) gives a deco part. A ticket draw without a
+    // ticket is refused by the game; the event login bonus's first day sent one to the present box: received, it pays a
+    // ticket draw.
     [Fact]
     public void DrawGacha()
     {
         int gems = Profile.m_Gem, decos = boot.P.Decos.Count;
         Find<MenuGlobal>().OnGachaButton();
         var gacha = WaitFor<GachaFullWindow>();
-        gacha.GetComponentInChildren<GachaItem>(true).OnBuyButton(0);
+        var banner = ((System.Collections.Generic.List<UIRawImageDownload>)Get(gacha, "m_DownloadBannerImages")).Single();
+        Assert.True(Engine.RunUntil(() => banner.IsDone, 600), "the banner picture did not load");
+        Assert.Equal(boot.Server.Address + "/banner/gacha_1.png", (string)Get(banner, "m_TextureURL"));
+
+        Assert.Equal(0, Profile.m_Ticket);
+        gacha.GetComponentInChildren<GachaItem>(true).OnBuyButton(1);
+        Ok();
+        Draw(gacha, 0);
+        Assert.Equal(gems - 5, Profile.m_Gem);
+        Assert.Equal(gems - 5, boot.P.Gems + boot.P.PaymentGems);
+        Assert.Equal(decos + 1, boot.P.Decos.Count);
+        Close<GachaFullWindow>(w => w.OnCloseButton());
+
+        Run(30);    // the menu's touch lock
+        Find<MenuGlobal>().OnPresentBoxButton();
+        WaitFor<PresentBoxFullWindow>().OnAllGetButton();
+        Close<PresentBoxAllReceiveWindow>(w => w.OnCloseButton());
+        Close<PresentBoxFullWindow>(w => w.OnCloseButton());
+        Assert.Equal((1, 1), (boot.P.GachaTickets, Profile.m_Ticket));
+
+        Run(30);
+        Find<MenuGlobal>().OnGachaButton();
+        Draw(WaitFor<GachaFullWindow>(), 1);
+        Assert.Equal((0, 0), (boot.P.GachaTickets, Profile.m_Ticket));
+        Assert.Equal(decos + 2, boot.P.Decos.Count);
+        Close<GachaFullWindow>(w => w.OnCloseButton());
+    }
+
+    // A draw from the gacha's button `button`: the player confirms the spend, taps the machine once it opens, skips the
+    // show, and closes the result.
+    static void Draw(GachaFullWindow gacha, int button)
+    {
+        gacha.GetComponentInChildren<GachaItem>(true).OnBuyButton(button);
         Close<GachaExpendWindow>(d => d.OnYesButton());
-        // The draw: the player taps the machine once it opens, skips the show, and closes the result.
         GachaPhaseParts phase = null;
         Assert.True(Engine.RunUntil(() => (phase = Find<GachaPhaseParts>()) != null && (bool)Get(phase, "m_CanTapBox"), 600), "the machine did not open");
         phase.OnGachaMachineButtonClick();
@@ -118,11 +168,6 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         phase.OnSkipAllButtonClick();
         Close<GachaSingleResultWindow>(d => d.OnOkButton());
         Assert.True(Engine.RunUntil(() => Find<MenuGachaAct>() == null, 600), "the draw did not end");
-
-        Assert.Equal(gems - 5, Profile.m_Gem);
-        Assert.Equal(gems - 5, boot.P.Gems + boot.P.PaymentGems);
-        Assert.Equal(decos + 1, boot.P.Decos.Count);
-        Close<GachaFullWindow>(w => w.OnCloseButton());
     }
 
     // The global shop from the menu's shop button (its own move on to the recommended packs falls within the button's
@@ -132,11 +177,12 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
     {
         Find<MenuGlobal>().OnShopButton();
         var top = WaitFor<ShopTopWindow>();
-        if (tab == MenuDefs.ShopType.Coin) top.OnCoinButton(); else top.OnDiamondButton();
+        ((Action)(tab switch { MenuDefs.ShopType.Coin => top.OnCoinButton, MenuDefs.ShopType.Gem => top.OnDiamondButton,
+            MenuDefs.ShopType.Recommend => top.OnOsusumeButton, _ => top.OnBenriitemButton }))();
         var shop = WaitFor<GameMoneyShopAllWindow>();
         GameMoneyShopItem cell = null;
-        Assert.True(Engine.RunUntil(() => (cell = shop.GetComponentsInChildren<GameMoneyShopItem>(true)
-            .FirstOrDefault(c => ((GameMoneyShopItemData)Get(c, "m_ItemData"))?.MasterId == id)) != null, 600), "item " + id + " is not on the " + tab + " tab");
+        Assert.True(Engine.RunUntil(() => (cell = shop.GetComponentsInChildren<GameMoneyShopItem>()
+            .FirstOrDefault(c => (GameMoneyShopItemData)Get(c, "m_ItemData") is { } d && (tab >= MenuDefs.ShopType.Gem ? d.MasterId : d.Shop_contents_id) == id)) != null, 600), "item " + id + " is not on the " + tab + " tab");
         Run(30);
         return cell;
     }
@@ -154,6 +200,25 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         Assert.Equal((coins + 1000, gems - 10), (Profile.m_Coin, Profile.m_Gem));
         Assert.Equal((coins + 1000, gems - 10), (boot.P.Coins, boot.P.Gems + boot.P.PaymentGems));
         Assert.Equal(1, boot.P.Bought["gshop/2"]);
+        Close<GameMoneyShopAllWindow>(w => w.OnCloseButton());
+
+        // A recommended pack of three of board item 100011 (100 coins each in master_shopitems), then one more from the
+        // convenience items: each charges its price and gives the items, on the client and on the server.
+        coins = Profile.m_Coin;
+        int items = System.Collections.Generic.CollectionExtensions.GetValueOrDefault(boot.P.Items, 100011);
+        Run(30);
+        ShopItem(MenuDefs.ShopType.Recommend, 100011).OnClickButton();
+        Close<BuyGlobalShopItemNoticeWindow>(d => d.OnYesButton());
+        Ok();
+        Assert.Equal((coins - 300, coins - 300), (Profile.m_Coin, boot.P.Coins));
+        Assert.Equal((items + 3, items + 3), (UserDataManager.Instance.Items.GetBoardItemNum(100011), boot.P.Items[100011]));
+        Close<GameMoneyShopAllWindow>(w => w.OnCloseButton());
+        Run(30);
+        ShopItem(MenuDefs.ShopType.Benriitem, 100011).OnClickButton();
+        Close<BuyGlobalShopItemNoticeWindow>(d => d.OnYesButton());
+        Ok();
+        Assert.Equal((coins - 400, coins - 400), (Profile.m_Coin, boot.P.Coins));
+        Assert.Equal((items + 4, items + 4), (UserDataManager.Instance.Items.GetBoardItemNum(100011), boot.P.Items[100011]));
         Close<GameMoneyShopAllWindow>(w => w.OnCloseButton());
     }
 
