@@ -288,7 +288,7 @@ public class MenuGlobal : MenuResideObject
 		// 写真モード中にはアイコン表示しないようにする。
 		if(m_PhotoButton != null) {
 			// This reads GameSceneController.Instance without the null check used above. The photo
-			// button only accepts input in the NORMAL phase.
+			// button only accepts input in the Sugoroku phase.
 			if( GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Sugoroku) {
 				m_PhotoButton.interactable = true;
 			}
@@ -712,6 +712,9 @@ public class MenuGlobal : MenuResideObject
 			m_IsButtonProcessing = false;
 			return;
 		};
+
+		// ダイアログを開く
+		App.SingletonMonoBehaviour<MenuDialogManager>.Instance.OpenDialog( MenuDialogId.News, callback, openParam );
 		
 		CloseMenu();
 	}

@@ -271,6 +271,7 @@ public class TutorialManager : App.SingletonMonoBehaviour<TutorialManager> {
 			Debug.Log("TutorialEnd Result:" + req.response.result_code);
 			if (req.response.result_code == NetWorkError.ErrorStatus.SUCCESS) {
 				// 通信成功＆チュートリアル成功の場合
+				SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_TutorialEnd = true;
 			} else {
 				DebugCommon.Log("TutorialEnd Error!!");
 				// 通信失敗の場合

@@ -1253,7 +1253,7 @@ public class UserDataManager : App.SingletonMonoBehaviour<UserDataManager>
 			m_MultiGoalScheduleAPIState = UserDataAPIState.INITIAL;
 
 			// The world ID must be set before the states are fetched again, because the game data,
-			// field list, area, effect, multi goal and schedule requests all read
+			// field list, area, effect, friend list, multi goal and schedule requests all read
 			// Profile.m_PlayWorld when they are made.
 			Profile.m_PlayWorld = worldId;
 			// The happy points are reset to nine empty slots, and the board and missions are
