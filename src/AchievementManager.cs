@@ -10,6 +10,8 @@ public class AchievementManager : SingletonMonoBehaviour<AchievementManager>
 
 	private void Start()
 	{
+		mPlatform = new AchievementPlatformGooglePlay();
+		Activate();
 	}
 
 	private void Update()

@@ -316,7 +316,8 @@ public class MenuTitle : MenuBehaviour
 
         MaterialUnload();
 
-        SingletonMonoBehaviour<MenuManager>.Instance.NextMenu(MenuId.GameScene);
+        // A player who has not seen the opening movie sees it first; its end goes on to GameScene.
+        SingletonMonoBehaviour<MenuManager>.Instance.NextMenu(SingletonMonoBehaviour<UserDataManager>.Instance.IsMovieDisplayed ? MenuId.GameScene : MenuId.MovieScene);
 
         if (SingletonMonoBehaviour<UserDataManager>.Instance != null)
         {

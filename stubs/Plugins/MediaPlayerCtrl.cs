@@ -1,6 +1,6 @@
 // Stand-in for the MediaPlayerCtrl video player plug-in (Easy Movie Texture): plays nothing. Load makes
-// it READY and calls OnReady on the next frame; Play makes it PLAYING, and on the next frame it reaches
-// END and calls OnEnd (there is no video to last longer); Pause and Stop set those states.
+// it READY and calls OnReady on the next frame; Play makes it PLAYING, and after ClipLength seconds of
+// game time spent playing it reaches END and calls OnEnd; Pause and Stop set those states.
 using System;
 using UnityEngine;
 
@@ -21,6 +21,10 @@ public class MediaPlayerCtrl : MonoBehaviour
 
 	private MEDIAPLAYER_STATE state = MEDIAPLAYER_STATE.NOT_READY;
 	private bool loading;
+	private float played;
+
+	// How long a clip plays, in seconds of game time (there is no video to measure).
+	private const float ClipLength = 5f;
 
 	public string FileName { get; private set; }
 
@@ -29,6 +33,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 		FileName = fileName;
 		state = MEDIAPLAYER_STATE.NOT_READY;
 		loading = true;
+		played = 0f;
 	}
 
 	public void Play()
@@ -67,7 +72,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 				OnReady();
 			}
 		}
-		else if (state == MEDIAPLAYER_STATE.PLAYING)
+		else if (state == MEDIAPLAYER_STATE.PLAYING && (played += Time.deltaTime) >= ClipLength)
 		{
 			state = MEDIAPLAYER_STATE.END;
 			if (OnEnd != null)
