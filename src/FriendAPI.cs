@@ -39,8 +39,10 @@ public class FriendAPI
                         default:
                                 NetworkManager networkMgr = App.SingletonMonoBehaviour<NetworkManager>.Instance;
                                 networkMgr.CommonErrorCall(status, message, networkBase, null, true);
-                                break;
+                                return;
                 }
+                // The friend dialogs above stand for the notice, so the request ends here (the shared handling ends the others).
+                App.SingletonMonoBehaviour<NetworkManager>.Instance.DoneSet(networkBase);
         }
         
         /// <summary>
