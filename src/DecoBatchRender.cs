@@ -253,9 +253,9 @@ public class DecoBatchRender : BatchManager.BatchMeshRendererDrawer
                         if (leftUpper.x <= pos.x && pos.x <= rightLower.x &&
                             leftUpper.y >= pos.y && pos.y >= rightLower.y)
                         {
-                            // When boxes overlap, the center closest to the tap wins; a tap hits
-                            // at most one decoration.
-                            float dist = Vector3.Distance(pos, usedList[ii].CenterPoint);
+                            // When boxes overlap, the center closest to the tap on the screen plane wins
+                            // (z is the balloons' draw depth); a tap hits at most one decoration.
+                            float dist = Vector2.Distance(pos, usedList[ii].CenterPoint);
                             if (dist < distance)
                             {
                                 nearInfo = usedList[ii].AccessInfo;
