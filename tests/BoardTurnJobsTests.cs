@@ -44,12 +44,16 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
     public void RefillMovesForGems()
     {
         while (Profile.NumMove > 0) Turn(Plain);
-        int gems = Profile.m_Gem;
+        int gems = Profile.m_Gem, max = Profile.m_MaxMove;
 
         Roll();
-        WaitFor<MenuDialogTwoButtons>().OnClickYes();
+        var offer = WaitFor<MenuDialogTwoButtons>();
+        Assert.Equal($"Refill your moves with Gems?\nGems: {gems} → {gems - UserProfileData.NUMMOVE_RECOVERY_GEMS}", ((UnityEngine.UI.Text)Get(offer, "m_DescriptionText")).text);
+        offer.OnClickYes();
         Assert.True(Engine.RunUntil(() => boot.Paths.Contains("dice/recovery -> 0") && Profile.NumMove > 0, 600), "no refill");
-        WaitFor<MenuDialogDecide>().OnClickButtonOK();
+        var done = WaitFor<MenuDialogDecide>();
+        Assert.Equal($"Your moves were refilled.\nMoves: 0/{max} → {max}/{max}", ((UnityEngine.UI.Text)Get(done, "m_DescriptionText")).text);
+        done.OnClickButtonOK();
 
         Assert.Equal(Profile.m_MaxMove, Profile.NumMove);
         Assert.Equal(gems - UserProfileData.NUMMOVE_RECOVERY_GEMS, Profile.m_Gem);
@@ -82,7 +86,9 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
         int from = boot.Paths.Count;
 
         UnityEngine.Object.FindObjectOfType<HeaderController>().OnDistinationShuffle();
-        WaitFor<DistinationShuffleWindow>().OnClickYes();
+        var shuffle = WaitFor<DistinationShuffleWindow>();
+        Assert.EndsWith($"for {UserProfileData.SHUFFLE_PLAY_GEMS} gems?", ((UnityEngine.UI.Text)Get(shuffle, "m_ConfilmText")).text);
+        shuffle.OnClickYes();
         WaitFor<MenuDialogDecide>(1200).OnClickButtonOK();   // the new destinations shown, the notice closes
         Run(30);
         Assert.Contains("goalcity/shuffle/2 -> 0", boot.Paths.Skip(from));

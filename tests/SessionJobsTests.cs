@@ -129,17 +129,56 @@ public class SessionJobsTests : IClassFixture<Boot>
         Assert.Equal(TutorialDefs.TutorialEndNo, Profile.m_TutorialID);
         Assert.True(Engine.RunUntil(() => !TutorialManager.Instance.IsNowPlayTutorial(), 60), "the tutorial did not finish");
         Assert.False(talk.HaveDummyDialog);
+
+        // The end is on the profile at once (not only from the next sign-in): the town's list sorts in this session.
+        Assert.True(Profile.m_TutorialEnd);
+        Until(() => Host.AtFirstTurn && !GameSceneController.Instance.isTouch, "the turn did not end", 6000);
+        MenuManager.Instance.GetHeader<HeaderController>().OnChangeToDecoButton();
+        Until(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Deco && Find<DecoPartsItem>() != null, "the town did not open");
+        MenuManager.Instance.GetFooter<FooterController>().GetComponentInChildren<DecoPartsListController>(true).OnSortButton();
+        Close<DecoPartsSortWindow>(w => w.OnRarityAscButton());
     }
 
     [Fact]
     public void OpeningMovieIsWatchedThenTheGameGoesOn()
     {
-        MenuManager.Instance.NextMenu(MenuId.MovieScene);
-        Assert.True(Engine.RunUntil(() => MovieMenu.Instance != null && MovieMenu.Instance.IsMovieEnd(), 1200), "the movie did not play to its end");
+        // A new player on a new device: the start up to the title, then the player taps start and signs up.
+        string device = Path.Combine(boot.Data, "movie");
+        TitleThenStart(device);
+        Close<NameSettingWindow>(d => d.OnDicedeButton());
+        Close<CordeSettingWindow>(d => d.OnSaveButton());
+
+        // After sign-up the title goes to the opening movie, not the board. One tap only counts; a second, while it plays,
+        // skips it, and the game goes on to the board.
+        Until(() => MovieMenu.Instance != null && MovieMenu.Instance.GetMovieControl().GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING, "the movie did not play");
         Assert.Equal("MovieScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        Assert.True(Engine.RunUntil(() => Host.AtFirstTurn, 20000), "the game did not go on after the movie");
+        Assert.False(UserDataManager.Instance.IsMovieDisplayed);
+        MovieMenu.Instance.OnMovieTap();
+        Run(30);
+        Assert.False(MovieMenu.Instance.IsMovieEnd());
+        MovieMenu.Instance.OnMovieTap();
+        Assert.True(MovieMenu.Instance.IsMovieEnd());
+        Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PAUSED, MovieMenu.Instance.GetMovieControl().GetCurrentState());
+        Until(() => Host.AtFirstTurn, "the game did not go on after the movie", 20000);
         Assert.True(UserDataManager.Instance.IsMovieDisplayed);
         Assert.Equal(1, PlayerPrefs.GetInt("movieDisplay", 0));
+        Assert.NotNull(boot.P);
+
+        // The same device again: the title goes straight to the board.
+        TitleThenStart(device);
+        bool movie = false;
+        Until(() => { movie |= UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MovieScene"; return Host.AtFirstTurn; }, "the sign-in did not reach the first board turn", 20000);
+        Assert.False(movie);
+    }
+
+    // The start on a device, up to the title (the host's part), and the player's tap on start.
+    void TitleThenStart(string device)
+    {
+        Engine.Reset();
+        Host.Run(boot.Server.HostName, boot.Resources, device, 1);
+        MenuTitle title = null;
+        Until(() => (title = Find<MenuTitle>()) != null && (bool)Get(title, "IsUpdate"), "the title did not come up");
+        title.OnPushStart();
     }
 
     [Fact]
@@ -170,6 +209,21 @@ public class SessionJobsTests : IClassFixture<Boot>
         Tap(option.OnClickSeButton);
         Assert.True(SoundControl.SoundManager.Instance.BgmVolume > 0f);
         Assert.True(SoundControl.SoundManager.Instance.SeVolume > 0f);
+
+        // Google Play: signed out, the achievements button does nothing; the sign-in button signs in (the buttons turn to
+        // sign-out and achievements), and again signs out.
+        GameObject Button(string name) => (GameObject)Get(option, name);
+        Assert.False(AchievementManager.IsActive());
+        Assert.True(Button("m_LoginButton").activeSelf);
+        Tap(option.OnClickShowAchievementButton);
+        Tap(option.OnClickGooglePlayButton);
+        Until(() => AchievementManager.IsActive(), "Google Play did not sign in", 300);
+        Run(5);
+        Assert.True(Button("m_LogoffButton").activeSelf && Button("m_AchievementButton").activeSelf && !Button("m_LoginButton").activeSelf);
+        Tap(option.OnClickShowAchievementButton);
+        Tap(option.OnClickGooglePlayButton);
+        Assert.False(AchievementManager.IsActive());
+        Assert.True(Button("m_LoginButton").activeSelf && !Button("m_AchievementButton").activeSelf);
         Tap(other.OnBackButton);
         Tap(other.OnCloseButton);
         Run(30);

@@ -37,7 +37,9 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         int part = Part(cell);
         cell.OnClickButton();
         window.OnSaveButton();
+        Assert.Equal("Save this outfit?", ((UnityEngine.UI.Text)Get(WaitFor<MenuDialogTwoButtons>(), "m_DescriptionText")).text);
         Yes();
+        Assert.Equal("The outfit was saved.", ((UnityEngine.UI.Text)Get(WaitFor<MenuDialogDecide>(), "m_DescriptionText")).text);
         Ok();
         Close<CordeWindowFullDialog>(w => w.OnCloseButton());
 
@@ -84,6 +86,7 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         WaitFor<CordeShopCartWindow>().OnPurchaseButton();
         Close<CordeShopPurchaseCheckWindow>(d => d.OnYesButton());
         Close<CordeShopPurchaseResultWindow>(d => d.OnCloseButton());
+        Assert.Equal("Dress up in your new outfit now?", ((UnityEngine.UI.Text)Get(WaitFor<MenuDialogTwoButtons>(), "m_DescriptionText")).text);
         Close<MenuDialogTwoButtons>(d => d.OnClickNo());     // not now to the dress-up window
         Assert.True(Engine.RunUntil(() => Shown<CordeShopCartWindow>() == null, 600));
 

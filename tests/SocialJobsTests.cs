@@ -108,6 +108,11 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         window.OnTabButton((int)FriendWindowFullDialog.TabType.Search);
         Run(10);
         var search = window.GetComponentInChildren<FriendSearchTabParts>();
+        // First an ID no one has: the search error notice, and the search is free again.
+        search.GetComponentInChildren<UnityEngine.UI.Text>().text = "999999999";
+        search.OnSendButton();
+        Ok();
+        Assert.False((bool)Get(search, "m_IsPlaying"));
         search.GetComponentInChildren<UnityEngine.UI.Text>().text = bob.DisplayId;
         search.OnSendButton();
         profile = WaitFor<ProfileWindow>();
@@ -197,6 +202,17 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         WaitFor<ProfileWindow>().OnCloseButton();
         Run(30);
 
+        // Signed in to Google Play from the options, the rank reached unlocks its achievement (master_googlereward).
+        Tap(Find<MenuGlobal>().OnOtherButton);
+        var other = WaitFor<OtherTopWindow>();
+        Tap(other.OnOptionButton);
+        Tap(WaitFor<OptionWindow>().OnClickGooglePlayButton);
+        Until(() => AchievementManager.IsActive(), "Google Play did not sign in", 300);
+        Tap(other.OnBackButton);
+        Run(30);
+        Tap(other.OnCloseButton);
+        Until(() => Shown<OtherTopWindow>() == null, "the Other menu did not close");
+
         // The mission list checks the missions (the one is achieved), then its row's report claims the reward.
         Tap(Find<MenuGlobal>().OnMissionListButton);
         var window = WaitFor<MissionScrollWindow>();
@@ -215,6 +231,8 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         Assert.Equal(level + 1, Profile.m_UserLevel);
         Assert.Equal(Me.Coins, Profile.m_Coin);
         Assert.True(UserDataManager.Instance.Mission.MissionGet(7000503).IsRewardReceived);
+        Assert.Equal(100f, PlayGames.PlayGamesService.Achievements["achievement_rank_2"]);
+        Assert.False(PlayGames.PlayGamesService.Achievements.ContainsKey("achievement_rank_5"));
         window.OnClick_Button_Close();
         Run(30);
     }
@@ -284,6 +302,10 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
     public void J24_VisitFriendsTown()
     {
         var carol = NewPlayer("Carol");
+        // Carol's town: two coin parts side by side, ripe (an hour since their last harvest).
+        var parts = carol.Decos.Where(d => d.decoparts_id == 50000006).Take(2).ToArray();
+        foreach (var (d, x) in parts.Zip(new[] { 108, 109 }))
+            (d.world_id, d.region, d.position_x, d.position_y, d.last_harvest_date) = (1, 1, x, 130, GameServer.Api.Date(DateTime.Now.AddHours(-1)));
         As(carol, "friend/request", Me);
         As(Me, "friend/request/accept", carol);
         int likes = carol.GoodCount, points = Me.FriendPoint;
@@ -297,6 +319,19 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
             && !GameSceneController.Instance.IsNowMyMap && Find<FooterController>() != null, "Carol's town did not open", 3000);
         Run(60);
         Assert.Equal(carol.UserId, GameSceneController.Instance.GetNowUserData().Profile.m_UserID);
+
+        // A touch on the balloon of her part at (108, 130) harvests that part, not its neighbour (friend/harvest).
+        var map = FieldMapController.Instance;
+        var balloon = ((GameObject)Get(map.GetGridPanelDeco(parts[0].id), "m_InfoBaroon")).transform;
+        Until(() => balloon.localScale.x >= 1f, "her balloon did not show");
+        Run(60);
+        var at = new UnityEngine.EventSystems.PointerEventData(null) { position = GameCameraController.Instance.GetWorld2Screen(balloon.localPosition + map.transform.position) };
+        GameCameraController.Instance.OnPointerDown(at);
+        GameCameraController.Instance.OnPointerUp(at);
+        GameCameraController.Instance.OnPointerClick(at);
+        var harvested = GameSceneController.Instance.GetNowUserData().HarvestedDecoID;
+        Until(() => boot.Paths.Contains("friend/harvest -> 0"), "friend/harvest was not sent");
+        Assert.Equal(new[] { parts[0].id }, harvested);
 
         // Like the town.
         Find<FooterController>().OnGood();
@@ -313,6 +348,13 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
     [Fact]
     public void J29_OtherMenu()
     {
+        // The news page (a web view of the notice address); closing it frees the global menu's buttons again.
+        Tap(Find<MenuGlobal>().OnNewsButton);
+        var news = WaitFor<NewsWindow>();
+        Assert.EndsWith("information/news/view?non_menu_view=1", (string)Get(news, "m_url"));
+        Tap(news.OnCloseButton);
+        Until(() => Shown<NewsWindow>() == null, "the news did not close");
+
         Tap(Find<MenuGlobal>().OnOtherButton);
         var other = WaitFor<OtherTopWindow>();
 
@@ -332,6 +374,10 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         Tap(other.OnEtcButton);
         Tap(WaitFor<OtherEtcWindow>().OnAgreementButton);
         Assert.EndsWith("bylaw.html", (string)Get(WaitFor<WebViewDisplayWindow>(), "m_url"));
+        Tap(Find<WebViewDisplayWindow>().OnCloseButton);
+        Run(30);
+        Tap(Find<OtherEtcWindow>().OnPrivacyPolicyButton);
+        Assert.Equal("https://example.com/privacy.html", (string)Get(WaitFor<WebViewDisplayWindow>(), "m_url"));
         Tap(Find<WebViewDisplayWindow>().OnCloseButton);
         Run(30);
         Tap(other.OnBackButton);

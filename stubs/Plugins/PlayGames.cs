@@ -1,6 +1,6 @@
-// Stand-in for the Google Play games services plug-in: a plain sign-in. SignIn signs a local player in and
-// answers true at once; ReportProgress records an achievement's progress (percent) while signed in; ShowAchievements
-// shows nothing. Nothing is sent anywhere.
+// Stand-in for the Google Play games services plug-in: a plain sign-in. Activate starts the app's session signed out;
+// SignIn signs a local player in and answers true at once; ReportProgress records an achievement's progress (percent)
+// while signed in, kept across sessions; ShowAchievements shows nothing. Nothing is sent anywhere.
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +16,7 @@ namespace PlayGames
 		public static void Activate()
 		{
 			Activated = true;
+			SignedIn = false;
 		}
 
 		public static void SignIn(Action<bool> callback)
