@@ -28,6 +28,7 @@ public sealed class BoardExtrasBoot : ReturningBoot
         p.Worlds.AddRange(new[] { 2, 3 });
         p.CheckPointId = 201;                                   // the receiving check point of world 2 is open
         foreach (var die in new[] { 100011, 100012, 100016 }) p.Items[die] = 40;   // fixed dice (1, 2, 6): the player walks where it means to
+        p.Items[100034] = 2;                                                        // warps to a city of the region
         p.Crystals[400001] = 10;
         p.SetMoves(99);
         var friend = Server.Players.Create("friend-of-" + p.Uiid, "Friend", null, 0);   // a friend standing on world 2's road
@@ -191,6 +192,28 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.Equal(server - 1, boot.P.Items[100011]);
         EndTurn();
         Assert.Equal(100101, boot.P.Positions[2]);
+        Home();
+
+        // Warp (100034, a city of the region, chosen): the item's cell -> SelectCityWindow -> the first city's cell -> Yes ->
+        // boarditem/use, dice/use: the piece stands on the city's station (106, 102), and the next roll counts from there.
+        int warps = Held(100034), warpsOnServer = boot.P.Items[100034];
+        ((BoardPhaseParts)Get(MenuManager.Instance.GetFooter<FooterController>().GamePhaseCtrl, "m_BoardPhase")).OnUseItemButton();
+        items = WaitFor<ItemUseWindow>();
+        items.OnTabButton((int)MenuDefs.ItemTabType.BoardItem);
+        Run(30);
+        items.GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == 100034).OnButtonClick();
+        var city = WaitFor<SelectCityWindow>().GetComponentsInChildren<SelectCityTableView>().First();
+        var station = FieldMapController.Instance.SearchStationGrid(((SelectCityData)Get(city, "m_ItemData")).SelectCityID).Data.pos;
+        Assert.Equal(106102, Pos(station));
+        city.OnButtonClick();
+        Yes();
+        Until(() => Pos(User.Board.Position) == 106102 && GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice
+            && !MenuDialogManager.Instance.IsOpen, "the piece did not warp");
+        Assert.Equal(106102, Pos(GameSugorokuPartController.Instance.PlayerPosition));
+        Assert.Equal(106102, boot.P.Positions[2]);
+        Assert.Equal((warps - 1, warpsOnServer - 1), (Held(100034), boot.P.Items[100034]));
+        Move(2, 106, 100);
+        EndTurn();
         Home();
     }
 

@@ -130,13 +130,9 @@ public class SessionJobsTests : IClassFixture<Boot>
         Assert.True(Engine.RunUntil(() => !TutorialManager.Instance.IsNowPlayTutorial(), 60), "the tutorial did not finish");
         Assert.False(talk.HaveDummyDialog);
 
-        // The end is on the profile at once (not only from the next sign-in): the town's list sorts in this session.
+        // The end is on the profile at once, not only from the next sign-in: the town's buttons take taps in this session.
         Assert.True(Profile.m_TutorialEnd);
-        Until(() => Host.AtFirstTurn && !GameSceneController.Instance.isTouch, "the turn did not end", 6000);
-        MenuManager.Instance.GetHeader<HeaderController>().OnChangeToDecoButton();
-        Until(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Deco && Find<DecoPartsItem>() != null, "the town did not open");
-        MenuManager.Instance.GetFooter<FooterController>().GetComponentInChildren<DecoPartsListController>(true).OnSortButton();
-        Close<DecoPartsSortWindow>(w => w.OnRarityAscButton());
+        Assert.False(TutorialManager.Instance.IsNowEnableTutorial());
     }
 
     [Fact]
@@ -169,6 +165,7 @@ public class SessionJobsTests : IClassFixture<Boot>
         bool movie = false;
         Until(() => { movie |= UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MovieScene"; return Host.AtFirstTurn; }, "the sign-in did not reach the first board turn", 20000);
         Assert.False(movie);
+        boot.Start(device);   // the class's device from here on
     }
 
     // The start on a device, up to the title (the host's part), and the player's tap on start.

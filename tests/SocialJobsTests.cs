@@ -353,7 +353,7 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         var news = WaitFor<NewsWindow>();
         Assert.EndsWith("information/news/view?non_menu_view=1", (string)Get(news, "m_url"));
         Tap(news.OnCloseButton);
-        Until(() => Shown<NewsWindow>() == null, "the news did not close");
+        Until(() => !MenuDialogManager.Instance.IsFindDialog(MenuDialogId.News), "the news did not close");
 
         Tap(Find<MenuGlobal>().OnOtherButton);
         var other = WaitFor<OtherTopWindow>();

@@ -153,6 +153,10 @@ public class TownJobsTests : IClassFixture<TownBoot>
         WaitNoDialog();
         TapSquare(108, 130);
         var layout = WaitFor<LayoutMenuWindow>();
+        // The strengthen window closed first without strengthening: nothing is spent, the layout window takes taps again.
+        layout.OnLevelUpButton();
+        Close<DecoPartsStrengthenWindow>(w => w.OnCloseButton());
+        Assert.Equal((1, apples), (deco.Level, p.Apples));
         layout.OnLevelUpButton();
         var strengthen = WaitFor<DecoPartsStrengthenWindow>();
         int kind = p.Decos.Count(d => d.decoparts_id == 50000006);
