@@ -207,9 +207,9 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.Equal(106102, Pos(station));
         city.OnButtonClick();
         Yes();
-        Until(() => Pos(User.Board.Position) == 106102 && GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice
-            && !MenuDialogManager.Instance.IsOpen, "the piece did not warp");
-        Assert.Equal(106102, Pos(GameSugorokuPartController.Instance.PlayerPosition));
+        Until(() => Pos(GameSugorokuPartController.Instance.PlayerPosition) == 106102, "the piece did not warp");
+        Until(() => GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice && !GameSceneController.Instance.isTouch);
+        Assert.Equal(106102, Pos(User.Board.Position));
         Assert.Equal(106102, boot.P.Positions[2]);
         Assert.Equal((warps - 1, warpsOnServer - 1), (Held(100034), boot.P.Items[100034]));
         Move(2, 106, 100);
