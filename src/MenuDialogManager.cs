@@ -265,6 +265,10 @@ public class MenuDialogManager : App.SingletonMonoBehaviour<MenuDialogManager> {
 		
 		// ダイアログ表示(Openからアニメーション終了後呼ばれる)
 		public void DialogShow() {
+			// A dialog already closing (its close asked for while the one above it was closing) goes on to its end.
+			if ( m_IsClose ) {
+				return;
+			}
 			// Any other state only jumps to Show, with no animation and no OnShow.
 			if ( m_State == State.Open || m_State == State.Hide_Wait  || m_State == State.Show_Wait ) {	// Open と Hide からのアニメーション終了からのみ呼ばれる
 				

@@ -153,10 +153,17 @@ public class TownJobsTests : IClassFixture<TownBoot>
         WaitNoDialog();
         TapSquare(108, 130);
         var layout = WaitFor<LayoutMenuWindow>();
-        // The strengthen window closed first without strengthening: nothing is spent, the layout window takes taps again.
+        // First the strengthen window is closed without strengthening, and the layout's close is tapped as soon as the
+        // strengthen window is out of sight: the layout closes (the deco phase is not stuck) and nothing is spent.
         layout.OnLevelUpButton();
-        Close<DecoPartsStrengthenWindow>(w => w.OnCloseButton());
+        var unused = WaitFor<DecoPartsStrengthenWindow>();
+        unused.OnCloseButton();
+        Until(() => !unused.gameObject.activeInHierarchy);
+        layout.OnCloseButton();
+        WaitNoDialog();
         Assert.Equal((1, apples), (deco.Level, p.Apples));
+        TapSquare(108, 130);
+        layout = WaitFor<LayoutMenuWindow>();
         layout.OnLevelUpButton();
         var strengthen = WaitFor<DecoPartsStrengthenWindow>();
         int kind = p.Decos.Count(d => d.decoparts_id == 50000006);
