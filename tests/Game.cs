@@ -20,11 +20,15 @@ public class Boot : IDisposable
     public readonly List<string> Paths = new List<string>();
     /// <summary>The folder of the device the game runs on now (its PlayerPrefs).</summary>
     public string Device { get; private set; }
+    /// <summary>What the game printed (its Debug log, one line a message) since the fixture began.</summary>
+    public readonly StringWriter Output = new StringWriter();
+    readonly TextWriter console = Console.Out;
     /// <summary>The server's record of the game's own player.</summary>
     public GameServer.Player P => Server.Players.ByUiid(UserDataManager.Instance.UIID);
 
     public Boot()
     {
+        Console.SetOut(TextWriter.Synchronized(Output));
         Server = GameServer.Server.Start(0, Resources, Data);
         Server.Log = line => { lock (Paths) Paths.Add(line); };
         Start(Data);
@@ -42,6 +46,7 @@ public class Boot : IDisposable
 
     public void Dispose()
     {
+        Console.SetOut(console);
         Engine.Reset();
         Server.Stop();
         if (Directory.Exists(Data)) Directory.Delete(Data, true);
@@ -107,8 +112,7 @@ public static class Play
 
     /// <summary>A serialized or private field of a game object (declared on its class or a base class).</summary>
     public static object Get(object o, string field) => Field(o, field).GetValue(o);
-    public static void Set(object o, string field, object value) => Field(o, field).SetValue(o, value);
-    public static FieldInfo Field(object o, string name)
+    static FieldInfo Field(object o, string name)
     {
         for (var t = o.GetType(); t != null; t = t.BaseType)
             if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;
