@@ -148,8 +148,8 @@ namespace Example
             { MenuDialogId.LeftStep, go => { foreach (var s in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Num01_0", 10); } },
             // The dress-up window and the outfit shop: the preview, two banner slots, the part lists' cell; the shop's
             // category tabs (the set tab, then one per wearable category); the cart's list.
-            { MenuDialogId.CordeFull, go => { CordeWindow(go); Set(go.GetComponent<CordeWindowFullDialog>(), "m_BannerDisplayObjects", Children(go, "Banner", 2)); CordeTabs(go); } },
-            { MenuDialogId.CordeShopFull, go => { CordeWindow(go); Set(go.GetComponent<CordeShopFullWindow>(), "m_BannerDisplayObjects", Children(go, "Banner", 2)); CordeTabs(go); } },
+            { MenuDialogId.CordeFull, go => { CordeWindow(go); Set(go.GetComponent<CordeWindowFullDialog>(), "m_BannerDisplayObjects", Banners(go)); CordeTabs(go); } },
+            { MenuDialogId.CordeShopFull, go => { CordeWindow(go); Set(go.GetComponent<CordeShopFullWindow>(), "m_BannerDisplayObjects", Banners(go)); CordeTabs(go); } },
             { MenuDialogId.CordeShopCart, CordeWindow },
             { MenuDialogId.AvatarSetting, CordeWindow },
             { MenuDialogId.CordePurchaseCheck, go => { foreach (var icon in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) icon.spritesheet = Sheet("Icon_gold", "Icon_coin"); } },
@@ -165,7 +165,8 @@ namespace Example
                 var cell = Prefab("GameMoneyShopItem", typeof(GameMoneyShopItem));
                 foreach (var icon in cell.GetComponentsInChildren<FenreTec.ImageSelector>(true)) icon.spritesheet = Sheet("Icon_coin", "Icon_gold");
                 Set(go.GetComponentInChildren<GameMoneyShopScroll>(true), "m_CellPrefab", cell); } },
-            { MenuDialogId.BuyGlobalShopItemNotice, ShopNotice },
+            { MenuDialogId.BuyGlobalShopItemNotice, go => { ShopNotice(go); Set(go.GetComponent<BuyGlobalShopItemNoticeWindow>(), "m_Numbercounter", null); } },   // a recommended set: no count
+            { MenuDialogId.MyItemsFull, ShopNotice },   // a convenience item: its count
             { MenuDialogId.BuyGlobalShopItemNoticeNonScale, go => { ShopNotice(go); Set(go.GetComponent<BuyGlobalShopItemNoticeWindow>(), "m_Numbercounter", null); } },   // one at a time: no count
             // The gacha list: its banner cell and its ticket and friend point icons; the spend check's currency icons.
             { MenuDialogId.GachaFull, go => {
@@ -256,7 +257,23 @@ namespace Example
                 Set(sheet, "m_InputReceiverPrefab", Prefab("InputReceiver", typeof(InputReceiver)));
                 Set(sheet, "m_RewardItemPrefab", Prefab("LoginBonusItem", typeof(LoginBonusItem)));
                 sheet.CreateItemList(); } },
+            // The limited event's reward tabs (point and rank rewards) and its ranking: their cells.
+            { MenuDialogId.LimitedEventReward, go => {
+                foreach (var list in go.GetComponentsInChildren<LimitedEventPointRewardScroll>(true)) Set(list, "m_CellPrefab", Prefab("PointRewardItem", typeof(LimitedEventPointRewardScrollItem)));
+                foreach (var list in go.GetComponentsInChildren<LimitedEventRankingRewardScroll>(true)) Set(list, "m_CellPrefab", Prefab("RankRewardItem", typeof(LimitedEventRankingRewardScrollItem))); } },
+            { MenuDialogId.LimitedEventRanking, go => {
+                foreach (var list in go.GetComponentsInChildren<LimitedEventRankingScroll>(true)) Set(list, "m_CellPrefab", Prefab("RankingItem", typeof(LimitedEventRankingScrollItem)));
+                foreach (var list in go.GetComponentsInChildren<LimitedEventRankingRewardScroll>(true)) Set(list, "m_CellPrefab", Prefab("RankRewardItem", typeof(LimitedEventRankingRewardScrollItem))); } },
+            // The event login bonus sheet: its tap receiver and its seven day cells.
+            { MenuDialogId.EventLoginBonus, go => { var sheet = go.GetComponent<EventLoginBonusWindow>();
+                Set(sheet, "m_InputReceiverPrefab", Prefab("InputReceiver", typeof(InputReceiver)));
+                var cell = Prefab("LoginBonusItem", typeof(LoginBonusItem));
+                Set(sheet, "m_ItemList", new List<LoginBonusItem>(Array.ConvertAll(new int[7], _ => UnityEngine.Object.Instantiate(cell, go.transform).GetComponent<LoginBonusItem>()))); } },
         };
+
+        /// <summary>Two banner slots, each a picture that its downloader fills.</summary>
+        static GameObject[] Banners(GameObject go) =>
+            Array.ConvertAll(Children(go, "Banner", 2), b => { b.AddComponent<UnityEngine.UI.RawImage>(); b.AddComponent<UIRawImageDownload>(); return b; });
 
         /// <summary>The outfit windows' shared parts: the preview's avatar and its wear set icons (lit "Num_corde0<n>a" when
         /// selected, else "...b"), and the outfit cell of their lists, with its price's currency icons.</summary>

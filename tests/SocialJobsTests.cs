@@ -194,9 +194,10 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
     [Fact]
     public void J26_MissionRewardLevelsUp()
     {
-        // The master's one mission (look at your own profile, 100 exp and 100 coins) was given at sign-in.
+        // The master's main missions (look at your own profile: 100 exp and 100 coins; reach level 1: 900 exp and a gacha
+        // ticket), its daily one (three moves) and, with the event open, its event one (five gems) were given at sign-in.
         var mission = Assert.Single(Me.Missions, m => m.mission_id == 7000503);
-        int level = Profile.m_UserLevel, coins = Me.Coins;
+        int level = Profile.m_UserLevel, coins = Me.Coins, tickets = Me.GachaTickets;
 
         Tap(Find<StatusBar>().OnRenameButton);
         WaitFor<ProfileWindow>().OnCloseButton();
@@ -217,9 +218,8 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         Tap(Find<MenuGlobal>().OnMissionListButton);
         var window = WaitFor<MissionScrollWindow>();
         Until(() => mission.achieved == 1, "the mission was not achieved on the server");
-        var row = UnityEngine.Object.FindObjectsOfType(typeof(MissionScrollItem)).Cast<MissionScrollItem>().Single();
-        Tap(row.OnClick_MissionReport);
-        Until(() => mission.rewarded == 1, "the reward was not claimed");
+        Assert.Equal(new[] { 7000503, 7000504 }, Rows().Select(r => r.m_MissionInfo.Id).OrderBy(x => x));
+        Report(7000503);
         Assert.Equal(level + 1, Me.Level);
         Assert.Equal(coins + 100, Me.Coins);
         var report = WaitFor<MissionReportWindow>();
@@ -233,8 +233,47 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         Assert.True(UserDataManager.Instance.Mission.MissionGet(7000503).IsRewardReceived);
         Assert.Equal(100f, PlayGames.PlayGamesService.Achievements["achievement_rank_2"]);
         Assert.False(PlayGames.PlayGamesService.Achievements.ContainsKey("achievement_rank_5"));
+
+        // The second: 900 exp make level 5, and a gacha ticket. (Level 5 would invite a review of the app only once every
+        // area of the world is open.)
+        int gems = Me.Gems;
+        Report(7000504);
+        Assert.Equal((5, tickets + 1), (Me.Level, Me.GachaTickets));
+        report = WaitFor<MissionReportWindow>();
+        report.OnNextButton();
+        WaitFor<RankUpWindow>(900).OnCloseButton();
+        Until(() => { if (Shown<MissionReportWindow>() != null) Tap(report.OnCloseButton); return Shown<MissionReportWindow>() == null; }, "the report did not close");
+        Assert.Equal((5, tickets + 1), (Profile.m_UserLevel, Profile.m_Ticket));
+        Assert.Equal(100f, PlayGames.PlayGamesService.Achievements["achievement_rank_5"]);
+
+        // The daily and event tabs: one row each, claimed: three moves, five gems.
+        int moves = Me.Moves;
+        Until(() => { if (!(bool)Get(window, "m_IsChange")) Tap(() => window.OnClickTab((int)MissionDefs.Category.Daily));
+            return (MissionDefs.Category)Get(window, "m_SelectCategory") == MissionDefs.Category.Daily && !(bool)Get(window, "m_IsChange"); }, "the daily tab did not open");
+        Run(10);
+        Report(7100001);
+        Until(() => { foreach (var r in new[] { Shown<MissionReportWindow>() }) if (r != null) { r.OnNextButton(); Tap(r.OnCloseButton); } return Shown<MissionReportWindow>() == null; }, "the daily report did not close");
+        Assert.Equal(moves + 3, Me.Moves);
+        Until(() => { if (!(bool)Get(window, "m_IsChange")) Tap(() => window.OnClickTab((int)MissionDefs.Category.Event));
+            return (MissionDefs.Category)Get(window, "m_SelectCategory") == MissionDefs.Category.Event && !(bool)Get(window, "m_IsChange"); }, "the event tab did not open");
+        Run(10);
+        Report(7300001);
+        Until(() => { foreach (var r in new[] { Shown<MissionReportWindow>() }) if (r != null) { r.OnNextButton(); Tap(r.OnCloseButton); } return Shown<MissionReportWindow>() == null; }, "the event report did not close");
+        Assert.Equal((gems + 5, gems + 5), (Me.Gems, Profile.m_Gem));
+        Assert.All(new[] { 7100001, 7300001 }, id => Assert.Equal(1, Me.Missions.Single(m => m.mission_id == id).rewarded));
         window.OnClick_Button_Close();
         Run(30);
+    }
+
+    /// <summary>The mission rows of the tab shown now (its list's data: the blank layout has room for one cell only).</summary>
+    static MissionScrollItemData[] Rows() => UnityEngine.Object.FindObjectsOfType(typeof(MissionScrollControler)).Cast<MissionScrollControler>()
+        .Where(c => c.gameObject.activeInHierarchy).SelectMany(c => (System.Collections.Generic.List<MissionScrollItemData>)Get(c, "m_TableData")).ToArray();
+    /// <summary>Claims mission `id` from its row's report button, until the server has it rewarded.</summary>
+    void Report(int id)
+    {
+        var row = UnityEngine.Object.FindObjectsOfType(typeof(MissionScrollItem)).Cast<MissionScrollItem>().Single(r => ((MissionScrollItemData)Get(r, "m_UseMissionData")).m_MissionInfo.Id == id);
+        Tap(row.OnClick_MissionReport);
+        Until(() => Me.Missions.Single(m => m.mission_id == id).rewarded == 1, "mission " + id + " was not rewarded");
     }
 
     // ---- J28 Present box ----
@@ -282,14 +321,64 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         Assert.True(Profile.GetIsNowLimitedEventOpen());
         Assert.Equal(1, Profile.GetNowEventDetailID());
 
+        // Event points are the event's items (800001 for event 1): Dave opens 300 from his present box (his own device),
+        // the player 120 from hers, in the game.
+        var dave = NewPlayer("Dave");
+        As(dave.Uiid, "user/present/open", $"\"present_ids\":[{GameServer.Api.AddPresent(dave, 5, 800001, 300).present_id}]");
+        GameServer.Api.AddPresent(Me, 5, 800001, 120);
+        Tap(Find<MenuGlobal>().OnPresentBoxButton);
+        WaitFor<PresentBoxFullWindow>().OnAllGetButton();
+        WaitFor<PresentBoxAllReceiveWindow>().OnCloseButton();
+        Run(30);
+        Find<PresentBoxFullWindow>().OnCloseButton();
+        Run(30);
+        Assert.Equal((300, 120), (dave.EventPoints[1], Me.EventPoints[1]));
+
+        // The event window: the player's points and rank (second), its banners' pictures from the server; the first point
+        // reward (100 points: 300 coins) went to the present box, once.
         Tap(Find<LimitedEventNotice>().OnLimitedEventNoticeButton);
         var window = WaitFor<LimitedEventWindow>();
+        Assert.Equal(120, (int)Get(window, "m_LimitedEventPoint"));
+        Assert.Equal(2, Profile.GetNowEventRank());
+        foreach (var image in new[] { "m_TopImage", "m_BannerImage" })
+        {
+            var picture = (UIRawImageDownload)Get(window, image);
+            Until(() => picture.IsDone, image + " did not load");
+            Assert.StartsWith(boot.Server.Address + "/banner/event_", (string)Get(picture, "m_TextureURL"));
+        }
+        Assert.Single(Me.Presents, x => x.category == 1 && x.count == 300 && x.is_open == 0);
+
         window.OnRewardButton();
-        WaitFor<LimitedEventRewardWindow>().OnCloseButton();
+        var rewards = WaitFor<LimitedEventRewardWindow>();
+        var points = ((LimitedEventRewardWindow.OpenParameter)Get(rewards, "m_CustomParam")).PointRewardDataList;
+        Assert.Equal(new[] { (100, true), (500, false) }, points.Select(x => (x.NeedPoint, x.Achieved)));
+        rewards.OnCloseButton();
         Run(30);
+
+        // The ranking: second of two; its reward (ranks 2-100: 30 gems) is claimed once, a second claim is refused.
+        window.OnRankingButton();
+        var ranking = WaitFor<LimitedEventRankingWindow>();
+        var mine = (LimitedEventRankingWindow.OpenParameter)Get(ranking, "m_CustomParam");
+        Assert.Equal((2, 120), (mine.UserRank, mine.EventPoint));
+        int gems = Me.Gems;
+        Until(() => !(bool)Get(ranking, "m_IsPlaying"), "the ranking did not load");
+        ranking.OnRewardButton();
+        WaitFor<MenuDialogDecide>().OnClickButtonOK();
+        Run(30);
+        Assert.Equal(gems + 30, Me.Gems);
+        Until(() => Shown<MenuDialogDecide>() == null && !(bool)Get(ranking, "m_IsPlaying"), "the reward notice did not close");
+        ranking.OnRewardButton();
+        WaitFor<MenuDialogDecide>().OnClickButtonOK();     // the server's refusal, as the game shows it
+        Run(30);
+        Assert.Equal(gems + 30, Me.Gems);
+        Assert.Contains("event/rank/1", Me.Rewarded);
+        ranking.OnCloseButton();
+        Run(30);
+
         window.OnDetailButton();
         var detail = WaitFor<LimitedEventDetailWindow>();
         Assert.EndsWith("event/1.html", (string)Get(detail, "m_url"));
+        Assert.StartsWith(boot.Server.Address, (string)Get(detail, "m_url"));
         detail.OnCloseButton();
         Run(30);
         window.OnCloseButton();
@@ -301,11 +390,15 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
     [Fact]
     public void J24_VisitFriendsTown()
     {
+        // Carol places her coin part (50000006, a coin a second up to 10) on her square (108, 130), as her own device sends
+        // it (deco/build), and becomes the player's friend.
         var carol = NewPlayer("Carol");
-        // Carol's town: two coin parts side by side, ripe (an hour since their last harvest).
-        var parts = carol.Decos.Where(d => d.decoparts_id == 50000006).Take(2).ToArray();
-        foreach (var (d, x) in parts.Zip(new[] { 108, 109 }))
-            (d.world_id, d.region, d.position_x, d.position_y, d.last_harvest_date) = (1, 1, x, 130, GameServer.Api.Date(DateTime.Now.AddHours(-1)));
+        var part = carol.Decos.First(d => d.decoparts_id == 50000006);
+        As(carol.Uiid, "deco/build", $"\"id\":{part.id},\"map_id\":108130,\"world_id\":1,\"site\":[108130]");
+        Assert.Equal(1, part.world_id);
+        // and a second beside it, on (109, 130).
+        var neighbour = carol.Decos.First(d => d.decoparts_id == 50000006 && d != part);
+        As(carol.Uiid, "deco/build", $"\"id\":{neighbour.id},\"map_id\":109130,\"world_id\":1,\"site\":[109130]");
         As(carol, "friend/request", Me);
         As(Me, "friend/request/accept", carol);
         int likes = carol.GoodCount, points = Me.FriendPoint;
@@ -320,27 +413,33 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         Run(60);
         Assert.Equal(carol.UserId, GameSceneController.Instance.GetNowUserData().Profile.m_UserID);
 
-        // A touch on the balloon of her part at (108, 130) harvests that part, not its neighbour (friend/harvest).
-        var map = FieldMapController.Instance;
-        var balloon = ((GameObject)Get(map.GetGridPanelDeco(parts[0].id), "m_InfoBaroon")).transform;
-        Until(() => balloon.localScale.x >= 1f, "her balloon did not show");
-        Run(60);
-        var at = new UnityEngine.EventSystems.PointerEventData(null) { position = GameCameraController.Instance.GetWorld2Screen(balloon.localPosition + map.transform.position) };
-        GameCameraController.Instance.OnPointerDown(at);
-        GameCameraController.Instance.OnPointerUp(at);
-        GameCameraController.Instance.OnPointerClick(at);
-        var harvested = GameSceneController.Instance.GetNowUserData().HarvestedDecoID;
-        Until(() => boot.Paths.Contains("friend/harvest -> 0"), "friend/harvest was not sent");
-        Assert.Equal(new[] { parts[0].id }, harvested);
-
         // Like the town.
         Find<FooterController>().OnGood();
         Until(() => carol.GoodCount == likes + 1, "the like did not reach the server");
         Assert.True(Me.FriendPoint > points);
 
+        // Her part's balloon shows what it grew: the player touches it, and the harvest (friend/harvest) is the player's;
+        // her part starts growing again, and her town lists it as harvested by the player. The neighbour's balloon, drawn
+        // overlapping it, is not harvested.
+        var map = FieldMapController.Instance;
+        var info = ((GameObject)Get(map.GetGridPanelDeco(part.id), "m_InfoBaroon")).GetComponent<DecoInfo>();
+        var beside = ((GameObject)Get(map.GetGridPanelDeco(neighbour.id), "m_InfoBaroon")).transform;
+        Until(() => GameSceneController.Instance.GetNowUserData().GetDecopartsData(part.id).NowResource > 0 && info.transform.localScale.x >= 1f
+            && beside.localScale.x >= 1f, "her parts' balloons did not show");
+        int coins = Me.Coins;
+        string grown = part.last_harvest_date, neighbourGrown = neighbour.last_harvest_date;
+        Tap(GameCameraController.Instance.GetWorld2Screen(info.transform.localPosition + map.transform.position));
+        Until(() => Me.Coins > coins, "the harvest did not reach the player");
+        Assert.NotEqual(grown, part.last_harvest_date);
+        Assert.Contains(part.id, Me.HarvestedFrom[carol.UserId]);
+        Assert.Equal(new[] { part.id }, GameSceneController.Instance.GetNowUserData().HarvestedDecoID);
+        Assert.Equal(neighbourGrown, neighbour.last_harvest_date);
+        Assert.DoesNotContain(neighbour.id, Me.HarvestedFrom[carol.UserId]);
+
         // Home again.
         Find<FooterController>().OnReturnMyMap();
         Until(() => Host.AtFirstTurn && GameSceneController.Instance.IsNowMyMap, "the player's own town did not come back", 20000);
+        Assert.Equal(Me.Coins, Profile.m_Coin);    // the harvested coins, as the player's own town loads them
     }
 
     // ---- J29 Info and Other menu ----

@@ -1,7 +1,8 @@
 // Stand-in for the game server's present box, missions (targets and rewards as master_mission gives them), and the
 // timed offers: login bonuses, ad bonuses, banners, limited events, ekiden, reviews. The limited event is the one the
-// master data has open now, and the login bonus one plain daily sheet; the stand-in runs no other timed offer or event,
-// so those answer "none".
+// master data has open now; the login bonuses a plain daily sheet and the sheets of Resources/login_bonus.json; banners
+// and event rewards come from Resources/banners.json and event_rewards.json. No ad bonus or relay (ekiden) runs: those
+// answer "none".
 using System.Globalization;
 using System.Text.Json;
 
@@ -18,10 +19,25 @@ public static partial class Api
         x.limit_date, x.send_date, max = 0, have = 0, status = x.is_open == 0 ? 1 : 0,
     };
 
-    const int DailyBonus = 1, BonusDays = 7;
-    static bool BonusDue(Player p) => p.LoginBonusDate != DateTime.Now.ToString("yyyy-MM-dd");
+    const int DailyBonus = 1, BonusDays = 7, ReviewId = 1;
+    static string Today() => DateTime.Now.ToString("yyyy-MM-dd");
     /// <summary>Day n of the daily sheet: 100 x n coins (GameDefs.RewardItemType.Coin).</summary>
     static BonusContent BonusDay(int day) => new(day, DailyBonus, day, 1, 100001, 100 * day, "Login bonus: day " + day);
+    /// <summary>An event sheet's row of login_bonus.json (none for the daily sheet).</summary>
+    static JsonElement Sheet(Call c, int id) => c.Master.Rows("login_bonus", "Sheets").FirstOrDefault(x => Master.I(x, "login_bonus_id") == id);
+    /// <summary>A sheet's days: the daily sheet's, or an event sheet's Days (category, item_id, count).</summary>
+    static List<BonusContent> SheetDays(Call c, int id) => id == DailyBonus ? Enumerable.Range(1, BonusDays).Select(BonusDay).ToList()
+        : Master.A(Sheet(c, id), "Days").Select((d, i) => new BonusContent(id * 100 + i + 1, id, i + 1, Master.I(d, "category"), Master.I(d, "item_id"),
+            Master.I(d, "count"), "Login bonus: day " + (i + 1))).ToList();
+    /// <summary>The sheet to grant now: the daily sheet if not yet today, else the first event sheet not yet today with days
+    /// left; -1 for none.</summary>
+    static int DueSheet(Call c)
+    {
+        var p = c.P;
+        if (p.LoginBonusDate != Today()) return DailyBonus;
+        return c.Master.Rows("login_bonus", "Sheets").Select(x => Master.I(x, "login_bonus_id")).Where(id => p.EventBonusDate.GetValueOrDefault(id) != Today()
+            && p.EventBonusDays.GetValueOrDefault(id) < SheetDays(c, id).Count).DefaultIfEmpty(-1).First();
+    }
     record BonusContent(int master_id, int login_bonus_id, int login_day, int category, int item_id, int count, string message);
 
     static object MissionEntry(Mission m) => new
@@ -110,79 +126,157 @@ public static partial class Api
             c.P.Missions.RemoveAll(m => c.Master.Row("master_mission", m.mission_id) is JsonElement e && Master.I(e, "Category") == category);
             return None;
         };
-        r["review/check"] = c => new { Result = NoList };
-        r["review/reward"] = c => new { Result = NoList };
+        // The app-review invite: one review (id 1) offers 10 gems (what the client adds) until they were paid, once.
+        object Review(Player p) => new { Result = new[] { new { review_id = ReviewId, flag = !p.Reviewed, is_get = p.Reviewed } } };
+        r["review/check"] = c => Review(c.P);
+        r["review/reward"] = c =>
+        {
+            if (c.Int("review_id") != ReviewId || c.P.Reviewed) return new Fail(InvalidRequest);
+            c.P.Reviewed = true;
+            c.P.Gems += 10;
+            return Review(c.P);
+        };
     }
 
     static bool Within(string from, string to) =>
         (!DateTime.TryParse(from, CultureInfo.InvariantCulture, out var a) || a <= DateTime.Now) && (!DateTime.TryParse(to, CultureInfo.InvariantCulture, out var b) || DateTime.Now <= b);
 
+    const int EventPage = 20;
+
+    /// <summary>The current limited event: the first row of master_limited_event_detail that is open (EventStatus 1) and whose
+    /// span holds now (a date left empty has no bound); none (a default row, event 0) when no row is.</summary>
+    static JsonElement CurrentEvent(Call c) => c.Master.Rows("master_limited_event_detail").FirstOrDefault(e => Master.I(e, "EventStatus") == 1
+        && Within(Master.S(e, "DetailSpanStart"), Master.S(e, "DetailSpanEnd")));
+
+    /// <summary>The players with points in event `ev`, most first (ties: the earlier player first).</summary>
+    static List<Player> Ranked(Call c, int ev) => c.Players.All.Where(p => p.EventPoints.GetValueOrDefault(ev) > 0).OrderByDescending(p => p.EventPoints[ev]).ToList();
+
+    /// <summary>A player's rank in event `ev` (1 = most points); 0 without points.</summary>
+    static int EventRank(Call c, Player p, int ev) => Ranked(c, ev).IndexOf(p) + 1;
+
+    /// <summary>Sends the point rewards of event `ev` that the player's points reach to the present box, each once.</summary>
+    static void PayPointRewards(Call c, Player p, int ev)
+    {
+        foreach (var x in c.Master.Rows("event_rewards", "PointRewards"))
+            if (Master.I(x, "event_id") == ev && p.EventPoints.GetValueOrDefault(ev) >= Master.I(x, "target_value") && p.Rewarded.Add("event/point/" + Master.I(x, "mission_id")))
+                AddPresent(p, Master.I(x, "reward_type1"), Master.I(x, "reward_id1"), Master.I(x, "reward_value1"), "Event point reward");
+    }
+
     static void Events(Dictionary<string, Func<Call, object>> r)
     {
-        // Login bonus: one plain daily sheet (id 1, seven days of coins, starting over after the seventh), granted once a
-        // day by loginbonus/get into the present box. Id -1 is "no bonus now" (NetworkRequestLoginBonusCheck treats any id
-        // >= 0 as one).
-        r["loginbonus/check"] = c => new
+        // Login bonus: one plain daily sheet (id 1, seven days of coins, starting over after the seventh) and the event sheets
+        // of Resources/login_bonus.json (Sheets: one day a calendar day, ending after their last day), each granted once a day
+        // by loginbonus/get into the present box, one sheet at a time. Id -1 is "no sheet now" (NetworkRequestLoginBonusCheck
+        // treats any id >= 0 as one); the pickup banners (Pickups) are offered until loginbonus/pickup/view reports them seen.
+        object Info(Call c, int id) => new
         {
-            LoginBonus = new
+            login_bonus_id = id, sort = 0, titletext_id = id, title_logo = "", chara_id = 0, message_text_ids = NoInts,
+            end_message_text_id = "", is_loop = id == DailyBonus ? 1 : 0, limit_text = "", exist_start_date = "", exist_end_date = "", install_check_date = "",
+            is_buck_ground = 0, is_filtering_user = 0, color_id = Master.I(Sheet(c, id), "color_id"), sheet_type = Master.I(Sheet(c, id), "sheet_type"),
+        };
+        r["loginbonus/check"] = c =>
+        {
+            int id = DueSheet(c);
+            return new
             {
-                login_bonus_id = BonusDue(c.P) ? DailyBonus : -1, sort = 0, titletext_id = DailyBonus, title_logo = "", chara_id = 0, message_text_ids = NoInts,
-                end_message_text_id = "", is_loop = 1, limit_text = "", exist_start_date = "", exist_end_date = "", install_check_date = "", is_buck_ground = 0, is_filtering_user = 0,
-            },
-            Contents = BonusDue(c.P) ? Enumerable.Range(1, BonusDays).Select(BonusDay).ToArray() : NoList,
-            Pickup = NoList,
+                LoginBonus = Info(c, id), Contents = id < 0 ? [] : SheetDays(c, id),
+                Pickup = c.Master.Rows("login_bonus", "Pickups").Where(x => !c.P.PickupsSeen.Contains(Master.I(x, "login_bonus_id"))),
+            };
         };
         r["loginbonus/get"] = c =>
         {
             var p = c.P;
-            if (c.Int("login_bonus_id") != DailyBonus || !BonusDue(p)) return new Fail(InvalidRequest);
-            int day = p.LoginBonusDays % BonusDays + 1;
-            p.LoginBonusDays = day;
-            p.LoginBonusDate = DateTime.Now.ToString("yyyy-MM-dd");
-            var today = BonusDay(day);
+            int id = c.Int("login_bonus_id");
+            if (id < 0 || id != DueSheet(c)) return new Fail(InvalidRequest);
+            var days = SheetDays(c, id);
+            int day = id == DailyBonus ? p.LoginBonusDays % BonusDays + 1 : p.EventBonusDays.GetValueOrDefault(id) + 1;
+            if (id == DailyBonus) (p.LoginBonusDays, p.LoginBonusDate) = (day, Today());
+            else (p.EventBonusDays[id], p.EventBonusDate[id]) = (day, Today());
+            var today = days[day - 1];
             AddPresent(p, today.category, today.item_id, today.count, today.message);
             return new
             {
-                LoginBonus = new
-                {
-                    login_bonus_id = DailyBonus, sort = 0, titletext_id = DailyBonus, title_logo = "", chara_id = 0, message_text_ids = 0,
-                    end_message_text_id = "", is_loop = 1, exist_start_date = "", exist_end_date = "", install_check_date = "", is_buck_ground = 0,
-                    is_filtering_user = 0, color_id = 0, sheet_type = 0,
-                },
+                LoginBonus = Info(c, id),
                 Contents = new[] { today },
                 FriendBonus = new
                 {
                     user_id = int.Parse(p.UserId), kitty_coins_num = 0, apples_num = 0, good_count = 0, contact_count = 0, friend_point = 0,
                     harvest_friend_count = 0, update_date = Now(), create_date = p.CreateDate, delete_flag = 0,
                 },
-                LastDay = day == BonusDays ? 1 : 0,
+                LastDay = day == days.Count ? 1 : 0,
             };
         };
-        r["loginbonus/pickup/view"] = c => None;
+        r["loginbonus/pickup/view"] = c =>
+        {
+            c.P.PickupsSeen.UnionWith(c.Ints("login_bonus_ids").Concat(c.Ints("not_view_ever")));
+            return None;
+        };
         r["cmbonus/check"] = c => new { CMID = NoInts, isGet = NoInts, Contents = NoList };
         r["cmbonus/get"] = c => new { Contents = NoList };
-        r["banner/get"] = c => new { Banner = NoList };
+        // Banners: the rows of Resources/banners.json for the place asked (NWBannerGet.BANNER_ID); the server serves their pictures.
+        r["banner/get"] = c => new { Banner = c.Master.Rows("banners").Where(b => Master.I(b, "place_id") == c.Int("place_id")) };
 
-        // Limited events: the current one is the first row of master_limited_event_detail that is open (EventStatus 1)
-        // and whose span holds now (a date left empty has no bound); none (event_id 0) when no row is. Ekiden: none running.
+        // Limited events (the current one: CurrentEvent). A player's points in event n are the items 800000 + n it earns.
         r["event/detail"] = c =>
         {
-            var d = c.Master.Rows("master_limited_event_detail").FirstOrDefault(e => Master.I(e, "EventStatus") == 1
-                && Within(Master.S(e, "DetailSpanStart"), Master.S(e, "DetailSpanEnd")));
+            var d = CurrentEvent(c);
+            int ev = Master.I(d, "LimitedEventId"), rank = EventRank(c, c.P, ev);
+            PayPointRewards(c, c.P, ev);
             return new
             {
                 EventDetail = new
                 {
-                    event_detail_id = Master.I(d, "LimitedEventDetailId"), event_id = Master.I(d, "LimitedEventId"), event_span_id = Master.I(d, "DetailSpan"),
+                    event_detail_id = Master.I(d, "LimitedEventDetailId"), event_id = ev, event_span_id = Master.I(d, "DetailSpan"),
                     event_status = Master.I(d, "EventStatus"), span_start_date = Master.S(d, "DetailSpanStart"), span_end_date = Master.S(d, "DetailSpanEnd"),
                 },
-                Rank = 0, Before = 0, Point = 0,
+                Rank = rank, Before = rank, Point = c.P.EventPoints.GetValueOrDefault(ev),
             };
         };
-        r["event/point_reward_list"] = c => new { List = NoList };
-        r["event/rank"] = c => new { List = NoList, Page = Math.Max(1, c.Int("page")), Count = 0, PageAll = 1, IsReward = false, EkidenResults = new { WinCount = 0, LoseCount = "0" } };
-        r["event/reward"] = c => new { Reward = NoList };
-        r["event/reward_list"] = c => new { List = NoList };
+        // Point rewards (event_rewards.json PointRewards): each paid once, into the present box, when the player's points reach it.
+        r["event/point_reward_list"] = c =>
+        {
+            int ev = c.Int("event_id");
+            PayPointRewards(c, c.P, ev);
+            return new
+            {
+                List = c.Master.Rows("event_rewards", "PointRewards").Where(x => Master.I(x, "event_id") == ev).Select(x => new
+                {
+                    mission_id = Master.I(x, "mission_id"), achieved = c.P.Rewarded.Contains("event/point/" + Master.I(x, "mission_id")) ? 1 : 0,
+                    target_value = Master.I(x, "target_value"), reward_type1 = Master.I(x, "reward_type1"), reward_id1 = Master.I(x, "reward_id1"),
+                    reward_value1 = Master.I(x, "reward_value1"),
+                }),
+            };
+        };
+        // The ranking: every player with points in the event, most points first, 20 to a page.
+        r["event/rank"] = c =>
+        {
+            int ev = c.Int("event_id");
+            var ranked = Ranked(c, ev);
+            int pages = Math.Max(1, (ranked.Count + EventPage - 1) / EventPage), page = Math.Clamp(c.Int("page"), 1, pages);
+            return new
+            {
+                List = ranked.Skip((page - 1) * EventPage).Take(EventPage).Select((p, i) => new { user_id = int.Parse(p.UserId), user_name = p.UserName, rank = (page - 1) * EventPage + i + 1, point = p.EventPoints[ev] }),
+                Page = page, Count = EventPage, PageAll = pages, IsReward = c.P.Rewarded.Contains("event/rank/" + ev), EkidenResults = new { WinCount = 0, LoseCount = "0" },
+            };
+        };
+        // Rank rewards (event_rewards.json RankRewards): the tier of the player's rank, paid once.
+        r["event/reward_list"] = c => new { List = c.Master.Rows("event_rewards", "RankRewards").Where(x => Master.I(x, "event_id") == c.Int("event_id")) };
+        r["event/reward"] = c =>
+        {
+            int ev = c.Int("event_id"), rank = EventRank(c, c.P, ev);
+            var tier = c.Master.Rows("event_rewards", "RankRewards").Cast<JsonElement?>().FirstOrDefault(x => Master.I(x.Value, "event_id") == ev
+                && Master.I(x.Value, "start_rank") <= rank && rank <= Master.I(x.Value, "end_rank"));
+            if (rank == 0 || tier is not JsonElement t || !c.P.Rewarded.Add("event/rank/" + ev)) return new Fail(InvalidRequest);
+            foreach (var x in Master.A(t, "Items")) GiveReward(c.P, Master.I(x, "category"), Master.I(x, "item_id"), Master.I(x, "count"));
+            return new
+            {
+                Reward = Master.A(t, "Items").Select(x => new
+                {
+                    master_id = Master.I(t, "master_id"), event_id = ev, start_rank = Master.I(t, "start_rank"), end_rank = Master.I(t, "end_rank"),
+                    category = Master.I(x, "category"), item_id = Master.I(x, "item_id"), count = Master.I(x, "count"),
+                }),
+            };
+        };
         r["ekiden/detail"] = c => new
         {
             Ekiden = new
