@@ -108,6 +108,11 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         window.OnTabButton((int)FriendWindowFullDialog.TabType.Search);
         Run(10);
         var search = window.GetComponentInChildren<FriendSearchTabParts>();
+        // First an ID no one has: the search error notice, and the search is free again.
+        search.GetComponentInChildren<UnityEngine.UI.Text>().text = "999999999";
+        search.OnSendButton();
+        Ok();
+        Assert.False((bool)Get(search, "m_IsPlaying"));
         search.GetComponentInChildren<UnityEngine.UI.Text>().text = bob.DisplayId;
         search.OnSendButton();
         profile = WaitFor<ProfileWindow>();
@@ -198,6 +203,17 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         WaitFor<ProfileWindow>().OnCloseButton();
         Run(30);
 
+        // Signed in to Google Play from the options, the rank reached unlocks its achievement (master_googlereward).
+        Tap(Find<MenuGlobal>().OnOtherButton);
+        var other = WaitFor<OtherTopWindow>();
+        Tap(other.OnOptionButton);
+        Tap(WaitFor<OptionWindow>().OnClickGooglePlayButton);
+        Until(() => AchievementManager.IsActive(), "Google Play did not sign in", 300);
+        Tap(other.OnBackButton);
+        Run(30);
+        Tap(other.OnCloseButton);
+        Until(() => Shown<OtherTopWindow>() == null, "the Other menu did not close");
+
         // The mission list checks the missions (the one is achieved), then its row's report claims the reward.
         Tap(Find<MenuGlobal>().OnMissionListButton);
         var window = WaitFor<MissionScrollWindow>();
@@ -215,6 +231,8 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         Assert.Equal(level + 1, Profile.m_UserLevel);
         Assert.Equal(Me.Coins, Profile.m_Coin);
         Assert.True(UserDataManager.Instance.Mission.MissionGet(7000503).IsRewardReceived);
+        Assert.Equal(100f, PlayGames.PlayGamesService.Achievements["achievement_rank_2"]);
+        Assert.False(PlayGames.PlayGamesService.Achievements.ContainsKey("achievement_rank_5"));
 
         // The second: 900 exp make level 5, and a gacha ticket. (Level 5 would invite a review of the app only once every
         // area of the world is open.)
@@ -226,6 +244,7 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         WaitFor<RankUpWindow>(900).OnCloseButton();
         Until(() => { if (Shown<MissionReportWindow>() != null) Tap(report.OnCloseButton); return Shown<MissionReportWindow>() == null; }, "the report did not close");
         Assert.Equal((5, tickets + 1), (Profile.m_UserLevel, Profile.m_Ticket));
+        Assert.Equal(100f, PlayGames.PlayGamesService.Achievements["achievement_rank_5"]);
 
         // The daily and event tabs: one row each, claimed: three moves, five gems.
         int moves = Me.Moves;
@@ -377,6 +396,9 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         var part = carol.Decos.First(d => d.decoparts_id == 50000006);
         As(carol.Uiid, "deco/build", $"\"id\":{part.id},\"map_id\":108130,\"world_id\":1,\"site\":[108130]");
         Assert.Equal(1, part.world_id);
+        // and a second beside it, on (109, 130).
+        var neighbour = carol.Decos.First(d => d.decoparts_id == 50000006 && d != part);
+        As(carol.Uiid, "deco/build", $"\"id\":{neighbour.id},\"map_id\":109130,\"world_id\":1,\"site\":[109130]");
         As(carol, "friend/request", Me);
         As(Me, "friend/request/accept", carol);
         int likes = carol.GoodCount, points = Me.FriendPoint;
@@ -397,17 +419,22 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         Assert.True(Me.FriendPoint > points);
 
         // Her part's balloon shows what it grew: the player touches it, and the harvest (friend/harvest) is the player's;
-        // her part starts growing again, and her town lists it as harvested by the player.
+        // her part starts growing again, and her town lists it as harvested by the player. The neighbour's balloon, drawn
+        // overlapping it, is not harvested.
         var map = FieldMapController.Instance;
         var info = ((GameObject)Get(map.GetGridPanelDeco(part.id), "m_InfoBaroon")).GetComponent<DecoInfo>();
-        Until(() => GameSceneController.Instance.GetNowUserData().GetDecopartsData(part.id).NowResource > 0 && info.transform.localScale.x >= 1f, "her part's balloon did not show");
+        var beside = ((GameObject)Get(map.GetGridPanelDeco(neighbour.id), "m_InfoBaroon")).transform;
+        Until(() => GameSceneController.Instance.GetNowUserData().GetDecopartsData(part.id).NowResource > 0 && info.transform.localScale.x >= 1f
+            && beside.localScale.x >= 1f, "her parts' balloons did not show");
         int coins = Me.Coins;
-        string grown = part.last_harvest_date;
+        string grown = part.last_harvest_date, neighbourGrown = neighbour.last_harvest_date;
         Tap(GameCameraController.Instance.GetWorld2Screen(info.transform.localPosition + map.transform.position));
         Until(() => Me.Coins > coins, "the harvest did not reach the player");
         Assert.NotEqual(grown, part.last_harvest_date);
         Assert.Contains(part.id, Me.HarvestedFrom[carol.UserId]);
-        Assert.Contains(part.id, GameSceneController.Instance.GetNowUserData().HarvestedDecoID);
+        Assert.Equal(new[] { part.id }, GameSceneController.Instance.GetNowUserData().HarvestedDecoID);
+        Assert.Equal(neighbourGrown, neighbour.last_harvest_date);
+        Assert.DoesNotContain(neighbour.id, Me.HarvestedFrom[carol.UserId]);
 
         // Home again.
         Find<FooterController>().OnReturnMyMap();
@@ -420,6 +447,13 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
     [Fact]
     public void J29_OtherMenu()
     {
+        // The news page (a web view of the notice address); closing it frees the global menu's buttons again.
+        Tap(Find<MenuGlobal>().OnNewsButton);
+        var news = WaitFor<NewsWindow>();
+        Assert.EndsWith("information/news/view?non_menu_view=1", (string)Get(news, "m_url"));
+        Tap(news.OnCloseButton);
+        Until(() => !MenuDialogManager.Instance.IsFindDialog(MenuDialogId.News), "the news did not close");
+
         Tap(Find<MenuGlobal>().OnOtherButton);
         var other = WaitFor<OtherTopWindow>();
 
@@ -439,6 +473,10 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         Tap(other.OnEtcButton);
         Tap(WaitFor<OtherEtcWindow>().OnAgreementButton);
         Assert.EndsWith("bylaw.html", (string)Get(WaitFor<WebViewDisplayWindow>(), "m_url"));
+        Tap(Find<WebViewDisplayWindow>().OnCloseButton);
+        Run(30);
+        Tap(Find<OtherEtcWindow>().OnPrivacyPolicyButton);
+        Assert.Equal("https://example.com/privacy.html", (string)Get(WaitFor<WebViewDisplayWindow>(), "m_url"));
         Tap(Find<WebViewDisplayWindow>().OnCloseButton);
         Run(30);
         Tap(other.OnBackButton);
