@@ -17,7 +17,7 @@ public sealed class BoardExtrasBoot : ReturningBoot
     {
         p.Worlds.AddRange(new[] { 2, 3 });
         foreach (var die in new[] { 100011, 100012, 100016 }) p.Items[die] = 40;   // fixed dice (1, 2, 6): the player walks where it means to
-        p.Items[100026] = 1;                                    // a random warp ticket, as the cities' shops sell them
+        p.Items[100034] = 2;                                                        // warps to a city of the region
         p.Crystals[400001] = 10;
         p.SetMoves(99);
         var friend = Server.Players.Create("friend-of-" + p.Uiid, "Friend", null, 0);   // a friend standing on world 2's road
@@ -124,7 +124,7 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         var shop = WaitFor<BoardShopWindow>();
         var cells = shop.GetComponentsInChildren<BoardShopItem>();
         Assert.Equal(((BoardShopWindow.OpenParameter)Get(shop, "m_OpenParam")).LineupData.Length, cells.Length);   // every item of the lineup
-        var cell = cells.Single(c => ((BoardShopItemData)Get(c, "m_ItemData")).MasterData.Id == 100011);
+        var cell = cells.Single(c => (Get(c, "m_ItemData") as BoardShopItemData)?.MasterData.Id == 100011);   // (a cell of an item that is no board item keeps no data)
         int price = ((BoardShopItemData)Get(cell, "m_ItemData")).MasterData.PayValue;   // the lineup's price
         cell.OnItemButton();
         var buy = WaitFor<ShopItemBuyWindow>();
@@ -273,23 +273,26 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.Equal(100101, boot.P.Positions[2]);
         Home();
 
-        // The board item tab -> the random warp ticket (one on the record; the cities' shops sell them) -> its YesNo ->
-        // boarditem/use -> a random city of its area (ItemUseWindow.RandomSelectCityFromRegion) -> the warp, which ends the
-        // turn there: the ticket is spent and the piece stands on that city's station, on both sides.
-        int tickets = Held(100026), kept = boot.P.Items.GetValueOrDefault(100026);
+        // Warp (100034, a city of the region, chosen): the item's cell -> SelectCityWindow -> the first city's cell -> Yes ->
+        // boarditem/use, dice/use: the piece stands on the city's station (106, 102), and the next roll counts from there.
+        int warps = Held(100034), warpsOnServer = boot.P.Items[100034];
         ((BoardPhaseParts)Get(MenuManager.Instance.GetFooter<FooterController>().GamePhaseCtrl, "m_BoardPhase")).OnUseItemButton();
         items = WaitFor<ItemUseWindow>();
         items.OnTabButton((int)MenuDefs.ItemTabType.BoardItem);
         Run(30);
-        items.GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == 100026).OnButtonClick();
-        WaitFor<MenuDialogTwoButtons>().OnClickYes();
-        Until(() => Pos(GameSugorokuPartController.Instance.PlayerPosition) != 100100 && GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice, "the warp did not happen");
-        EndTurn(Answer);
-        var at = GameSugorokuPartController.Instance.PlayerPosition;
-        Assert.Equal(MasterData.GridType.Station, FieldMapController.Instance.GetGrid(at.x, at.y).Data.type);
-        Assert.Equal(Pos(at), boot.P.Positions[2]);
-        Assert.Equal(tickets - 1, Held(100026));
-        Assert.Equal(kept - 1, boot.P.Items[100026]);
+        items.GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == 100034).OnButtonClick();
+        var city = WaitFor<SelectCityWindow>().GetComponentsInChildren<SelectCityTableView>().First();
+        var station = FieldMapController.Instance.SearchStationGrid(((SelectCityData)Get(city, "m_ItemData")).SelectCityID).Data.pos;
+        Assert.Equal(106102, Pos(station));
+        city.OnButtonClick();
+        Yes();
+        Until(() => Pos(GameSugorokuPartController.Instance.PlayerPosition) == 106102, "the piece did not warp");
+        Until(() => GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice && !GameSceneController.Instance.isTouch);
+        Assert.Equal(106102, Pos(User.Board.Position));
+        Assert.Equal(106102, boot.P.Positions[2]);
+        Assert.Equal((warps - 1, warpsOnServer - 1), (Held(100034), boot.P.Items[100034]));
+        Move(2, 106, 100);
+        EndTurn();
         Home();
     }
 
