@@ -17,7 +17,7 @@ public sealed class BoardExtrasBoot : ReturningBoot
     {
         p.Worlds.AddRange(new[] { 2, 3 });
         foreach (var die in new[] { 100011, 100012, 100016 }) p.Items[die] = 40;   // fixed dice (1, 2, 6): the player walks where it means to
-        p.Items[100034] = 2;                                                        // warps to a city of the region
+        foreach (var item in new[] { 100034, 100106, 100201 }) p.Items[item] = 2;   // a warp to a city of the region, a road block, an exchange ticket
         p.Crystals[400001] = 10;
         p.SetMoves(99);
         var friend = Server.Players.Create("friend-of-" + p.Uiid, "Friend", null, 0);   // a friend standing on world 2's road
@@ -145,6 +145,7 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         var lineup = ((CityShopWindow.OpenParameter)Get(city, "m_OpenParam")).LineupData;
         var own = MasterDataManager.Instance.GetMasterCityData(2100001).ShopItems;
         Assert.Equal(own.Select(x => (x.Id, x.UnlockRank)).OrderBy(x => x), lineup.Select(l => (l.shop_item_id, l.unlock_rank)).OrderBy(x => x));
+        Assert.Equal(lineup.Length, city.GetComponentsInChildren<CityShopItem>().Length);   // a cell per item
         city.OnCloseButton();
         Until(() => !city.gameObject.activeInHierarchy);
         Run(20);
@@ -276,12 +277,11 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         // Warp (100034, a city of the region, chosen): the item's cell -> SelectCityWindow -> the first city's cell -> Yes ->
         // boarditem/use, dice/use: the piece stands on the city's station (106, 102), and the next roll counts from there.
         int warps = Held(100034), warpsOnServer = boot.P.Items[100034];
-        ((BoardPhaseParts)Get(MenuManager.Instance.GetFooter<FooterController>().GamePhaseCtrl, "m_BoardPhase")).OnUseItemButton();
-        items = WaitFor<ItemUseWindow>();
-        items.OnTabButton((int)MenuDefs.ItemTabType.BoardItem);
-        Run(30);
+        items = BoardItems();
         items.GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == 100034).OnButtonClick();
-        var city = WaitFor<SelectCityWindow>().GetComponentsInChildren<SelectCityTableView>().First();
+        var warp = WaitFor<SelectCityWindow>();
+        Assert.Equal(((System.Collections.IList)Get(Get(warp, "m_Scroll"), "m_TableData")).Count, warp.GetComponentsInChildren<SelectCityTableView>().Length);
+        var city = warp.GetComponentsInChildren<SelectCityTableView>().First();
         var station = FieldMapController.Instance.SearchStationGrid(((SelectCityData)Get(city, "m_ItemData")).SelectCityID).Data.pos;
         Assert.Equal(106102, Pos(station));
         city.OnButtonClick();
@@ -294,6 +294,40 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Move(2, 106, 100);
         EndTurn();
         Home();
+
+        // The exchange ticket (100201) -> SelectExchangeItemWindow, a cell per item it trades for -> the first -> Yes ->
+        // boarditem/trade; the road block (100106) -> Yes -> boarditem/use, the road closed on the board -> board/blockway/set.
+        items = BoardItems();
+        int tickets = Held(100201);
+        items.GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == 100201).OnButtonClick();
+        var exchange = WaitFor<SelectExchangeItemWindow>();
+        var offers = exchange.GetComponentsInChildren<SelectItem>();
+        Assert.Equal(((System.Collections.IList)Get(Get(exchange, "m_Scroll"), "m_TableData")).Count, offers.Length);
+        int got = ((ExchangeItemData)Get(offers[0], "m_ItemData")).ItemId, had = boot.P.Items.GetValueOrDefault(got);
+        offers[0].OnClickButton();
+        Yes();
+        Until(() => boot.P.Items[100201] == tickets - 1, "the ticket was not traded");
+        Assert.Equal(had + 1, boot.P.Items[got]);
+        Until(() => Held(100201) == tickets - 1, "the client still holds the ticket");
+        if (Shown<MenuDialogDecide>() != null) Ok();
+        Run(20);
+        if (Shown<ItemUseWindow>() == null) items = BoardItems();
+        int blocks = Held(100106);
+        items.GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == 100106).OnButtonClick();
+        Yes();
+        Until(() => boot.P.BlockWay != 0, "the road block did not reach the server");
+        Assert.Contains(User.Board.RoadClosed, r => r.x * 1000 + r.y == boot.P.BlockWay);
+        Assert.Equal((blocks - 1, blocks - 1), (boot.P.Items[100106], Held(100106)));
+    }
+
+    /// <summary>The item window (the item button) on its board item tab.</summary>
+    static ItemUseWindow BoardItems()
+    {
+        ((BoardPhaseParts)Get(MenuManager.Instance.GetFooter<FooterController>().GamePhaseCtrl, "m_BoardPhase")).OnUseItemButton();
+        var items = WaitFor<ItemUseWindow>();
+        items.OnTabButton((int)MenuDefs.ItemTabType.BoardItem);
+        Run(30);
+        return items;
     }
 
     // J14: the friends' pieces come with the world's board/npclist (a friend stands on world 2's road); the player's piece passing it
