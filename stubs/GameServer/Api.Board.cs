@@ -43,7 +43,7 @@ public static partial class Api
         ? c.Master.Rows("multigoal_schedule").Where(x => Master.I(x, "WorldId") == world) : Enumerable.Empty<JsonElement>();
     static JsonElement? Window(Call c) => Windows(c, c.Int("world_id") > 0 ? c.Int("world_id") : c.P.World).Cast<JsonElement?>()
         .FirstOrDefault(x => string.CompareOrdinal(Master.S(x.Value, "StartTime"), DateTime.Now.ToString("HH:mm:ss")) <= 0 && string.CompareOrdinal(DateTime.Now.ToString("HH:mm:ss"), Master.S(x.Value, "EndTime")) <= 0);
-    static string WindowKey(JsonElement w) => DateTime.Now.ToString("yyyy-MM-dd ") + Master.S(w, "StartTime");
+    static string WindowKey(JsonElement w) => Today() + " " + Master.S(w, "StartTime");
     static object Schedule(Call c, JsonElement w) => new
     {
         bonus = Master.I(w, "Bonus"), start_time = Master.S(w, "StartTime"), end_time = Master.S(w, "EndTime"),
@@ -280,12 +280,7 @@ public static partial class Api
                 .Where(x => Master.I(x, "ActiveRankMin") <= c.P.Level && (Master.I(x, "ActiveRankMax") == 0 || c.P.Level <= Master.I(x, "ActiveRankMax")))
                 .Select(x => new { effect_type = Master.I(x, "Id"), item_id = Master.I(x, "BoardItemId"), item_num = 1 }));
             // Her item works on the board for its master DurationTime turns, as Lilizabeth's (BoardItemManager.ItemUserType 2).
-            int turns = hit >= 0 && c.Master.Row("master_boarditems", cards[hit].item_id) is JsonElement m ? Master.I(m, "DurationTime") : 0;
-            if (turns > 0)
-            {
-                c.P.Effects.RemoveAll(e => e.item_id == cards[hit].item_id);
-                c.P.Effects.Add(new Effect { use_type = 2, item_id = cards[hit].item_id, remained_turn = turns });
-            }
+            if (hit >= 0) StartEffect(c, c.P, 2, cards[hit].item_id);
             return new { Hit_key = hit, Card_list = cards };
         };
         r["lilizabeth/appear"] = c =>

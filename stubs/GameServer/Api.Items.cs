@@ -14,6 +14,18 @@ public static partial class Api
 
     const int RecycleLineupSize = 2, RecycleShuffles = 3, RecycleShuffleCost = 100, RecycleShuffleEnd = 3100;   // 3100: NetWorkError SERVER_ERROR_RECYCLE_SHUFFLE_END
 
+    /// <summary>A lasting item becomes an effect of `useType` (BoardItemManager.ItemUserType) for its master DurationTime
+    /// turns (counted down at each turn end).</summary>
+    static void StartEffect(Call c, Player p, int useType, int id)
+    {
+        int turns = c.Master.Row("master_boarditems", id) is JsonElement m ? Master.I(m, "DurationTime") : 0;
+        if (turns > 0)
+        {
+            p.Effects.RemoveAll(e => e.item_id == id);
+            p.Effects.Add(new Effect { use_type = useType, item_id = id, remained_turn = turns });
+        }
+    }
+
     static void Items(Dictionary<string, Func<Call, object>> r)
     {
         r["item/list"] = c => new { ItemList = c.P.Items.Where(x => x.Value > 0).Select(x => new { item_id = x.Key, item_num = x.Value }) };
@@ -23,13 +35,7 @@ public static partial class Api
             var p = c.P;
             int id = c.Int("item_id");
             p.AddItem(id, -1);
-            // A lasting item becomes an effect for its master DurationTime turns (counted down at each turn end).
-            int turns = c.Master.Row("master_boarditems", id) is JsonElement m ? Master.I(m, "DurationTime") : 0;
-            if (turns > 0)
-            {
-                p.Effects.RemoveAll(e => e.item_id == id);
-                p.Effects.Add(new Effect { use_type = 1, item_id = id, remained_turn = turns });   // BoardItemManager.ItemUserType.player
-            }
+            StartEffect(c, p, 1, id);   // BoardItemManager.ItemUserType.player
             return new { Effect_info = Effects(p) };
         };
         r["boarditem/trade"] = c =>
@@ -76,13 +82,10 @@ public static partial class Api
         // Recycle shop: a lineup of RecycleLineupSize of the master_shopitems rows that take crystals (NeedElemList), one of the
         // item each, kept on the record; a shuffle (RecycleShuffles a day, RecycleShuffleCost coins each) draws another: the
         // rows not shown first, in random order.
-        IEnumerable<(int id, int num)> Needs(JsonElement row) =>
-            Master.A(row, "NeedElemList").Select(n => (Master.I(n, "Id"), Master.I(n, "Value"))).Where(n => n.Item1 > 0);
         r["recycle/lineup"] = c =>
         {
             var p = c.P;
-            string today = DateTime.Now.ToString("yyyy-MM-dd");
-            if (p.RecycleShuffleDate != today) (p.RecycleShuffleDate, p.RecycleShuffles) = (today, 0);
+            if (p.RecycleShuffleDate != Today()) (p.RecycleShuffleDate, p.RecycleShuffles) = (Today(), 0);
             var rows = c.Master.Rows("master_shopitems").Where(x => Needs(x).Any()).Select(x => Master.I(x, "Id")).ToList();
             if (c.Int("shuffle") != 0)
             {

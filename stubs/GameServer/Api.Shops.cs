@@ -77,11 +77,13 @@ public static partial class Api
 
     const int PackSize = 3, UtilityLimit = 10;
 
+    /// <summary>The crystals a master_shopitems row takes (NeedElemList): the shops' and the recycle shop's.</summary>
+    static IEnumerable<(int id, int num)> Needs(JsonElement row) =>
+        Master.A(row, "NeedElemList").Select(n => (Master.I(n, "Id"), Master.I(n, "Value"))).Where(n => n.Item1 > 0);
+
     static void Shops(Dictionary<string, Func<Call, object>> r)
     {
         // Board item shop and city shops: master_shopitems; a city's unlock rank from master_city ShopItems.
-        IEnumerable<(int id, int num)> Needs(JsonElement row) =>
-            Master.A(row, "NeedElemList").Select(n => (Master.I(n, "Id"), Master.I(n, "Value"))).Where(n => n.Item1 > 0);
         // At a station (map_id names a station square): the city's own ShopItems, each at the rank that unlocks it; at an item
         // shop square: the board items that take no crystals and that no city keeps for a higher rank.
         r["shop/lineup"] = c =>
