@@ -55,7 +55,8 @@ public class Boot : IDisposable
 
 /// <summary>The player comes back having finished the tutorial (its end is recorded on the server), with what Prepare
 /// puts on its record: a second start signs in, and the start-of-session notices are answered as a player (the login
-/// bonus sheets wait for a tap, the pickup banner for its close).</summary>
+/// bonus sheets wait for a tap, the pickup banner for its close, the relay's story for a tap, its team notice for next, its
+/// window for its close).</summary>
 public class ReturningBoot : Boot
 {
     public ReturningBoot()
@@ -71,6 +72,10 @@ public class ReturningBoot : Boot
             foreach (EventLoginBonusWindow sheet in UnityEngine.Object.FindObjectsOfType(typeof(EventLoginBonusWindow)))
                 foreach (var tap in sheet.GetComponentsInChildren<InputReceiver>()) tap.OnPointerUp(null);
             foreach (LoginBonusPickupWindow pickup in UnityEngine.Object.FindObjectsOfType(typeof(LoginBonusPickupWindow))) if (pickup.gameObject.activeInHierarchy) pickup.OnTapClose();
+            var talk = TalkCharacterManager.Instance == null ? null : (InputReceiver)Play.Get(TalkCharacterManager.Instance, "m_InputRecever");
+            if (talk != null && talk.gameObject.activeInHierarchy && Play.Get(talk, "m_EndTouchAction") != null) talk.OnPointerUp(null);
+            foreach (EkidenNotifyYourTeamWindow team in UnityEngine.Object.FindObjectsOfType(typeof(EkidenNotifyYourTeamWindow))) team.OnNextButton();
+            foreach (LimitedEventEkidenWindow relay in UnityEngine.Object.FindObjectsOfType(typeof(LimitedEventEkidenWindow))) if (relay.gameObject.activeInHierarchy) relay.OnCloseButton();
             quiet = MenuDialogManager.Instance.IsOpen || !Host.AtFirstTurn ? 0 : quiet + 1;
             return quiet > 60;
         }, 3000), "the start-of-session notices did not end");

@@ -337,7 +337,7 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         // The event window: the player's points and rank (second), its banners' pictures from the server; the first point
         // reward (100 points: 300 coins) went to the present box, once.
         Tap(Find<LimitedEventNotice>().OnLimitedEventNoticeButton);
-        var window = WaitFor<LimitedEventWindow>();
+        var window = WaitFor<LimitedEventEkidenWindow>();
         Assert.Equal(120, (int)Get(window, "m_LimitedEventPoint"));
         Assert.Equal(2, Profile.GetNowEventRank());
         foreach (var image in new[] { "m_TopImage", "m_BannerImage" })
@@ -382,7 +382,32 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         detail.OnCloseButton();
         Run(30);
         window.OnCloseButton();
-        Until(() => Shown<LimitedEventWindow>() == null, "the event window did not close");
+        Until(() => Shown<LimitedEventEkidenWindow>() == null, "the event window did not close");
+
+        // The event is the relay (master_ekiden 1): its two runners are on the board; the player runs for one of its two
+        // teams. One cheer a day adds to her team's points (the second the same day sends nothing), on the server and in
+        // the relay window opened again.
+        Assert.Equal(new[] { 1, 2 }, ((List<EkidenCharacterPiece>)Get(EkidenCharacterController.Instance, "m_players")).Select(x => x.GetRouteId()));
+        int team = Profile.m_Ekiden.teame_character, teamPoints = Profile.m_EkidenTeamPoint.Single(t => t.character_id == team).ekiden_point;
+        Assert.Contains(team, new[] { 300002, 300003 });
+        LimitedEventEkidenWindow Open()
+        {
+            Until(() => !(bool)Get(Find<LimitedEventNotice>(), "m_IsPlaying"));
+            Tap(Find<LimitedEventNotice>().OnLimitedEventNoticeButton);
+            return WaitFor<LimitedEventEkidenWindow>();
+        }
+        for (int cheer = 0; cheer < 2; cheer++)
+        {
+            Open().OnCheerButton();
+            WaitFor<MenuDialogTwoButtons>().OnClickYes();
+            Until(() => !MenuDialogManager.Instance.IsOpen, "the cheer did not close the windows");
+        }
+        Assert.Equal(1, Me.EkidenPoints[1]);
+        window = Open();
+        Assert.Equal(1, (int)Get(window, "m_EkidenPlayerPoint"));
+        Assert.Equal(teamPoints + 1, Profile.m_EkidenTeamPoint.Single(t => t.character_id == team).ekiden_point);
+        window.OnCloseButton();
+        Until(() => Shown<LimitedEventEkidenWindow>() == null, "the relay window did not close");
     }
 
     // ---- J24 Visit another player's town ----

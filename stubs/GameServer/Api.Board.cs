@@ -106,7 +106,7 @@ public static partial class Api
                     appearance = p.LiliAppearance, appearance_count = p.LiliAppearCount,
                 },
                 CheckPointId = p.CheckPointId, SoloDeliveryCount = p.CheckPointSolo, CheckPointLaps = p.CheckPointLaps,
-                Ranking = WeekPoint(c.Master, p, 2) + WeekPoint(c.Master, p, 3) > 0, RankingResult = WeekResults(c), WorldList = p.Worlds, EkidenCharaList = NoList,
+                Ranking = WeekPoint(c.Master, p, 2) + WeekPoint(c.Master, p, 3) > 0, RankingResult = WeekResults(c), WorldList = p.Worlds, EkidenCharaList = Runners(c),
             };
         };
         r["user/field/list"] = c => new { FieldList = c.P.Fields };
@@ -157,7 +157,7 @@ public static partial class Api
             p.DestTurnCount++;
             foreach (var e in p.Effects) e.remained_turn--;
             p.Effects.RemoveAll(e => e.remained_turn <= 0);
-            return new { p.GoodCount, NowMulti = Window(c) != null ? 1 : 0, Effect_info = Effects(p), User_info = p.Info(), Batch = Batch(p), EkidenCharaList = NoList };
+            return new { p.GoodCount, NowMulti = Window(c) != null ? 1 : 0, Effect_info = Effects(p), User_info = p.Info(), Batch = Batch(p), EkidenCharaList = Runners(c) };
         };
 
         // Friends' pieces on the board: the player's friends who have a square in this world.

@@ -1,8 +1,8 @@
 // Stand-in for the game server's present box, missions (targets and rewards as master_mission gives them), and the
 // timed offers: login bonuses, ad bonuses, banners, limited events, ekiden, reviews. The limited event is the one the
 // master data has open now; the login bonuses a plain daily sheet and the sheets of Resources/login_bonus.json; banners
-// and event rewards come from Resources/banners.json and event_rewards.json. No ad bonus or relay (ekiden) runs: those
-// answer "none".
+// and event rewards come from Resources/banners.json and event_rewards.json; the relay (ekiden) from master_ekiden*.json. No ad
+// bonus runs: those answer "none".
 using System.Globalization;
 using System.Text.Json;
 
@@ -158,6 +158,17 @@ public static partial class Api
     static JsonElement CurrentEvent(Call c) => c.Master.Rows("master_limited_event_detail").FirstOrDefault(e => Master.I(e, "EventStatus") == 1
         && Within(Master.S(e, "DetailSpanStart"), Master.S(e, "DetailSpanEnd")));
 
+    /// <summary>The relay running now: the first master_ekiden row whose span holds now; null when none does.</summary>
+    static JsonElement? Relay(Call c) => c.Master.Rows("master_ekiden").Cast<JsonElement?>().FirstOrDefault(e => Within(Master.S(e.Value, "SpanStart"), Master.S(e.Value, "SpanEnd")));
+    /// <summary>A player's team in relay `e`: TeamCharacterId1 for odd user ids, else TeamCharacterId2.</summary>
+    static int Team(JsonElement e, Player p) => Master.I(e, int.Parse(p.UserId) % 2 == 1 ? "TeamCharacterId1" : "TeamCharacterId2");
+    /// <summary>A team's points in relay `e`: the cheers of its players.</summary>
+    static int TeamPoints(Call c, JsonElement e, int team) => c.Players.All.Where(p => Team(e, p) == team).Sum(p => p.EkidenPoints.GetValueOrDefault(Master.I(e, "Id")));
+    /// <summary>The relay's runners on the board (board/gamedata, turn end): each master_ekiden_character row of the running
+    /// relay on its first route; none when no relay runs.</summary>
+    public static object Runners(Call c) => Relay(c) is JsonElement e ? c.Master.Rows("master_ekiden_character").Where(x => Master.I(x, "EkidenId") == Master.I(e, "Id"))
+        .Select(x => new { character_id = Master.I(x, "CharacterId").ToString(), route_id = Master.I(x, "InitRrouteId").ToString() }) : NoList;
+
     /// <summary>The players with points in event `ev`, most first (ties: the earlier player first).</summary>
     static List<Player> Ranked(Call c, int ev) => c.Players.All.Where(p => p.EventPoints.GetValueOrDefault(ev) > 0).OrderByDescending(p => p.EventPoints[ev]).ToList();
 
@@ -287,16 +298,49 @@ public static partial class Api
                 }),
             };
         };
-        r["ekiden/detail"] = c => new
+        // The relay (ekiden): the first master_ekiden row whose span holds now. A player runs for TeamCharacterId1 (odd user
+        // ids) or TeamCharacterId2; a team's points are its players' cheers. "story_view":"1" records the team notice as shown.
+        r["ekiden/detail"] = c =>
         {
-            Ekiden = new
+            if (Relay(c) is not JsonElement e) return new { Ekiden = new { ekiden_id = 0 }, TeamPoint = NoList };
+            int id = Master.I(e, "Id");
+            if (c.Str("story_view") == "1") c.P.EkidenStorySeen.Add(id);
+            return new
             {
-                ekiden_id = 0, teame_character = 0, ekiden_point = 0, last_cheer_date = "", enabled_today_cheer = false, ekiden_group = 0,
-                is_interval = false, interval_start = "", span_start = "", span_end = "", story_view = false,
-            },
-            TeamPoint = NoList,
+                Ekiden = new
+                {
+                    ekiden_id = id, teame_character = Team(e, c.P), ekiden_point = c.P.EkidenPoints.GetValueOrDefault(id), last_cheer_date = c.P.EkidenCheerDate,
+                    enabled_today_cheer = c.P.EkidenCheerDate != Today(), ekiden_group = Master.I(e, "EkidenGroup"), is_interval = false,
+                    interval_start = Master.S(e, "IntervalStart"), span_start = Master.S(e, "SpanStart"), span_end = Master.S(e, "SpanEnd"),
+                    story_view = c.P.EkidenStorySeen.Contains(id),
+                },
+                TeamPoint = new[] { "TeamCharacterId1", "TeamCharacterId2" }.Select(t => new { character_id = Master.I(e, t), ekiden_point = TeamPoints(c, e, Master.I(e, t)) }),
+            };
         };
-        r["ekiden/cheer"] = c => new { Point = 0 };
-        r["ekiden/reward_list"] = c => new { WinCount = 0, LoseCount = 0, RewardList = NoList };
+        // A cheer, once a day: the player's decorations in his world of his team's character (each its EkidenBonus, or 1), at
+        // least 1 point, added to the player's and so his team's points.
+        r["ekiden/cheer"] = c =>
+        {
+            if (Relay(c) is not JsonElement e || Master.I(e, "Id") != c.Int("ekiden_id") || c.P.EkidenCheerDate == Today()) return new Fail(InvalidRequest);
+            int team = Team(e, c.P), point = Math.Max(1, c.P.Decos.Where(d => d.world_id == c.P.World).Select(d => c.Master.Rows("master_decoparts")
+                .FirstOrDefault(x => Master.I(x, "Id") == d.decoparts_id)).Where(x => x.ValueKind == JsonValueKind.Object && Master.I(x, "CharacterID") == team)
+                .Sum(x => Math.Max(1, Master.I(x, "EkidenBonus"))));
+            c.P.EkidenPoints[Master.I(e, "Id")] = c.P.EkidenPoints.GetValueOrDefault(Master.I(e, "Id")) + point;
+            c.P.EkidenCheerDate = Today();
+            return new { Point = point };
+        };
+        // The group's finished relays the player's team won (had at least the other's points) or lost; the rewards from
+        // event_rewards.json EkidenRewards.
+        r["ekiden/reward_list"] = c =>
+        {
+            var done = c.Master.Rows("master_ekiden").Where(e => Master.I(e, "EkidenGroup") == c.Int("ekiden_group")
+                && DateTime.TryParse(Master.S(e, "SpanEnd"), CultureInfo.InvariantCulture, out var end) && end < DateTime.Now).ToList();
+            int won = done.Count(e => TeamPoints(c, e, Team(e, c.P)) >= TeamPoints(c, e, Master.I(e, "TeamCharacterId1") + Master.I(e, "TeamCharacterId2") - Team(e, c.P)));
+            return new
+            {
+                WinCount = won, LoseCount = done.Count - won,
+                RewardList = c.Master.Rows("event_rewards", "EkidenRewards").Where(x => Master.I(x, "ekiden_group") == c.Int("ekiden_group")),
+            };
+        };
     }
 }

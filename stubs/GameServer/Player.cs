@@ -63,6 +63,9 @@ public sealed class Player
     public Dictionary<string, HashSet<int>> HarvestedFrom = new();   // per friend: her parts this player harvested
     public int WeekResultShown;                              // the week whose ranking result was sent
     public bool Reviewed;                                    // the app-review reward was paid
+    public Dictionary<int, int> EkidenPoints = new();        // per relay (master_ekiden Id): the points this player cheered
+    public string EkidenCheerDate = "";                      // the day of the last cheer
+    public HashSet<int> EkidenStorySeen = new();             // the relays whose story and team notice were shown
     [System.Text.Json.Serialization.JsonInclude] int nextId;
 
     public int NextId() => ++nextId;
