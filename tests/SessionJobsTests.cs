@@ -83,9 +83,9 @@ public class SessionJobsTests : IClassFixture<Boot>
     }
 
     // J03: the start-of-session notices of a player past the tutorial on a new day: the daily sheet, the event sheet of
-    // Resources/login_bonus.json (day 1 of 3: a gacha ticket), its pickup banner (with its picture from the server), and
-    // last week's delivery ranking result (the player delivered twice, no one more); each once. Then the footer's rotating
-    // banners (J29), loaded with the session.
+    // Resources/login_bonus.json (day 1 of 3: a gacha ticket), its pickup banner (with its picture from the server),
+    // last week's delivery ranking result (the player delivered twice, no one more) and the relay's team notice; each
+    // once. Then the footer's rotating banners (J29), loaded with the session.
     [Fact]
     public void DailyLoginBonusIsShownAndGrantedOnceADay()
     {
@@ -118,7 +118,18 @@ public class SessionJobsTests : IClassFixture<Boot>
         var week = WaitFor<WeekRankingNotifyResultWindow>();
         Assert.Equal((1, 0), ((int)Get(week, "m_DeliveryRankingNo"), (int)Get(week, "m_DestinationRankingNo")));
         week.OnNextButton();
+
+        // The relay running (master_ekiden 1): its story, the player's team (odd user ids run for the Postman), then the
+        // relay's window; the server records the notice as shown.
+        var talk = (InputReceiver)Get(TalkCharacterManager.Instance, "m_InputRecever");
+        Assert.True(Engine.RunUntil(() => talk.gameObject.activeInHierarchy && Get(talk, "m_EndTouchAction") != null, 600), "the relay's story did not show");
+        talk.OnPointerUp(null);
+        var team = WaitFor<EkidenNotifyYourTeamWindow>();
+        Assert.Equal(int.Parse(p.UserId) % 2 == 1 ? 300002 : 300003, (int)Get(team, "m_YourTeamCharacterId"));
+        team.OnNextButton();
+        Close<LimitedEventEkidenWindow>(w => w.OnCloseButton());
         Assert.True(Engine.RunUntil(() => Host.AtFirstTurn && !MenuDialogManager.Instance.IsOpen, 3000), "the turn did not go on after the notices");
+        Assert.Contains(1, p.EkidenStorySeen);
         Assert.False(Profile.m_IsLoginBonus);
         Assert.Equal(day, p.LoginBonusDays);
         Assert.Equal(1, p.EventBonusDays[2]);
@@ -147,6 +158,7 @@ public class SessionJobsTests : IClassFixture<Boot>
         Assert.Null(Shown<EventLoginBonusWindow>());
         Assert.Null(Shown<LoginBonusPickupWindow>());
         Assert.Null(Shown<WeekRankingNotifyResultWindow>());
+        Assert.Null(Shown<EkidenNotifyYourTeamWindow>());
         Assert.Equal(presents + 2, p.Presents.Count);
     }
 
