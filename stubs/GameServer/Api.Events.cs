@@ -1,8 +1,8 @@
 // Stand-in for the game server's present box, missions (targets and rewards as master_mission gives them), and the
 // timed offers: login bonuses, ad bonuses, banners, limited events, ekiden, reviews. The limited event is the one the
 // master data has open now; the login bonuses a plain daily sheet and the sheets of Resources/login_bonus.json; banners
-// and event rewards come from Resources/banners.json and event_rewards.json; the relay (ekiden) from master_ekiden*.json. No ad
-// bonus runs: those answer "none".
+// and event rewards come from Resources/banners.json and event_rewards.json; the relay (ekiden) from master_ekiden*.json.
+// No ad bonus runs: those answer "none".
 using System.Globalization;
 using System.Text.Json;
 
