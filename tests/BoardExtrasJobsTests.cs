@@ -521,23 +521,4 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
             EndTurn(Answer);
         }
     }
-
-    /// <summary>Goes to world w through the header's map button, as a player does.</summary>
-    static void ToWorld(int w)
-    {
-        if (User.Profile.m_PlayWorld == w) return;
-        MenuManager.Instance.GetHeader<HeaderController>().GetComponentInChildren<MenuGlobal>(true).OnMapSelectButton();
-        PickWorld(w);
-    }
-
-    /// <summary>In the map select: the world's cell, Yes, and the new world's board up to its first turn.</summary>
-    static void PickWorld(int w)
-    {
-        var select = WaitFor<MapSelectWindow>();
-        select.GetComponentsInChildren<MapSelectItem>(true).Single(c => ((MapSelectData)Get(c, "m_ItemData")).WorldID == w).OnButtonClick();
-        var board = GameSugorokuPartController.Instance;
-        WaitFor<MenuDialogTwoButtons>().OnClickYes();
-        Until(() => GameSugorokuPartController.Instance != board && Host.AtFirstTurn, "world " + w + " was not reached", 20000);
-        Assert.Equal(w, User.Profile.m_PlayWorld);
-    }
 }

@@ -55,8 +55,7 @@ public class Boot : IDisposable
 
 /// <summary>The player comes back having finished the tutorial (its end is recorded on the server), with what Prepare
 /// puts on its record: a second start signs in, and the start-of-session notices are answered as a player (the login
-/// bonus sheets wait for a tap, the pickup banner for its close, the relay's story for a tap, its team notice for next, its
-/// window for its close).</summary>
+/// bonus sheets wait for a tap, the pickup banner for its close).</summary>
 public class ReturningBoot : Boot
 {
     public ReturningBoot()
@@ -72,10 +71,6 @@ public class ReturningBoot : Boot
             foreach (EventLoginBonusWindow sheet in UnityEngine.Object.FindObjectsOfType(typeof(EventLoginBonusWindow)))
                 foreach (var tap in sheet.GetComponentsInChildren<InputReceiver>()) tap.OnPointerUp(null);
             foreach (LoginBonusPickupWindow pickup in UnityEngine.Object.FindObjectsOfType(typeof(LoginBonusPickupWindow))) if (pickup.gameObject.activeInHierarchy) pickup.OnTapClose();
-            var talk = TalkCharacterManager.Instance == null ? null : (InputReceiver)Play.Get(TalkCharacterManager.Instance, "m_InputRecever");
-            if (talk != null && talk.gameObject.activeInHierarchy && Play.Get(talk, "m_EndTouchAction") != null) talk.OnPointerUp(null);
-            foreach (EkidenNotifyYourTeamWindow team in UnityEngine.Object.FindObjectsOfType(typeof(EkidenNotifyYourTeamWindow))) team.OnNextButton();
-            foreach (LimitedEventEkidenWindow relay in UnityEngine.Object.FindObjectsOfType(typeof(LimitedEventEkidenWindow))) if (relay.gameObject.activeInHierarchy) relay.OnCloseButton();
             quiet = MenuDialogManager.Instance.IsOpen || !Host.AtFirstTurn ? 0 : quiet + 1;
             return quiet > 60;
         }, 3000), "the start-of-session notices did not end");
@@ -208,4 +203,23 @@ public static class Play
     public static NWLuckey.CardInfo LuckyHit;
     /// <summary>The shop item the last CityUnlockItemWindow showed.</summary>
     public static MasterData.MasterShopItemsData Unlocked;
+
+    /// <summary>Goes to world w through the header's map button, as a player does.</summary>
+    public static void ToWorld(int w)
+    {
+        if (UserDataManager.Instance.Profile.m_PlayWorld == w) return;
+        MenuManager.Instance.GetHeader<HeaderController>().GetComponentInChildren<MenuGlobal>(true).OnMapSelectButton();
+        PickWorld(w);
+    }
+
+    /// <summary>In the map select: the world's cell, Yes, and the new world's board up to its first turn.</summary>
+    public static void PickWorld(int w)
+    {
+        var select = WaitFor<MapSelectWindow>();
+        select.GetComponentsInChildren<MapSelectItem>(true).Single(c => ((MapSelectData)Get(c, "m_ItemData")).WorldID == w).OnButtonClick();
+        var board = GameSugorokuPartController.Instance;
+        WaitFor<MenuDialogTwoButtons>().OnClickYes();
+        Until(() => GameSugorokuPartController.Instance != board && Host.AtFirstTurn, "world " + w + " was not reached", 20000);
+        Assert.Equal(w, UserDataManager.Instance.Profile.m_PlayWorld);
+    }
 }

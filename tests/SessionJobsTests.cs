@@ -84,8 +84,8 @@ public class SessionJobsTests : IClassFixture<Boot>
 
     // J03: the start-of-session notices of a player past the tutorial on a new day: the daily sheet, the event sheet of
     // Resources/login_bonus.json (day 1 of 3: a gacha ticket), its pickup banner (with its picture from the server),
-    // last week's delivery ranking result (the player delivered twice, no one more) and the relay's team notice; each
-    // once. Then the footer's rotating banners (J29), loaded with the session.
+    // last week's delivery ranking result (the player delivered twice, no one more) and the relay's team notice (she
+    // plays world 2); each once. Then the footer's rotating banners (J29), loaded with the session.
     [Fact]
     public void DailyLoginBonusIsShownAndGrantedOnceADay()
     {
@@ -94,6 +94,7 @@ public class SessionJobsTests : IClassFixture<Boot>
         p.TutorialEnd = 1;
         p.LoginBonusDate = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
         p.CheckPointSolo = 2;
+        (p.World, p.Worlds) = (2, new() { 1, 2 });   // she plays world 2, whose event is the relay
         int presents = p.Presents.Count, day = p.LoginBonusDays % 7 + 1;
         boot.Start(boot.Device);   // the board's turn goes on to the dice while the bonus flow runs
         var sheet = WaitFor<LoginBonusWindow>();
@@ -119,7 +120,7 @@ public class SessionJobsTests : IClassFixture<Boot>
         Assert.Equal((1, 0), ((int)Get(week, "m_DeliveryRankingNo"), (int)Get(week, "m_DestinationRankingNo")));
         week.OnNextButton();
 
-        // The relay running (master_ekiden 1): its story, the player's team (odd user ids run for the Postman), then the
+        // World 2's event, the relay (master_ekiden 1): its story, the player's team (odd user ids run for the Postman), then the
         // relay's window; the server records the notice as shown.
         var talk = (InputReceiver)Get(TalkCharacterManager.Instance, "m_InputRecever");
         Assert.True(Engine.RunUntil(() => talk.gameObject.activeInHierarchy && Get(talk, "m_EndTouchAction") != null, 600), "the relay's story did not show");

@@ -10,13 +10,19 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static Play;
 
-[Collection("Engine")]
-public class SocialJobsTests : IClassFixture<ReturningBoot>
+/// <summary>The returning player has world 2 open (its event is the relay).</summary>
+public sealed class SocialBoot : ReturningBoot
 {
-    readonly ReturningBoot boot;
+    protected override void Prepare(GameServer.Player p) => p.Worlds.Add(2);
+}
+
+[Collection("Engine")]
+public class SocialJobsTests : IClassFixture<SocialBoot>
+{
+    readonly SocialBoot boot;
     /// <summary>The game's own player.</summary>
     GameServer.Player Me => boot.P;
-    public SocialJobsTests(ReturningBoot boot)
+    public SocialJobsTests(SocialBoot boot)
     {
         this.boot = boot;
         // Whatever an earlier job left open is closed first, as a player would.
@@ -317,7 +323,7 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
     [Fact]
     public void J27_LimitedEventWindow()
     {
-        // The master data's one event is open now: sign-in took it from event/detail.
+        // World 1's event (master_limited_event 1, a ranking) is open now: sign-in took it from event/detail.
         Assert.True(Profile.GetIsNowLimitedEventOpen());
         Assert.Equal(1, Profile.GetNowEventDetailID());
 
@@ -337,7 +343,7 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         // The event window: the player's points and rank (second), its banners' pictures from the server; the first point
         // reward (100 points: 300 coins) went to the present box, once.
         Tap(Find<LimitedEventNotice>().OnLimitedEventNoticeButton);
-        var window = WaitFor<LimitedEventEkidenWindow>();
+        var window = WaitFor<LimitedEventWindow>();
         Assert.Equal(120, (int)Get(window, "m_LimitedEventPoint"));
         Assert.Equal(2, Profile.GetNowEventRank());
         foreach (var image in new[] { "m_TopImage", "m_BannerImage" })
@@ -382,32 +388,44 @@ public class SocialJobsTests : IClassFixture<ReturningBoot>
         detail.OnCloseButton();
         Run(30);
         window.OnCloseButton();
-        Until(() => Shown<LimitedEventEkidenWindow>() == null, "the event window did not close");
+        Until(() => Shown<LimitedEventWindow>() == null, "the event window did not close");
 
-        // The event is the relay (master_ekiden 1): its two runners are on the board; the player runs for one of its two
-        // teams. One cheer a day adds to her team's points (the second the same day sends nothing), on the server and in
-        // the relay window opened again.
-        Assert.Equal(new[] { 1, 2 }, ((List<EkidenCharacterPiece>)Get(EkidenCharacterController.Instance, "m_players")).Select(x => x.GetRouteId()));
-        int team = Profile.m_Ekiden.teame_character, teamPoints = Profile.m_EkidenTeamPoint.Single(t => t.character_id == team).ekiden_point;
-        Assert.Contains(team, new[] { 300002, 300003 });
+        // World 2's event is the relay (master_limited_event 2, master_ekiden 1): the player goes there through the map
+        // select, and the event window is the relay's. She runs for one of its two teams; her cheer (once a day) adds to
+        // her team's points, on the server and in the window opened again, which then offers no second cheer.
+        ToWorld(2);
         LimitedEventEkidenWindow Open()
         {
             Until(() => !(bool)Get(Find<LimitedEventNotice>(), "m_IsPlaying"));
             Tap(Find<LimitedEventNotice>().OnLimitedEventNoticeButton);
             return WaitFor<LimitedEventEkidenWindow>();
         }
-        for (int cheer = 0; cheer < 2; cheer++)
-        {
-            Open().OnCheerButton();
-            WaitFor<MenuDialogTwoButtons>().OnClickYes();
-            Until(() => !MenuDialogManager.Instance.IsOpen, "the cheer did not close the windows");
-        }
+        var relay = Open();
+        Assert.Equal(2, Profile.GetNowEventDetailID());
+        int team = Profile.m_Ekiden.teame_character, teamPoints = Profile.m_EkidenTeamPoint.Single(t => t.character_id == team).ekiden_point;
+        Assert.Equal(int.Parse(Me.UserId) % 2 == 1 ? 300002 : 300003, team);
+        relay.OnCheerButton();
+        WaitFor<MenuDialogTwoButtons>().OnClickYes();
+        Until(() => !MenuDialogManager.Instance.IsOpen, "the cheer did not close the windows");
         Assert.Equal(1, Me.EkidenPoints[1]);
-        window = Open();
-        Assert.Equal(1, (int)Get(window, "m_EkidenPlayerPoint"));
+        relay = Open();
+        Assert.Equal(1, (int)Get(relay, "m_EkidenPlayerPoint"));
         Assert.Equal(teamPoints + 1, Profile.m_EkidenTeamPoint.Single(t => t.character_id == team).ekiden_point);
-        window.OnCloseButton();
+        Assert.False(((LimitedEventEkidenInfoDisplay)Get(relay, "m_UserEventInfoDisplay")).m_CheerButton.activeSelf);
+        relay.OnCloseButton();
         Until(() => Shown<LimitedEventEkidenWindow>() == null, "the relay window did not close");
+
+        // Its two runners stand on world 2's board from the turn's end on, each on its first route's station; back in
+        // world 1 there are none, and the event window is the ranking's again.
+        Turn(Plain);
+        var runners = (List<EkidenCharacterPiece>)Get(EkidenCharacterController.Instance, "m_players");
+        Assert.Equal(new[] { 1, 2 }, runners.Select(x => x.GetRouteId()));
+        ToWorld(1);
+        Assert.Empty((List<EkidenCharacterPiece>)Get(EkidenCharacterController.Instance, "m_players"));
+        Tap(Find<LimitedEventNotice>().OnLimitedEventNoticeButton);
+        WaitFor<LimitedEventWindow>().OnCloseButton();
+        Until(() => Shown<LimitedEventWindow>() == null, "the event window did not close");
+        Assert.Equal(1, Profile.GetNowEventDetailID());
     }
 
     // ---- J24 Visit another player's town ----

@@ -1,8 +1,8 @@
 // Stand-in for the game server's present box, missions (targets and rewards as master_mission gives them), and the
 // timed offers: login bonuses, ad bonuses, banners, limited events, ekiden, reviews. The limited event is the one the
-// master data has open now; the login bonuses a plain daily sheet and the sheets of Resources/login_bonus.json; banners
-// and event rewards come from Resources/banners.json and event_rewards.json; the relay (ekiden) from master_ekiden*.json.
-// No ad bonus runs: those answer "none".
+// master data has open now for the player's play world; the login bonuses a plain daily sheet and the sheets of
+// Resources/login_bonus.json; banners and event rewards come from Resources/banners.json and event_rewards.json; the relay
+// (ekiden), while the current event is one, from master_ekiden*.json. No ad bonus runs: those answer "none".
 using System.Globalization;
 using System.Text.Json;
 
@@ -153,13 +153,17 @@ public static partial class Api
 
     const int EventPage = 20;
 
-    /// <summary>The current limited event: the first row of master_limited_event_detail that is open (EventStatus 1) and whose
-    /// span holds now (a date left empty has no bound); none (a default row, event 0) when no row is.</summary>
+    /// <summary>The current limited event: the first row of master_limited_event_detail that is open (EventStatus 1), whose
+    /// span holds now (a date left empty has no bound) and whose event targets the player's play world (master_limited_event
+    /// TargetWorldId); none (a default row, event 0) when no row is.</summary>
     static JsonElement CurrentEvent(Call c) => c.Master.Rows("master_limited_event_detail").FirstOrDefault(e => Master.I(e, "EventStatus") == 1
-        && Within(Master.S(e, "DetailSpanStart"), Master.S(e, "DetailSpanEnd")));
+        && Within(Master.S(e, "DetailSpanStart"), Master.S(e, "DetailSpanEnd")) && Master.I(LimitedEvent(c, Master.I(e, "LimitedEventId")), "TargetWorldId") == c.P.World);
+    static JsonElement LimitedEvent(Call c, int id) => c.Master.Rows("master_limited_event").FirstOrDefault(e => Master.I(e, "Id") == id);
 
-    /// <summary>The relay running now: the first master_ekiden row whose span holds now; null when none does.</summary>
-    static JsonElement? Relay(Call c) => c.Master.Rows("master_ekiden").Cast<JsonElement?>().FirstOrDefault(e => Within(Master.S(e.Value, "SpanStart"), Master.S(e.Value, "SpanEnd")));
+    /// <summary>The relay running for the player: while his current event is a relay (EventCategory 4, EkidenRanking), the
+    /// first master_ekiden row whose span holds now; null otherwise.</summary>
+    static JsonElement? Relay(Call c) => Master.I(LimitedEvent(c, Master.I(CurrentEvent(c), "LimitedEventId")), "EventCategory") != 4 ? null
+        : c.Master.Rows("master_ekiden").Cast<JsonElement?>().FirstOrDefault(e => Within(Master.S(e.Value, "SpanStart"), Master.S(e.Value, "SpanEnd")));
     /// <summary>A player's team in relay `e`: TeamCharacterId1 for odd user ids, else TeamCharacterId2.</summary>
     static int Team(JsonElement e, Player p) => Master.I(e, int.Parse(p.UserId) % 2 == 1 ? "TeamCharacterId1" : "TeamCharacterId2");
     /// <summary>A team's points in relay `e`: the cheers of its players.</summary>
