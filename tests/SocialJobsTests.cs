@@ -412,6 +412,13 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Assert.Equal(1, (int)Get(relay, "m_EkidenPlayerPoint"));
         Assert.Equal(teamPoints + 1, Profile.m_EkidenTeamPoint.Single(t => t.character_id == team).ekiden_point);
         Assert.False(((LimitedEventEkidenInfoDisplay)Get(relay, "m_UserEventInfoDisplay")).m_CheerButton.activeSelf);
+        // Its win rewards (event_rewards.json EkidenRewards: a first win pays 500 coins); no relay of the group has ended.
+        relay.OnRewardButton();
+        var wins = WaitFor<LimitedEventRewardWindow>();
+        var won = (LimitedEventRewardWindow.OpenParameter)Get(wins, "m_CustomParam");
+        Assert.Equal((0, 1, 500), (won.NowWinCount, won.WinRewardDataList.Single().NeedWinCount, won.WinRewardDataList.Single().ItemNum));
+        wins.OnCloseButton();
+        Run(30);
         relay.OnCloseButton();
         Until(() => Shown<LimitedEventEkidenWindow>() == null, "the relay window did not close");
 
