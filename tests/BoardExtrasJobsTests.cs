@@ -73,6 +73,28 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Until(() => boot.P.Missions.Any(m => m.mission_id == 7000512), "the world-change mission was not given");
         Play.Tap(list.OnClick_Button_Close);
         Until(() => !MenuDialogManager.Instance.IsFindDialog(MenuDialogId.Mission), "the mission list did not close");
+
+        // A mission whose reward opens world 1's second area (master_mission 7000501, show the decorations: the header's
+        // display switch): mission/reward -> AreaOpen (world 1, level 2) -> GameSugorokuPartWaitDice.OnAreaOpen -> the
+        // area's notice, then the app-review invite (review/check offers one) -> Yes -> the store page (only logged) ->
+        // review/reward: 10 gems on both sides; invited again (as a level-up invites), no reward is offered nor paid.
+        var header = MenuManager.Instance.GetHeader<HeaderController>();
+        Assert.False(User.Board.IsAreaOpened((AreaDefs.Region)2));
+        ClaimMission(7000501, () => { for (int i = 0; i < 3; i++) Play.Tap(header.OnDecoPartsDispOnOff); });
+        Assert.True(User.Board.IsAreaOpened((AreaDefs.Region)2) && User.Board.IsAreaOpened(AreaDefs.Region.Non));
+        Assert.Contains((1, 2), boot.P.Areas);
+        Ok();
+        int gems = User.Profile.m_Gem;
+        Yes();
+        Ok();
+        Assert.Equal(gems + 10, User.Profile.m_Gem);
+        Assert.Equal(User.Profile.m_Gem, boot.P.Gems);
+        Assert.True(boot.P.Reviewed);
+        GameObjectUtil.CallExecuteEventToFindGameObjectWithTag<IAppReviewInvite>("GameManager", "GameSceneController", null, (r, e) => r.OnAppReviewInvite());
+        Yes();
+        Ok();
+        Assert.Equal(gems + 10, User.Profile.m_Gem);
+        Assert.Equal(gems + 10, boot.P.Gems);
         var board = GameSugorokuPartController.Instance;
         ClaimMission(7000512, () => Play.Tap(MenuManager.Instance.GetHeader<HeaderController>().OnTargetDisplayButton));
         Until(() => GameSugorokuPartController.Instance != board && Host.AtFirstTurn, "the world did not change", 20000);
