@@ -331,7 +331,10 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     }
 
     // J14: the friends' pieces come with the world's board/npclist (a friend stands on world 2's road); the player's piece passing it
-    // (PlayerPiece.PlayMoving) -> FriendCrossDialog -> board/npcpass: 20 friend points, on both sides.
+    // (PlayerPiece.PlayMoving) -> FriendCrossDialog -> board/npcpass: 20 friend points, on both sides. Then a map character:
+    // mission 7200002 (a character mission from level 6 on, standing at city 1100003's station): at the world's load
+    // MissionManager.OpenCheck -> MapCharacterController places it; the player's piece stops on its station ->
+    // MapCharacterPiece.PlayTouchAction -> mission/register -> the "mission added" notice; at the turn's end the character goes.
     [Fact]
     public void J14_PassFriendOnBoard()
     {
@@ -345,6 +348,29 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.Equal(points + 20, boot.P.FriendPoint);
         Assert.Equal(client + 20, User.Profile.m_FriendPoint);
         Home();
+
+        // Below the mission's level no character stands in world 1; at level 6 (read at the world's load) it does.
+        boot.P.Level = 5;
+        ToWorld(1);
+        Assert.Null(MapCharacterController.Instance.SearchMapCharacter(7200002));
+        boot.P.Level = 6;
+        ToWorld(2);
+        ToWorld(1);
+        var piece = MapCharacterController.Instance.SearchMapCharacter(7200002);
+        Assert.True(piece != null && piece.GetVisible() && piece.gameObject.activeInHierarchy, "the map character does not stand in world 1");
+        Assert.Equal(110131, Pos(piece.Position));
+        Assert.Equal(110131, Pos(FieldMapController.Instance.SearchStationGrid(1100003).Data.pos));
+        Assert.DoesNotContain(boot.P.Missions, m => m.mission_id == 7200002);
+        Assert.Null(User.Mission.MissionGet(7200002));
+        WalkTo(107, 128);
+        Move(6, 110, 131);                  // the piece stops on the character's station
+        WaitFor<MenuDialogDecide>(6000);    // the "mission added" notice, after mission/register
+        Assert.Single(boot.P.Missions, m => m.mission_id == 7200002);
+        Assert.Contains(User.Mission.GetCurrentDisplayList(MissionDefs.Category.Character), m => m.Id == 7200002);
+        Ok();
+        EndTurn(Answer);
+        Assert.Null(MapCharacterController.Instance.SearchMapCharacter(7200002));   // gone, and not placed again by the next turn's check
+        Assert.Single(boot.P.Missions, m => m.mission_id == 7200002);
     }
 
     // J13: at a turn's end on Lilizabeth's island, a player of level 5 waiting 10 turns (LilizabethController.OnTurnEnd)
