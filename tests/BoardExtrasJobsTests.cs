@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-/// <summary>The returning player has worlds 2 and 3 open, fixed dice, crystals,
+/// <summary>The returning player has worlds 2 and 3 open, fixed dice, board items, crystals, a coin part placed in world 1,
 /// moves for the turns the tests play, and a friend standing on world 2's road.</summary>
 public sealed class BoardExtrasBoot : ReturningBoot
 {
@@ -17,7 +17,10 @@ public sealed class BoardExtrasBoot : ReturningBoot
     {
         p.Worlds.AddRange(new[] { 2, 3 });
         foreach (var die in new[] { 100011, 100012, 100016 }) p.Items[die] = 40;   // fixed dice (1, 2, 6): the player walks where it means to
-        foreach (var item in new[] { 100034, 100106, 100201 }) p.Items[item] = 2;   // a warp to a city of the region, a road block, an exchange ticket
+        foreach (var item in new[] { 100034, 100106, 100201, 100053 }) p.Items[item] = 2;   // a warp to a city of the region, a road block, an exchange ticket, a ripening item
+        var coinPart = p.Decos.First(d => d.decoparts_id == 50000006);   // a coin part on its own square of world 1 (108, 130)
+        (coinPart.world_id, coinPart.region, coinPart.position_x, coinPart.position_y) = (1, 1, 108, 130);
+        p.Fields.Add(108130);
         p.Crystals[400001] = 10;
         p.SetMoves(99);
         var friend = Server.Players.Create("friend-of-" + p.Uiid, "Friend", null, 0);   // a friend standing on world 2's road
@@ -318,14 +321,44 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Until(() => boot.P.BlockWay != 0, "the road block did not reach the server");
         Assert.Contains(User.Board.RoadClosed, r => r.x * 1000 + r.y == boot.P.BlockWay);
         Assert.Equal((blocks - 1, blocks - 1), (boot.P.Items[100106], Held(100106)));
+
+        // The ripening item (100053) in world 1, where the coin part stands: while the part is full, the harvest tab's
+        // cell only tells there is nothing to ripen (nothing used); once the player has harvested it (a tap on its balloon,
+        // deco/harvest), the cell -> MinoruWindow -> Yes -> deco/ripen: the part is full again on both sides, one item fewer.
+        ToWorld(1);
+        var part = User.Items.GetDecopartsDataAllList().Single(d => d.MasterId == 50000006 && d.World == 1);
+        var onServer = boot.P.Decos.Single(d => d.id == part.UniqueId);
+        int ripens = Held(100053), full = part.MasterData.HarvestMaxValue;
+        Assert.True(part.NowResource >= full, "the coin part is not full");
+        BoardItems(MenuDefs.ItemTabType.Harvest).GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == 100053).OnButtonClick();
+        Ok();
+        Assert.Equal((ripens, ripens), (Held(100053), boot.P.Items[100053]));
+        Play.Tap(Find<ItemUseWindow>().OnCloseButton);
+        Until(() => Shown<ItemUseWindow>() == null && !MenuDialogManager.Instance.IsOpen, "the item window did not close");
+        var balloon = ((GameObject)Get(FieldMapController.Instance.GetGridPanelDeco(part.UniqueId), "m_InfoBaroon")).GetComponent<DecoInfo>();
+        Until(() => balloon.transform.localScale.x >= 1f, "the coin part's balloon did not show");
+        string ripe = onServer.last_harvest_date;
+        Play.Tap(GameCameraController.Instance.GetWorld2Screen(balloon.transform.localPosition + FieldMapController.Instance.transform.position));
+        Until(() => onServer.last_harvest_date != ripe, "the coin part was not harvested");
+        string harvested = onServer.last_harvest_date;
+        long since = part.BeforeHarvest;
+        BoardItems(MenuDefs.ItemTabType.Harvest).GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == 100053).OnButtonClick();
+        WaitFor<MinoruWindow>().OnClickYes();
+        Until(() => boot.P.Items[100053] == ripens - 1, "the ripening item was not used");
+        Until(() => Held(100053) == ripens - 1, "the client still holds the ripening item");
+        Assert.True(part.BeforeHarvest < since && part.NowResource >= full, "the coin part is not full on the client");
+        static DateTime Date(string s) => DateTime.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
+        Assert.True(Date(onServer.last_harvest_date) < Date(harvested) && (DateTime.Now - Date(onServer.last_harvest_date)).TotalSeconds
+            >= full / part.MasterData.HarvestAmount * part.MasterData.HarvestAddingSpeed_s, "the coin part is not full on the server's record");
+        Until(() => Shown<ItemUseWindow>() == null, "the item window did not close");
     }
 
-    /// <summary>The item window (the item button) on its board item tab.</summary>
-    static ItemUseWindow BoardItems()
+    /// <summary>The item window (the item button) on its board item tab, or another.</summary>
+    static ItemUseWindow BoardItems(MenuDefs.ItemTabType tab = MenuDefs.ItemTabType.BoardItem)
     {
-        ((BoardPhaseParts)Get(MenuManager.Instance.GetFooter<FooterController>().GamePhaseCtrl, "m_BoardPhase")).OnUseItemButton();
+        Play.Tap(((BoardPhaseParts)Get(MenuManager.Instance.GetFooter<FooterController>().GamePhaseCtrl, "m_BoardPhase")).OnUseItemButton);
         var items = WaitFor<ItemUseWindow>();
-        items.OnTabButton((int)MenuDefs.ItemTabType.BoardItem);
+        items.OnTabButton((int)tab);
         Run(30);
         return items;
     }
@@ -371,6 +404,8 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         EndTurn(Answer);
         Assert.Null(MapCharacterController.Instance.SearchMapCharacter(7200002));   // gone, and not placed again by the next turn's check
         Assert.Single(boot.P.Missions, m => m.mission_id == 7200002);
+        Move(6, 107, 128);                  // back to world 1's start
+        EndTurn(Answer);
     }
 
     // J13: at a turn's end on Lilizabeth's island, a player of level 5 waiting 10 turns (LilizabethController.OnTurnEnd)
