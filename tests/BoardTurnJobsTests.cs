@@ -100,12 +100,13 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
         Assert.Equal(Profile.m_Gem, boot.P.Gems);
 
         // The header's co-op notice -> multigoal/todayschedule -> MultiDestNoticeWindow: today's windows of the world
-        // (Resources/multigoal_schedule.json), each with its goal city.
+        // (Resources/multigoal_schedule.json: one every five minutes, closing a second before the next), each with its goal city.
         Find<HeaderController>().MultiEventNoticeCtrl.OnMultiNoticeButton();
         var notice = WaitFor<MultiDestNoticeWindow>();
         var today = ((MultiDestNoticeWindow.OpenParameter)Get(notice, "m_OpenParam")).TodaySchedule;
-        Assert.Equal(new[] { "00:00:00", "08:00:00", "16:00:00" }, today.Select(t => t.start_time));
-        Assert.Equal(new[] { "1100001", "1100003", "1100005" }, today.Select(t => t.goal_city.Single().city_id));
+        Assert.Equal(Enumerable.Range(0, 288).Select(i => TimeSpan.FromMinutes(5 * i).ToString(@"hh\:mm\:ss")), today.Select(t => t.start_time));
+        Assert.Equal(Enumerable.Range(0, 288).Select(i => TimeSpan.FromSeconds(300 * i + 298).ToString(@"hh\:mm\:ss")), today.Select(t => t.end_time));
+        Assert.Equal(Enumerable.Range(0, 288).Select(i => new[] { "1100001", "1100003", "1100005" }[i % 3]), today.Select(t => t.goal_city.Single().city_id));
         Close<MultiDestNoticeWindow>(w => w.OnCloseButton());
     }
 
@@ -132,10 +133,39 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
         Assert.Equal(3, Board.GetDistinations(Board.OnArea).Length);
         Assert.Equal(Board.GetDistinations(Board.OnArea).OrderBy(x => x), boot.P.Goals[1].OrderBy(x => x));
 
+        // A co-op window opens while the player is on the board (multigoal_schedule.json: one every five minutes, closing a
+        // second before the next opens). A turn ending in that second closes the last one on the client (board/turnend
+        // NowMulti 0 -> multigoal/nowinformation); the next turn's end meets the next one open: the multi telop
+        // (MultiTargetOccured), the new goal city shown (CityTargetMultiInfo), then the header's co-op notice.
+        EnsureMoves();
+        Go(Plain);
+        Along(() => State == GameSugorokuPartController.State.TurnEnd);
+        var closed = Board.MultiSchedule.First(w => Gap(w) >= DateTime.Now);   // the turn ends in the window's last second
+        Wait(Gap(closed));
+        Along(() => State == GameSugorokuPartController.State.WaitDice);
+        Assert.False(Board.IsNowOpenMultiDistination());
+        Assert.False(Board.IsNowPlayableMultiDistination());
+        Assert.False((bool)Get(Find<HeaderController>().MultiEventNoticeCtrl, "m_CanNotice"));
+        Wait(Gap(closed).AddSeconds(1));
+        var open = Board.MultiSchedule.Single(w => w.start_time == Gap(closed).AddSeconds(1).ToString("HH:mm:ss"));
+        int telops = Telops();
+        EnsureMoves();
+        Go(Plain);
+        Along(() => Telops() > telops);
+        var info = WaitFor<TargetMultiCityInfoWindow>();
+        int coop = Board.GetActiveMultiDistinationCityID().Single();
+        Assert.Equal(open.goal_city.Single().city_id, coop.ToString());
+        Assert.NotEqual(closed.goal_city.Single().city_id, coop.ToString());
+        master = MasterDataManager.Instance.GetMasterCityData(coop);
+        Assert.StartsWith(MasterDataManager.Instance.GetText(MasterDataManager.TextCategory.CityName, master.NameId, true), ((UnityEngine.UI.Text)Get(info, "m_CityNameText")).text);
+        Close<TargetMultiCityInfoWindow>(w => w.OnCloseButton());
+        Until(() => State == GameSugorokuPartController.State.WaitDice, "the turn did not end");
+        Assert.True(Board.IsNowPlayableMultiDistination());
+        Assert.True((bool)Get(Find<HeaderController>().MultiEventNoticeCtrl, "m_CanNotice"));
+
         // The co-op destination of the open window (Board.MultiDistinations, from multigoal/nowinformation): stopping on it
         // -> multigoal/goal -> the arrival effect and MultiDestReward: the player's rank among this window's arrivals, and
         // the rank's reward (master_city_multibonus) times the window's bonus, on the record and in the profile.
-        int coop = Board.GetActiveMultiDistinationCityID().Single();
         for (int i = 0; !Reachable(p => p.Data.eventParamId == coop).Any(); i++)
         {
             Assert.True(i < 8, "the co-op destination is out of reach");
@@ -153,9 +183,26 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
         Assert.Equal(1, Board.GetMultiDistinationCityData(coop).Ranking);      // the one player: first of this window
         Assert.False(Board.IsNowPlayableMultiDistination());
         var multi = MasterDataManager.Instance.GetMasterCityMultiBonusData(master.MultiBonusId).GetData(1);
-        int times = DateTime.Now.Hour is >= 8 and < 16 ? 2 : 1;   // the window's bonus (multigoal_schedule.json)
-        Assert.Equal(coins + bonus + multi.Where(x => x.ItemId == 100001).Sum(x => x.Value) * times, boot.P.Coins);
+        Assert.Equal(coins + bonus + multi.Where(x => x.ItemId == 100001).Sum(x => x.Value) * open.bonus, boot.P.Coins);
         Assert.Equal(boot.P.Coins, Profile.m_Coin);
+    }
+
+    /// <summary>When a co-op window's last second begins (none open until the next window).</summary>
+    static DateTime Gap(NWMultiGoalTodaySchedule.TodaySchedule w) => DateTime.Today + TimeSpan.Parse(w.end_time) + TimeSpan.FromSeconds(1);
+    /// <summary>The game held (no frame runs) until a time of day.</summary>
+    static void Wait(DateTime until) => System.Threading.Thread.Sleep(until > DateTime.Now ? until - DateTime.Now : TimeSpan.Zero);
+    /// <summary>Runs the game until done, playing along as Turn does.</summary>
+    static void Along(Func<bool> done) { int n = 0; Until(() => { if (++n % 20 == 0) PlayAlong(); return done(); }, "the turn did not get there", 6000); }
+    /// <summary>How many multi telops the game has shown.</summary>
+    static int Telops() => ((System.Collections.IList)Get(MenuSysManager.Instance.GetTelopManager(), "m_TelopDataList")).Cast<object>().Count(d => (TelopId)Get(d, "m_TelopId") == TelopId.MultiTargetOccured);
+    /// <summary>Roll for a square that want picks and tap it: the walk starts (Turn's first half).</summary>
+    static void Go(params Func<GridPanel, bool>[] wants)
+    {
+        var (panel, face) = wants.Select(w => Reachable(w).FirstOrDefault()).First(x => x.panel != null);
+        Roll(face);
+        Until(() => State == GameSugorokuPartController.State.SelectGrid, "no square to choose", 600);
+        Run(30);
+        GameObjectUtil.CallExecuteEventToFindGameObjectWithTag<ISugorokuSelectGridHandler>("GameManager", "GameSceneController", null, (r, y) => r.OnSelectGrid(panel, 0.1f));
     }
 
     /// <summary>The coins of a city bonus (master_citybonus).</summary>
