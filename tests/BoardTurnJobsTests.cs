@@ -121,7 +121,15 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
         var master = MasterDataManager.Instance.GetMasterCityData(city);
         int bonus = Coins(master.NormalBonusId) + (first ? Coins(master.FirstBonusId) : 0);
         Unlocked = null;
-        Turn(p => p == to);
+        // A co-op window opens while the player is on the board (multigoal_schedule.json: one every five minutes, closing a
+        // second before the next opens). This turn ends in that second: it closes the last one on the client (board/turnend
+        // NowMulti 0 -> multigoal/nowinformation); the next turn's end meets the next one open.
+        Go(p => p == to);
+        Along(() => State == GameSugorokuPartController.State.TurnEnd);
+        var closed = Board.MultiSchedule.First(w => Gap(w) >= DateTime.Now);
+        Wait(Gap(closed));
+        Along(() => State == GameSugorokuPartController.State.WaitDice);
+        Run(30);
 
         // The city ranks up on both sides, and the shop item its new rank unlocks is shown (CityUnlockItemWindow).
         Assert.Equal(level + 1, to.Data.GetUserRouteData().Level);
@@ -133,16 +141,8 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
         Assert.Equal(3, Board.GetDistinations(Board.OnArea).Length);
         Assert.Equal(Board.GetDistinations(Board.OnArea).OrderBy(x => x), boot.P.Goals[1].OrderBy(x => x));
 
-        // A co-op window opens while the player is on the board (multigoal_schedule.json: one every five minutes, closing a
-        // second before the next opens). A turn ending in that second closes the last one on the client (board/turnend
-        // NowMulti 0 -> multigoal/nowinformation); the next turn's end meets the next one open: the multi telop
-        // (MultiTargetOccured), the new goal city shown (CityTargetMultiInfo), then the header's co-op notice.
-        EnsureMoves();
-        Go(Plain);
-        Along(() => State == GameSugorokuPartController.State.TurnEnd);
-        var closed = Board.MultiSchedule.First(w => Gap(w) >= DateTime.Now);   // the turn ends in the window's last second
-        Wait(Gap(closed));
-        Along(() => State == GameSugorokuPartController.State.WaitDice);
+        // The co-op window closed; the next turn's end meets the next one open: the multi telop (MultiTargetOccured), the
+        // new goal city shown (CityTargetMultiInfo, as todayschedule lists it), then the header's co-op notice.
         Assert.False(Board.IsNowOpenMultiDistination());
         Assert.False(Board.IsNowPlayableMultiDistination());
         Assert.False((bool)Get(Find<HeaderController>().MultiEventNoticeCtrl, "m_CanNotice"));
