@@ -252,6 +252,8 @@ namespace Example
             { MenuDialogId.CityArrivalBonus, go => { foreach (var row in go.GetComponentsInChildren<CityBonusData>(true))
                 row.BonusElements = Array.ConvertAll(new int[3], _ => { var slot = Engine.CreateBlank(typeof(CityBonusElemDisplay), "Reward"); slot.transform.SetParent(row.transform, false); return slot.GetComponent<CityBonusElemDisplay>(); }); } },
             { MenuDialogId.CityArrivalMultiEffect, go => Set(go.GetComponent<ArrivalEffectMultiWindow>(), "m_AvatarPrefab", Avatar()) },
+            // The new co-op goal city's window closes on a tap: its tap receiver.
+            { MenuDialogId.CityTargetMultiInfo, go => Set(go.GetComponent<TargetMultiCityInfoWindow>(), "m_InputReceiverPrefab", Prefab("InputReceiver", typeof(InputReceiver))) },
             // The login bonus sheet: its tap receiver, and its day cells, built by the window's own CreateItemList.
             { MenuDialogId.LoginBonus, go => { var sheet = go.GetComponent<LoginBonusWindow>();
                 Set(sheet, "m_InputReceiverPrefab", Prefab("InputReceiver", typeof(InputReceiver)));
