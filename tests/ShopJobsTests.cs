@@ -209,20 +209,16 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         // convenience items: each charges its price and gives the items, on the client and on the server.
         coins = Profile.m_Coin;
         int items = System.Collections.Generic.CollectionExtensions.GetValueOrDefault(boot.P.Items, 100011);
-        Run(30);
-        ShopItem(MenuDefs.ShopType.Recommend, 100011).OnClickButton();
-        Close<BuyGlobalShopItemNoticeWindow>(d => d.OnYesButton());
-        Ok();
-        Assert.Equal((coins - 300, coins - 300), (Profile.m_Coin, boot.P.Coins));
-        Assert.Equal((items + 3, items + 3), (UserDataManager.Instance.Items.GetBoardItemNum(100011), boot.P.Items[100011]));
-        Close<GameMoneyShopAllWindow>(w => w.OnCloseButton());
-        Run(30);
-        ShopItem(MenuDefs.ShopType.Benriitem, 100011).OnClickButton();
-        Close<BuyGlobalShopItemNoticeWindow>(d => d.OnYesButton());
-        Ok();
-        Assert.Equal((coins - 400, coins - 400), (Profile.m_Coin, boot.P.Coins));
-        Assert.Equal((items + 4, items + 4), (UserDataManager.Instance.Items.GetBoardItemNum(100011), boot.P.Items[100011]));
-        Close<GameMoneyShopAllWindow>(w => w.OnCloseButton());
+        foreach (var (shop, bought) in new[] { (MenuDefs.ShopType.Recommend, 3), (MenuDefs.ShopType.Benriitem, 4) })
+        {
+            Run(30);
+            ShopItem(shop, 100011).OnClickButton();
+            Close<BuyGlobalShopItemNoticeWindow>(d => d.OnYesButton());
+            Ok();
+            Assert.Equal((coins - 100 * bought, coins - 100 * bought), (Profile.m_Coin, boot.P.Coins));
+            Assert.Equal((items + bought, items + bought), (UserDataManager.Instance.Items.GetBoardItemNum(100011), boot.P.Items[100011]));
+            Close<GameMoneyShopAllWindow>(w => w.OnCloseButton());
+        }
     }
 
     // J22: on the gem tab the player buys a gem pack with money. The payment SDK answers unpaid unless a test says
