@@ -191,19 +191,8 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
     static DateTime Gap(NWMultiGoalTodaySchedule.TodaySchedule w) => DateTime.Today + TimeSpan.Parse(w.end_time) + TimeSpan.FromSeconds(1);
     /// <summary>The game held (no frame runs) until a time of day.</summary>
     static void Wait(DateTime until) => System.Threading.Thread.Sleep(until > DateTime.Now ? until - DateTime.Now : TimeSpan.Zero);
-    /// <summary>Runs the game until done, playing along as Turn does.</summary>
-    static void Along(Func<bool> done) { int n = 0; Until(() => { if (++n % 20 == 0) PlayAlong(); return done(); }, "the turn did not get there", 6000); }
     /// <summary>How many multi telops the game has shown.</summary>
     static int Telops() => ((System.Collections.IList)Get(MenuSysManager.Instance.GetTelopManager(), "m_TelopDataList")).Cast<object>().Count(d => (TelopId)Get(d, "m_TelopId") == TelopId.MultiTargetOccured);
-    /// <summary>Roll for a square that want picks and tap it: the walk starts (Turn's first half).</summary>
-    static void Go(params Func<GridPanel, bool>[] wants)
-    {
-        var (panel, face) = wants.Select(w => Reachable(w).FirstOrDefault()).First(x => x.panel != null);
-        Roll(face);
-        Until(() => State == GameSugorokuPartController.State.SelectGrid, "no square to choose", 600);
-        Run(30);
-        GameObjectUtil.CallExecuteEventToFindGameObjectWithTag<ISugorokuSelectGridHandler>("GameManager", "GameSceneController", null, (r, y) => r.OnSelectGrid(panel, 0.1f));
-    }
 
     /// <summary>The coins of a city bonus (master_citybonus).</summary>
     static int Coins(int bonusId) => MasterDataManager.Instance.GetMasterCityBonusData(bonusId).ItemList.Where(x => x.ItemId == 100001).Sum(x => x.Value);

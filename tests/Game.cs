@@ -158,6 +158,15 @@ public static class Play
     /// would), the turn end, back to waiting for the dice.</summary>
     public static GridPanel Turn(params Func<GridPanel, bool>[] wants)
     {
+        var panel = Go(wants);
+        Along(() => State == GameSugorokuPartController.State.WaitDice, "the turn did not end");
+        Run(30);
+        return panel;
+    }
+
+    /// <summary>Turn's first half: the roll for a square that want picks and the tap on it; the walk starts.</summary>
+    public static GridPanel Go(params Func<GridPanel, bool>[] wants)
+    {
         var (panel, face) = wants.Select(w => Reachable(w).FirstOrDefault()).First(x => x.panel != null);
         Roll(face);
         Until(() => State == GameSugorokuPartController.State.SelectGrid, "no square to choose", 600);
@@ -165,10 +174,14 @@ public static class Play
         Assert.True(panel.childButton.isReserve, "the square is not lit");
         GameObjectUtil.CallExecuteEventToFindGameObjectWithTag<ISugorokuSelectGridHandler>("GameManager", "GameSceneController", null, (r, y) => r.OnSelectGrid(panel, 0.1f));
         Until(() => State != GameSugorokuPartController.State.SelectGrid, frames: 60);
-        int n = 0;
-        Until(() => { if (++n % 20 == 0) PlayAlong(); return State == GameSugorokuPartController.State.WaitDice; }, "the turn did not end", 6000);
-        Run(30);
         return panel;
+    }
+
+    /// <summary>Runs the game until done, playing along (PlayAlong) as a player would while the turn plays.</summary>
+    public static void Along(Func<bool> done, string what = "the turn did not get there")
+    {
+        int n = 0;
+        Until(() => { if (++n % 20 == 0) PlayAlong(); return done(); }, what, 6000);
     }
 
     /// <summary>Press and release the roll button; a face fixes the roll, the way the game replays a cached roll.</summary>
