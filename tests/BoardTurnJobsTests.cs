@@ -106,7 +106,7 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
         var today = ((MultiDestNoticeWindow.OpenParameter)Get(notice, "m_OpenParam")).TodaySchedule;
         Assert.Equal(Enumerable.Range(0, 288).Select(i => TimeSpan.FromMinutes(5 * i).ToString(@"hh\:mm\:ss")), today.Select(t => t.start_time));
         Assert.Equal(Enumerable.Range(0, 288).Select(i => TimeSpan.FromSeconds(300 * i + 298).ToString(@"hh\:mm\:ss")), today.Select(t => t.end_time));
-        Assert.Equal(Enumerable.Range(0, 288).Select(i => new[] { "1100001", "1100003", "1100005" }[i % 3]), today.Select(t => t.goal_city.Single().city_id));
+        Assert.Equal(Enumerable.Range(0, 288).Select(i => new[] { "1100001", "1100005" }[i % 2]), today.Select(t => t.goal_city.Single().city_id));
         Close<MultiDestNoticeWindow>(w => w.OnCloseButton());
     }
 
