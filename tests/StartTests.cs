@@ -42,8 +42,11 @@ public class StartTests : IClassFixture<Boot>
         from = boot.Paths.Count;
         UnityEngine.Random.InitState(7);
         boot.Start(System.IO.Path.Combine(boot.Data, "device3"));
-        lock (boot.Paths) Assert.Equal(new[] { "user/name/check -> " + GameServer.Api.InvalidRequest, "user/name/check -> 0", "user/entry -> 0" },
-            boot.Paths.Skip(from).Where(l => l.StartsWith("user/name/check") || l.StartsWith("user/entry")).ToArray());
+        // (Another random draw can land on a taken name too: it is refused the same way.)
+        string[] asked;
+        lock (boot.Paths) asked = boot.Paths.Skip(from).Where(l => l.StartsWith("user/name/check") || l.StartsWith("user/entry")).ToArray();
+        Assert.Equal("user/name/check -> " + GameServer.Api.InvalidRequest, asked[0]);
+        Assert.Equal(new[] { "user/name/check -> 0", "user/entry -> 0" }, asked.SkipWhile(l => l == asked[0]));
         Assert.Equal(3, boot.Server.Players.All.Count);
         Assert.NotEqual(taken, boot.P.UserName);
         Assert.Equal(boot.P.UserName, UserDataManager.Instance.Profile.m_UserName);
