@@ -90,15 +90,18 @@ public static class Play
     public static T WaitFor<T>(int frames = 3000) where T : Component
     {
         T d = null;
-        Until(() => (d = Shown<T>()) != null, typeof(T).Name + " did not show", frames);
+        Until(() => (d = Shown<T>()) != null && !Busy, typeof(T).Name + " did not show", frames);
         Run(30);
         return d;
     }
 
-    /// <summary>A tap, once the board's touch lock (half a second after the last tap) is off.</summary>
+    /// <summary>Whether the game waits for the server (a request not answered yet, its indicator up): a player waits too.</summary>
+    public static bool Busy => NetWorkHelper.Instance != null && NetWorkHelper.Instance.GetConnectCnt() > 0;
+
+    /// <summary>A tap, once the board's touch lock (half a second after the last tap) is off and no request is waiting.</summary>
     public static void Tap(Action onClick)
     {
-        Engine.RunUntil(() => GameSceneController.Instance == null || !GameSceneController.Instance.isTouch, 100);
+        Engine.RunUntil(() => (GameSceneController.Instance == null || !GameSceneController.Instance.isTouch) && !Busy, 3000);
         onClick();
         Run(1);
     }
@@ -106,7 +109,7 @@ public static class Play
     /// <summary>A tap on the map at a screen point, as the event system hands it to the camera controller.</summary>
     public static void Tap(Vector2 at)
     {
-        Until(() => !GameSceneController.Instance.isTouch);
+        Until(() => !GameSceneController.Instance.isTouch && !Busy);
         var cam = GameCameraController.Instance;
         var ev = new PointerEventData(null) { position = at };
         cam.OnPointerDown(ev);
@@ -221,7 +224,7 @@ public static class Play
     public static void ToWorld(int w)
     {
         if (UserDataManager.Instance.Profile.m_PlayWorld == w) return;
-        MenuManager.Instance.GetHeader<HeaderController>().GetComponentInChildren<MenuGlobal>(true).OnMapSelectButton();
+        Tap(MenuManager.Instance.GetHeader<HeaderController>().GetComponentInChildren<MenuGlobal>(true).OnMapSelectButton);
         PickWorld(w);
     }
 
