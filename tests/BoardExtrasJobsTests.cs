@@ -20,6 +20,7 @@ public sealed class BoardExtrasBoot : ReturningBoot
         foreach (var item in new[] { 100034, 100106, 100201, 100053 }) p.Items[item] = 2;   // a warp to a city of the region, a road block, an exchange ticket, a ripening item
         var coinPart = p.Decos.First(d => d.decoparts_id == 50000006);   // a coin part on its own square of world 1 (108, 130)
         (coinPart.world_id, coinPart.region, coinPart.position_x, coinPart.position_y) = (1, 1, 108, 130);
+        coinPart.last_harvest_date = GameServer.Api.Date(DateTime.Now.AddHours(-1));   // full (ten coins, a minute's growth)
         p.Fields.Add(108130);
         p.Crystals[400001] = 10;
         p.SetMoves(99);

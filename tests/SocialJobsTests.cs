@@ -445,7 +445,7 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
     [Fact]
     public void J24_VisitFriendsTown()
     {
-        // Carol places her coin part (50000006, a coin a second up to 10) on her square (108, 130), as her own device sends
+        // Carol places her coin part (50000006, a coin every six seconds up to 10) on her square (108, 130), as her own device sends
         // it (deco/build), and becomes the player's friend.
         var carol = NewPlayer("Carol");
         var part = carol.Decos.First(d => d.decoparts_id == 50000006);
@@ -480,7 +480,7 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         var info = ((GameObject)Get(map.GetGridPanelDeco(part.id), "m_InfoBaroon")).GetComponent<DecoInfo>();
         var beside = ((GameObject)Get(map.GetGridPanelDeco(neighbour.id), "m_InfoBaroon")).transform;
         Until(() => GameSceneController.Instance.GetNowUserData().GetDecopartsData(part.id).NowResource > 0 && info.transform.localScale.x >= 1f
-            && beside.localScale.x >= 1f, "her parts' balloons did not show");
+            && beside.localScale.x >= 1f, "her parts' balloons did not show", 9000);
         int coins = Me.Coins;
         string grown = part.last_harvest_date, neighbourGrown = neighbour.last_harvest_date;
         Tap(GameCameraController.Instance.GetWorld2Screen(info.transform.localPosition + map.transform.position));

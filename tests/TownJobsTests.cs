@@ -108,7 +108,7 @@ public class TownJobsTests : IClassFixture<TownBoot>
     public void J16_HarvestDecorations()
     {
         var p = boot.P;
-        // The coin part at (108, 130) grows a coin a second (up to 10): once its balloon shows, the player touches it on the
+        // The coin part at (108, 130) grows a coin every six seconds (up to 10): once its balloon shows, the player touches it on the
         // board, and the harvest goes to the server half a second later (deco/harvest).
         Until(AtBoard);
         var deco = Placed(50000006);
