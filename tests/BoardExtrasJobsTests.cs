@@ -359,9 +359,8 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Play.Tap(Find<ItemUseWindow>().OnCloseButton);
         Until(() => Shown<ItemUseWindow>() == null && !MenuDialogManager.Instance.IsOpen, "the item window did not close");
         var balloon = ((GameObject)Get(FieldMapController.Instance.GetGridPanelDeco(part.UniqueId), "m_InfoBaroon")).GetComponent<DecoInfo>();
-        Until(() => balloon.transform.localScale.x >= 1f, "the coin part's balloon did not show");
         string ripe = onServer.last_harvest_date;
-        Play.Tap(GameCameraController.Instance.GetWorld2Screen(balloon.transform.localPosition + FieldMapController.Instance.transform.position));
+        TapBalloon(balloon);
         Until(() => onServer.last_harvest_date != ripe, "the coin part was not harvested");
         string harvested = onServer.last_harvest_date;
         long since = part.BeforeHarvest;

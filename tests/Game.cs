@@ -118,6 +118,14 @@ public static class Play
         Engine.Step();
     }
 
+    /// <summary>A tap on a deco part's harvest balloon once it has opened: full size, it takes taps from the next frame on.</summary>
+    public static void TapBalloon(DecoInfo balloon)
+    {
+        Until(() => balloon.transform.localScale.x >= 1f, "the balloon did not show", 9000);
+        Run(30);
+        Tap(GameCameraController.Instance.GetWorld2Screen(balloon.transform.localPosition + FieldMapController.Instance.transform.position));
+    }
+
     /// <summary>A tap on a dialog's button, then the frames until the dialog has gone.</summary>
     public static void Close<T>(Action<T> button) where T : Component
     {

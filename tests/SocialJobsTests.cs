@@ -483,7 +483,7 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
             && beside.localScale.x >= 1f, "her parts' balloons did not show", 9000);
         int coins = Me.Coins;
         string grown = part.last_harvest_date, neighbourGrown = neighbour.last_harvest_date;
-        Tap(GameCameraController.Instance.GetWorld2Screen(info.transform.localPosition + map.transform.position));
+        TapBalloon(info);
         Until(() => Me.Coins > coins, "the harvest did not reach the player");
         Assert.NotEqual(grown, part.last_harvest_date);
         Assert.Contains(part.id, Me.HarvestedFrom[carol.UserId]);
