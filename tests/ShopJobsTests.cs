@@ -130,6 +130,7 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         int gems = Profile.m_Gem, decos = boot.P.Decos.Count;
         Find<MenuGlobal>().OnGachaButton();
         var gacha = WaitFor<GachaFullWindow>();
+        Until(() => !(bool)Get(gacha, "m_IsLoading"), "the gacha list did not load");
         var banner = ((System.Collections.Generic.List<UIRawImageDownload>)Get(gacha, "m_DownloadBannerImages")).Single();
         Assert.True(Engine.RunUntil(() => banner.IsDone, 600), "the banner picture did not load");
         Assert.Equal(boot.Server.Address + "/banner/gacha_1.png", (string)Get(banner, "m_TextureURL"));

@@ -45,7 +45,7 @@ public class TownJobsTests : IClassFixture<TownBoot>
         var layout = WaitFor<LayoutMenuWindow>();
         TapSquare(109, 129);
         layout.OnPutButton();
-        Until(() => Placed(50000015) != null && !Map.BuiltWait());
+        Until(() => Placed(50000015) != null && !Map.BuiltWait() && !(bool)Get(layout, "m_IsPlaying"));
         var deco = Placed(50000015);
         var onServer = p.Decos.Single(d => d.id == deco.UniqueId);
         Assert.Equal((50000015, 1, 109, 129), (deco.MasterId, deco.World, deco.Position.x, deco.Position.y));
