@@ -180,7 +180,7 @@ public static class Play
     {
         var (panel, face) = wants.Select(w => Reachable(w).FirstOrDefault()).First(x => x.panel != null);
         Roll(face);
-        Until(() => State == GameSugorokuPartController.State.SelectGrid, "no square to choose", 600);
+        Until(() => State == GameSugorokuPartController.State.SelectGrid, "no square to choose");
         Run(30);
         Assert.True(panel.childButton.isReserve, "the square is not lit");
         GameObjectUtil.CallExecuteEventToFindGameObjectWithTag<ISugorokuSelectGridHandler>("GameManager", "GameSceneController", null, (r, y) => r.OnSelectGrid(panel, 0.1f));
@@ -204,7 +204,7 @@ public static class Play
             GameSceneController.Instance.SetShotDice(GameDefs.DiceType.Default, 1);
         }
         var button = UnityEngine.Object.FindObjectOfType<BoardPhaseParts>();
-        button.OnRollButtonPressStart();
+        Tap(button.OnRollButtonPressStart);
         Run(10);
         button.OnRollButtonClick();
     }

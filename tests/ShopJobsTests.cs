@@ -18,6 +18,13 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
 
     static UserProfileData Profile => UserDataManager.Instance.Profile;
     static int Part(CordeItem cell) => ((CordeItemData)Get(cell, "m_ItemData")).Id;
+    /// <summary>The shop's cell of that part, once its tab's list shows it.</summary>
+    static CordeItem Cell(MonoBehaviour shop, int part)
+    {
+        CordeItem cell = null;
+        Until(() => (cell = shop.GetComponentsInChildren<CordeItem>(true).SingleOrDefault(c => Part(c) == part)) != null, "no cell for " + part);
+        return cell;
+    }
     static void Tab(MonoBehaviour window, AvatarDefs.Parts part)
     {
         window.GetComponentsInChildren<CordeCategoryTab>(true).Single(t => t.CategoryType == part).OnClickButton();
@@ -99,9 +106,9 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         Close<CordeWindowFullDialog>(w => w.OnMoveToShop());
         var shop = WaitFor<CordeShopFullWindow>();
         Tab(shop, AvatarDefs.Parts.Tops);
-        shop.GetComponentsInChildren<CordeItem>(true).Single(c => Part(c) == 6000003).OnClickButton();
+        Cell(shop, 6000003).OnClickButton();
         Tab(shop, AvatarDefs.Parts.Bottom);
-        shop.GetComponentsInChildren<CordeItem>(true).Single(c => Part(c) == 6000004).OnClickButton();
+        Cell(shop, 6000004).OnClickButton();
         shop.OnPurchaseButton();
         WaitFor<CordeShopCartWindow>().OnPurchaseButton();
         Close<CordeShopPurchaseCheckWindow>(d => d.OnYesButton());

@@ -412,7 +412,7 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         relay.OnCheerButton();
         WaitFor<MenuDialogTwoButtons>().OnClickYes();
         Until(() => !MenuDialogManager.Instance.IsOpen, "the cheer did not close the windows");
-        Assert.Equal(1, Me.EkidenPoints[1]);
+        Until(() => Me.EkidenPoints.GetValueOrDefault(1) == 1, "the cheer did not reach the server");
         relay = Open();
         Assert.Equal(1, (int)Get(relay, "m_EkidenPlayerPoint"));
         Assert.Equal(teamPoints + 1, Profile.m_EkidenTeamPoint.Single(t => t.character_id == team).ekiden_point);
