@@ -86,6 +86,14 @@ public static class Play
     public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
     public static T Shown<T>() where T : Component { var d = Find<T>(); return d != null && d.gameObject.activeInHierarchy ? d : null; }
 
+    /// <summary>What find finds, once it finds something (a list's row that comes from the server).</summary>
+    public static T Wait<T>(Func<T> find, string what, int frames = 3000) where T : class
+    {
+        T found = null;
+        Until(() => (found = find()) != null, what, frames);
+        return found;
+    }
+
     /// <summary>The shown T, once it has finished opening (a player taps what is on screen).</summary>
     public static T WaitFor<T>(int frames = 3000) where T : Component
     {

@@ -19,12 +19,7 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
     static UserProfileData Profile => UserDataManager.Instance.Profile;
     static int Part(CordeItem cell) => ((CordeItemData)Get(cell, "m_ItemData")).Id;
     /// <summary>The shop's cell of that part, once its tab's list shows it.</summary>
-    static CordeItem Cell(MonoBehaviour shop, int part)
-    {
-        CordeItem cell = null;
-        Until(() => (cell = shop.GetComponentsInChildren<CordeItem>(true).SingleOrDefault(c => Part(c) == part)) != null, "no cell for " + part);
-        return cell;
-    }
+    static CordeItem Cell(MonoBehaviour shop, int part) => Wait(() => shop.GetComponentsInChildren<CordeItem>(true).SingleOrDefault(c => Part(c) == part), "no cell for " + part);
     static void Tab(MonoBehaviour window, AvatarDefs.Parts part)
     {
         window.GetComponentsInChildren<CordeCategoryTab>(true).Single(t => t.CategoryType == part).OnClickButton();
@@ -191,9 +186,8 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         ((Action)(tab switch { MenuDefs.ShopType.Coin => top.OnCoinButton, MenuDefs.ShopType.Gem => top.OnDiamondButton,
             MenuDefs.ShopType.Recommend => top.OnOsusumeButton, _ => top.OnBenriitemButton }))();
         var shop = WaitFor<GameMoneyShopAllWindow>();
-        GameMoneyShopItem cell = null;
-        Assert.True(Engine.RunUntil(() => (cell = shop.GetComponentsInChildren<GameMoneyShopItem>()
-            .FirstOrDefault(c => (GameMoneyShopItemData)Get(c, "m_ItemData") is { } d && (tab >= MenuDefs.ShopType.Gem ? d.MasterId : d.Shop_contents_id) == id)) != null, 600), "item " + id + " is not on the " + tab + " tab");
+        var cell = Wait(() => shop.GetComponentsInChildren<GameMoneyShopItem>()
+            .FirstOrDefault(c => (GameMoneyShopItemData)Get(c, "m_ItemData") is { } d && (tab >= MenuDefs.ShopType.Gem ? d.MasterId : d.Shop_contents_id) == id), "item " + id + " is not on the " + tab + " tab", 600);
         Run(30);
         return cell;
     }

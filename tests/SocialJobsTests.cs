@@ -50,13 +50,8 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
     void As(GameServer.Player p, string path, GameServer.Player friend) => As(p.Uiid, path, $"\"friend_user_id\":\"{friend.UserId}\"");
 
     /// <summary>The friend list's row of that player, once the tab's list has come from the server.</summary>
-    static FriendItem Row(GameServer.Player p)
-    {
-        FriendItem row = null;
-        Until(() => (row = UnityEngine.Object.FindObjectsOfType(typeof(FriendItem)).Cast<FriendItem>()
-            .SingleOrDefault(r => ((FriendItemData)Get(r, "m_ItemData")).FriendInfo.user_id == p.UserId)) != null, "no row for " + p.UserName);
-        return row;
-    }
+    static FriendItem Row(GameServer.Player p) => Wait(() => UnityEngine.Object.FindObjectsOfType(typeof(FriendItem)).Cast<FriendItem>()
+        .SingleOrDefault(r => ((FriendItemData)Get(r, "m_ItemData")).FriendInfo.user_id == p.UserId), "no row for " + p.UserName);
 
     // ---- J23 Friends ----
 

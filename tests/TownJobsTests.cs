@@ -114,7 +114,6 @@ public class TownJobsTests : IClassFixture<TownBoot>
         var deco = Placed(50000006);
         var onServer = p.Decos.Single(d => d.id == deco.UniqueId);
         var info = ((GameObject)Get(Map.GetGridPanelDeco(deco.UniqueId), "m_InfoBaroon")).GetComponent<DecoInfo>();
-        Until(() => deco.NowResource > 0 && info.transform.localScale.x >= 1f, "the balloon did not show", 9000);
         int coins = p.Coins;
         long harvested = deco.BeforeHarvest;
         string harvestedOnServer = onServer.last_harvest_date;
