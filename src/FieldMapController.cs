@@ -1025,11 +1025,11 @@ public class FieldMapController : App.SingletonMonoBehaviour<FieldMapController>
 
 	/// <summary>
 	/// カーソルの場所にデコを置く(新規: deco/build, 移動: deco/movement, その場で反転: deco/reverse).
-	/// False when the place is not free; BuiltWait is true until the server answers.
+	/// False when the place is not free or costs more apples than the player holds; BuiltWait is true until the server answers.
 	/// </summary>
 	public bool BuiltDeco()
 	{
-		if (!IsDecoBuilt())
+		if (!IsDecoBuilt() || DecoBuiltCost() > UserDataManager.Instance.Profile.m_Apple)
 		{
 			return false;
 		}

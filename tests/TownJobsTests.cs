@@ -10,7 +10,8 @@ using UnityEngine.EventSystems;
 using Xunit;
 using static Play;
 
-/// <summary>The returning player has a coin-bearing part (50000006, 1x1) standing on its own square (108, 130).</summary>
+/// <summary>The returning player has a coin-bearing part (50000006, 1x1) standing on its own square (108, 130), and 333 apples
+/// (J15's land takes 300 of them).</summary>
 public sealed class TownBoot : ReturningBoot
 {
     protected override void Prepare(GameServer.Player p)
@@ -18,6 +19,7 @@ public sealed class TownBoot : ReturningBoot
         var coinDeco = p.Decos.First(d => d.decoparts_id == 50000006);
         (coinDeco.world_id, coinDeco.region, coinDeco.position_x, coinDeco.position_y) = (1, 1, 108, 130);
         p.Fields.Add(108130);
+        p.Apples = 333;
     }
 }
 
@@ -79,7 +81,40 @@ public class TownJobsTests : IClassFixture<TownBoot>
         Assert.Equal(0, onServer.world_id);
         Assert.Equal(0, Map.GetDeco(Screen(109, 129)));
 
-        // Flip the 1x1 coin part at (108, 130) where it stands: its squares stay, so it goes as a flip (deco/reverse).
+        // Level the block at (106, 129): 100 coins (field/development), and the square is land from then on.
+        WaitNoDialog();
+        TapSquare(106, 129);
+        WaitFor<LevelingGroundWindow>().OnYesButton();
+        Until(() => UserDataManager.Instance.Board.IsFieldDevelopment(106, 129));
+        Assert.Contains(106129, p.Developed);
+        Assert.Equal(coins - 100, p.Coins);
+        Assert.Equal(p.Coins, Profile.m_Coin);
+        Assert.Equal(-1, Map.GetBlock(Screen(106, 129)));
+
+        // Put a coin part from the store on the leveled square: it costs 100 apples and fewer are left. The put button is
+        // pressed, but nothing is sent (no deco/build), no apples go, and the part stays in store.
+        var coinCell = MenuManager.Instance.GetFooter<FooterController>().GetComponentsInChildren<DecoPartsItem>().First(i => i.ItemData.UserDecoData.MasterId == 50000006);
+        coinCell.OnClickButton();
+        layout = WaitFor<LayoutMenuWindow>();
+        var stored = UserDataManager.Instance.Items.GetDecopartsData(((LayoutMenuParam)Get(layout, "m_CustomParam")).DecoUniqueId);
+        TapSquare(106, 129);
+        Until(() => Map.IsDecoBuilt() && Map.DecoBuiltCost() == 100);
+        int held = p.Apples, from = boot.Paths.Count;
+        Assert.True(held < 100 && Profile.m_Apple == held, "the player holds enough apples");
+        layout.OnPutButton();
+        Assert.False(Map.BuiltWait());
+        Run(60);
+        Assert.DoesNotContain(boot.Paths.Skip(from), l => l.StartsWith("deco/build"));
+        Assert.False((bool)Get(layout, "m_IsPlaying"));
+        Assert.Equal((held, held), (Profile.m_Apple, p.Apples));
+        Assert.Equal(0, stored.World);
+        Assert.Equal(0, p.Decos.Single(d => d.id == stored.UniqueId).world_id);
+        Assert.Equal(0, Map.GetDeco(Screen(106, 129)));
+        Assert.DoesNotContain(106129, p.Fields);
+        layout.OnCloseButton();
+
+        // Flip the 1x1 coin part at (108, 130) where it stands: its squares stay, so it goes as a flip (deco/reverse), and a put
+        // that costs nothing still goes after the refused one.
         WaitNoDialog();
         var coinPart = Placed(50000006);
         bool flipped = coinPart.Invert;
@@ -90,16 +125,6 @@ public class TownJobsTests : IClassFixture<TownBoot>
         Until(() => coinPart.Invert != flipped && !Map.BuiltWait());
         Assert.Equal(coinPart.Invert ? 1 : 0, p.Decos.Single(d => d.id == coinPart.UniqueId).reversal);
         Assert.Equal(apples - 300, p.Apples);
-
-        // Level the block at (106, 129): 100 coins (field/development), and the square is land from then on.
-        WaitNoDialog();
-        TapSquare(106, 129);
-        WaitFor<LevelingGroundWindow>().OnYesButton();
-        Until(() => UserDataManager.Instance.Board.IsFieldDevelopment(106, 129));
-        Assert.Contains(106129, p.Developed);
-        Assert.Equal(coins - 100, p.Coins);
-        Assert.Equal(p.Coins, Profile.m_Coin);
-        Assert.Equal(-1, Map.GetBlock(Screen(106, 129)));
 
         ToBoardPhase();
     }
