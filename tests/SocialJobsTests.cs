@@ -408,7 +408,13 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         WaitFor<MenuDialogTwoButtons>().OnClickYes();
         Until(() => !MenuDialogManager.Instance.IsOpen, "the cheer did not close the windows");
         Until(() => Me.EkidenPoints.GetValueOrDefault(1) == 1, "the cheer did not reach the server");
-        relay = Open();
+        // The cheer's point windows: its points over her piece (the event's point, ItemGetDialog), their notice, then the
+        // relay's window opens again by itself.
+        var got = WaitFor<ItemGetDialog>();
+        Assert.Equal((2, 1), ((int)Get(got, "m_ItemId"), (int)Get(got, "m_ItemValue")));
+        Assert.Equal("Your team got 1 points.", ((UnityEngine.UI.Text)Get(WaitFor<MenuDialogDecide>(), "m_DescriptionText")).text);
+        Ok();
+        relay = WaitFor<LimitedEventEkidenWindow>();
         Assert.Equal(1, (int)Get(relay, "m_EkidenPlayerPoint"));
         Assert.Equal(teamPoints + 1, Profile.m_EkidenTeamPoint.Single(t => t.character_id == team).ekiden_point);
         Assert.False(((LimitedEventEkidenInfoDisplay)Get(relay, "m_UserEventInfoDisplay")).m_CheerButton.activeSelf);
@@ -423,8 +429,14 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Until(() => Shown<LimitedEventEkidenWindow>() == null, "the relay window did not close");
 
         // Its two runners stand on world 2's board from the turn's end on, each on its first route's station; back in
-        // world 1 there are none, and the event window is the ranking's again.
-        Turn(Plain);
+        // world 1 there are none, and the event window is the ranking's again. The turn stops on a destination city: the
+        // relay's goal points (master_ekiden GoalPoint 10) show over her piece, and the turn ends.
+        var board = UserDataManager.Instance.Board;
+        var goal = new List<int>();
+        Go(p => p.childButton.gridType == MasterData.GridType.Station && board.IsDistinationCity(p.Data.eventParamId) && !Coop(p));
+        Along(() => { if (Shown<ItemGetDialog>() is ItemGetDialog d) goal.Add((int)Get(d, "m_ItemValue")); return GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice; }, "the turn did not end");
+        Run(30);
+        Assert.Contains(10, goal);
         var runners = (List<EkidenCharacterPiece>)Get(EkidenCharacterController.Instance, "m_players");
         Assert.Equal(new[] { 1, 2 }, runners.Select(x => x.GetRouteId()));
         ToWorld(1);
