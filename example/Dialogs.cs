@@ -199,6 +199,11 @@ namespace Example
                 ((RectTransform)list.transform).sizeDelta = new Vector2(600f, 1000f); } },   // the list's view: room for a page of rows
             { MenuDialogId.Profile, go => { Set(go.GetComponent<ProfileWindow>(), "m_AvatarPrefab", Avatar());
                 foreach (var s in go.GetComponentsInChildren<FenreTec.ImageSelector>(true)) s.spritesheet = Sheet("Icon_friendOn", "Icon_frendOff"); } },
+            // The happy point window: a row per region, the world's total (region 0) and then each area, as the window reads them.
+            { MenuDialogId.HappyPoint, go => { for (var r = AreaDefs.Region.Non; r < AreaDefs.Region.Num; r++) {
+                var row = Make("Region" + r, go.transform, typeof(HappyPointDataDisplay));
+                Set(row.GetComponent<HappyPointDataDisplay>(), "m_Region", r);
+                row.SetActive(true); } } },
             // The board item shop's item cell, and its list's view: a screen wide (its cells stand side by side).
             { MenuDialogId.BoardItemShop, go => List(go.GetComponentInChildren<BoardShopScroll>(true), Prefab("BoardShopItem", typeof(BoardShopItem)), 1334f, 1000f) },
             // The city shop's item cell (a horizontal list, a screen wide), the warp's city cell and the exchange's item cell.

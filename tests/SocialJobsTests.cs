@@ -153,6 +153,7 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
     [Fact]
     public void J25_ProfileNameCommentAndTitle()
     {
+        Me.HappyPoint += 7;     // the town's happy points (the record keeps their total)
         Tap(Find<StatusBar>().OnRenameButton);
         var profile = WaitFor<ProfileWindow>();
 
@@ -169,9 +170,16 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         profile.OnMessageEditEnd();
         Until(() => Me.Mutter == "Hello there" && Profile.m_UserMessage == "Hello there", "the comment was not changed");
 
-        // Happy points: the window shows and closes.
+        // Happy points: the window shows a row per region, the total first (the record's, which the profile gave the
+        // client), then each area's, adding up to the total.
         profile.OnHappyPointButton();
-        WaitFor<HappyPointWindow>().OnCloseButton();
+        var happy = WaitFor<HappyPointWindow>();
+        var points = happy.GetComponentsInChildren<HappyPointDataDisplay>().OrderBy(r => r.Region)
+            .Select(r => int.Parse(((UnityEngine.UI.Text)Get(r, "m_HappyPointText")).text)).ToArray();
+        Assert.Equal((int)AreaDefs.Region.Num, points.Length);
+        Assert.Equal((Me.HappyPoint, Me.HappyPoint), (points[0], Profile.m_HappyPoint[0]));
+        Assert.Equal(points[0], points.Skip(1).Sum());
+        happy.OnCloseButton();
         Run(30);
 
         // Honors: an earned title (found on its tab) is set as the player's title.
