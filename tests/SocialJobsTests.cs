@@ -84,7 +84,10 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         window = WaitFor<FriendWindowFullDialog>();
         Assert.True(Profile.NumMoveIsOverMax());
         Row(bob).GetComponentInChildren<FriendWishButton>().OnClickButton();
-        WaitFor<MenuDialogDecide>().OnClickButtonOK();
+        var full = WaitFor<MenuDialogDecide>();
+        Assert.Equal(("Your moves are full", "You can take a friend's dice once you have used some moves."),
+            (((UnityEngine.UI.Text)Get(full, "m_TitleText")).text, ((UnityEngine.UI.Text)Get(full, "m_DescriptionText")).text));
+        full.OnClickButtonOK();
         Assert.Equal(GameServer.Api.WishGift, Me.Wish[bob.UserId]);
 
         // Turns played until the moves are below the maximum, Bob's dice are taken: one move more.
@@ -306,7 +309,9 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Assert.Equal(waiting, Gifts().Length);
 
         // One by one: the coins.
-        Gifts().Single(g => ((PresentItemData)Get(g, "m_PresentData")).PresentId == coins.present_id).OnClickButton();
+        var gift = Gifts().Single(g => ((PresentItemData)Get(g, "m_PresentData")).PresentId == coins.present_id);
+        Assert.Equal("Coins x 100", ((UnityEngine.UI.Text)Get(gift, "m_TitleText")).text);
+        gift.OnClickButton();
         Until(() => coins.is_open == 1 && Gifts().Length == waiting - 1, "the coins were not received");
         Assert.Equal(serverCoins + 100, Me.Coins);
         Assert.Equal(Me.Coins, Profile.m_Coin);
