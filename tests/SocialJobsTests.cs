@@ -84,7 +84,10 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         window = WaitFor<FriendWindowFullDialog>();
         Assert.True(Profile.NumMoveIsOverMax());
         Row(bob).GetComponentInChildren<FriendWishButton>().OnClickButton();
-        WaitFor<MenuDialogDecide>().OnClickButtonOK();
+        var full = WaitFor<MenuDialogDecide>();
+        Assert.Equal(("Your moves are full", "You can take a friend's dice once you have used some moves."),
+            (((UnityEngine.UI.Text)Get(full, "m_TitleText")).text, ((UnityEngine.UI.Text)Get(full, "m_DescriptionText")).text));
+        full.OnClickButtonOK();
         Assert.Equal(GameServer.Api.WishGift, Me.Wish[bob.UserId]);
 
         // Turns played until the moves are below the maximum, Bob's dice are taken: one move more.
@@ -153,6 +156,7 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
     [Fact]
     public void J25_ProfileNameCommentAndTitle()
     {
+        Me.HappyPoint += 7;     // the town's happy points (the record keeps their total)
         Tap(Find<StatusBar>().OnRenameButton);
         var profile = WaitFor<ProfileWindow>();
 
@@ -169,9 +173,16 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         profile.OnMessageEditEnd();
         Until(() => Me.Mutter == "Hello there" && Profile.m_UserMessage == "Hello there", "the comment was not changed");
 
-        // Happy points: the window shows and closes.
+        // Happy points: the window shows a row per region, the total first (the record's, which the profile gave the
+        // client), then each area's, adding up to the total.
         profile.OnHappyPointButton();
-        WaitFor<HappyPointWindow>().OnCloseButton();
+        var happy = WaitFor<HappyPointWindow>();
+        var points = happy.GetComponentsInChildren<HappyPointDataDisplay>().OrderBy(r => r.Region)
+            .Select(r => int.Parse(((UnityEngine.UI.Text)Get(r, "m_HappyPointText")).text)).ToArray();
+        Assert.Equal((int)AreaDefs.Region.Num, points.Length);
+        Assert.Equal((Me.HappyPoint, Me.HappyPoint), (points[0], Profile.m_HappyPoint[0]));
+        Assert.Equal(points[0], points.Skip(1).Sum());
+        happy.OnCloseButton();
         Run(30);
 
         // Honors: an earned title (found on its tab) is set as the player's title.
@@ -298,7 +309,9 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Assert.Equal(waiting, Gifts().Length);
 
         // One by one: the coins.
-        Gifts().Single(g => ((PresentItemData)Get(g, "m_PresentData")).PresentId == coins.present_id).OnClickButton();
+        var gift = Gifts().Single(g => ((PresentItemData)Get(g, "m_PresentData")).PresentId == coins.present_id);
+        Assert.Equal("Coins x 100", ((UnityEngine.UI.Text)Get(gift, "m_TitleText")).text);
+        gift.OnClickButton();
         Until(() => coins.is_open == 1 && Gifts().Length == waiting - 1, "the coins were not received");
         Assert.Equal(serverCoins + 100, Me.Coins);
         Assert.Equal(Me.Coins, Profile.m_Coin);
