@@ -182,6 +182,9 @@ namespace Example
             // The mission list's rows (the list and the campaign list), and a New mark per MissionDefs.Category.
             { MenuDialogId.Mission, go => { foreach (var list in go.GetComponentsInChildren<MissionScrollControler>(true)) Set(list, "m_CellPrefab", Prefab("MissionScrollItem", typeof(MissionScrollItem)));
                 Set(go.GetComponent<MissionScrollWindow>(), "m_NoticeMarks", Array.ConvertAll(Children(go, "NewMark", Enum.GetValues(typeof(MissionDefs.Category)).Length), m => m.AddComponent<UnityEngine.UI.Image>())); } },
+            // The mission report's reward rows (MissionDefs.RewardOpenListNum of them, as the window reads them): icon, name, count.
+            { MenuDialogId.MissionReport, go => Set(go.GetComponent<MissionReportWindow>(), "m_ItemList", Array.ConvertAll(Children(go, "Reward", MissionDefs.RewardOpenListNum),
+                r => new MissionReportWindow.GetItem { Root = r, Icon = r.AddComponent<MultiImageSelector>(), Name = r.AddComponent<UnityEngine.UI.Text>(), Count = Children(r, "Count", 1)[0].AddComponent<UnityEngine.UI.Text>() })) },
             // The present box's row of two gifts, built as the row prefab's own Create() builds it.
             { MenuDialogId.PresentBoxFull, go => { var row = Prefab("PresentBoxItem", typeof(PresentBoxItem));
                 Set(row.GetComponent<PresentBoxItem>(), "m_Prefab", Prefab("PresentBoxItemDisplay", typeof(PresentBoxItemDisplay)));

@@ -240,6 +240,7 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Assert.Equal(level + 1, Me.Level);
         Assert.Equal(coins + 100, Me.Coins);
         var report = WaitFor<MissionReportWindow>();
+        Assert.Equal(("Coins", "100"), Reward(report, 0));
 
         // The report counts the exp up and shows the new level, then closes.
         report.OnNextButton();
@@ -257,6 +258,7 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Report(7000504);
         Assert.Equal((5, tickets + 1), (Me.Level, Me.GachaTickets));
         report = WaitFor<MissionReportWindow>();
+        Assert.Equal(("Gacha tickets", "1"), Reward(report, 0));
         report.OnNextButton();
         WaitFor<RankUpWindow>(900).OnCloseButton();
         Until(() => { if (Shown<MissionReportWindow>() != null) Tap(report.OnCloseButton); return Shown<MissionReportWindow>() == null; }, "the report did not close");
@@ -285,6 +287,12 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
     /// <summary>The mission rows of the tab shown now (its list's data: the blank layout has room for one cell only).</summary>
     static MissionScrollItemData[] Rows() => UnityEngine.Object.FindObjectsOfType(typeof(MissionScrollControler)).Cast<MissionScrollControler>()
         .Where(c => c.gameObject.activeInHierarchy).SelectMany(c => (System.Collections.Generic.List<MissionScrollItemData>)Get(c, "m_TableData")).ToArray();
+    /// <summary>The report's reward row i: its name and count.</summary>
+    static (string, string) Reward(MissionReportWindow report, int i)
+    {
+        var row = ((MissionReportWindow.GetItem[])Get(report, "m_ItemList"))[i];
+        return (row.Name.text, row.Count.text);
+    }
     /// <summary>Claims mission `id` from its row's report button, until the server has it rewarded.</summary>
     void Report(int id)
     {
