@@ -158,7 +158,7 @@ public static partial class Api
         // Recommended packs and convenience items: the board items of master_shopitems sold for coins or gems (no crystals), a pack
         // of PackSize (category 6: GameDefs.RewardItemType.Board) at PackSize times the item's price, a convenience item by the
         // piece, up to UtilityLimit of each.
-        IEnumerable<JsonElement> Offers(Call c) => c.Master.Rows("master_shopitems").Where(x => !Needs(x).Any() && Master.I(x, "PayValue") > 0);
+        IEnumerable<JsonElement> Offers(Call c) => c.Master.Rows("master_shopitems").Where(x => Master.I(x, "Category") == 2 && !Needs(x).Any() && Master.I(x, "PayValue") > 0);
         object Offer(Call c, JsonElement x, string shop, int count) => new
         {
             shop_contents_id = Master.I(x, "Id"), icon_id = Master.I(x, "Id"), set_id = Master.I(x, "Id"), priority = 0, sort = 0, category = 6,
