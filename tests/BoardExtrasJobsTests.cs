@@ -176,6 +176,50 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Until(() => !city.gameObject.activeInHierarchy);
         Run(20);
 
+        // The city ranked up once (on the record, read at the world's load), the player stands on its station (the warp,
+        // 100034, as J12), where its shop sells: the rank 3 item is locked; the deco part (rank 1), then the crystal (rank 2):
+        // the cell's select button -> ShopItemBuyWindow -> shop/buy: the coins go down, the part is in the client's items with
+        // the record's new part's id (deco_list), the crystal is counted on both sides.
+        boot.P.CityRank[2100001] = 2;
+        ToWorld(1);
+        ToWorld(2);
+        var warps = BoardItems();
+        warps.GetComponentsInChildren<UseItemTableView>().Single(v => v.ItemInfo != null && v.ItemInfo.Id == 100034).OnButtonClick();
+        WaitFor<SelectCityWindow>().GetComponentsInChildren<SelectCityTableView>().Single(c => ((SelectCityData)Get(c, "m_ItemData")).SelectCityID == 2100001).OnButtonClick();
+        Yes();
+        Until(() => Pos(GameSugorokuPartController.Instance.PlayerPosition) == 106102, "the piece did not warp");
+        Until(() => GameSugorokuPartController.Instance.state == GameSugorokuPartController.State.WaitDice && !GameSceneController.Instance.isTouch);
+        Tap(106, 102);
+        city = WaitFor<CityShopWindow>();
+        CityShopItem Goods(int id) => Wait(() => city.GetComponentsInChildren<CityShopItem>().FirstOrDefault(c => (Get(c, "m_ItemData") as BoardShopItemData)?.MasterData.Id == id), "the city sells no " + id);
+        Assert.False(((MultiButton)Get(Goods(50000015), "m_SelectButton")).interactable);
+        foreach (int id in new[] { 50000006, 400001 })
+        {
+            var goods = Goods(id);
+            Assert.True(((MultiButton)Get(goods, "m_SelectButton")).interactable, id + " is not for sale");
+            coins = boot.P.Coins;
+            int paid = ((BoardShopItemData)Get(goods, "m_ItemData")).MasterData.PayValue, parts = boot.P.Decos.Count, owned = Crystals(400001), record = boot.P.Crystals[400001];
+            Play.Tap(goods.OnItemClick);
+            WaitFor<ShopItemBuyWindow>().OnExecuteButton();
+            Until(() => boot.P.Coins == coins - paid && User.Profile.m_Coin == boot.P.Coins, "the coins were not paid");
+            if (id == 400001)
+            {
+                Until(() => Crystals(400001) == owned + 1, "the bought crystal is not held");
+                Assert.Equal(record + 1, boot.P.Crystals[400001]);
+                continue;
+            }
+            var bought = boot.P.Decos.Skip(parts).Single();
+            Assert.Equal(50000006, bought.decoparts_id);
+            Until(() => User.Items.GetDecopartsDataAllList().Any(d => d.UniqueId == bought.id && d.MasterId == 50000006), "the bought part is not held");
+            Run(20);
+        }
+        Run(20);
+        city.OnCloseButton();
+        Until(() => !city.gameObject.activeInHierarchy);
+        Move(2, 106, 100);
+        EndTurn();
+        Home();
+
         // The recycle shop's square (a tap from afar) -> RecyclingShopWindow -> recycle/lineup; its shuffle button ->
         // RecyclingShopShuffleCheckWindow -> Yes -> recycle/lineup (shuffle): coins paid, one shuffle fewer, another lineup
         // (the item left out before comes in); then the first item's cell -> RecyclingShopBuyWindow -> recycle/trade: the
