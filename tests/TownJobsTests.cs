@@ -155,7 +155,7 @@ public class TownJobsTests : IClassFixture<TownBoot>
         ToDecoPhase();
 
         // Sell: pick the list's first part (50000015, rarity 3) and press sell; the rarity check asks first, then one is sold
-        // (deco/sale) for what the server's preview priced it.
+        // (deco/sale) for what the server's preview priced it: half its shop price (600), as its detail shows.
         var item = FirstItem();
         int part = item.ItemData.UserDecoData.MasterId, owned = p.Decos.Count(d => d.decoparts_id == part), coins = p.Coins;
         item.OnClickButton();
@@ -164,7 +164,7 @@ public class TownJobsTests : IClassFixture<TownBoot>
         WaitFor<DecoPartsSellCheckWindow>().OnDecideButton();
         var sell = WaitFor<DecoPartsSellWindow>();
         int price = (int)Get(sell, "m_SellPrice");
-        Assert.True(price > 0, "no sale price shown");
+        Assert.Equal(300, price);
         sell.OnYesButton();
         WaitFor<DecoPartsSellResultWindow>().OnCloseButton();
         Assert.Equal(owned - 1, p.Decos.Count(d => d.decoparts_id == part));

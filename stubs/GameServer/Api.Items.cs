@@ -1,5 +1,5 @@
 // Stand-in for the game server's item and decoration paths: board items, crystals, sales (the coin price master_shopitems
-// gives the thing, else 1 coin a piece), the recycle shop (the shop items that take crystals), and the player's deco parts (placing,
+// gives the thing, else 1 coin a piece; a deco part half its price), the recycle shop (the shop items that take crystals), and the player's deco parts (placing,
 // harvesting, strengthening).
 using System.Globalization;
 using System.Text.Json;
@@ -221,9 +221,10 @@ public static partial class Api
             if (c.Int("preview") == 0)
             {
                 p.Decos.RemoveAll(sold.Contains);
-                p.Coins += sold.Sum(d => SalePrice(c, d.decoparts_id));
+                p.Coins += sold.Sum(d => SalePrice(c, d.decoparts_id) / 2);
             }
-            return new { User_info = p.Info(), SaleDecoList = sold.Select(d => new { d.id, price = SalePrice(c, d.decoparts_id) }) };
+            // A part sells for half its shop price, as the client's deco detail (DecoDataDisplay) shows it; none without one.
+            return new { User_info = p.Info(), SaleDecoList = sold.Select(d => new { d.id, price = SalePrice(c, d.decoparts_id) / 2 }) };
         };
     }
 }
