@@ -361,7 +361,8 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         rewards.OnCloseButton();
         Run(30);
 
-        // The ranking: second of two; its reward (ranks 2-100: 30 gems) is claimed once, a second claim is refused.
+        // The ranking: second of two; its reward (ranks 2-100: 30 gems) is claimed once, into the present box, as the
+        // game's notice says; a second claim is refused.
         window.OnRankingButton();
         var ranking = WaitFor<LimitedEventRankingWindow>();
         var mine = (LimitedEventRankingWindow.OpenParameter)Get(ranking, "m_CustomParam");
@@ -369,14 +370,17 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         int gems = Me.Gems;
         Until(() => !(bool)Get(ranking, "m_IsPlaying"), "the ranking did not load");
         ranking.OnRewardButton();
-        WaitFor<MenuDialogDecide>().OnClickButtonOK();
+        var notice = WaitFor<MenuDialogDecide>();
+        Assert.Equal("You received the ranking reward.\nIt was sent to your present box.", ((UnityEngine.UI.Text)Get(notice, "m_DescriptionText")).text);
+        notice.OnClickButtonOK();
         Run(30);
-        Assert.Equal(gems + 30, Me.Gems);
+        var rankReward = Assert.Single(Me.Presents, x => x.category == 3 && x.count == 30 && x.is_open == 0);
         Until(() => Shown<MenuDialogDecide>() == null && !(bool)Get(ranking, "m_IsPlaying"), "the reward notice did not close");
         ranking.OnRewardButton();
         WaitFor<MenuDialogDecide>().OnClickButtonOK();     // the server's refusal, as the game shows it
         Run(30);
-        Assert.Equal(gems + 30, Me.Gems);
+        Assert.Single(Me.Presents, x => x.category == 3 && x.count == 30);
+        Assert.Equal((gems, gems), (Me.Gems, Profile.m_Gem));
         Assert.Contains("event/rank/1", Me.Rewarded);
         ranking.OnCloseButton();
         Run(30);
@@ -389,6 +393,15 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Run(30);
         window.OnCloseButton();
         Until(() => Shown<LimitedEventWindow>() == null, "the event window did not close");
+
+        // The rank reward, received from the present box: 30 gems, on the server and in the game.
+        Tap(Find<MenuGlobal>().OnPresentBoxButton);
+        var box = WaitFor<PresentBoxFullWindow>();
+        Wait(() => Gifts().SingleOrDefault(g => ((PresentItemData)Get(g, "m_PresentData")).PresentId == rankReward.present_id), "the rank reward is not in the box").OnClickButton();
+        Until(() => rankReward.is_open == 1 && Profile.m_Gem == Me.Gems && !(bool)Get(box, "m_IsPlaying"), "the rank reward was not received");
+        Assert.Equal((gems + 30, gems + 30), (Me.Gems, Profile.m_Gem));
+        Close<PresentBoxFullWindow>(w => w.OnCloseButton());
+        Run(30);
 
         // World 2's event is the relay (master_limited_event 2, master_ekiden 1): the player goes there through the map
         // select, and the event window is the relay's. She runs for one of its two teams; her cheer (once a day) adds to

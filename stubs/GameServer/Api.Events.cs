@@ -284,7 +284,7 @@ public static partial class Api
                 Page = page, Count = EventPage, PageAll = pages, IsReward = c.P.Rewarded.Contains("event/rank/" + ev), EkidenResults = new { WinCount = 0, LoseCount = "0" },
             };
         };
-        // Rank rewards (event_rewards.json RankRewards): the tier of the player's rank, paid once.
+        // Rank rewards (event_rewards.json RankRewards): the tier of the player's rank, paid once, into the present box.
         r["event/reward_list"] = c => new { List = c.Master.Rows("event_rewards", "RankRewards").Where(x => Master.I(x, "event_id") == c.Int("event_id")) };
         r["event/reward"] = c =>
         {
@@ -292,7 +292,7 @@ public static partial class Api
             var tier = c.Master.Rows("event_rewards", "RankRewards").Cast<JsonElement?>().FirstOrDefault(x => Master.I(x.Value, "event_id") == ev
                 && Master.I(x.Value, "start_rank") <= rank && rank <= Master.I(x.Value, "end_rank"));
             if (rank == 0 || tier is not JsonElement t || !c.P.Rewarded.Add("event/rank/" + ev)) return new Fail(InvalidRequest);
-            foreach (var x in Master.A(t, "Items")) GiveReward(c.P, Master.I(x, "category"), Master.I(x, "item_id"), Master.I(x, "count"));
+            foreach (var x in Master.A(t, "Items")) AddPresent(c.P, Master.I(x, "category"), Master.I(x, "item_id"), Master.I(x, "count"), "Event rank reward");
             return new
             {
                 Reward = Master.A(t, "Items").Select(x => new
