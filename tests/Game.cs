@@ -134,6 +134,33 @@ public static class Play
         Tap(GameCameraController.Instance.GetWorld2Screen(balloon.transform.localPosition + FieldMapController.Instance.transform.position));
     }
 
+    // ---- the town ----
+
+    public static void ToDecoPhase()
+    {
+        Until(() => !GameSceneController.Instance.isTouch);
+        MenuManager.Instance.GetHeader<HeaderController>().OnChangeToDecoButton();
+        Until(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Deco && UnityEngine.Object.FindObjectOfType(typeof(DecoPartsItem)) != null);
+    }
+
+    public static void ToBoardPhase()
+    {
+        Until(() => !GameSceneController.Instance.isTouch);
+        MenuManager.Instance.GetHeader<HeaderController>().OnChangeToBoardButton();
+        Until(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Sugoroku && AtBoard());
+    }
+
+    // The board's turn waits for the dice and the map takes touches again (the turn loop turns scrolling back on).
+    public static bool AtBoard() => Host.AtFirstTurn && (bool)Get(GameCameraController.Instance, "m_isDragEnable");
+
+    /// <summary>The player's placed part of master id `part`.</summary>
+    public static UserDecopartsData Placed(int part) => UserDataManager.Instance.Items.GetDecopartsDataAllList().SingleOrDefault(d => d.MasterId == part && d.World != 0);
+
+    public static Vector2 Screen(int x, int y) => GameCameraController.Instance.GetWorld2Screen((Vector3)FieldMapController.Instance.GetWorldPosition(x, y) + FieldMapController.Instance.transform.position);
+
+    // A tap on the map on the square (x, y).
+    public static void TapSquare(int x, int y) => Tap(Screen(x, y));
+
     /// <summary>A tap on a dialog's button, then the frames until the dialog has gone.</summary>
     public static void Close<T>(Action<T> button) where T : Component
     {

@@ -327,24 +327,29 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Assert.True(Profile.GetIsNowLimitedEventOpen());
         Assert.Equal(1, Profile.GetNowEventDetailID());
 
-        // Event points are the event's items (800001 for event 1): Dave opens 300 from his present box (his own device),
-        // the player 120 from hers, in the game.
+        // Event points are the event's items (800001 for event 1): Dave opens 300 from his present box (his own device);
+        // the player earns hers in her town: she puts her event part (50000010, one of the three a new player is given: 100
+        // points every six seconds, up to 100) on the square (108, 130) and harvests it once its balloon shows.
         var dave = NewPlayer("Dave");
         As(dave.Uiid, "user/present/open", $"\"present_ids\":[{GameServer.Api.AddPresent(dave, 5, 800001, 300).present_id}]");
-        GameServer.Api.AddPresent(Me, 5, 800001, 120);
-        Tap(Find<MenuGlobal>().OnPresentBoxButton);
-        WaitFor<PresentBoxFullWindow>().OnAllGetButton();
-        WaitFor<PresentBoxAllReceiveWindow>().OnCloseButton();
-        Run(30);
-        Find<PresentBoxFullWindow>().OnCloseButton();
-        Run(30);
-        Assert.Equal((300, 120), (dave.EventPoints[1], Me.EventPoints[1]));
+        ToDecoPhase();
+        MenuManager.Instance.GetFooter<FooterController>().GetComponentsInChildren<DecoPartsItem>().Single(c => c.ItemData.UserDecoData.MasterId == 50000010).OnClickButton();
+        var layout = WaitFor<LayoutMenuWindow>();
+        TapSquare(108, 130);
+        layout.OnPutButton();
+        Until(() => Placed(50000010) != null && !FieldMapController.Instance.BuiltWait() && !(bool)Get(layout, "m_IsPlaying"), "the event part was not put");
+        layout.OnCloseButton();
+        Until(() => !MenuDialogManager.Instance.IsOpen);
+        ToBoardPhase();
+        TapBalloon(((GameObject)Get(FieldMapController.Instance.GetGridPanelDeco(Placed(50000010).UniqueId), "m_InfoBaroon")).GetComponent<DecoInfo>());
+        Until(() => Me.EventPoints.GetValueOrDefault(1) == 100 && UserDataManager.Instance.Items.GetEventPointData(800001)?.Num == 100, "the harvest's points did not arrive");
+        Assert.Equal((300, 100), (dave.EventPoints[1], Me.EventPoints[1]));
 
         // The event window: the player's points and rank (second), its banners' pictures from the server; the first point
         // reward (100 points: 300 coins) went to the present box, once.
         Tap(Find<LimitedEventNotice>().OnLimitedEventNoticeButton);
         var window = WaitFor<LimitedEventWindow>();
-        Assert.Equal(120, (int)Get(window, "m_LimitedEventPoint"));
+        Assert.Equal(100, (int)Get(window, "m_LimitedEventPoint"));
         Assert.Equal(2, Profile.GetNowEventRank());
         foreach (var image in new[] { "m_TopImage", "m_BannerImage" })
         {
@@ -366,7 +371,7 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         window.OnRankingButton();
         var ranking = WaitFor<LimitedEventRankingWindow>();
         var mine = (LimitedEventRankingWindow.OpenParameter)Get(ranking, "m_CustomParam");
-        Assert.Equal((2, 120), (mine.UserRank, mine.EventPoint));
+        Assert.Equal((2, 100), (mine.UserRank, mine.EventPoint));
         int gems = Me.Gems;
         Until(() => !(bool)Get(ranking, "m_IsPlaying"), "the ranking did not load");
         ranking.OnRewardButton();

@@ -230,32 +230,8 @@ public class TownJobsTests : IClassFixture<TownBoot>
 
     // ---- the player's taps ----
 
-    static void ToDecoPhase()
-    {
-        Until(() => !GameSceneController.Instance.isTouch);
-        MenuManager.Instance.GetHeader<HeaderController>().OnChangeToDecoButton();
-        Until(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Deco && UnityEngine.Object.FindObjectOfType(typeof(DecoPartsItem)) != null);
-    }
-
-    static void ToBoardPhase()
-    {
-        Until(() => !GameSceneController.Instance.isTouch);
-        MenuManager.Instance.GetHeader<HeaderController>().OnChangeToBoardButton();
-        Until(() => GameSceneController.Instance.currentPhase == GameSceneController.GamePhase.Sugoroku && AtBoard());
-    }
-
-    // The board's turn waits for the dice and the map takes touches again (the turn loop turns scrolling back on).
-    static bool AtBoard() => Host.AtFirstTurn && (bool)Get(GameCameraController.Instance, "m_isDragEnable");
-
     // The footer list's first cell.
     static DecoPartsItem FirstItem() => MenuManager.Instance.GetFooter<FooterController>().GetComponentsInChildren<DecoPartsItem>().FirstOrDefault();
-
-    static UserDecopartsData Placed(int part) => UserDataManager.Instance.Items.GetDecopartsDataAllList().SingleOrDefault(d => d.MasterId == part && d.World != 0);
-
-    static Vector2 Screen(int x, int y) => GameCameraController.Instance.GetWorld2Screen((Vector3)Map.GetWorldPosition(x, y) + Map.transform.position);
-
-    // A tap on the map on the square (x, y).
-    static void TapSquare(int x, int y) => Tap(Screen(x, y));
 
     static void WaitNoDialog() => Until(() => !MenuDialogManager.Instance.IsOpen);
 }
