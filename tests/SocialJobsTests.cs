@@ -348,24 +348,29 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Assert.True(Profile.GetIsNowLimitedEventOpen());
         Assert.Equal(1, Profile.GetNowEventDetailID());
 
-        // Event points are the event's items (800001 for event 1): Dave opens 300 from his present box (his own device),
-        // the player 120 from hers, in the game.
+        // Event points are the event's items (800001 for event 1): Dave opens 300 from his present box (his own device);
+        // the player earns hers in her town: she puts her event part (50000010, one of the three a new player is given: 100
+        // points every six seconds, up to 100) on the square (108, 130) and harvests it once its balloon shows.
         var dave = NewPlayer("Dave");
         As(dave.Uiid, "user/present/open", $"\"present_ids\":[{GameServer.Api.AddPresent(dave, 5, 800001, 300).present_id}]");
-        GameServer.Api.AddPresent(Me, 5, 800001, 120);
-        Tap(Find<MenuGlobal>().OnPresentBoxButton);
-        WaitFor<PresentBoxFullWindow>().OnAllGetButton();
-        WaitFor<PresentBoxAllReceiveWindow>().OnCloseButton();
-        Run(30);
-        Find<PresentBoxFullWindow>().OnCloseButton();
-        Run(30);
-        Assert.Equal((300, 120), (dave.EventPoints[1], Me.EventPoints[1]));
+        ToDecoPhase();
+        MenuManager.Instance.GetFooter<FooterController>().GetComponentsInChildren<DecoPartsItem>().Single(c => c.ItemData.UserDecoData.MasterId == 50000010).OnClickButton();
+        var layout = WaitFor<LayoutMenuWindow>();
+        TapSquare(108, 130);
+        layout.OnPutButton();
+        Until(() => Placed(50000010) != null && !FieldMapController.Instance.BuiltWait() && !(bool)Get(layout, "m_IsPlaying"), "the event part was not put");
+        layout.OnCloseButton();
+        Until(() => !MenuDialogManager.Instance.IsOpen);
+        ToBoardPhase();
+        TapBalloon(((GameObject)Get(FieldMapController.Instance.GetGridPanelDeco(Placed(50000010).UniqueId), "m_InfoBaroon")).GetComponent<DecoInfo>());
+        Until(() => Me.EventPoints.GetValueOrDefault(1) == 100 && UserDataManager.Instance.Items.GetEventPointData(800001)?.Num == 100, "the harvest's points did not arrive");
+        Assert.Equal((300, 100), (dave.EventPoints[1], Me.EventPoints[1]));
 
         // The event window: the player's points and rank (second), its banners' pictures from the server; the first point
         // reward (100 points: 300 coins) went to the present box, once.
         Tap(Find<LimitedEventNotice>().OnLimitedEventNoticeButton);
         var window = WaitFor<LimitedEventWindow>();
-        Assert.Equal(120, (int)Get(window, "m_LimitedEventPoint"));
+        Assert.Equal(100, (int)Get(window, "m_LimitedEventPoint"));
         Assert.Equal(2, Profile.GetNowEventRank());
         foreach (var image in new[] { "m_TopImage", "m_BannerImage" })
         {
@@ -382,22 +387,26 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         rewards.OnCloseButton();
         Run(30);
 
-        // The ranking: second of two; its reward (ranks 2-100: 30 gems) is claimed once, a second claim is refused.
+        // The ranking: second of two; its reward (ranks 2-100: 30 gems) is claimed once, into the present box, as the
+        // game's notice says; a second claim is refused.
         window.OnRankingButton();
         var ranking = WaitFor<LimitedEventRankingWindow>();
         var mine = (LimitedEventRankingWindow.OpenParameter)Get(ranking, "m_CustomParam");
-        Assert.Equal((2, 120), (mine.UserRank, mine.EventPoint));
+        Assert.Equal((2, 100), (mine.UserRank, mine.EventPoint));
         int gems = Me.Gems;
         Until(() => !(bool)Get(ranking, "m_IsPlaying"), "the ranking did not load");
         ranking.OnRewardButton();
-        WaitFor<MenuDialogDecide>().OnClickButtonOK();
+        var notice = WaitFor<MenuDialogDecide>();
+        Assert.Equal("You received the ranking reward.\nIt was sent to your present box.", ((UnityEngine.UI.Text)Get(notice, "m_DescriptionText")).text);
+        notice.OnClickButtonOK();
         Run(30);
-        Assert.Equal(gems + 30, Me.Gems);
+        var rankReward = Assert.Single(Me.Presents, x => x.category == 3 && x.count == 30 && x.is_open == 0);
         Until(() => Shown<MenuDialogDecide>() == null && !(bool)Get(ranking, "m_IsPlaying"), "the reward notice did not close");
         ranking.OnRewardButton();
         WaitFor<MenuDialogDecide>().OnClickButtonOK();     // the server's refusal, as the game shows it
         Run(30);
-        Assert.Equal(gems + 30, Me.Gems);
+        Assert.Single(Me.Presents, x => x.category == 3 && x.count == 30);
+        Assert.Equal((gems, gems), (Me.Gems, Profile.m_Gem));
         Assert.Contains("event/rank/1", Me.Rewarded);
         ranking.OnCloseButton();
         Run(30);
@@ -410,6 +419,15 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Run(30);
         window.OnCloseButton();
         Until(() => Shown<LimitedEventWindow>() == null, "the event window did not close");
+
+        // The rank reward, received from the present box: 30 gems, on the server and in the game.
+        Tap(Find<MenuGlobal>().OnPresentBoxButton);
+        var box = WaitFor<PresentBoxFullWindow>();
+        Wait(() => Gifts().SingleOrDefault(g => ((PresentItemData)Get(g, "m_PresentData")).PresentId == rankReward.present_id), "the rank reward is not in the box").OnClickButton();
+        Until(() => rankReward.is_open == 1 && Profile.m_Gem == Me.Gems && !(bool)Get(box, "m_IsPlaying"), "the rank reward was not received");
+        Assert.Equal((gems + 30, gems + 30), (Me.Gems, Profile.m_Gem));
+        Close<PresentBoxFullWindow>(w => w.OnCloseButton());
+        Run(30);
 
         // World 2's event is the relay (master_limited_event 2, master_ekiden 1): the player goes there through the map
         // select, and the event window is the relay's. She runs for one of its two teams; her cheer (once a day) adds to
