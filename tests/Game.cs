@@ -173,6 +173,8 @@ public static class Play
 
     /// <summary>A serialized or private field of a game object (declared on its class or a base class).</summary>
     public static object Get(object o, string field) => Field(o, field).GetValue(o);
+    /// <summary>What a dialog's Text field shows.</summary>
+    public static string TextOf(object o, string field) => ((UnityEngine.UI.Text)Get(o, field)).text;
     static FieldInfo Field(object o, string name)
     {
         for (var t = o.GetType(); t != null; t = t.BaseType)

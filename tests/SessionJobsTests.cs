@@ -26,7 +26,6 @@ public class SessionJobsTests : IClassFixture<Boot>
         Assert.True(Engine.RunUntil(() => Host.AtFirstTurn, 20000), "the sign-in did not reach the first board turn");
     }
 
-    static string TextOf(object o, string field) => ((UnityEngine.UI.Text)Get(o, field)).text;
 
     // The Other menu's hand-over page, from the board's global menu.
     static (OtherTopWindow, TransportTopWindow) OpenTransport()

@@ -139,7 +139,7 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
 
         Assert.Equal(0, Profile.m_Ticket);
         gacha.GetComponentInChildren<GachaItem>(true).OnBuyButton(1);
-        Assert.Equal("Not enough Gacha tickets.", ((UnityEngine.UI.Text)Get(WaitFor<MenuDialogDecide>(), "m_DescriptionText")).text);
+        Assert.Equal("Not enough Gacha tickets.", TextOf(WaitFor<MenuDialogDecide>(), "m_DescriptionText"));
         Ok();
         Draw(gacha, 0);
         Assert.Equal(gems - 5, Profile.m_Gem);

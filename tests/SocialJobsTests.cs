@@ -86,7 +86,7 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Row(bob).GetComponentInChildren<FriendWishButton>().OnClickButton();
         var full = WaitFor<MenuDialogDecide>();
         Assert.Equal(("Your moves are full", "You can take a friend's dice once you have used some moves."),
-            (((UnityEngine.UI.Text)Get(full, "m_TitleText")).text, ((UnityEngine.UI.Text)Get(full, "m_DescriptionText")).text));
+            (TextOf(full, "m_TitleText"), TextOf(full, "m_DescriptionText")));
         full.OnClickButtonOK();
         Assert.Equal(GameServer.Api.WishGift, Me.Wish[bob.UserId]);
 
@@ -178,7 +178,7 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         profile.OnHappyPointButton();
         var happy = WaitFor<HappyPointWindow>();
         var points = happy.GetComponentsInChildren<HappyPointDataDisplay>().OrderBy(r => r.Region)
-            .Select(r => int.Parse(((UnityEngine.UI.Text)Get(r, "m_HappyPointText")).text)).ToArray();
+            .Select(r => int.Parse(TextOf(r, "m_HappyPointText"))).ToArray();
         Assert.Equal((int)AreaDefs.Region.Num, points.Length);
         Assert.Equal((Me.HappyPoint, Me.HappyPoint), (points[0], Profile.m_HappyPoint[0]));
         Assert.Equal(points[0], points.Skip(1).Sum());
@@ -318,7 +318,7 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
 
         // One by one: the coins.
         var gift = Gifts().Single(g => ((PresentItemData)Get(g, "m_PresentData")).PresentId == coins.present_id);
-        Assert.Equal("Coins x 100", ((UnityEngine.UI.Text)Get(gift, "m_TitleText")).text);
+        Assert.Equal("Coins x 100", TextOf(gift, "m_TitleText"));
         gift.OnClickButton();
         Until(() => coins.is_open == 1 && Gifts().Length == waiting - 1, "the coins were not received");
         Assert.Equal(serverCoins + 100, Me.Coins);
@@ -397,7 +397,7 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Until(() => !(bool)Get(ranking, "m_IsPlaying"), "the ranking did not load");
         ranking.OnRewardButton();
         var notice = WaitFor<MenuDialogDecide>();
-        Assert.Equal("You received the ranking reward.\nIt was sent to your present box.", ((UnityEngine.UI.Text)Get(notice, "m_DescriptionText")).text);
+        Assert.Equal("You received the ranking reward.\nIt was sent to your present box.", TextOf(notice, "m_DescriptionText"));
         notice.OnClickButtonOK();
         Run(30);
         var rankReward = Assert.Single(Me.Presents, x => x.category == 3 && x.count == 30 && x.is_open == 0);
@@ -451,7 +451,7 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         // relay's window opens again by itself.
         var got = WaitFor<ItemGetDialog>();
         Assert.Equal((2, 1), ((int)Get(got, "m_ItemId"), (int)Get(got, "m_ItemValue")));
-        Assert.Equal("Your team got 1 points.", ((UnityEngine.UI.Text)Get(WaitFor<MenuDialogDecide>(), "m_DescriptionText")).text);
+        Assert.Equal("Your team got 1 points.", TextOf(WaitFor<MenuDialogDecide>(), "m_DescriptionText"));
         Ok();
         relay = WaitFor<LimitedEventEkidenWindow>();
         Assert.Equal(1, (int)Get(relay, "m_EkidenPlayerPoint"));
