@@ -43,9 +43,9 @@ public class AndroidBackKeyChecker : App.SingletonMonoBehaviour<AndroidBackKeyCh
 			OnCloseDialog(false);
 		}
 
-		// GetKey is true on every frame the key is held, so while held this reopens the dialog and
-		// fires the open handlers each frame.
-		if ( Input.GetKey(KeyCode.Escape) && EnableQuit == true )
+		// GetKeyDown is true only on the frame the key is pressed, and the dialog is opened only
+		// when it is not already open.
+		if ( Input.GetKeyDown(KeyCode.Escape) && EnableQuit == true && !m_nowOpen )
 		{
 			OnOpenDialog();
 			m_dialogManager.ShowSelectDialog("是否要退出游戏？", OnResult);
