@@ -267,10 +267,12 @@ namespace App
 		/// <param name="center">中心.</param>
 		public static Vector3 NearestPointOnLineXZ(Vector3 startPoint, Vector3 direction, Vector3 center)
 		{
-			// The second direction is the first turned 90 degrees in XZ, so the crossing is the
-			// foot of the perpendicular from center.
-			Vector3 direction2 = new Vector3(-direction.z, 0f, direction.x);
-			return CrossPointOnLinesXZ(startPoint, direction, center, direction2);
+			// Projecting the offset to center onto the line in XZ gives the foot of the
+			// perpendicular from center.
+			float t = Vector3Dot_XZ(center - startPoint, direction) / Vector3Dot_XZ(direction, direction);
+			Vector3 nearest = startPoint + direction * t;
+			nearest.y = 0f;
+			return nearest;
 		}
 
 		/// <summary>
@@ -309,10 +311,10 @@ namespace App
 			position.y = 0f;
 			float magnitudePosition = position.magnitude;
 			vector /= magnitude;
-			position /= magnitudePosition;
-			// This mixes x with z, so it is not the XZ dot product of the two unit vectors;
-			// Vector3Dot_XZ gives that.
-			float dot = position.x * vector.z + position.z * vector.x;
+			if (magnitudePosition > 0f)
+				position /= magnitudePosition;
+			// The XZ dot product of the two unit vectors.
+			float dot = Vector3Dot_XZ(position, vector);
 
 			// Near 1 or at or below 0 the quadratic branch is skipped and the vector is scaled by
 			// the radial gap instead.
@@ -332,7 +334,7 @@ namespace App
 				float halfb = magnitudePosition * dot;
 				// Takes the larger root of t^2 + 2bt + c = 0 with b the half coefficient; inside
 				// the circle c is negative, so the root is real and positive.
-				k = halfb + Mathf.Sqrt(halfb * halfb - (magnitudePosition * magnitudePosition - radius * radius));
+				k = -halfb + Mathf.Sqrt(halfb * halfb - (magnitudePosition * magnitudePosition - radius * radius));
 				vector.x *= k;
 				vector.z *= k;
 			}
@@ -357,9 +359,9 @@ namespace App
 			position.y = 0f;
 			float magnitudePosition = position.magnitude;
 			vector /= magnitude;
-			// A position at the origin divides by zero here, producing NaN components.
-			position /= magnitudePosition;
-			float dot = position.x * vector.z + position.z * vector.x;
+			if (magnitudePosition > 0f)
+				position /= magnitudePosition;
+			float dot = Vector3Dot_XZ(position, vector);
 
 			float k = 0;
 
@@ -383,7 +385,7 @@ namespace App
 			}
 			else
 			{
-				k = halfb + Mathf.Sqrt(sqrt);
+				k = -halfb + Mathf.Sqrt(sqrt);
 				vector.x *= k;
 				vector.z *= k;
 			}
