@@ -57,8 +57,9 @@ namespace BatchManager
             if (m_MeshFilterDictionary.TryGetValue(batchMesh, out meshFilter))
             {
                 GameObject go = meshFilter.gameObject;
-                // The dictionary entry is not removed here, so it still refers to a destroyed
+                // The dictionary entry is removed here, so it does not refer to a destroyed
                 // filter.
+                m_MeshFilterDictionary.Remove(batchMesh);
                 Destroy(go);
             }
         }
