@@ -148,13 +148,13 @@ namespace BatchManager {
 		}
 
 		/// <summary>
-		/// Orthographic depth is the position projected onto the camera's forward axis; perspective
+		/// Orthographic depth is the offset from the camera projected onto its forward axis; perspective
 		/// uses straight-line distance to the camera.
 		/// </summary>
 		private float CalcDistance(BatchObject obj) {
 			float dist = 0;
 			if (m_BatchingCamera.orthographic) {
-				dist = UnityEngine.Mathf.Abs(UnityEngine.Vector3.Dot(obj.Position, m_BatchingCamera.transform.forward));
+				dist = UnityEngine.Vector3.Dot(obj.Position - m_BatchingCamera.transform.position, m_BatchingCamera.transform.forward);
 			} else {
 				dist = UnityEngine.Vector3.Distance(obj.Position, m_BatchingCamera.transform.position);
 			}
