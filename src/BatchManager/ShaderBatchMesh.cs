@@ -57,7 +57,7 @@ namespace BatchManager {
 				return false;
 			}
 
-			BatchPropertyBlock block = GetBatchPropertyBlock(material);
+			BatchPropertyBlock block = GetBatchPropertyBlock(batchObject.Material);
 			if (block == null) {
 				return true;
 			}
@@ -175,12 +175,13 @@ namespace BatchManager {
 				property.SetTexture("_MainTex", block.MainTexture);
 				
 				Graphics.DrawMesh(
-					m_BatchedMesh,
+					block.BatchedMesh,
 					Matrix4x4.identity,
 					m_Material,
 					layer,
                     m_BatchingCamera,
-					1
+					0,
+					property
 				);
 
 				block = block.Child;
