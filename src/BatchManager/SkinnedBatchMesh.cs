@@ -74,9 +74,9 @@ namespace BatchManager {
 					cur_triangle++;
 				}
 				for (int v = 0; v < batch_object.Vertices.Length; v++) {
-					// Vertices stay in object space. Position is not added here but goes into the
-					// bind pose.
-					vertices[cur_vertex] = batch_object.Vertices[v];
+					// Position is added here, and the inverse bind pose takes the vertex back into
+					// the bone's space.
+					vertices[cur_vertex] = batch_object.Vertices[v] + batch_object.Position;
 					uvs[cur_vertex] = batch_object.Uvs[v];
 
 					// bones.Count is this object's bone index because its bone is added only after
@@ -105,7 +105,7 @@ namespace BatchManager {
 			// One bind pose per bone in the same order, so index i matches bones[i].
 			Matrix4x4[] bindPoses = new Matrix4x4[bones.Count];
 			for (int i = 0; i < bindPoses.Length; ++i) {
-				bindPoses[i] = Matrix4x4.TRS(offsets[i], Quaternion.identity, Vector3.one);
+				bindPoses[i] = Matrix4x4.TRS(offsets[i], Quaternion.identity, Vector3.one).inverse;
 			}
 
 			m_BatchedMesh.Clear();
