@@ -171,6 +171,7 @@ public class BonusInfoDisplay : MonoBehaviour
 				if ( bonusData == null || bonusData.gameObject.activeSelf == false ) return;
 				foreach( CityBonusElemDisplay _elem in bonusData.BonusElements )
 				{
+					if ( _elem.gameObject.activeSelf == false ) continue;
 					{
 						var _data = _payOffList.FirstOrDefault(delegate(PayOffData _item) { return _item.type == _elem.ElemType && _item.ItemId == _elem.ItemId; });
 						if (_data != null)
