@@ -71,7 +71,7 @@ public class BonusInfoMultiDisplay : MonoBehaviour
             {
                 if (isAll || i == 0)
                 {
-                    if (m_MultiBonusData[i].Name != null)
+                    if (m_MultiBonusData[i].Name != null && bonus.Length > i)
                     {
 						// A tier with both bounds zero is labelled with the 301019 text instead of
 						// a rank range.
@@ -86,7 +86,7 @@ public class BonusInfoMultiDisplay : MonoBehaviour
 					} 
 
                     // Slots beyond the tier count are neither filled nor activated. The name
-                    // lookup above reads bonus[i] first, so it needs at least i+1 tiers.
+                    // lookup above reads bonus[i] only when there are at least i+1 tiers.
                     if (bonus.Length > i)
                     {
                        SetBonusData(m_MultiBonusData[i].BonusElements, bonus[i].reward, multipleBonus);
