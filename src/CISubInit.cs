@@ -50,9 +50,10 @@ public class CISubInit : StepSubBase {
         }
 
         GameObject ciView = CIMenuSysManager.Instance.GetCIView();
-        // Leaving here with yield break skips the reset of m_IsSyncProc at the end, so WAIT_CI
-        // would not move on.
+        // Leaving here with yield break skips the reset of m_IsSyncProc at the end, so it is
+        // cleared first to let WAIT_CI move on.
         if ( ciView == null ) {
+            m_IsSyncProc = false;
             yield break;
         }
 
@@ -84,6 +85,7 @@ public class CISubInit : StepSubBase {
 
         GameObject ciViewNew = CIMenuSysManager.Instance.GetCIViewNew();
         if ( ciViewNew == null ) {
+            m_IsSyncProc = false;
             yield break;
         }
 
