@@ -121,6 +121,8 @@ public class CharacterUtility
 			animator.SetBool ("HappyLoop", false);
 			animator.SetBool ("Walk_L", false);
 			animator.SetBool ("Walk_R", false);
+			animator.SetBool ("Down_R", true);
+			animator.SetBool ("Down_L", false);
 			break;
 		case CharacterPieceBase.MotionType.Up:
 			// Up clears the Down flags rather than the Walk flags, so any walk state is left as it
