@@ -53,7 +53,7 @@ public class CordeShopSeriesCordeDisplay : MonoBehaviour
 
 		// This loop calls the callback for every buyable slot, and the next loop calls it for the
 		// first one again, so the first buyable entry ends up selected.
-		for (setIdx = 0; setIdx < seriseList.Length; ++setIdx) {
+		for (setIdx = 0; setIdx < seriseList.Length && setIdx < m_Items.Length; ++setIdx) {
 			if (clickCallback != null && m_Items[setIdx].ItemID > 0) {
 				if ( m_Items [setIdx].CordeData != null && m_Items [setIdx].CordeData.Price > 0) {
 					//コールバック呼ぶことでデータ表示処理も更新する
