@@ -60,6 +60,10 @@ public class CordeShopSeriesCordeItem : MonoBehaviour
 			return;
 		}
 
+		if (m_Button != null) {
+			m_Button.enabled = true;
+		}
+
 		//アイコン表示を更新
 		if (m_ImageSelector != null) {
 			m_ImageSelector.Apply ("AVT" + data.Id);
