@@ -39,10 +39,10 @@ public class DebugItemTableView : UITableViewCell<DebugItemData> {
 		// 文字列更新
 		m_Text.text	= itemData.m_Name;
 		// ボタン更新
+		m_Button.onClick.RemoveAllListeners();
 		if (itemData.m_Callback != null)
 		{
-			// Each call adds another listener without removing old ones, so a reused cell keeps
-			// and fires every callback it was given before.
+			// Listeners from earlier rows are removed above, so only this row's callback fires.
 			m_Button.onClick.AddListener(itemData.m_Callback);
 		}
 	}
