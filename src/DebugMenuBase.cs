@@ -516,7 +516,7 @@ public class DebugMenuBase : MonoBehaviour
 		if ( remove != null )
 		{
 			// 子供を先に消す
-			Transform child = remove.obj.GetComponentInChildren<Transform>();
+			Transform[] child = remove.obj.GetComponentsInChildren<Transform>( true );
 			// Registered texts under the list are removed first, so m_TextList keeps no entries
 			// whose objects were destroyed along with the list.
 			foreach ( Transform childT in child )
