@@ -152,7 +152,8 @@ public class DecoHarvestCastManager : App.SingletonMonoBehaviour<DecoHarvestCast
 			}
 		}
 
-		// When no friend data is loaded, decoData stays null here.
+		// When no friend data is loaded, decoData stays null and nothing is queued.
+		if( decoData == null ) return false;
 		if( !m_CountDict.ContainsKey( decoData.MasterData.HarvestItemId ) )
 		{
 			m_CountDict.Add( decoData.MasterData.HarvestItemId, 0 );
