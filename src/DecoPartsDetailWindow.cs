@@ -187,8 +187,11 @@ public class DecoPartsDetailWindow : MenuDialogBase
         {
             UserDecopartsData partsData = App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.GetDecopartsData(openParameter.UniqueId);
             // The passed parameter object is overwritten with the owned part's stored values.
-            openParameter.Id = partsData.MasterId;
-            openParameter.Level = partsData.Level;
+            if (partsData != null)
+            {
+                openParameter.Id = partsData.MasterId;
+                openParameter.Level = partsData.Level;
+            }
         }
 
         // デコデータを作って表示して終わり
