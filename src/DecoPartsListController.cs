@@ -578,6 +578,10 @@ public class DecoPartsListController : MonoBehaviour
 
         // uniqueIDを取得
         UserDecopartsData unuseData = App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.GetUnusedDecoPartsData(decopartsId, level);
+        if (unuseData == null)
+        {
+            yield break;
+        }
 
         // 背景を有効化
         App.SingletonMonoBehaviour<GameMenuController>.Instance.OpenBackground(false);
@@ -728,6 +732,7 @@ public class DecoPartsListController : MonoBehaviour
 
         // 申請リスト用
         var requestList = new System.Collections.Generic.List<int>();
+        m_SaleParam = null;
 
         // ユニークID追加
         requestList.Add(userDecoData.UniqueId);
@@ -784,6 +789,7 @@ public class DecoPartsListController : MonoBehaviour
 
                 if (m_SaleParam == null)
                 {
+                    isOpen = false;
                     return;
                 }
 
@@ -874,9 +880,8 @@ public class DecoPartsListController : MonoBehaviour
             // does not open a second dialog.
             if (App.SingletonMonoBehaviour<GameMenuController>.Instance.UpdateLayoutMenuData != null)
             {
-                // This passes the tapped item's UniqueId, while the branch that opens the menu
-                // passes the unused copy's UniqueId.
-                App.SingletonMonoBehaviour<GameMenuController>.Instance.UpdateLayoutMenuData(userDecoData.MasterId, userDecoData.UniqueId);
+                // This passes the unused copy's UniqueId, as the branch that opens the menu does.
+                App.SingletonMonoBehaviour<GameMenuController>.Instance.UpdateLayoutMenuData(userDecoData.MasterId, unusedDecoParts.UniqueId);
             }
         }
         else
