@@ -247,10 +247,10 @@ public class DecoPartsSellWindow : MenuDialogBase
 		UserDecopartsData[] unuseList = App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.GetUnuseDecopartsList(decoData.MasterId);
 
 		System.Collections.Generic.List<int> sellList = new System.Collections.Generic.List<int>();
-		// The first Number entries of the unused list are sold, so the counter must not go above
-		// that list's length.
-		for(int i = 0; i < m_Counter.Number; i++) {
-			sellList.Add(unuseList[i].UniqueId);
+		// The first Number entries of the unused list at the chosen level are sold, so the counter
+		// must not go above that count.
+		for(int i = 0; i < unuseList.Length && sellList.Count < m_Counter.Number; i++) {
+			if(unuseList[i].Level == decoData.Level) sellList.Add(unuseList[i].UniqueId);
 		}
 
 		int[] lists = sellList.ToArray();
