@@ -31,6 +31,7 @@ public class DecoPartsStrengthenWindow : MenuDialogBase
     private OpenParameter m_CustomParam;
 	private DecoPartsSelectData m_SelectItemData;
     private UserDecopartsData m_TargetDecoData;
+    private UserDecopartsData m_SelectMaterialData;
     private int m_NeedAppleNum;
 
     /// <summary>
@@ -85,11 +86,23 @@ public class DecoPartsStrengthenWindow : MenuDialogBase
         // Read by unique ID because the target's level may have changed while the check window was
         // open.
         UserDecopartsData data = App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.GetDecopartsData( m_CustomParam.UniqueId );
+        m_TargetDecoData = data;
 
         // 強化対象
         if( m_DecoDataDisplay != null )
         {
             m_DecoDataDisplay.Setup( data.MasterId , data.Level );
+        }
+
+        if( m_DecoPartsScroll != null )
+        {
+            UserDecopartsData[] dataList = App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.GetDecopartsDataListMasterID( m_CustomParam.Id ).Where( d => d.UniqueId != m_CustomParam.UniqueId ).OrderBy( d => d.Level ).ToArray();
+            m_DecoPartsScroll.LoadData( dataList , ClickAction , null , null , GetSelectItemData , GetDecoPartsData );
+
+            if( m_TargetDecoData.Level >= m_TargetDecoData.MasterData.MaxLevel )
+            {
+                SetMaxLevelDecoPartsDisplay();
+            }
         }
 
         // 強化前後
@@ -198,6 +211,7 @@ public class DecoPartsStrengthenWindow : MenuDialogBase
             m_SelectItemData.ID = item.ItemData.UserDecoData.MasterId;
             m_SelectItemData.Level = item.ItemData.UserDecoData.Level;
         }
+        m_SelectMaterialData = item.ItemData.UserDecoData;
 
         // 見た目.
         m_DecoPartsScroll.UpdateScrollItems();
@@ -281,8 +295,8 @@ public class DecoPartsStrengthenWindow : MenuDialogBase
     /// </summary>
     public void OnStrengthButton()
     {
-        // 同じ装飾品の1レベルのデータをロードする
-        UserDecopartsData data = App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.GetUnusedDecoPartsData( m_CustomParam.Id , 1 );
+        // 選択した素材のデータ
+        UserDecopartsData data = m_SelectMaterialData;
 
         DecoPartsStrengthenCheckWindow.OpenParameter parambuf = new DecoPartsStrengthenCheckWindow.OpenParameter()
         { 
