@@ -268,8 +268,8 @@ public class EffectManager : App.SingletonMonoBehaviour<EffectManager>
 			return x.m_GameObject.name == name;
 		} );
 		
-		// Throws when no effect has that name, since Find returns null.
-		return data.m_GameObject;
+		// Returns null when no effect has that name, since Find returns null.
+		return data != null ? data.m_GameObject : null;
 	}
 	
 	public ParticleSystem[] GetParticleSystem( GameObject gameObject )
