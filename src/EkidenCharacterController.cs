@@ -595,8 +595,8 @@ public class EkidenCharacterController : App.SingletonMonoBehaviour<EkidenCharac
             return;
         }
 
-        // The index is not adjusted after RemoveAt, so with two pieces on the same route, the one
-        // right after a removed piece is skipped.
+        // Only the first piece on the route is removed, so the callers' backward loops, which call
+        // this once per piece, never index past the shrunk list and still remove every piece.
         for (int i = 0; i < m_players.Count; i++)
         {
             if (m_players[i].GetRouteId() == removeId)
@@ -604,6 +604,7 @@ public class EkidenCharacterController : App.SingletonMonoBehaviour<EkidenCharac
                 Debug.Log("Remove m_Player[i]: " + i + " userid: " + removeId);
                 Destroy(m_players[i].gameObject);
                 m_players.RemoveAt(i);
+                break;
             }
         }
     }
