@@ -251,7 +251,8 @@ public class EndContentsRankingWindow : MenuDialogBase
 
         // The tab enum is sent as its integer value and the week flag as 0 for this week or 1 for
         // last week, so both enum values and flag meanings must match what the server expects.
-        yield return StartCoroutine(LimitedEventAPI.CallWeekRankingGet((int)m_TabType, m_IsLastWeek, pageNum, rankingCallback));
+        int week = (m_TabType == MenuDefs.EndContentsRankingTabType.HappyPoint) ? 0 : m_IsLastWeek;
+        yield return StartCoroutine(LimitedEventAPI.CallWeekRankingGet((int)m_TabType, week, pageNum, rankingCallback));
 
         // On a missing response or a non-zero result code the list, page buttons and user row keep
         // their previous contents.
@@ -434,6 +435,10 @@ public class EndContentsRankingWindow : MenuDialogBase
     /// </summary>
     public void OnWeekButton()
     {
+        if (m_IsPlaying)
+        {
+            return;
+        }
         // Toggles between 0 and 1: 0 becomes 1, and 1 becomes 2 and wraps back to 0.
         m_IsLastWeek++;
         if (m_IsLastWeek > 1)
@@ -443,8 +448,8 @@ public class EndContentsRankingWindow : MenuDialogBase
 
         if (m_IsLastWeek == 0)
         {
-            // The label text is updated even if the reload below is rejected as busy, so label and
-            // data can disagree.
+            // The label text is updated only when no load is running, so the reload below always
+            // starts.
             m_WeekButtonText.text = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(
                 MasterDataManager.TextCategory.Home, 3620004);
         }
