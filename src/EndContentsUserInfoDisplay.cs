@@ -127,7 +127,7 @@ public class EndContentsUserInfoDisplay : MonoBehaviour
     public static string EventPointIconName(int ranking)
     {
         // 4以降のランキングは存在しないので余分な分岐は作らない
-        if (ranking <= 3 && ranking != 0)
+        if (ranking <= 3 && ranking > 0)
         {
             // Padded to two digits to match the icon image names.
             return "Icon_rank" + ranking.ToString().PadLeft(2, '0');
