@@ -214,7 +214,7 @@ public class EventLoginBonusWindow : MenuDialogBase
         else
         {
             //必要な数字は要求ログイン数より大きい
-            if (m_CustomParam.LoginDayNum < m_ItemList.Count)
+            if (m_CustomParam.LoginDayNum < m_ItemList.Count && m_CustomParam.LoginDayNum < m_CustomParam.Contents.Length)
             {
                 //最後まで行く前に変更条件を満たしたので要求ログイン数に到達していない為
                 yield return StartCoroutine(NextBonusEffectFlow(completedId + 1));
