@@ -27,6 +27,7 @@ public class FadeRawImage : MonoBehaviour, IFade
 	///<summary>フェード範囲0範囲でもうFadeIn,Outの処理に行けなくなる。</summary>
 	public void UpdateMaskRange(float range)
 	{
+		Range = range;
 		maskRawImage.enabled = true;
 		// Range is used as the alpha: 0 is clear, 1 fully covers.
 		maskRawImage.color = new Color(maskRawImage.color.r, maskRawImage.color.g, maskRawImage.color.b, range);
