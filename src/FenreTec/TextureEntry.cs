@@ -248,8 +248,8 @@ namespace FenreTec {
         /// </summary>
         private Color32 GetPixel(Color32[] pixels, int x, int y)
         {
-            x += drawRect.left;
-            y += drawRect.top;
+            x = Mathf.Clamp(x, 0, drawRect.width - 1) + drawRect.left;
+            y = Mathf.Clamp(y, 0, drawRect.height - 1) + drawRect.top;
             Color32 pixel = pixels[y * texture.width + x];
             return InternalGetPixel(pixels, x, y, pixel.a);
         }
