@@ -100,8 +100,8 @@ namespace FenreTec {
 			return new Rect(
 				cellNoLeft + entry.padding.amount, 
 				cellNoTop + entry.padding.amount, 
-				width - entry.padding.amount * 2, 
-				height - entry.padding.amount * 2);
+				cellWidth - entry.padding.amount * 2, 
+				cellHeight - entry.padding.amount * 2);
         }
 
 		/// <summary>
