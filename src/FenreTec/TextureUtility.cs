@@ -184,6 +184,9 @@ namespace FenreTec
 			ret.SetPixels(pixels);
 			ret.Apply();
 
+			UnityEngine.Object.Destroy(dest);
+			UnityEngine.Object.Destroy(maskCopy);
+
 			return ret;
 		}
 	}
