@@ -107,6 +107,13 @@ namespace FenreTec
 			vh.AddUIVertexTriangleStream(verts);
 		}
 
+		// Maps a triangle-stream index to its quad corner; each quad is streamed as 0, 1, 2, 2, 3, 0.
+		private static int QuadCorner(int streamIndex)
+		{
+			int k = streamIndex % 6;
+			return k == 5 ? 0 : (k > 2 ? k - 1 : k);
+		}
+
 		/// <summary>
 		/// An empty stream returns untouched. The gradient multiplies each vertex's existing colour
 		/// instead of replacing it.
@@ -169,9 +176,10 @@ namespace FenreTec
 				for (int j = 0; j < verts.Count; j++)
 				{
 					UIVertex vertex = verts[j];
-					// Colour follows the stream index, not position, repeating every four vertices
+					// Colour follows the quad corner, not position, with corners 0 to 3
 					// as primary, secondary, secondary, primary.
-					vertex.color *= colors[((j >> 1) & 1) ^ (j & 1)];
+					int q = QuadCorner(j);
+					vertex.color *= colors[((q >> 1) & 1) ^ (q & 1)];
 					verts[j] = vertex;
 				}
 			}
@@ -182,9 +190,9 @@ namespace FenreTec
 				for (int j = 0; j < verts.Count; j++)
 				{
 					UIVertex vertex = verts[j];
-					// Colour alternates in pairs: indices 0 and 1 primary, 2 and 3 secondary, and
-					// so on.
-					vertex.color *= colors[(j >> 1) & 1];
+					// Colour alternates in pairs: corners 0 and 1 primary, 2 and 3 secondary, in
+					// each quad.
+					vertex.color *= colors[(QuadCorner(j) >> 1) & 1];
 					verts[j] = vertex;
 				}
 			}
