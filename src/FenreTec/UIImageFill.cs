@@ -18,6 +18,7 @@ namespace FenreTec
 		[SerializeField] bool setOnStart;
 
 		Image image;
+		Material material;
 
 		#region API
 
@@ -73,7 +74,7 @@ namespace FenreTec
 			image = GetComponent<Image>();
 			// Each component gets its own Material instance, so the values set below affect only
 			// this Image.
-			image.material = new Material(GetShader());
+			image.material = material = new Material(GetShader());
 
 			if (image.material.HasProperty("_FillColor"))
 			{
@@ -90,6 +91,14 @@ namespace FenreTec
 			if (setOnStart)
 			{
 				Apply();
+			}
+		}
+
+		void OnDestroy()
+		{
+			if (material != null)
+			{
+				Destroy(material);
 			}
 		}
 
