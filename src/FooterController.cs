@@ -303,11 +303,16 @@ public class FooterController : MonoBehaviour {
                     {
                         m_GoodCount.text = userData.Profile.m_GoodPoint.ToString();
                     }
+
+                    if( userData.IsGoodEnable )
+                    {
+                        m_GoodButton.interactable = isActive;
+                    }
                 }
                 else
                 {
-                    // Follows isActive only when no user record exists; with a record, an
-                    // already-used like stays disabled and an unused one keeps its current state.
+                    // Follows isActive when no user record exists; with a record, an
+                    // already-used like stays disabled and an unused one also follows isActive.
                     m_GoodButton.interactable = isActive;
                 }
             }
@@ -558,8 +563,8 @@ public class FooterController : MonoBehaviour {
     /// </summary>
     private IEnumerator SoGood()
     {
-        // Input is locked before the send; when Request returns a handle of 0, nothing below runs
-        // and input stays locked.
+        // Input is locked before the send; when Request returns a handle of 0, input is unlocked
+        // right away.
         SetInteractable( false );
         var userData = App.SingletonMonoBehaviour<GameSceneController>.Instance.GetNowUserData();
         //◆いいね送信
@@ -617,6 +622,10 @@ public class FooterController : MonoBehaviour {
             }
             // The request is released and input unlocked whether or not the result code was 0.
             App.SingletonMonoBehaviour<NetworkManager>.Instance.Destroy( requestHandle );
+            SetInteractable( true );
+        }
+        else
+        {
             SetInteractable( true );
         }
 
