@@ -763,7 +763,7 @@ public class FriendAPI
                                         }
                                         if(callback != null)
                                         {
-                                                callback(true, 0, -1);
+                                                callback(false, 0, -1);
                                         }
                                 }
                         }
