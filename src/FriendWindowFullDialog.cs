@@ -259,8 +259,7 @@ public class FriendWindowFullDialog : MenuDialogBase
 	{
 		NetworkRequestFriendTabListGet.Response resData = null;
 		int handle = App.SingletonMonoBehaviour<NetworkManager>.Instance.Request(new NetworkRequestFriendTabListGet((int)NetworkDefine.FRIEND_TAB_LIST_REQ_TYPE.GET_LIST));
-		// With a zero handle the wait is skipped and ResponseData is set to null. The redraw that
-		// follows would then dereference it.
+		// With a zero handle the wait is skipped, the old data stays and nothing is redrawn.
 		if (handle != 0)
 		{
 			while (!App.SingletonMonoBehaviour<NetworkManager>.Instance.RequestIsDone(handle))
@@ -279,6 +278,10 @@ public class FriendWindowFullDialog : MenuDialogBase
 				App.SingletonMonoBehaviour<NetworkManager>.Instance.Destroy(handle);
 				yield break;
 			}
+		}
+		else
+		{
+			yield break;
 		}
 		m_CustomParam.ResponseData = resData;
 
