@@ -347,8 +347,8 @@ public class GachaFullWindow : MenuDialogBase
     // ガチャ情報取得
     private IEnumerator LoadGachaLineupData(Action endCallback = null)
     {
-        // Closing is blocked from here until the final frame. On the early banner-failure exit
-        // this flag is never cleared, so the window cannot be closed with its close button.
+        // Closing is blocked from here until the final frame, or until the early banner-failure
+        // exit clears this flag.
         m_IsLoading = true;
 
         // バナー画像初期化
@@ -384,6 +384,7 @@ public class GachaFullWindow : MenuDialogBase
             {
                 // 必須データなのでエラー
                 App.SingletonMonoBehaviour<NetworkManager>.Instance.Destroy(handleNormal);
+                m_IsLoading = false;
                 // Without banners the lineup is not loaded and endCallback never runs, so the
                 // scroll stays empty.
                 yield break;
