@@ -36,6 +36,7 @@ public class GachaItem : UITableViewCell<GachaItemData>
     #endregion // SerializeField
 
     private GachaItemData       m_GachaData;            //初期化に使用したデータ
+    private Coroutine           m_BannerCoroutine;      // Running wait for the pickup banner
 
     #region Functions
 
@@ -152,9 +153,13 @@ public class GachaItem : UITableViewCell<GachaItemData>
         // ピックアップ画像
         if (m_PickupRawImage != null)
         {
-            // A recycled cell may start another wait while an earlier one is still running;
-            // whichever ends last sets the texture.
-            StartCoroutine(WaitBannerLoading(data.BannerObject));
+            // A recycled cell stops any earlier wait before starting another, so only the
+            // latest banner sets the texture.
+            if (m_BannerCoroutine != null)
+            {
+                StopCoroutine(m_BannerCoroutine);
+            }
+            m_BannerCoroutine = StartCoroutine(WaitBannerLoading(data.BannerObject));
         }
     }
 
