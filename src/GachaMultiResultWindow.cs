@@ -55,12 +55,11 @@ public class GachaMultiResultWindow : MenuDialogBase
         // ItemDataList is assumed non-null here; a parameter without it throws.
         for (int i = 0; i < m_ItemList.Count; i++)
         {
-            // Only the first unused slot is hidden before the loop stops; any later slots keep
-            // their earlier active state.
+            // Every unused slot is hidden.
             if (i >= m_CustomParam.ItemDataList.Length)
             {
                 m_ItemList[i].gameObject.SetActive(false);
-                break;
+                continue;
             }
             m_ItemList[i].gameObject.SetActive(true);
             m_ItemList[i].Setup(m_CustomParam.ItemDataList[i]);
