@@ -320,7 +320,7 @@ public class GameCameraController : App.SingletonMonoBehaviour<GameCameraControl
                         if (map_id >= 0)
                          {
                             // Clearing ground is not offered during a tutorial.
-                            if (TutorialManager.Instance.IsNowEnableTutorial())
+                            if (TutorialManager.Instance != null && TutorialManager.Instance.IsNowEnableTutorial())
                             {
                                 break;
                             }
