@@ -931,10 +931,10 @@ public class GameMenuController : App.SingletonMonoBehaviour<GameMenuController>
 		float nowFade = 0.0f;
 		float resolution = 0.0f;
 
-		// Works out the alpha step per frame from the current frame time; a 0.5 second fade at
-		// about 0.0167 s per frame gives 30 steps.
-		resolution = ( time / Time.deltaTime );
-		// The result is scaled down by 255 before it is used as the per-frame alpha step.
+		// Works out the alpha change per second from the fade time; each frame applies it scaled
+		// by that frame's time.
+		resolution = ( 255.0f / time );
+		// The result is scaled down by 255 before it is used as the per-second alpha rate.
 		resolution /= 255.0f;
 
 		if( fadein )	// フェードイン
@@ -973,7 +973,7 @@ public class GameMenuController : App.SingletonMonoBehaviour<GameMenuController>
 		while( timer > 0.0f )
 		{
 			timer -= Time.deltaTime;
-			nowFade += resolution;
+			nowFade += resolution * Time.deltaTime;
 
 			m_ScreenFullImage.color = new Color( m_ScreenFullImage.color.r, m_ScreenFullImage.color.g, m_ScreenFullImage.color.b, nowFade );
 
