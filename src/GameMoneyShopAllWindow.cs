@@ -425,10 +425,12 @@ public class GameMoneyShopAllWindow : MenuDialogBase
 		switch (tab.Category)
 		{
 		case MenuDefs.ShopType.Recommend:
-			// With no lineup data the coroutine ends here, before the unlock at the end.
-			// m_TouchActionDisable stays true and the tabs stay non-interactive.
+			// With no lineup data the coroutine ends here, after clearing the touch lock and
+			// unlocking the tabs.
 			if (m_RecommendLineupList == null)
 			{
+				m_TouchActionDisable = false;
+				SetTabInteractive(true);
 				yield break;
 			}
 			List<GameMoneyShopItemData> RecommenditemDataList = new List<GameMoneyShopItemData>();
@@ -466,6 +468,8 @@ public class GameMoneyShopAllWindow : MenuDialogBase
 		{
 			if (m_BenriitemLineupList == null)
 			{
+				m_TouchActionDisable = false;
+				SetTabInteractive(true);
 				yield break;
 			}
 			List<GameMoneyShopItemData> BenriitemDataList = new List<GameMoneyShopItemData>();
@@ -500,6 +504,8 @@ public class GameMoneyShopAllWindow : MenuDialogBase
 		{
 			if (m_GemDataList == null)
 			{
+				m_TouchActionDisable = false;
+				SetTabInteractive(true);
 				yield break;
 			}
 			bool isDiamondSale = false;
@@ -541,6 +547,8 @@ public class GameMoneyShopAllWindow : MenuDialogBase
 		{
 			if (m_CoinDataList == null)
 			{
+				m_TouchActionDisable = false;
+				SetTabInteractive(true);
 				yield break;
 			}
 			List<GameMoneyShopItemData> CoinitemDataList = new List<GameMoneyShopItemData>();
