@@ -286,7 +286,7 @@ public class GameSugorokuPartDistinationInfo : MonoBehaviour, IGameSceneTask
 			NetworkRequestGoalArrival req = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(handle) as NetworkRequestGoalArrival;
 			// On a failed request the flag is cleared and no dialog opens, so the waiting loop in
 			// the caller ends at once.
-			if (req != null && req.response.result_code == 0) 
+			if (req != null && req.response != null && req.response.result_code == 0) 
 			{
 				if (req.response != null)
 				{
