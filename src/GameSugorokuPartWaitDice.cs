@@ -216,6 +216,15 @@ public class GameSugorokuPartWaitDice : MonoBehaviour, IGameSceneTask, ISugoroku
 			else
 			{
 				Debug.Log("moveCity is null! .... selectCityData.SelectCityID: " + selectCityData.SelectCityID.ToString());
+				if (App.SingletonMonoBehaviour<GameMenuController>.Instance != null)
+				{
+					App.SingletonMonoBehaviour<GameMenuController>.Instance.SetInteractable(true);
+				}
+				if (App.SingletonMonoBehaviour<GameCameraController>.Instance != null)
+				{
+					App.SingletonMonoBehaviour<GameCameraController>.Instance.SetScrollEnable(true);
+				}
+				App.SingletonMonoBehaviour<GameSugorokuPartController>.Instance.SetState(GameSugorokuPartController.State.TurnEnd);
 				yield break;
 			}
 			GridPanel moveGrid = App.SingletonMonoBehaviour<FieldMapController>.Instance.SearchStationGrid(moveCity.Id);
