@@ -32,8 +32,8 @@ public class GostBlendCamera : App.SingletonMonoBehaviour<GostBlendCamera>
 	public void Fade(float alpha, float time)
 	{
 		m_NextAlpha = alpha;
-		// Rate in alpha per second; a time of zero gives infinity or NaN here.
-		m_Direction = (m_NextAlpha-m_Alpha) / time;
+		// Rate in alpha per second; a time of zero gives infinity here unless alpha is already at the target.
+		m_Direction = (m_NextAlpha == m_Alpha) ? 0.0f : (m_NextAlpha-m_Alpha) / time;
 	}
 
 	private void Update()
