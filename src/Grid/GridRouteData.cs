@@ -101,7 +101,7 @@ namespace Grid
 								else
 								{
 									// より近いなら保存.
-									if (counter < num)
+									if (System.Math.Abs(counter - targetNum) < System.Math.Abs(num - targetNum))
 									{
 										// ルートとして採用する.
 										nearest = tempNode;
@@ -123,17 +123,17 @@ namespace Grid
 
 			if (nearest != null)
 			{
-				// The kept chain is walked again, and the node whose decremented counter equals
+				// The kept chain is walked again, and the node whose counter equals
 				// targetNum is picked. If none matches, the kept leaf is returned.
 				int counter = nearest.GetParentLinkNum();
 
 				for (GridRouteReverseLinkData node = nearest; node != null; node = node.ParentLink)
 				{
-					counter -= 1;
 					if (counter == targetNum)
 					{
 						nearest = node;
 					}
+					counter -= 1;
 				}
 			}
 
