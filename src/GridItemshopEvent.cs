@@ -160,9 +160,9 @@ public class GridItemshopEvent : GridEvent
 			}
 			else
 			{
-				// On failure this returns with m_isNowDisp still true, and every later open of
-				// this shop returns at the guard above.
+				// On failure this clears m_isNowDisp and returns without opening the window.
 				App.SingletonMonoBehaviour<NetworkManager>.Instance.Destroy( handle );
+				m_isNowDisp = false;
 				yield break;
 			}
 		}
