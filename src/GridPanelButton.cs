@@ -772,8 +772,16 @@ public class GridPanelButton : MonoBehaviour
 			m_BatchDrawer.AddBatch(m_BatchObject, false);
 		}
 
-		// The event is rebuilt from the master data, not from the temporarily displayed type.
-		m_Event = GridEvent.CreateGridEvent(this.gameObject, m_Data);
+		// The event is rebuilt from the displayed type, so it matches the sprite.
+		MasterData.MasterMapGridData gridData = m_Data;
+		if (m_Data.type != m_DispType)
+		{
+			gridData = new MasterData.MasterMapGridData(m_DispType, m_Data.pos.x, m_Data.pos.y);
+		}
+		if (m_DispType != GridType.Magenta)
+		{
+			m_Event = GridEvent.CreateGridEvent(this.gameObject, gridData);
+		}
 
 		m_IsShow = true;
 	}
