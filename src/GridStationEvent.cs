@@ -883,14 +883,15 @@ if (handle != 0)
 
 	NetworkRequestShopLineup res = NetworkManager.Instance.GetRequestObj (handle) as NetworkRequestShopLineup;
 
-	// On failure the window never opens, yet m_isNowDisp was set true above and no close callback
-	// will clear it.
+	// On failure the window never opens, so m_isNowDisp, set true above, is cleared here because no
+	// close callback will run.
 	if (res != null && res.response.result_code == NetworkDefine.HttpResultCode.OK) 
 	{
 		m_ShopLineup = res.response.lineup_list;
 		NetworkManager.Instance.Destroy (handle);
 	} else {
 		NetworkManager.Instance.Destroy (handle);
+		m_isNowDisp = false;
 		yield break;
 	}
 }
