@@ -516,10 +516,11 @@ public class ItemUseWindow : MenuDialogBase
 			m_IsInteractive = false;
 			
 			// A warp is requested only while moves remain. With zero moves, the recovery or shop
-			// prompt opens instead, and m_IsInteractive has already been cleared.
+			// prompt opens instead, and m_IsInteractive is restored.
 			if (App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.NumMove > 0) {
 				StartCoroutine (RequestRandomWarpItem (boardItemData));
 			} else {
+				m_IsInteractive = true;
 				OpenShortageWindow ();
 			}
 		};
