@@ -480,8 +480,10 @@ public class LayoutMenuWindow : MenuDialogBase
                     if (App.SingletonMonoBehaviour<FieldMapController>.Instance.RemoveDeco()) {
                         
                         StartCoroutine(RemoveWait());
+                        return ;
                     }
                 }
+                m_IsPlaying = false;
             } else {
                 // Answering No only clears the busy flag; the cursor and window stay as they were.
                 m_IsPlaying = false;
