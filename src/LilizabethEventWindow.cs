@@ -64,9 +64,9 @@ public class LilizabethEventWindow : MenuDialogBaseEx
 		// ユーザーランクからのリール内容をフォールバックとして設定
 		m_EventDataList = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetLilizabethRouletteDataIndexListFromUserRank(App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_UserLevel, 0);
 
-		// Any non-OpenParameter argument leaves m_InitialParam null, and Flow later reads
-		// m_InitialParam.HitKey unguarded after the stop.
-		m_InitialParam = arg as OpenParameter;
+		// Any non-OpenParameter argument gets a default OpenParameter, so Flow can read
+		// m_InitialParam.HitKey after the stop.
+		m_InitialParam = arg as OpenParameter ?? new OpenParameter();
 
 		if(m_InitialParam != null)
 		{
