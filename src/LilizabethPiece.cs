@@ -414,9 +414,12 @@ public class LilizabethPiece : CharacterPieceBase, IMoveNPCEvent
 
         yield return null;
 
-        // Any phase left by the walk is reset to wait here; only an exact tile match with the
-        // player turns it into penalty.
-        m_Phase = Phase.wait;
+        // Any phase left by the walk, other than exit, is reset to wait here; only an exact tile
+        // match with the player turns it into penalty.
+        if (m_Phase != Phase.exit)
+        {
+            m_Phase = Phase.wait;
+        }
         if(Position.x == GameSugorokuPartController.Instance.PlayerPosition.x)
         {
             if (Position.y == GameSugorokuPartController.Instance.PlayerPosition.y)
@@ -967,6 +970,9 @@ public class LilizabethPiece : CharacterPieceBase, IMoveNPCEvent
         {
             SoundUtil.PlaySE("SE_Lilizabeth_laugh");
             MotionSet(MotionType.Laugh);
+
+            // 1フレーム待ってアイドルから遷移させる.
+            yield return null;
 
             // アニメーション終了まで待つ.
             while (MotionWait())
