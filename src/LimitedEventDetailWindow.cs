@@ -82,12 +82,12 @@ public class LimitedEventDetailWindow : MenuDialogBase {
             }
 
             // GetWorldCorners order is bottom-left, top-left, top-right, bottom-right. Top margin
-            // is the screen height minus the top-left y. The right margin uses the top-left x as
-            // it stands.
+            // is the screen height minus the top-left y. The right margin is the screen width
+            // minus the top-right x.
             m_margineTop    = (int)(Screen.height - worldCornerPos[1].y);
             m_margineBottom = (int)worldCornerPos[0].y;
             m_margineLeft   = (int)worldCornerPos[0].x;
-            m_margineRight  = (int)worldCornerPos[1].x;
+            m_margineRight  = (int)(Screen.width - worldCornerPos[2].x);
         }
 
         if (m_webViewObject)
