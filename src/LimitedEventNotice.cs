@@ -312,9 +312,14 @@ public class LimitedEventNotice : MonoBehaviour
 			m_IsPlaying = false;
 			yield break;
 		}
-		// eventData is not null-checked here. A missing master row for limited_event_id throws
-		// when the category is read below.
+		// A missing master row for limited_event_id ends the flow before the category is read
+		// below.
 		MasterData.MasterLimitedEventData eventData = SingletonMonoBehaviour<MasterDataManager>.Instance.GetMasterLimitedEventData(resEventInfo.limited_event_id);
+		if (eventData == null)
+		{
+			m_IsPlaying = false;
+			yield break;
+		}
 
 		//イベント情報表示
 		//分岐で順位表表示か、イベント通常表示かを決定
@@ -382,6 +387,11 @@ public class LimitedEventNotice : MonoBehaviour
             yield break;
         }
         MasterData.MasterLimitedEventData eventData = SingletonMonoBehaviour<MasterDataManager>.Instance.GetMasterLimitedEventData(resEventInfo.limited_event_id);
+        if (eventData == null)
+        {
+            m_IsPlaying = false;
+            yield break;
+        }
 
         //順位表表示
         yield return StartCoroutine(OpenRankingWindow(resEventInfo, false, (eventData.EventCategory == GameDefs.LimitedEventCategory.EkidenRanking)));
