@@ -105,7 +105,7 @@ public class LimitedEventRewardWindow : MenuDialogBase
 												// Tabs are looked up here rather than cached at
 												// Initialize, so they are looked up again on every
 												// open.
-												m_TabList = m_TabRoot.GetComponentsInChildren<LimitedEventRewardTab>();
+												m_TabList = m_TabRoot.GetComponentsInChildren<LimitedEventRewardTab>(true);
 												if (m_TabList != null)
 												{
 																if (m_CustomParam != null)
@@ -149,6 +149,11 @@ public class LimitedEventRewardWindow : MenuDialogBase
 																				// afterwards.
 																				m_PointRoot.transform.localPosition = Vector3.zero;
 																}
+												}
+
+												if (m_CustomParam == null)
+												{
+																return;
 												}
 
 												var eventMaster = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetMasterLimitedEventData(m_CustomParam.EventId);
