@@ -49,6 +49,10 @@ public class LimitedEventWinRewardItem : MonoBehaviour
         {
             m_ItemCountText.text = data.ItemNum.ToString();
         }
+        if (m_CompleteDisplay != null)
+        {
+            m_CompleteDisplay.Setup(data.Achieved);
+        }
 
         // The id is stored last, so a tap before the first Setup sees 0 and is ignored.
         m_ItemID = data.ItemID;
