@@ -266,7 +266,7 @@ public class LoginBonusWindow : MenuDialogBase
 			{
 				// With 10 slots, day 9 previews slot 9; day 10 has no next slot and goes to the
 				// sheet-end branch.
-				if (m_CustomParam.LoginDayNum < m_ItemList.Count)
+				if (m_CustomParam.LoginDayNum < Mathf.Min(m_CustomParam.Contents.Length, m_ItemList.Count))
 				{
 					yield return StartCoroutine(NextBonusEffectFlow(completedId + 1));
 					yield return null;
