@@ -169,6 +169,11 @@ public class LuckeyEventWindow : MenuDialogBaseEx
 		{
 			if (m_CardList[ix] != null)
 			{
+				// When fewer ids were built than card slots, the remaining cards reuse the built ids.
+				if (m_LotteryIdList.Count == 0)
+				{
+					m_LotteryIdList.AddRange(m_LotteryIdArray);
+				}
 				// Range upper bound is exclusive, so any remaining index can be chosen.
 				int randomValue = Random.Range(0, m_LotteryIdList.Count);	//乱数取得
 				int id = m_LotteryIdList[randomValue];	//idを取得
