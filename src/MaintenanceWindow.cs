@@ -121,7 +121,7 @@ public class MaintenanceWindow : MenuDialogBase
 			m_margineTop = (int)(Screen.height - wv_Corners[1].y);
 			m_margineBottom = (int)wv_Corners[0].y;
 			m_margineLeft = (int)wv_Corners[0].x;
-			m_margineRight = (int)wv_Corners[1].x;
+			m_margineRight = (int)(Screen.width - wv_Corners[2].x);
 		}
 
 		if (m_webViewObject)
