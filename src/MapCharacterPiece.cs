@@ -206,13 +206,12 @@ public class MapCharacterPiece : CharacterPieceBase, IMoveMapCharacterEvent
 						{
 							// キャラクターミッションリストを再取得（追加されたミッションのリストIndexを取得する為）
 							UserMissionData.UserMissionInfo[] missionDispList = missionData.GetCurrentDisplayList(MissionDefs.Category.Character);
-							// Leaving here ends the coroutine early: m_IsRequested stays false, so
-							// the piece is not removed at turn end, and
-							// SetForceStopAllCharacterMoving(false) is not called.
+							// A missing list is treated as empty, so the new mission gets index 0
+							// and the coroutine runs on to the end.
 							if (missionDispList == null)
 							{
 								Debug.Log("Mission Category Character is not found...");
-								yield break;
+								missionDispList = new UserMissionData.UserMissionInfo[0];
 							}
 							// 表示リストのIndexを振り直す
 							for (int i = 0; i < missionDispList.Length; ++i)
