@@ -1,5 +1,6 @@
 using static AvatarDefs;
 using System;
+using System.Globalization;
 
 namespace MasterData
 {
@@ -48,9 +49,9 @@ namespace MasterData
             double serial = 0.0f;
             if (!string.IsNullOrEmpty(tick))
             {
-                // Parsed with the current culture, so a decimal-comma locale can misread
-                // fractional serials or throw on them.
-                serial = double.Parse(tick);
+                // Parsed with the invariant culture, so the fraction separator is always a dot
+                // regardless of the device locale.
+                serial = double.Parse(tick, CultureInfo.InvariantCulture);
             }
             DateTime defDate = new DateTime(1970, 01, 01, 0, 0, 0, DateTimeKind.Local);
             // 25569 is the serial day number of 1970-01-01. For example, serial 25570.5 becomes
