@@ -261,9 +261,9 @@ namespace MasterData
         /// <param name="worldId"></param>
         public bool EnabledOnWorld(int worldId)
         {
-            // worldId is 1-based, and UseWorld[worldId - 1] is its slot. Because of the >= Length
-            // test, world 10 is rejected even though slot 9 exists, so the usable ids are 1 to 9.
-            if (worldId <= 0 || worldId >= UseWorld.Length)
+            // worldId is 1-based, and UseWorld[worldId - 1] is its slot, so the usable ids are 1 to
+            // UseWorld.Length.
+            if (worldId <= 0 || worldId > UseWorld.Length)
             {
                 return false;
             }
@@ -277,7 +277,7 @@ namespace MasterData
         public int ComboTypeOnWorld(int worldId)
         {
             // Same 1-based range check as EnabledOnWorld.
-            if (worldId <= 0 || worldId >= UseWorld.Length)
+            if (worldId <= 0 || worldId > UseWorld.Length)
             {
                 return 0;
             }
