@@ -77,6 +77,7 @@ public class MenuAlertView : UIViewController
         {
             // With no options, only the run button shows, labelled "OK". The delegates are not
             // reassigned.
+            m_CancelButton.gameObject.transform.parent.gameObject.SetActive(true);
             m_CancelButton.gameObject.SetActive(false);
             m_RunButton.gameObject.SetActive(true);
             m_RunButtonLabel.text = "OK";
