@@ -181,7 +181,7 @@ public abstract class MenuDialogBase : MenuDialogBehaviour
 			bgrdSize.y += messageSize.y + TextSpace;
 
 		//カスタムオブジェクトの高さが無視できる値ならまだ変わっていない
-		if (App.Math.NearZero(m_CustomRoot.sizeDelta.y, 0.000001f) == false)
+		if (m_CustomRoot != null && App.Math.NearZero(m_CustomRoot.sizeDelta.y, 0.000001f) == false)
 			//カスタム欄＋空白
 			bgrdSize.y += m_CustomRoot.sizeDelta.y + TextSpace;
 
@@ -215,13 +215,13 @@ public abstract class MenuDialogBase : MenuDialogBehaviour
 
 		//カスタム欄の位置変更
 
-		var customPos = m_CustomRoot.transform.localPosition;
+		var customPos = m_CustomRoot != null ? m_CustomRoot.transform.localPosition : Vector3.zero;
 		// The custom area starts from the title centre and then steps down past half the title,
 		// the gap and half its own height.
 		customPos.y = titlePos.y;
 
 		//カスタムオブジェクトの高さが無視できる値ならまだ変わっていない
-		if (App.Math.NearZero(m_CustomRoot.sizeDelta.y, 0.000001f) == false)
+		if (m_CustomRoot != null && App.Math.NearZero(m_CustomRoot.sizeDelta.y, 0.000001f) == false)
 			//空白は引いて入り込む
 			customPos.y -= m_CustomRoot.sizeDelta.y / 2;
 
@@ -230,7 +230,8 @@ public abstract class MenuDialogBase : MenuDialogBehaviour
 			//タイトルの高さ＋空白分下げる
 			customPos.y -= titleSize.y / 2 + TextSpace;
 
-		m_CustomRoot.transform.localPosition = customPos;
+		if (m_CustomRoot != null)
+			m_CustomRoot.transform.localPosition = customPos;
 
 
 		//説明欄の位置変更
@@ -245,7 +246,7 @@ public abstract class MenuDialogBase : MenuDialogBehaviour
 			messagePos.y -= messageSize.y / 2;
 		}
 		//カスタムオブジェクトの高さが無視できる値ならまだ変わっていない
-		if (App.Math.NearZero(m_CustomRoot.sizeDelta.y, 0.000001f) == false) {
+		if (m_CustomRoot != null && App.Math.NearZero(m_CustomRoot.sizeDelta.y, 0.000001f) == false) {
 			messagePos.y -= m_CustomRoot.sizeDelta.y / 2 + TextSpace;
 		}
 		m_DescriptionText.transform.localPosition = messagePos;
