@@ -275,6 +275,10 @@ public class MenuDialogManager : App.SingletonMonoBehaviour<MenuDialogManager> {
 				if ( m_Dialog != null ) {
 					m_Dialog.gameObject.SetActive(true);
 				}
+				if ( m_State == State.Hide_Wait && m_Background != null && m_Parameter.IsBackgroundShow && m_Dialog.IsSubTitleBarShow == false ) {
+					m_Background.SetActive(true);
+					MenuTransition.MenuTransitionPlay( m_Background.gameObject, MenuTransition.AnimePlayType.Open, 0.0f, 1.0f );
+				}
 				// A dialog in Show_Wait was never hidden, so replaying the open animation is
 				// skipped.
 				if ( m_State != State.Show_Wait ) {
@@ -561,6 +565,13 @@ public class MenuDialogManager : App.SingletonMonoBehaviour<MenuDialogManager> {
 
 		// ダイアログ全体リストから削除
 		m_DialogOpenDataList.Remove(tmp);
+		if ( m_DialogOpenDataList.Count == 0 ) {
+			m_DialogRoot.SetActive(false);
+			SetCanvasDialogEnable(false);
+			if (OnCloseCallback != null) {
+				OnCloseCallback();
+			}
+		}
 
 		// 背景を削除
 		GameObject.Destroy(tmp.m_Background.gameObject);
@@ -579,6 +590,9 @@ public class MenuDialogManager : App.SingletonMonoBehaviour<MenuDialogManager> {
 		// ダイアログを閉じる
 		foreach( var dialogData in m_DialogOpenDataList ) {
 			// Entries are left in End state and removed by the next Update.
+			if ( dialogData.m_Dialog != null ) {
+				dialogData.m_Dialog.gameObject.SetActive(false);
+			}
 			dialogData.DialogEnd();
 		}
 	}
@@ -759,7 +773,7 @@ public class MenuDialogManager : App.SingletonMonoBehaviour<MenuDialogManager> {
 		else if (128 <= (int)dialogId && (int)dialogId < 133)
 		{
 			// リソースだけゲット
-			var result = m_MenuDialogPrefabList[(int)dialogId - 128];
+			var result = FindDialogPrefabByName(dialogId);
 			return result;
 		}
 
@@ -767,10 +781,20 @@ public class MenuDialogManager : App.SingletonMonoBehaviour<MenuDialogManager> {
 		else if (133 <= (int)dialogId && (int)dialogId < 135)
 		{
 			// リソースだけゲット
-			var result = m_MenuDialogPrefabList[(int)dialogId - 133];
+			var result = FindDialogPrefabByName(dialogId);
 			return result;
 		}
 
+		return null;
+	}
+	// 名前から非常駐ダイアログプレハブを取得する
+	private GameObject FindDialogPrefabByName( MenuDialogId dialogId ) {
+		string prefabName = m_MenuDialogNamePrefix + Enum.GetName( typeof(MenuDialogId), dialogId );
+		foreach ( var prefab in m_MenuDialogPrefabList ) {
+			if ( prefab != null && prefab.name.Equals( prefabName ) ) {
+				return prefab;
+			}
+		}
 		return null;
 	}
     /// <summary>
@@ -836,6 +860,7 @@ public class MenuDialogManager : App.SingletonMonoBehaviour<MenuDialogManager> {
         yield return null;
 
         // ダイアログを開く
+        m_IsCurrentDialogCloseDestroy = false;
         var dialog = FindDialog(dialogId);
 
         // ダイアログがあるなら表示
@@ -874,6 +899,14 @@ public class MenuDialogManager : App.SingletonMonoBehaviour<MenuDialogManager> {
 			}
 			dialog = dialogObject.GetComponent<MenuDialogBehaviour>();
 			StartDialog(dialog, dialogId);
+        }
+        else
+        {
+            if (m_TouchMaskObject != null)
+            {
+                m_TouchMaskObject.SetActive(false);
+            }
+            m_CurrentDialogOpenParameterList.Remove(m_CurrentDialogOpenParameterList.Find(x => x.DialogId == dialogId));
         }
     }
 
