@@ -103,6 +103,8 @@ public class MenuDialogThreeButtons : MenuDialogBase
 	/// </summary>
 	public override void Open(object arg)
 	{
+		// SetCustomParam, called from base.Open, replaces this only when a Parent is given.
+		m_DispPos = this.transform.position;
 		base.Open(arg);
 
 		// Set runs after base.Open, which has already laid out and sized the dialog.
