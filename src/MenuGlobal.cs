@@ -245,6 +245,7 @@ public class MenuGlobal : MenuResideObject
 		// タブリストデータ取得できなかったら終了
 		if(resData == null)
 		{
+			m_IsButtonProcessing = false;
 			yield break;
 		}
 
