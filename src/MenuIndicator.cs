@@ -105,10 +105,12 @@ public class MenuIndicator : MonoBehaviour {
 	private void	ShowSub() {
 		bool first = true;
 		for( int disp=0; disp<(int)Types.Num; disp++ ) {
+			if ( m_GameObject[disp] == null ) {
+				continue;
+			}
 			// 表示要求のある最初の一つだけを表示する.
 			if ( m_IsDisp[disp] && first && !m_Disable ) {
-				// ShowSub has no null check, so a missing prefab throws here once any
-				// Show/Hide/Reset runs.
+				// Slots without a prefab are skipped above, so this object exists.
 				m_GameObject[disp].SetActive(true);
 				first = false;
 			}
