@@ -273,7 +273,7 @@ public class MenuMessageText : MonoBehaviour
 		}
 
 		// キャラ名のサイズ取得
-		this.SetCharacterName(string.Empty);
+		this.SetCharacterName(charaName);
 
 		{
 			// キャラ名などを省いた、文章単体のサイズを取得しておく
@@ -446,7 +446,8 @@ public class MenuMessageText : MonoBehaviour
 	{
 		string messageText = this.m_MessageCurrent;
 		// 開放されていないタグを全て綴じる
-		foreach (TagData tagData in this.m_OpenTagList) {
+		for (int i = this.m_OpenTagList.Count - 1; i >= 0; i--) {
+			TagData tagData = this.m_OpenTagList[i];
 			// Only system tags are closed here, so the partial text still parses as valid rich
 			// text. User tags were never written into the text.
 			if (! tagData.IsUserTag) {
@@ -484,8 +485,10 @@ public class MenuMessageText : MonoBehaviour
 			this.MessageText.text = "<color=" + messageTagColor + ">" + this.m_MessageCurrent + "</color>";
 		}
 
-		// m_NextCursor is used here without a null check, unlike elsewhere in this class.
-		this.m_NextCursor.gameObject.SetActive(nextCursorActive);
+		// m_NextCursor is optional here, as elsewhere in this class.
+		if (this.m_NextCursor != null) {
+			this.m_NextCursor.gameObject.SetActive(nextCursorActive);
+		}
 	}
 
 	// 吹き出しの種類を設定
@@ -494,6 +497,7 @@ public class MenuMessageText : MonoBehaviour
 		this.m_BallonType = ballonType;
 
 		if (this.m_BallonType == BallonType.None) {
+			this.m_BallonBorderSize = this.MessageBallonBoaderSizeList[(int)this.m_BallonType];
 			this.MessageBallonImage.gameObject.SetActive(false);
 		} else {
 			// For example, Surprise (2) uses sprite 1 and border entry 2.
@@ -555,7 +559,7 @@ public class MenuMessageText : MonoBehaviour
 		}
 
 		// 左右のどちらに出るのかも設定してる
-		var canvasSize = this.GetComponentInParent<RectTransform>();
+		var canvasSize = this.transform.parent.GetComponentInParent<RectTransform>();
 		float ballonOffsetX = messageBallonRootSize.x;
 		Vector3 nameTagPos = this.CharacterNameRoot.transform.localPosition;
 		nameTagPos.y = -this.m_CharacterNameSize.y * 0.25f + messageRootSize.y * 0.5f;// メッセージテキストの右上にしたかったけど適当に
