@@ -186,6 +186,7 @@ public class MenuTitle : MenuBehaviour
                     {
                         //アクセス失敗
                         SingletonMonoBehaviour<NetworkManager>.Instance.Destroy(handle);
+                        if (m_PushStartButton != null) m_PushStartButton.interactable = true;
                         yield break;
                     }
                     else
@@ -210,6 +211,7 @@ public class MenuTitle : MenuBehaviour
                     {
                         //アクセス失敗
                         SingletonMonoBehaviour<NetworkManager>.Instance.Destroy(handle);
+                        if (m_PushStartButton != null) m_PushStartButton.interactable = true;
                         yield break;
                     }
                     else
@@ -287,6 +289,7 @@ public class MenuTitle : MenuBehaviour
                     {
                         //取得失敗
                         SingletonMonoBehaviour<NetworkManager>.Instance.Destroy(handle);
+                        if (m_PushStartButton != null) m_PushStartButton.interactable = true;
                         yield break;
                     }
                 }
@@ -307,6 +310,7 @@ public class MenuTitle : MenuBehaviour
 
         if (SingletonMonoBehaviour<UserDataManager>.Instance.GetStateFromAPIPreMaster() == UserDataManager.UserDataAPIState.ERROR)
         {
+            if (m_PushStartButton != null) m_PushStartButton.interactable = true;
             yield break;
         }
 
