@@ -409,7 +409,7 @@ public class MenuTransition : MonoBehaviour
         //自身以下に子MenuTransitionがいたら親だとみなし、カラーアニメさせない。
         //親、子の順に動かすためアニメの終わりが揃わない。また、親、子が同時に動いた場合
         //同じ色を操作してしまうためアルファが１００％にならない現象も起こる。なので、親側はスケールだけさせています
-        m_IsColorAnime = gameObject.transform.GetComponentsInParent<MenuTransition>(true).Length <= 1;
+        m_IsColorAnime = gameObject.transform.GetComponentsInChildren<MenuTransition>(true).Length <= 1;
 
         //アニメーション時間
         m_AnimeEndTime = m_DefaultAnimeTime;
@@ -542,9 +542,11 @@ public class MenuTransition : MonoBehaviour
     public void SetAnimeTypeAndPlay(AnimeType animeType, AnimePlayType animePlayType, float delay = 0f, float speedMag = 1f)
     {
         // Keeps the current type so Update can restore it once this run ends.
-        m_SaveAnimeType = m_AnimeType;
+        AnimeType saveAnimeType = m_AnimeType;
+        m_SaveAnimeType = AnimeType.None;
         m_AnimeType = animeType;
         Play(animePlayType, delay, speedMag, true);
+        m_SaveAnimeType = saveAnimeType;
     }
 
     /// <summary>
