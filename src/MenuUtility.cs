@@ -820,7 +820,7 @@ public class MenuUtility
 	/// <summary>
 	/// Numeric codes match the cases in GetItemAmount, GetRewardItemImageName and
 	/// GetRewardItemName. This mapping differs from GetItemType: Stamina (100004) maps to 13,
-	/// 200000–499999 all map to 5, and 500000–6999999 map to 8.
+	/// and 500000–6999999 map to 8.
 	/// </summary>
 	public static int GetRewardItemType(int id)
 	{
@@ -851,6 +851,10 @@ public class MenuUtility
 		else if (id <= 199999)
 		{
 			return 6;
+		}
+		else if (id <= 399999)
+		{
+			return 7;
 		}
 		else if (id <= 499999)
 		{
