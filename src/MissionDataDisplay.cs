@@ -75,6 +75,7 @@ public class MissionDataDisplay : MonoBehaviour
 		SetStateData(missionInfo);
 		SetTimerData(missionData);
 		SetCharacterData(missionData);
+		SetMissionInfo(missionData);
 		SetInfomationData(missionInfo, missionData);
 		SetRewardData(missionData);
 	}
