@@ -217,8 +217,10 @@ public class MissionItemUtility
 				App.SingletonMonoBehaviour<MissionManager>.Instance.AddCount_Get(MissionDefs.ItemType.Board, reward.TableId, reward.Value);
 				break;
 			case GameDefs.RewardItemType.DecoParts:
-				// Here only the mission counter advances for deco parts. No inventory call is made
-				// in this method.
+				// Deco parts are added one at a time, then the mission counter advances.
+				for ( int i = 0; i < reward.Value; i++ )  {
+					App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.AddUserDecopartsData(reward.TableId,1);
+				}
 				App.SingletonMonoBehaviour<MissionManager>.Instance.AddCount_Get(MissionDefs.ItemType.DecoParts, reward.TableId, reward.Value);
 				break;
 			case GameDefs.RewardItemType.CharaCorde:
