@@ -1307,8 +1307,11 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
 			while (userData.m_UserLevel < 99)
 			{	// 上限チェック
 				MasterData.MasterPlayerLevelData masterData = SingletonMonoBehaviour<MasterDataManager>.Instance.GetMasterPlayerLevelData(userData.m_UserLevel + 1);
-				// A missing level row does not stop the loop. The following lines then read from a
-				// null row.
+				// A missing level row stops the loop before the level is raised.
+				if (masterData == null)
+				{
+					break;
+				}
 				if (masterData != null)
 				{
 					if (masterData.Exp > userData.m_NowExp)
