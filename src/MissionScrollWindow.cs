@@ -635,9 +635,17 @@ public class MissionScrollWindow : MenuDialogBase
 	{
 		MissionScrollItemData[] missionScrollInfos = null;
 
-		// Only the selected category's regular list is read here; the Main and Character merge and
-		// the time-limited lists of ChangeTabCategory are not applied.
-		UserMissionData.UserMissionInfo[] displayInfo = App.SingletonMonoBehaviour<UserDataManager>.Instance.Mission.GetCurrentDisplayList( m_SelectCategory );
+		// The selected category's list is read as in ChangeTabCategory: the time-limited list for
+		// Event and Campaign, and Main and Character merged with each other.
+		UserMissionData.UserMissionInfo[] displayInfo = ( m_SelectCategory == MissionDefs.Category.Event || m_SelectCategory == MissionDefs.Category.Campaign )
+			? App.SingletonMonoBehaviour<UserDataManager>.Instance.Mission.GetCurrentDisplayListTimeUsed( m_SelectCategory )
+			: App.SingletonMonoBehaviour<UserDataManager>.Instance.Mission.GetCurrentDisplayList( m_SelectCategory );
+		if( displayInfo != null && ( m_SelectCategory == MissionDefs.Category.Main || m_SelectCategory == MissionDefs.Category.Character ) )
+		{
+			System.Collections.Generic.List<UserMissionData.UserMissionInfo> mergedList = new System.Collections.Generic.List<UserMissionData.UserMissionInfo>( displayInfo );
+			mergedList.AddRange( App.SingletonMonoBehaviour<UserDataManager>.Instance.Mission.GetCurrentDisplayList( m_SelectCategory == MissionDefs.Category.Main ? MissionDefs.Category.Character : MissionDefs.Category.Main ) );
+			displayInfo = mergedList.ToArray();
+		}
 		Debug.Log("OnFinishMissionRegist....now display category: " + m_SelectCategory.ToString() );
 		// If the list is unavailable, null is passed on and the scroll controller receives null
 		// data.
