@@ -170,6 +170,11 @@ public bool IsPressing
 	{
 		base.OnPointerDown(eventData);
 
+		if( !interactable )
+		{
+			return;
+		}
+
 		// Clears the long-press state left by the last press, which OnPointerUp keeps for the
 		// click check.
 		Initialize();
