@@ -57,6 +57,7 @@ public class MultiDestNoticeDetailItemInfo : MonoBehaviour
 			Debug.Log( "elemCount: " + i + " reward.length: " + data.BonusData.reward.Length );
 			Debug.Log( "reward.id: " + data.BonusData.reward[ i ].reward_item_id );
 			NWMultiGoalTodaySchedule.Reward reward = data.BonusData.reward[ i ];
+			m_ElemInfoList[ i ].gameObject.SetActive(true);
 			// isTopRank is true only for the first reward of the first band.
 			m_ElemInfoList[ i ].Setup( reward.reward_item_type, reward.reward_item_id, ( i == 0 && isFirst ), reward.reward_item_num );
 		}
