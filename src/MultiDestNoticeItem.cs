@@ -56,7 +56,7 @@ public class MultiDestNoticeItem : UITableViewCell<MultiDestNoticeItemData> {
 
 	public override void UpdateContent(MultiDestNoticeItemData itemData) {
 		base.UpdateContent (itemData);
-		m_DestCity = itemData.TodaySchedule.goal_city;
+		m_DestCity = itemData.TodaySchedule != null ? itemData.TodaySchedule.goal_city : new NWMultiGoalTodaySchedule.GoalCity[3];
 		m_MoveButtonCallback = itemData.MoveButtonCallBack;
 
 		if (itemData.TodaySchedule != null) {
