@@ -329,6 +329,8 @@ public class MultiEventNotice : MonoBehaviour
             else
             {
                 App.SingletonMonoBehaviour<NetworkManager>.Instance.Destroy(handle);
+                if (m_DetailButton != null)
+                    m_DetailButton.interactable = true;
                 yield break;
             }
         }
