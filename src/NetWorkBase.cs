@@ -125,6 +125,7 @@ public class NetWorkBase : MonoBehaviour
         {
         case NetWorkError.ErrorStatus.UNITY_ERROR:
         case NetWorkError.ErrorStatus.TIMEOUT:
+        case NetWorkError.ErrorStatus.NO_NETWORK_CONNECTION:
             return false;
         }
 
@@ -460,7 +461,16 @@ public class NetWorkBase : MonoBehaviour
 			DebugCommon.Log("jsonText Data Null");
 			return;
 		}
-        ResponsStatus status = JsonUtility.FromJson<ResponsStatus>(m_JsonText);
+        ResponsStatus status;
+        try
+        {
+            status = JsonUtility.FromJson<ResponsStatus>(m_JsonText);
+        }
+        catch (ArgumentException)
+        {
+            DebugCommon.Log("jsonText Data Invalid");
+            return;
+        }
 
         // Status defaults to -1 when the key is missing, so a body without it keeps UNKNOWN_ERROR
         // instead of being cast to a status.
