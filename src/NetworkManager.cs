@@ -166,14 +166,14 @@ public class NetworkManager : App.SingletonMonoBehaviour<NetworkManager>
 			NetworkRequestBase request = m_NWObjs[deleteRequest[cnt]];
 
 			string className = request.NWObjName;
-			// The query is lazy and runs at Count() after the Remove below. A result of 0 or 1
+			// The query is lazy and runs at Count() after the Remove below. A result of 0
 			// means no other request of the same type still needs the shared object, so it can be
 			// destroyed.
 			IEnumerable<KeyValuePair<int, NetworkRequestBase>> dupRequest = m_NWObjs.Where(data => data.Value.NWObjName == className);
 
 			m_NWObjs.Remove(deleteRequest[cnt]);
 
-			if(dupRequest.Count() <= 1)
+			if(dupRequest.Count() == 0)
 			{
 				request.Destroy();
 			}
@@ -341,13 +341,13 @@ public class NetworkManager : App.SingletonMonoBehaviour<NetworkManager>
 
 		NetworkRequestBase request = m_NWObjs[handle];
 		string className = request.NWObjName;
-		// Same lazy-count rule as in Update: Count runs after the Remove, so <= 1 means this was
+		// Same lazy-count rule as in Update: Count runs after the Remove, so 0 means this was
 		// the last request of that type.
 		IEnumerable<KeyValuePair<int, NetworkRequestBase>> dupRequest = m_NWObjs.Where(data => data.Value.NWObjName == className);
 
 		m_NWObjs.Remove(handle);
 
-		if(dupRequest.Count() <= 1)
+		if(dupRequest.Count() == 0)
 		{
 			request.Destroy();
 		}
