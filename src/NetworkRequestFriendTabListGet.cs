@@ -29,9 +29,14 @@ public class NetworkRequestFriendTabListGet : NetworkRequestBase
         m_ResponseData = new Response();
         m_ResponseData.result_code = (NetWorkError.ErrorStatus)nw.response_code;
         m_ResponseData.friends = nw.friends;
+        if (m_ResponseData.friends != null) {
+            for (int i = 0; i < m_ResponseData.friends.Length; i++) {
+                if (m_ResponseData.friends[i].corde_set_id > 0)
+                    m_ResponseData.friends[i].corde_set_id -= 1;
+            }
+        }
         m_ResponseData.requests = nw.requests;
-        // Incoming and sent entries get their set ID lowered by one, but friends are left as the
-        // server sent them.
+        // Friend, incoming and sent entries get their set ID lowered by one.
         for (int i = 0; i < m_ResponseData.requests.Length; i++) {
             // The greater-than-zero check keeps 0 from becoming -1.
             if (m_ResponseData.requests[i].corde_set_id > 0)
