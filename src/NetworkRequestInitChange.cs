@@ -59,9 +59,9 @@ public class NetworkRequestInitChange : NetworkRequestBase
 		App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_Coin			= networkScript.user_info.kitty_coins_num;
 		App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_Apple		= networkScript.user_info.apples_num;
 		App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_Gem			= networkScript.user_info.kitty_gems_num;
-        // Coordinate numbers above 1 are shifted down by one and 1 stays 1, so 3 becomes 2, 2
-        // becomes 1 and 1 becomes 1. InitReg stores the raw number instead.
-        App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_SelectedWear = networkScript.user_info.current_coordi_no - ((networkScript.user_info.current_coordi_no > 1)?1:0);
+        // The server number is one-based, so one is taken off for the local index, while zero
+        // stays zero, as at login.
+        App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_SelectedWear = networkScript.user_info.current_coordi_no - ((networkScript.user_info.current_coordi_no > 0)?1:0);
         // Only this request sets the play world; registration leaves m_PlayWorld as it was.
         App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_PlayWorld	= networkScript.user_info.current_world_no;
 	}
