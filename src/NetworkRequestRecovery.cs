@@ -42,6 +42,7 @@ public class NetworkRequestRecovery : NetworkRequestBase
         NWRecovery tmpObj = (NWRecovery)networkBase;
         m_ResponseData = new Response ();
         m_ResponseData.result_code = (NetWorkError.ErrorStatus)(tmpObj.response_code);
+        m_ResponseData.user_info = tmpObj.user_info;
         // Only the remaining moves are updated; the maximum and other stats are left as they were.
         App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.InitialMoveNum(tmpObj.user_info.movable_count_remain);
         return;
