@@ -85,9 +85,9 @@ public class NewsWindow : MenuDialogBase
             m_margineTop = (int)(Screen.height - corners[1].y);
             m_margineBottom = (int)(corners[0].y);
             m_margineLeft = (int)(corners[0].x);
-            // The right margin is passed the top-left corner's x, the same value as the left
-            // margin.
-            m_margineRight = (int)(corners[1].x);
+            // The right margin is the distance from the clip's right edge to the screen's right
+            // edge.
+            m_margineRight = (int)(Screen.width - corners[2].x);
         }
         if (m_webViewObject)
         {
