@@ -261,6 +261,10 @@ public class PresentBoxFullWindow : MenuDialogBase
 				StartCoroutine(UpdateListData(m_NowPage, true));
 			}
 		}
+		else
+		{
+			m_IsPlaying = false;
+		}
 	}
 
 	private void DispNonPresentText(int num)
