@@ -119,7 +119,7 @@ public class ProfileWindow : MenuDialogBase
 		// For the player's own profile, the avatar is built from the selected wear set plus the
 		// default wears. For a friend, only the selected wear set is applied, through
 		// CustomSelector.
-		if( m_Avatar != null && m_CustomParam.IsMyData )
+		if( m_Avatar != null && ( m_CustomParam != null ? m_CustomParam.IsMyData : m_IsMyData ) )
 		{
 			UserProfileData profile = App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile;
 			m_Avatar.Initialize( Profile.m_Wears[Profile.m_SelectedWear].m_Wears, Profile.m_DefaultWears.m_Wears );
