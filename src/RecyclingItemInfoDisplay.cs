@@ -24,8 +24,8 @@ public class RecyclingItemInfoDisplay : MonoBehaviour
 	private Text                 m_PriceNameText;
 
 	/// <summary>
-	/// Only ever set to true here, so once a shortage is seen it stays true for this component even
-	/// if Setup runs again with affordable data.
+	/// Cleared at the start of each Setup, then set to true when a needed material or the price is
+	/// short.
 	/// </summary>
 	private bool m_IsShortage = false;
 
@@ -39,6 +39,8 @@ public class RecyclingItemInfoDisplay : MonoBehaviour
 		{
 			return;
 		}
+
+		m_IsShortage = false;
 
 		// アイテム名
 		if (m_ItemName != null && data.Id > 0)
