@@ -173,6 +173,7 @@ public class ResourceManager : App.SingletonMonoBehaviour<ResourceManager>
         else
         {
             container.LoadResource();
+            container.AddReference();
         }
 
         return LoadResourceInternal(category, container, string.Empty, string.Empty, false);
@@ -393,9 +394,8 @@ public class ResourceManager : App.SingletonMonoBehaviour<ResourceManager>
                 assetList = container.m_assets;
                 for (int k = 0; k < assetList.Count; k++)
                 {
-                    // Unlike the other lookups, null entries are not skipped here, so a null asset
-                    // in a list makes this throw.
-                    if (assetList[k].name == assetName)
+                    // Null entries are skipped, as in the other lookups.
+                    if (assetList[k] != null && assetList[k].name == assetName)
                         return assetList[k];
                 }
             }
@@ -523,12 +523,9 @@ public class ResourceManager : App.SingletonMonoBehaviour<ResourceManager>
         List<AssetBundleContainer> containerList = GetContainerList(category);
         for (int i = 0; i < containerList.Count; i++)
         {
-            // Containers with no attached bundle are skipped, so their reference counts are left
-            // unchanged by a category unload.
-            if (containerList[i].m_assetBundle != null)
-            {
-                containerList[i].RemoveReference();
-            }
+            // Every container in the category is dereferenced, whether or not a bundle is
+            // attached.
+            containerList[i].RemoveReference();
         }
 
         int listLength = m_AssetBundleList.Length;
