@@ -294,6 +294,8 @@ public class RotationBannerParts : MonoBehaviour {
 		m_CanAnimation = true;
 
 		m_RotationTimer = 0;
+
+		StartCoroutine(PlayOpenFlow());
 	}
 
 	private IEnumerator PlayOpenFlow() {
