@@ -85,8 +85,9 @@ public class ScreenCaptureAndRenderCamera : MonoBehaviour
             texTemporary2 = RenderTexture.GetTemporary(Screen.width, Screen.height);
 
             // First filter pass from the source. With samplingCount 1 or 2 the loop below does not
-            // run and tmp is still src.
+            // run and tmp stays on this first result.
             Graphics.Blit(src, texTemporary1, m_CaptureEffectMaterial, m_Pass);
+            tmp = texTemporary1;
 
             // The loop runs samplingCount - 2 times, ping-ponging between the two temporaries; for
             // 4 that is two extra passes.
