@@ -44,10 +44,10 @@ public class ScreenCaptureGame : MonoBehaviour
 				float scalRateHeight = 750.0f;
 				// Fits the 1334x750 reference to the device aspect by widening one side, so a
 				// 2000x1000 screen gives a reference of 1500x750.
-				if ((Screen.currentResolution.width / scalRateWidth) * Screen.currentResolution.height > scalRateHeight) {
-					scalRateWidth = ( Screen.currentResolution.height / scalRateHeight) * Screen.currentResolution.width;
+				if ((Screen.currentResolution.width / scalRateWidth) * scalRateHeight > Screen.currentResolution.height) {
+					scalRateWidth = scalRateHeight * Screen.currentResolution.width / Screen.currentResolution.height;
 				} else {
-					scalRateHeight = (Screen.currentResolution.width / scalRateWidth) * Screen.currentResolution.height;
+					scalRateHeight = scalRateWidth * Screen.currentResolution.height / Screen.currentResolution.width;
 				}
 				canvasScaler.referenceResolution = new Vector2 (scalRateWidth, scalRateHeight);
 			}
