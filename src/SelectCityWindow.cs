@@ -52,8 +52,8 @@ public class SelectCityWindow : MenuDialogBase
 
 		m_Region					= AreaDefs.Region.Non;
 		m_CloseParam.Result			= DialogParameter.ResultType.Yes;
-		// Guards against a second city pick or a close while the confirmation is open; reset only
-		// when that dialog is answered with something other than Yes.
+		// Guards against a second city pick or a close while the confirmation is open; reset when
+		// that dialog is answered with something other than Yes, or when no moves are left.
 		m_IsSelectInteractive		= true;
 	}
 
@@ -258,6 +258,7 @@ public class SelectCityWindow : MenuDialogBase
 				// つかう
 				StartCoroutine(RequestWarpItem(m_BoardItemData, selectCityData));
 			} else {
+				m_IsSelectInteractive	= true;
 				OpenShortageWindow();
 			}
 		};
