@@ -178,7 +178,7 @@ public class ShopItemInfoDisplay : MonoBehaviour
 				return buyNum -1;
 			}
 		}
-		return buyNum;
+		return CanBuyNum( buyNum ) ? buyNum : buyNum - 1;
 	}
 
   public bool HaveNeedElements()
@@ -314,13 +314,13 @@ public class ShopItemInfoDisplay : MonoBehaviour
 			m_RarityText.gameObject.SetActive( false );
 		}
 		UserBoardItemData userItem = UserDataManager.Instance.Items.GetBoardItem( id );
-		if( userItem != null )
+		int haveNum = userItem != null ? userItem.Num : 0;
 		{
 			int maxNum = 99;
 			int useExtraPrriceNum = (int)MasterDataManager.Instance.GetMasterGameControlParameters( (int)MasterGameControlParametersDefine.ID.UseExtraPriceRequire );
 			if( this.ItemData.MasterData.HaveExtraPrice == 1 )
 			{
-				if( userItem.Num < useExtraPrriceNum )
+				if( haveNum < useExtraPrriceNum )
 				{
 					maxNum = useExtraPrriceNum;
 				}
@@ -330,7 +330,7 @@ public class ShopItemInfoDisplay : MonoBehaviour
 				}
 			}
 
-			SetItemHaveNum( userItem.Num ,maxNum );
+			SetItemHaveNum( haveNum ,maxNum );
 		}
 		m_IconName = MenuUtility.GetBoardItemImageName( boardItem.Id );
 	}
@@ -351,7 +351,7 @@ public class ShopItemInfoDisplay : MonoBehaviour
 		// Unlocked when city rank meets a positive unlock rank, or user level meets a positive
 		// user-rank requirement; a requirement of 0 never unlocks.
 		if( data.CityRank >= data.UnlockRank &&
-			data.CityRank > 0 )
+			data.UnlockRank > 0 )
 		{
 			m_LockDisp.Root.SetActive( false );
 		}
