@@ -97,11 +97,11 @@ namespace SoundControl
         /// <returns></returns>
         public bool Check(int priority)
         {
-            // When the list is full, a priority above the tail's is rejected; an equal or lower
-            // one is accepted and displaces the tail.
+            // When the list is full, a priority above the tail's, or any when there is no tail, is
+            // rejected; an equal or lower one is accepted and displaces the tail.
             if (m_playerCount == m_playerLimit)
             {
-                if (priority > m_tail.priority)
+                if (m_tail == null || priority > m_tail.priority)
                 {
                     return false;
                 }
