@@ -754,7 +754,7 @@ public class TalkCharacterManager : App.SingletonMonoBehaviour<TalkCharacterMana
 		// waits in case the flow returned first.
 		m_IsPlaying = true;
 
-		yield return StartCoroutine( PlayCharacterMessageFlow( messageId, false ) );
+		yield return StartCoroutine( PlayCharacterMessageFlow( messageId, true ) );
 		while ( m_IsPlaying )
 		{
 			yield return null;
