@@ -11,7 +11,7 @@ public class TalkingDataManager : App.SingletonMonoBehaviour<TalkingDataManager>
     private int index = 1;
     private int level = 1;
     private string gameserver = string.Empty;
-    private int width = Screen.width - 180;
+    private int width;
 
     public void OnCreateUser(string accountId, string accountName)
     {
@@ -108,6 +108,7 @@ public class TalkingDataManager : App.SingletonMonoBehaviour<TalkingDataManager>
 
     void Start()
     {
+        width = Screen.width - 180;
     }
 
     void OnDestroy()
