@@ -44,8 +44,13 @@ public class TutorialTapMaskManager : MonoBehaviour {
 	/// <param name="state">状態.</param>
     public void SetActiveMask(bool state)
     {
-        // Returns at once; the state is applied about 0.5 s later, so a later SetActive call can
-        // be overridden when this finishes.
+        // Returns at once; on an active object the state is applied about 0.5 s later, so a later
+        // SetActive call can be overridden when this finishes.
+        if (!gameObject.activeInHierarchy)
+        {
+            gameObject.SetActive(state);
+            return;
+        }
         StartCoroutine(SetActiveMaskFlow(state));
     }
 
