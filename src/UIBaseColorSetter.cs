@@ -72,6 +72,7 @@ public class UIBaseColorSetter : MonoBehaviour
         // None means this setter leaves the existing colors as they are.
         if ( m_ColorType == UIBaseColorManager.ColorType.None ) {
             //none はスルー.
+            m_ColorAnimationType = UIBaseColorManager.ColorAnimationType.None;
             return;
         }
             
@@ -81,6 +82,7 @@ public class UIBaseColorSetter : MonoBehaviour
             // A type with no definition is logged and then retried every frame, because
             // m_IsInitialize stays false.
             Debug.LogError("UpdateColor none ="+ m_ColorType);
+            m_ColorAnimationType = UIBaseColorManager.ColorAnimationType.None;
             return;
         }
 
