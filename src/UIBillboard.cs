@@ -61,7 +61,7 @@ public class UIBillboard : MonoBehaviour
             var quate = m_Canvas.worldCamera.transform.rotation;
 
             //!< 回転情報を保存.
-             m_Rotation.Set(quate.x, quate.y*(scale.x < 0.0f ? -1.0f : 1.0f), quate.z, 1.0f);
+             m_Rotation.Set(quate.x, quate.y*(scale.x < 0.0f ? -1.0f : 1.0f), quate.z, quate.w);
 
             //!< 回転を直.
             transform.rotation = m_Rotation;
