@@ -77,8 +77,8 @@ public class UIDebug : SingletonMonoBehaviour<UIDebug> {
 
 		// データのインスタンス化
 		for(int i = 0,count = TextList.Count; i < count; i++) {
-		// Rows are matched by name "Text"+i, so existing rows keep their first text; after
-		// trimming, row i no longer shows TextList[i].
+		// Rows are matched by name "Text"+i and refreshed on every call, so row i always
+		// shows TextList[i].
 		Transform tf = ContentParent.transform.Find("Text" + i);
 			// オブジェクトが空だった場合
 			if(tf == null){
@@ -91,7 +91,10 @@ public class UIDebug : SingletonMonoBehaviour<UIDebug> {
 				Text.GetComponent<UnityEngine.UI.Text>().text = TextList[i].m_text;
 				Text.GetComponent<UnityEngine.UI.Text>().color = TextList[i].m_color;
 				Text.gameObject.SetActive (true);
+				tf = Text.transform;
 			}
+			tf.GetComponent<UnityEngine.UI.Text>().text = TextList[i].m_text;
+			tf.GetComponent<UnityEngine.UI.Text>().color = TextList[i].m_color;
 
 		}
 
