@@ -125,6 +125,15 @@ public class UIGauge : MonoBehaviour
 							// of the bars meet.
 							newSize = 0f;
 						}
+						if (m_GaugeType == GaugeType.Horizontal)
+						{
+							newSizeDelta.x = newSize;
+						}
+						else
+						{
+							newSizeDelta.y = newSize;
+						}
+						GaugeBarImage.rectTransform.sizeDelta = newSizeDelta;
 						if (OnGaugeAnimeEnd != null)
 						{
 							OnGaugeAnimeEnd(this);
