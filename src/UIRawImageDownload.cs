@@ -115,9 +115,14 @@ public class UIRawImageDownload : MonoBehaviour
 		// long as the object is alive.
 		do
 		{
-			WWW www = new WWW(m_TextureURL);
+			string url = m_TextureURL;
+			WWW www = new WWW(url);
 			yield return www;
-			if (string.IsNullOrEmpty(www.error))
+			if (url != m_TextureURL)
+			{
+				// The URL changed during the download; try again with the new one.
+			}
+			else if (string.IsNullOrEmpty(www.error))
 			{
 				m_RawImage.texture = www.textureNonReadable;
 				m_RawImage.texture.wrapMode = TextureWrapMode.Clamp;
@@ -125,15 +130,19 @@ public class UIRawImageDownload : MonoBehaviour
 			}
 			else
 			{
-				if (!www.texture.isBogus())
-				{
-					// Waits before retrying only when the failed response still holds a real
-					// texture; otherwise it retries at once.
-					yield return new WaitForSeconds(m_RetryWaitTime);
-				}
+				// Waits before retrying.
+				yield return new WaitForSeconds(m_RetryWaitTime);
 			}
 			www.Dispose();
 		} while (!m_IsDone);
+		m_IsLoading = false;
+	}
+
+	/// <summary>
+	/// Disabling stops the coroutine, so Update can start a new download after re-enabling.
+	/// </summary>
+	private void OnDisable()
+	{
 		m_IsLoading = false;
 	}
 
