@@ -449,9 +449,9 @@ public class UIRingMenu : MonoBehaviour
 		}
 		else if ( m_State == State.SelectCentering )
 		{
-			// Exact equality works here because the rotation code snaps the current angle to the
-			// target when it arrives.
-			if ( m_ToAngle == m_CurrentAngle )
+			// The same one degree tolerance as the rotation code is used here, because the rotation
+			// code stops turning once the current angle is within it.
+			if ( App.Math.AlmostEquals( m_ToAngle, m_CurrentAngle, 1.0f ) )
 			{
 				if ( m_SelectedChild.m_RingMenuNext != null )
 				{
