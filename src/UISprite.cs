@@ -15,9 +15,12 @@ public class UISprite : Image
 		// ここにテクスチャの四角情報が入る
 		toFill.GetUIVertexStream(originalUIVertexes);
 		
-		// スプライトが設定されていない場合は何もしない
+		// スプライトが設定されていない場合は四角の情報を消去して終了
 		if (sprite == null)
+		{
+			toFill.Clear();
 			return;
+		}
 		
 		// 四角の情報を消去
 		toFill.Clear();
