@@ -24,6 +24,6 @@ public class UIStartAnimeSetter : MonoBehaviour
         Animator anim = GetComponent<Animator>();
 
         // Unity上からStateの名前も固定できるようにしました
-        anim.Play(AnimationName);
+        anim.Play(AnimationName, -1, 0f);
     }
 }
