@@ -117,6 +117,7 @@ public class UITouchEffectManager : App.SingletonMonoBehaviour<UITouchEffectMana
 			if (m_EffectAppearMoveDistance > 0 && dist >= m_EffectAppearMoveDistance)
 			{
 				m_PointerDownBasePosition = touchScreenPosition;
+				DragEffectCreate(position);
 			}
 			
 		}
