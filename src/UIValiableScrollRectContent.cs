@@ -73,7 +73,7 @@ public class UIValiableScrollRectContent
 				{
 					// Checked when the click happens, so IsClickEnable can be toggled after
 					// registration.
-					if (IsClickEnable == true)
+					if (IsClickEnable == true && OnClickContent != null)
 					{
 						OnClickContent(this);
 					}
@@ -100,7 +100,10 @@ public class UIValiableScrollRectContent
 			button.onClick.RemoveAllListeners();
 			button.onClick.AddListener(() =>
 			{
-				OnClickContentMultiSelect(this);
+				if (OnClickContentMultiSelect != null)
+				{
+					OnClickContentMultiSelect(this);
+				}
 			});
 		}
 	}
@@ -139,7 +142,10 @@ public class UIValiableScrollRectContent
 	/// <param name="baseEventData"></param>
 	protected void OnLongPress(BaseEventData baseEventData)
 	{
-		OnLongPressContent(this);
+		if (OnLongPressContent != null)
+		{
+			OnLongPressContent(this);
+		}
 	}
 
 	/// <summary>
