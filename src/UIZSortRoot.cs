@@ -106,9 +106,10 @@ public class UIZSortRoot : MonoBehaviour
 		{
 			//一度だけこの処理に来たら、引っ掛かるようにリストを登録する
 			m_ZSortObjectList.AddRange(GetComponentsInChildren<UIZSort>());
+			SortExec();
 		}
 
-		// Set on every pass, including one that only filled the list.
+		// Set on every pass, including the first one that fills the list and then sorts it.
 		IsSortExecOk = true;
 	}
 
