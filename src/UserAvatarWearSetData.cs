@@ -399,7 +399,7 @@ public class UserAvatarWearSetData
 			// parameters, 0.8 times 0.9 is 0.72, giving 28 after the sign flip, which the
 			// constructor turns back into 0.72.
 			correct[i] = (int)result - 100;
-			if (correct[i] < 0)
+			if (i == 2 || i == 5 || i == 6)
 			{
 				correct[i] *= -1;
 			}
