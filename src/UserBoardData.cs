@@ -780,6 +780,7 @@ public class UserBoardData
 			{
 				continue;
 			}
+			isAdd = true;
 			for (int j = 0; j < this.FriendDatas.Length; j++)
 			{
 				if (this.FriendDatas[j] == null)
@@ -797,8 +798,7 @@ public class UserBoardData
 				}
 				else
 				{
-					// isAdd ends true only when no board entry matched; if every board slot is
-					// null, isAdd keeps the value from the previous friend.
+					// isAdd ends true only when no board entry matched.
 					isAdd = true;
 				}
 			}
