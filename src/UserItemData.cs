@@ -1511,9 +1511,9 @@ public class UserItemData
 		
 		if ( user != null )
 		{
-			// EventPoints is serialized by SaveData but not copied back here, so season points
-			// keep whatever this instance held before loading.
+			// EventPoints is serialized by SaveData and copied back here with the other arrays.
 			BoardItems = user.BoardItems;
+			EventPoints = user.EventPoints;
 			Crystals = user.Crystals;
 			Avatars = user.Avatars;
 
