@@ -957,6 +957,7 @@ public class UserMissionData
 			if( isRewarded == true )
 			{
 				EventCommonMissions[ spanPos ].RemoveChosenMission( setId );
+				EventCommonMissions[ spanPos ].SetDropMission( setId );
 			}
 			else
 			{
@@ -1035,7 +1036,7 @@ public class UserMissionData
 		{
 			int spanNum = 0;
 
-			for( int j = 0; j < EventCommonMissions[ i ].ChosenMissions.Count; j++ )
+			for( int j = EventCommonMissions[ i ].ChosenMissions.Count - 1; j >= 0; j-- )
 			{
 				int missionId = EventCommonMissions[ i ].ChosenMissions[ j ];
 				
