@@ -1217,9 +1217,9 @@ public class UserProfileData
     {
       // ログインボーナス演出
       // 通常、イベントボーナス 判定
-      MasterData.MasterLoginBonusColorData colorData = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetMasterLoginBonusColorData(m_GetLoginBonusInfo.color_id);
-      // A sheet counts as normal if its type is 0 or its colour id has no master entry.
-      bool isNormalBonus = (m_GetLoginBonusInfo.sheet_type == 0 || colorData == null);
+      MasterData.MasterLoginBonusColorData colorData = (m_GetLoginBonusInfo != null) ? App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetMasterLoginBonusColorData(m_GetLoginBonusInfo.color_id) : null;
+      // A sheet counts as normal if there is no claim info, its type is 0 or its colour id has no master entry.
+      bool isNormalBonus = (m_GetLoginBonusInfo == null || m_GetLoginBonusInfo.sheet_type == 0 || colorData == null);
 
       // Priority order: sheet contents, then the final-day friend bonus, then pickups. Pickups
       // appear only when the first two do not apply.
