@@ -151,9 +151,9 @@ public class UserResourceDisplay : MonoBehaviour {
 					baseFrameRate = applicationBaseFrameRate;
 				}
 
-				// The target is clamped to maxValue, so with the default maxValue of 0 any
-				// positive value animates toward 0 instead of toward the requested value.
-				if( m_TargetValue > maxValue )
+				// The target is clamped to maxValue only when a positive maxValue is given; the
+				// default of 0 leaves the requested value unclamped.
+				if( maxValue > 0 && m_TargetValue > maxValue )
 				{
 				 	m_TargetValue = maxValue;          
 				}
