@@ -101,8 +101,8 @@ public class WebViewDisplayWindow : MenuDialogBase
 			m_margineTop = (int) (Screen.height - corners[1].y);
 			m_margineBottom = (int) corners[0].y;
 			m_margineLeft = (int) corners[0].x;
-			// This takes the x of the left-top corner as the right margin.
-			m_margineRight = (int) corners[1].x;
+			// The right margin is the distance from the top-right corner to the screen's right edge.
+			m_margineRight = (int) (Screen.width - corners[2].x);
 		}
 
 		// WebView表示開始
