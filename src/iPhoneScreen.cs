@@ -42,7 +42,7 @@ public class iPhoneScreen
 	/// <returns>The scale vector.</returns>
 	static public Vector3 ScaleVector()
 	{
-		float scale = Screen.height / BaseScreenWidth;
+		float scale = Screen.width / BaseScreenWidth;
 		m_ScaleVector.x = scale;
 		m_ScaleVector.y = scale;
 		m_ScaleVector.z = scale;
@@ -287,8 +287,8 @@ public class iPhoneScreen
 		resultPos.y /= scaler.y;
 
 		resultPos.x += BaseScreenSizeX() * 0.5f;
-		resultPos.x += BaseScreenSizeY() * 0.5f;
+		resultPos.y += BaseScreenSizeY() * 0.5f;
 
-		return screenPos;
+		return resultPos;
 	}
 }
