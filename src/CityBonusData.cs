@@ -51,13 +51,14 @@ public class CityBonusData : MonoBehaviour
     }
 
     /// <summary>
-    /// Grants every element, including hidden ones that keep earlier values. BonusElements must not
-    /// be null here.
+    /// Grants every shown element; hidden ones, which may keep earlier values, are skipped.
+    /// BonusElements must not be null here.
     /// </summary>
     public void PayOff()
     {
         foreach (var elem in BonusElements)
         {
+            if (elem.gameObject.activeSelf == false) continue;
             elem.PayOff();
         }
     }
