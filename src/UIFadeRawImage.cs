@@ -39,6 +39,7 @@ public class UIFadeRawImage : MonoBehaviour, IFade
     {
         // The range is written directly as alpha. The image is re-enabled first so any nonzero
         // range shows, and it is disabled at exactly 0 so it stops drawing.
+        Range = range;
         maskRawImage.enabled  = true;
         maskRawImage.color = new Color(maskRawImage.color.r, maskRawImage.color.g, maskRawImage.color.b, range);
 
