@@ -256,7 +256,7 @@ public override IEnumerator Execute()
 							yield return null;
 						}
 						NetworkRequestGoalArrival res = NetworkManager.Instance.GetRequestObj (handle) as NetworkRequestGoalArrival;		
-						if(res != null && res.response.result_code == NetworkDefine.HttpResultCode.OK)
+						if(res != null && res.response != null && res.response.result_code == NetworkDefine.HttpResultCode.OK)
 						{
 							if(res.response != null)
 							{
@@ -419,7 +419,7 @@ public override IEnumerator Execute()
 						yield return null;
 					}
 					NetworkRequestGoalArrival res = NetworkManager.Instance.GetRequestObj (handle) as NetworkRequestGoalArrival;
-					if(res != null && res.response.result_code == NetworkDefine.HttpResultCode.OK)
+					if(res != null && res.response != null && res.response.result_code == NetworkDefine.HttpResultCode.OK)
 					{
 						if(res.response != null)
 						{
@@ -944,7 +944,7 @@ IEnumerator OpenTargetCityInfoWindow()
 			yield return null;
 		}
 		NetworkRequestGoalArrival res = NetworkManager.Instance.GetRequestObj (handle) as NetworkRequestGoalArrival;
-		if(res != null && res.response.result_code == NetworkDefine.HttpResultCode.OK)
+		if(res != null && res.response != null && res.response.result_code == NetworkDefine.HttpResultCode.OK)
 		{
 			if(res.response != null)
 			{
