@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace MasterData
 {
@@ -139,7 +140,7 @@ namespace MasterData
             double serial = 0.0f;
             if (!string.IsNullOrEmpty(tick))
             {
-                serial = double.Parse(tick);
+                serial = double.Parse(tick, CultureInfo.InvariantCulture);
             }
             DateTime defDate = new DateTime(1970, 01, 01, 0, 0, 0, DateTimeKind.Local);
             // 25569 days is the offset from the serial origin to 1970-01-01. It is multiplied by
