@@ -376,7 +376,7 @@ namespace MasterData
 
             if (string.IsNullOrEmpty(tick) == false)
             {
-                dtos = double.Parse(tick);
+                dtos = double.Parse(tick, System.Globalization.CultureInfo.InvariantCulture);
             }
 
             // The base date is built as local time, so the result is local time as well.
