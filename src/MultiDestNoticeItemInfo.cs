@@ -56,7 +56,7 @@ public class MultiDestNoticeItemInfo : MonoBehaviour
         {
             return;
         }
-        if (data.TodaySchedule.goal_city == null)
+        if (data.TodaySchedule != null && data.TodaySchedule.goal_city == null)
         {
             return;
         }
@@ -85,7 +85,7 @@ public class MultiDestNoticeItemInfo : MonoBehaviour
         for (int i = 0; i < m_ElemInfoList.Length; i++)
         {
             //取得した地点数だけを表示
-            if (i >= data.TodaySchedule.goal_city.Length)
+            if (data.TodaySchedule == null || i >= data.TodaySchedule.goal_city.Length)
             {
                 break;
             }
