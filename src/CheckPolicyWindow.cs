@@ -145,8 +145,8 @@ public class CheckPolicyWindow : MenuDialogBase
 			m_margineTop = (int)(Screen.height - wv_Corners[1].y);
 			m_margineBottom = (int)wv_Corners[0].y;
 			m_margineLeft = (int)wv_Corners[0].x;
-			// Right is taken from the top-left x, not a right-hand corner.
-			m_margineRight = (int)wv_Corners[1].x;
+			// The right margin is the distance from the top-right corner to the screen's right edge.
+			m_margineRight = (int)(Screen.width - wv_Corners[2].x);
 		}
 
 		if (m_webViewObject)
