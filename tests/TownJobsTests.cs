@@ -230,6 +230,21 @@ public class TownJobsTests : IClassFixture<TownBoot>
         WaitFor<DecoPartsSellResultWindow>().OnCloseButton();
         Assert.Equal((apples - 1, coins + price), (p.Apples, p.Coins));
         Assert.Equal((p.Apples, p.Coins), (Profile.m_Apple, Profile.m_Coin));
+
+        // Two levels in store: take the level-2 coin part off (108, 130), then sell the level-1 one: the level-2 part stays.
+        ToDecoPhase();
+        TapSquare(108, 130);
+        WaitFor<LayoutMenuWindow>().OnRemoveButton();
+        WaitFor<MenuDialogTwoButtons>().OnClickYes();
+        Until(() => deco.World == 0 && !Map.BuiltWait());
+        WaitNoDialog();
+        MenuManager.Instance.GetFooter<FooterController>().GetComponentsInChildren<DecoPartsItem>().First(i => i.ItemData.UserDecoData.MasterId == 50000006 && i.ItemData.UserDecoData.Level == 1).OnClickButton();
+        WaitFor<LayoutMenuWindow>();
+        MenuManager.Instance.GetFooter<FooterController>().GetComponentInChildren<DecoPartsListController>(true).OnSellButton();
+        WaitFor<DecoPartsSellWindow>().OnYesButton();
+        WaitFor<DecoPartsSellResultWindow>().OnCloseButton();
+        Assert.Equal(2, p.Decos.Single(d => d.decoparts_id == 50000006).level);
+        Assert.Equal(2, UserDataManager.Instance.Items.GetDecopartsData(deco.UniqueId)?.Level);
     }
 
     [Fact]
