@@ -126,6 +126,32 @@ public class TownJobsTests : IClassFixture<TownBoot>
         Assert.Equal(coinPart.Invert ? 1 : 0, p.Decos.Single(d => d.id == coinPart.UniqueId).reversal);
         Assert.Equal(apples - 300, p.Apples);
 
+        // Put two more coin parts on owned squares, picking the coin cell from the reopened list before each put: every pick
+        // brings an unused copy, so both are built and none is moved (the part at (108, 130) stays); then take them off.
+        WaitNoDialog();
+        var list = MenuManager.Instance.GetFooter<FooterController>().GetComponentInChildren<DecoPartsListController>(true);
+        DecoPartsItem CoinCell() => MenuManager.Instance.GetFooter<FooterController>().GetComponentsInChildren<DecoPartsItem>().First(i => i.ItemData.UserDecoData.MasterId == 50000006);
+        CoinCell().OnClickButton();
+        layout = WaitFor<LayoutMenuWindow>();
+        foreach (var (x, y) in new[] { (109, 129), (109, 130) })
+        {
+            if (!(bool)Get(list, "m_IsOpen")) list.OnOpenButton();
+            Until(() => (bool)Get(list, "m_IsOpen"));
+            CoinCell().OnClickButton();
+            TapSquare(x, y);
+            layout.OnPutButton();
+            Until(() => Map.GetDeco(Screen(x, y)) != 0 && !Map.BuiltWait() && !(bool)Get(layout, "m_IsPlaying"));
+        }
+        Assert.Equal(new[] { (108, 130), (109, 129), (109, 130) }, p.Decos.Where(d => d.decoparts_id == 50000006 && d.world_id == 1).Select(d => (d.position_x, d.position_y)).OrderBy(c => c));
+        foreach (var (x, y) in new[] { (109, 129), (109, 130) })
+        {
+            WaitNoDialog();
+            TapSquare(x, y);
+            WaitFor<LayoutMenuWindow>().OnRemoveButton();
+            WaitFor<MenuDialogTwoButtons>().OnClickYes();
+            Until(() => Map.GetDeco(Screen(x, y)) == 0 && !Map.BuiltWait());
+        }
+
         ToBoardPhase();
     }
 
