@@ -218,14 +218,33 @@ public class SessionJobsTests : IClassFixture<Boot>
         bool movie = false;
         Until(() => { movie |= UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MovieScene"; return Host.AtFirstTurn; }, "the sign-in did not reach the first board turn", 20000);
         Assert.False(movie);
+
+        // A new player on a third device whose server goes down while she picks her outfit: user/entry fails (after its
+        // retries, a notice) and the title's start takes a tap again; with the server back, the next tap signs her up.
+        var spare = GameServer.Server.Start(0, boot.Resources);
+        TitleThenStart(Path.Combine(boot.Data, "offline"), spare.HostName);
+        Close<NameSettingWindow>(d => d.OnDicedeButton());
+        WaitFor<CordeSettingWindow>();
+        spare.Stop();
+        Close<CordeSettingWindow>(d => d.OnSaveButton());
+        Ok();
+        var start = (UnityEngine.UI.Button)Get(Find<MenuTitle>(), "m_PushStartButton");
+        Until(() => start.interactable, "the start button stayed off after the failed sign-up", 60);
+        spare = GameServer.Server.Start(spare.Port, boot.Resources);
+        Find<MenuTitle>().OnPushStart();
+        Close<NameSettingWindow>(d => d.OnDicedeButton());
+        Close<CordeSettingWindow>(d => d.OnSaveButton());
+        Until(() => MovieMenu.Instance != null, "the second tap did not sign up");
+        Assert.Single(spare.Players.All);
+        spare.Stop();
         boot.Start(device);   // the class's device from here on
     }
 
     // The start on a device, up to the title (the host's part), and the player's tap on start.
-    void TitleThenStart(string device)
+    void TitleThenStart(string device, string server = null)
     {
         Engine.Reset();
-        Host.Run(boot.Server.HostName, boot.Resources, device, 1);
+        Host.Run(server ?? boot.Server.HostName, boot.Resources, device, 1);
         MenuTitle title = null;
         Until(() => (title = Find<MenuTitle>()) != null && (bool)Get(title, "IsUpdate"), "the title did not come up");
         title.OnPushStart();
