@@ -466,12 +466,18 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         WaitFor<MenuDialogDecide>(6000);    // the "mission added" notice, after mission/register
         Assert.Single(boot.P.Missions, m => m.mission_id == 7200002);
         Assert.Contains(User.Mission.GetCurrentDisplayList(MissionDefs.Category.Character), m => m.Id == 7200002);
+        // World 1's board has no friend; the friend comes to world 1 now: the next turn's start asks board/npclist, its end
+        // puts the friend on the board.
+        Assert.DoesNotContain(User.Board.FriendDatas, f => f != null);
+        friend.Positions[1] = 110131;
         Ok();
         EndTurn(Answer);
         Assert.Null(MapCharacterController.Instance.SearchMapCharacter(7200002));   // gone, and not placed again by the next turn's check
         Assert.Single(boot.P.Missions, m => m.mission_id == 7200002);
         Move(6, 107, 128);                  // back to world 1's start
         EndTurn(Answer);
+        Assert.Contains(User.Board.FriendDatas, f => f != null && f.UserId == friend.UserId && Pos(f.Position) == 110131);
+        friend.Positions.Remove(1);
     }
 
     // J13: at a turn's end on Lilizabeth's island, a player of level 5 waiting 10 turns (LilizabethController.OnTurnEnd)
