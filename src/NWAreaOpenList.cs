@@ -34,7 +34,7 @@ public class NWAreaOpenList : NetWorkBase
     // The password is set here, at send time, and not in the SendData constructor, so the current
     // access password is always sent.
     this.m_SendData.password = App.SingletonMonoBehaviour<UserDataManager>.Instance.AccessPassword;
-    this.m_PostData = UnityEngine.JsonUtility.ToJson((object) this.m_SendData);
+    this.m_PostData = UnityEngine.JsonUtility.ToJson(this.m_SendData);
   }
 
   protected override void GetReturnData()
