@@ -38,13 +38,13 @@ public class NetworkRequestPresentListGet : NetworkRequestBase
     {
         NetworkRequestBase.Debug.Log("call:PresentListGet.Request");
 
-        NWPresentListGet nw = (NWPresentListGet)NetWorkHelper.Instance.GetNWClass<NWPresentListGet>();
+        NWPresentListGet nw = NetWorkHelper.Instance.GetNWClass<NWPresentListGet>();
         if (nw != null) {
 
             nw.Connect (m_Param, m_OnNetworkSuccess, m_OnNetworkFail);     
         }
 
-        m_NWObj = (NetWorkBase)nw;
+        m_NWObj = nw;
         return;
 
     }

@@ -31,13 +31,13 @@ public class NetworkRequestPresentReceive : NetworkRequestBase
     {
         NetworkRequestBase.Debug.Log("call:PresentReceive.Request");
         
-        NWPresentReceive nw = (NWPresentReceive)NetWorkHelper.Instance.GetNWClass<NWPresentReceive>();
+        NWPresentReceive nw = NetWorkHelper.Instance.GetNWClass<NWPresentReceive>();
         if (nw != null) {
             
             nw.Connect (m_Param, m_OnNetworkSuccess, m_OnNetworkFail);     
         }
         
-        m_NWObj = (NetWorkBase)nw;
+        m_NWObj = nw;
         return;
         
     }

@@ -27,13 +27,13 @@ public class NetworkRequestProfChange : NetworkRequestBase
     {        
         NetworkRequestBase.Debug.Log("call:ProfChange.Request");
         
-        NWProfChange nw = (NWProfChange)NetWorkHelper.Instance.GetNWClass<NWProfChange>();
+        NWProfChange nw = NetWorkHelper.Instance.GetNWClass<NWProfChange>();
         if (nw != null)
         {
             nw.Connect (m_Param, m_OnNetworkSuccess, m_OnNetworkFail);     
         }
         
-        m_NWObj = (NetWorkBase)nw;
+        m_NWObj = nw;
         return;
     }
 
@@ -45,7 +45,7 @@ public class NetworkRequestProfChange : NetworkRequestBase
         m_ResponseData.result_code = (NetWorkError.ErrorStatus)(tmpObj.response_code);
         // Only the response holds the new user info; the local profile is not updated in this
         // class.
-        m_ResponseData.user_info = (NWProfChange.UserInfo)tmpObj.user_info;
+        m_ResponseData.user_info = tmpObj.user_info;
         return;
     }
     

@@ -27,13 +27,13 @@ public class NetworkRequestRecommendBuy : NetworkRequestBase
 	{
 		NetworkRequestBase.Debug.Log("call:RecommendBuy.Request");
 		
-		NWRecommendBuy nw = (NWRecommendBuy)NetWorkHelper.Instance.GetNWClass<NWRecommendBuy>();
+		NWRecommendBuy nw = NetWorkHelper.Instance.GetNWClass<NWRecommendBuy>();
 		if (nw != null){
 			nw.Connect (m_Param, m_OnNetworkSuccess, m_OnNetworkFail);
 		}
 
 		// Stored even when null so Destroy can tell that no instance was taken.
-		m_NWObj = (NetWorkBase)nw;	
+		m_NWObj = nw;	
 	}
 	
 	public override void Perther(NetWorkError.ErrorStatus status, NetWorkBase networkBase)

@@ -31,12 +31,12 @@ public class NetworkRequestRecommendShopLineup : NetworkRequestBase
 	{
 		NetworkRequestBase.Debug.Log("call:RecommendShopLineup.Request");
 		
-		NWRecommendShopLineup nw = (NWRecommendShopLineup)NetWorkHelper.Instance.GetNWClass<NWRecommendShopLineup>();
+		NWRecommendShopLineup nw = NetWorkHelper.Instance.GetNWClass<NWRecommendShopLineup>();
 		if (nw != null){
 			nw.Connect (m_Param, m_OnNetworkSuccess, m_OnNetworkFail);
 		}
 		
-		m_NWObj = (NetWorkBase)nw;
+		m_NWObj = nw;
 		return;
 	}
 	

@@ -56,13 +56,13 @@ public class NetworkRequestRecycleLineupGet : NetworkRequestBase
     {
         NetworkRequestBase.Debug.Log("call:RecycleLineupGet.Request");
 
-        NWRecycleLineupGet nw = (NWRecycleLineupGet)NetWorkHelper.Instance.GetNWClass<NWRecycleLineupGet>();
+        NWRecycleLineupGet nw = NetWorkHelper.Instance.GetNWClass<NWRecycleLineupGet>();
         if (nw != null) {
 
             nw.Connect (m_Param, m_OnNetworkSuccess, m_OnNetworkFail);     
         }
         
-        m_NWObj = (NetWorkBase)nw;
+        m_NWObj = nw;
         return;
 
     }

@@ -41,13 +41,13 @@ public class NetworkRequestRecycleTrade : NetworkRequestBase
     {
         NetworkRequestBase.Debug.Log("call:RecycleTrade.Request");
 
-        NWRecycleTrade nw = (NWRecycleTrade)NetWorkHelper.Instance.GetNWClass<NWRecycleTrade>();
+        NWRecycleTrade nw = NetWorkHelper.Instance.GetNWClass<NWRecycleTrade>();
         if (nw != null) {
 
             nw.Connect (m_Param, m_OnNetworkSuccess, m_OnNetworkFail);     
         }
         
-        m_NWObj = (NetWorkBase)nw;
+        m_NWObj = nw;
         return;
     }
     

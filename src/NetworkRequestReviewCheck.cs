@@ -28,13 +28,13 @@ public class NetworkRequestReviewCheck : NetworkRequestBase
     {
         NetworkRequestBase.Debug.Log("call:ReviewCheck.Request");
         
-        NWReviewCheck nw = (NWReviewCheck)NetWorkHelper.Instance.GetNWClass<NWReviewCheck>();
+        NWReviewCheck nw = NetWorkHelper.Instance.GetNWClass<NWReviewCheck>();
         if (nw != null) {
 
             nw.Connect (m_Param, m_OnNetworkSuccess, m_OnNetworkFail);     
         }
         
-        m_NWObj = (NetWorkBase)nw;
+        m_NWObj = nw;
         return;
     }
     
