@@ -101,7 +101,7 @@ public class GachaPhaseParts : MenuResideObject
 		}
 		if (m_IsStateChange)
 		{
-			Debug.Log((object)("updateChange: " + m_IsStateChange.ToString()));
+			Debug.Log("updateChange: " + m_IsStateChange.ToString());
 			UpdateGachaState();
 		}
 	}
@@ -116,7 +116,7 @@ public class GachaPhaseParts : MenuResideObject
 	{
 		if (results == null)
 		{
-			Debug.Log((object)"Results is null.... ");
+			Debug.Log("Results is null.... ");
 			MenuGachaAct component = ((Component)base.transform.parent).gameObject.GetComponent<MenuGachaAct>();
 			if ((Object)component != (Object)null)
 			{
@@ -145,7 +145,7 @@ public class GachaPhaseParts : MenuResideObject
 	private void UpdateGachaState()
 	{
 		m_IsStateChange = false;
-		Debug.Log((object)("Switching state... : " + m_GachaState.ToString()));
+		Debug.Log("Switching state... : " + m_GachaState.ToString());
 		switch (m_GachaState)
 		{
 		case GachaPartsDefs.GachaState.Init:
@@ -209,11 +209,11 @@ public class GachaPhaseParts : MenuResideObject
 			m_GachaState = GachaPartsDefs.GachaState.End;
 			break;
 		default:
-			Debug.Log((object)("SetGachaState something wrong... : " + setState.ToString()));
+			Debug.Log("SetGachaState something wrong... : " + setState.ToString());
 			m_IsStateChange = false;
 			break;
 		}
-		Debug.Log((object)("Set Gacha State...: " + setState.ToString()));
+		Debug.Log("Set Gacha State...: " + setState.ToString());
 	}
 
 	/// <summary>
@@ -222,19 +222,19 @@ public class GachaPhaseParts : MenuResideObject
 	/// </summary>
 	private IEnumerator InitFlow()
 	{
-		Debug.Log((object)"InitFlow Start... ");
+		Debug.Log("InitFlow Start... ");
 		if ((Object)m_GachaAnimator == (Object)null || (Object)m_FlowerSelector == (Object)null || (Object)m_GachaMachineSelector == (Object)null || (Object)m_GachaMachineEjectingMaskSelector == (Object)null || (Object)m_GachaMachineBasementMaskSelector == (Object)null || (Object)m_GachaBallSelector == (Object)null)
 		{
-			Debug.Log((object)"Gacha Flow needs more instance... check prefab setting : gacha_event");
+			Debug.Log("Gacha Flow needs more instance... check prefab setting : gacha_event");
 			yield break;
 		}
-		Debug.Log((object)"InitFlow End... ");
+		Debug.Log("InitFlow End... ");
 		SetGachaState(GachaPartsDefs.GachaState.WaitForTap);
 	}
 
 	private IEnumerator WaitForTapFlow()
 	{
-		Debug.Log((object)"WaitForSelectFlow Start... ");
+		Debug.Log("WaitForSelectFlow Start... ");
 		if ((Object)m_GachaAnimator != (Object)null)
 		{
 			StartCoroutine(MenuUtility.PlayAnimation(m_GachaAnimator, GachaPartsDefs.HashDoorOpen, null));
@@ -242,7 +242,7 @@ public class GachaPhaseParts : MenuResideObject
 		}
 		else
 		{
-			Debug.Log((object)"Gacha Flow needs more instance... check prefab setting : gacha_event");
+			Debug.Log("Gacha Flow needs more instance... check prefab setting : gacha_event");
 			yield break;
 		}
 		// The flower, machine and capsule looks are picked before the 3 second wait, so they are
@@ -261,7 +261,7 @@ public class GachaPhaseParts : MenuResideObject
 		StartCoroutine(PlayBgmGacha());
 		m_CanTapBox = true;
 		SetGachaState(GachaPartsDefs.GachaState.TapMachine);
-		Debug.Log((object)"WaitForSelectFlow End... ");
+		Debug.Log("WaitForSelectFlow End... ");
 	}
 
 	/// <summary>
@@ -544,7 +544,7 @@ public class GachaPhaseParts : MenuResideObject
 					}
 					else
 					{
-						Debug.Log((object)"master data invalid.");
+						Debug.Log("master data invalid.");
 					}
 				}
 				else
@@ -556,13 +556,13 @@ public class GachaPhaseParts : MenuResideObject
 					}
 					else
 					{
-						Debug.Log((object)"master data invalid.");
+						Debug.Log("master data invalid.");
 					}
 				}
 			}
 			else
 			{
-				Debug.Log((object)("Gacha count invalid.: " + count.ToString()));
+				Debug.Log("Gacha count invalid.: " + count.ToString());
 			}
 		}
 		else if (m_GachaResultData[count].MasterId >= 400001 && m_GachaResultData[count].MasterId <= 499999)
@@ -574,7 +574,7 @@ public class GachaPhaseParts : MenuResideObject
 			}
 			else
 			{
-				Debug.Log((object)"master data invalid.");
+				Debug.Log("master data invalid.");
 			}
 		}
 		else
@@ -586,7 +586,7 @@ public class GachaPhaseParts : MenuResideObject
 			}
 			else
 			{
-				Debug.Log((object)"master data invalid.");
+				Debug.Log("master data invalid.");
 			}
 		}
 		return result;
@@ -614,7 +614,7 @@ public class GachaPhaseParts : MenuResideObject
 				}
 				else
 				{
-					Debug.Log((object)"master data invalid.");
+					Debug.Log("master data invalid.");
 				}
 			}
 		}
@@ -627,10 +627,10 @@ public class GachaPhaseParts : MenuResideObject
 			}
 			else
 			{
-				Debug.Log((object)"master data invalid.");
+				Debug.Log("master data invalid.");
 			}
 		}
-		Debug.Log((object)("totalRarity: " + num.ToString()));
+		Debug.Log("totalRarity: " + num.ToString());
 		return num;
 	}
 
@@ -674,7 +674,7 @@ public class GachaPhaseParts : MenuResideObject
 		rarity--;
 		if (rarity < 0)
 		{
-			Debug.Log((object)("rarity invalid. : " + rarity.ToString()));
+			Debug.Log("rarity invalid. : " + rarity.ToString());
 			return 0;
 		}
 		int num = 0;
@@ -687,7 +687,7 @@ public class GachaPhaseParts : MenuResideObject
 				num += array[rarity, i];
 			}
 			num3 = UnityEngine.Random.Range(0, num);
-			Debug.Log((object)("randomNum: " + num3.ToString()));
+			Debug.Log("randomNum: " + num3.ToString());
 			for (int j = 0; j < array.GetLength(1); j++)
 			{
 				num2 += array[rarity, j];
@@ -700,9 +700,9 @@ public class GachaPhaseParts : MenuResideObject
 		}
 		else
 		{
-			Debug.Log((object)("rarity invalid. : " + rarity.ToString()));
+			Debug.Log("rarity invalid. : " + rarity.ToString());
 		}
-		Debug.Log((object)("flowerRarity : " + result.ToString() + " select numerator: " + num3.ToString()));
+		Debug.Log("flowerRarity : " + result.ToString() + " select numerator: " + num3.ToString());
 		return result;
 	}
 
@@ -744,7 +744,7 @@ public class GachaPhaseParts : MenuResideObject
 		rarity--;
 		if (rarity < 0)
 		{
-			Debug.Log((object)("rarity invalid. : " + rarity.ToString()));
+			Debug.Log("rarity invalid. : " + rarity.ToString());
 			return 0;
 		}
 		int num = 0;
@@ -757,7 +757,7 @@ public class GachaPhaseParts : MenuResideObject
 				num += array[rarity, i];
 			}
 			num3 = UnityEngine.Random.Range(0, num);
-			Debug.Log((object)("randomNum: " + num3.ToString()));
+			Debug.Log("randomNum: " + num3.ToString());
 			for (int j = 0; j < array.GetLength(1); j++)
 			{
 				num2 += array[rarity, j];
@@ -770,9 +770,9 @@ public class GachaPhaseParts : MenuResideObject
 		}
 		else
 		{
-			Debug.Log((object)("rarity invalid. : " + rarity.ToString()));
+			Debug.Log("rarity invalid. : " + rarity.ToString());
 		}
-		Debug.Log((object)("boxRarity : " + result.ToString() + " select numerator: " + num3.ToString()));
+		Debug.Log("boxRarity : " + result.ToString() + " select numerator: " + num3.ToString());
 		return result;
 	}
 
@@ -820,7 +820,7 @@ public class GachaPhaseParts : MenuResideObject
 		rarity--;
 		if (rarity < 0)
 		{
-			Debug.Log((object)("rarity invalid. : " + rarity.ToString()));
+			Debug.Log("rarity invalid. : " + rarity.ToString());
 			return 0;
 		}
 		int num = 0;
@@ -833,7 +833,7 @@ public class GachaPhaseParts : MenuResideObject
 				num += array[rarity, i];
 			}
 			num3 = UnityEngine.Random.Range(0, num);
-			Debug.Log((object)("randomNum: " + num3.ToString()));
+			Debug.Log("randomNum: " + num3.ToString());
 			for (int j = 0; j < array.GetLength(1); j++)
 			{
 				num2 += array[rarity, j];
@@ -846,9 +846,9 @@ public class GachaPhaseParts : MenuResideObject
 		}
 		else
 		{
-			Debug.Log((object)("rarity invalid. : " + rarity.ToString()));
+			Debug.Log("rarity invalid. : " + rarity.ToString());
 		}
-		Debug.Log((object)("boxRarity : " + result.ToString() + " select numerator: " + num3.ToString()));
+		Debug.Log("boxRarity : " + result.ToString() + " select numerator: " + num3.ToString());
 		return result;
 	}
 
@@ -856,7 +856,7 @@ public class GachaPhaseParts : MenuResideObject
 	{
 		if ((Object)m_FlowerSelector == (Object)null)
 		{
-			Debug.Log((object)"Gacha Flow needs more instance... check prefab setting : gacha_event");
+			Debug.Log("Gacha Flow needs more instance... check prefab setting : gacha_event");
 			return;
 		}
 		int totalRarityFromGachaResults = GetTotalRarityFromGachaResults();
@@ -873,7 +873,7 @@ public class GachaPhaseParts : MenuResideObject
 			m_FlowerSelector.Apply("gacha_Flower_02");
 			break;
 		default:
-			Debug.Log((object)("flower rarity has something wrong... :" + num.ToString()));
+			Debug.Log("flower rarity has something wrong... :" + num.ToString());
 			break;
 		}
 	}
@@ -886,7 +886,7 @@ public class GachaPhaseParts : MenuResideObject
 	{
 		if ((Object)m_GachaMachineSelector == (Object)null || (Object)m_GachaMachineEjectingMaskSelector == (Object)null || (Object)m_GachaMachineBasementMaskSelector == (Object)null || (Object)m_GachaMachineInnerBall1Selector == (Object)null || (Object)m_GachaMachineInnerBall2Selector == (Object)null || (Object)m_GachaMachineInnerBall3Selector == (Object)null || (Object)m_GachaMachineInnerBall0Selector == (Object)null)
 		{
-			Debug.Log((object)"Gacha Machine needs more instance... check prefab setting : gacha_event");
+			Debug.Log("Gacha Machine needs more instance... check prefab setting : gacha_event");
 			return;
 		}
 		int totalRarityFromGachaResults = GetTotalRarityFromGachaResults();
@@ -981,7 +981,7 @@ public class GachaPhaseParts : MenuResideObject
 		default:
 			// This value is only used for the log message.
 			num2 = App.SingletonMonoBehaviour<GachaActData>.Instance.GachaId;
-			Debug.Log((object)("GachaActData.Instance.GachaType has something wrong... :" + num2.ToString()));
+			Debug.Log("GachaActData.Instance.GachaType has something wrong... :" + num2.ToString());
 			break;
 		}
 	}
@@ -990,7 +990,7 @@ public class GachaPhaseParts : MenuResideObject
 	{
 		if ((Object)m_GachaBallSelector == (Object)null)
 		{
-			Debug.Log((object)"Gacha Machine needs more instance... check prefab setting : gacha_event");
+			Debug.Log("Gacha Machine needs more instance... check prefab setting : gacha_event");
 			return;
 		}
 		int totalRarityFromGachaResults = GetTotalRarityFromGachaResults();
@@ -1013,7 +1013,7 @@ public class GachaPhaseParts : MenuResideObject
 				break;
 			default:
 				m_GachaBallSelector.Apply("Capsule_free00");
-				Debug.Log((object)("box rarity has something wrong... :" + num.ToString()));
+				Debug.Log("box rarity has something wrong... :" + num.ToString());
 				break;
 			}
 			break;
@@ -1032,13 +1032,13 @@ public class GachaPhaseParts : MenuResideObject
 				break;
 			default:
 				m_GachaBallSelector.Apply("Capsule_chage00");
-				Debug.Log((object)("box rarity has something wrong... :" + num.ToString()));
+				Debug.Log("box rarity has something wrong... :" + num.ToString());
 				break;
 			}
 			break;
 		default:
 			num2 = App.SingletonMonoBehaviour<GachaActData>.Instance.GachaId;
-			Debug.Log((object)("GachaActData.Instance.GachaType has something wrong... :" + num2.ToString()));
+			Debug.Log("GachaActData.Instance.GachaType has something wrong... :" + num2.ToString());
 			break;
 		}
 	}
@@ -1051,7 +1051,7 @@ public class GachaPhaseParts : MenuResideObject
 	{
 		if ((Object)m_GachaBallSelector == (Object)null)
 		{
-			Debug.Log((object)"Gacha Ball needs more instance... check prefab setting : gacha_event");
+			Debug.Log("Gacha Ball needs more instance... check prefab setting : gacha_event");
 			return;
 		}
 		string value = string.Empty;
@@ -1080,7 +1080,7 @@ public class GachaPhaseParts : MenuResideObject
 			m_GachaBallSelector.Apply("Capsule_chageOP02");
 			break;
 		default:
-			Debug.Log((object)"Gacha Ball need specific name... check prefab setting : Gacha_ball");
+			Debug.Log("Gacha Ball need specific name... check prefab setting : Gacha_ball");
 			break;
 		}
 	}
@@ -1142,7 +1142,7 @@ public class GachaPhaseParts : MenuResideObject
 			m_NowEffect = gameObject.transform;
 			break;
 		default:
-			Debug.Log((object)("effectRearity has something wrong... :" + num.ToString()));
+			Debug.Log("effectRearity has something wrong... :" + num.ToString());
 			break;
 		}
 	}
@@ -1165,7 +1165,7 @@ public class GachaPhaseParts : MenuResideObject
 			StartCoroutine(MenuUtility.PlayAnimation(m_GachaAnimator, GachaPartsDefs.HashSelectRightBox, null));
 			break;
 		default:
-			Debug.Log((object)("SelectBoxFlow something wrong... selectBox : " + m_SelectBox.ToString()));
+			Debug.Log("SelectBoxFlow something wrong... selectBox : " + m_SelectBox.ToString());
 			break;
 		}
 	}
@@ -1189,7 +1189,7 @@ public class GachaPhaseParts : MenuResideObject
 			}
 			else
 			{
-				Debug.Log((object)("Gacha count invalid. : " + m_GachaCount.ToString()));
+				Debug.Log("Gacha count invalid. : " + m_GachaCount.ToString());
 				return;
 			}
 		}
@@ -1219,7 +1219,7 @@ public class GachaPhaseParts : MenuResideObject
 			StartCoroutine(MenuUtility.PlayAnimationFromTop(m_GachaAnimator, GachaPartsDefs.HashRareFive, null));
 			break;
 		default:
-			Debug.Log((object)("SetResultAnimation has something wrong... :" + rarityFromGachaResults.ToString()));
+			Debug.Log("SetResultAnimation has something wrong... :" + rarityFromGachaResults.ToString());
 			break;
 		}
 	}
@@ -1340,7 +1340,7 @@ public class GachaPhaseParts : MenuResideObject
 		if (m_CanSkip)
 		{
 			m_IsSkip = true;
-			Debug.Log((object)"SkipArea Clicked");
+			Debug.Log("SkipArea Clicked");
 		}
 	}
 }
