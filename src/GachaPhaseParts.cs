@@ -117,8 +117,8 @@ public class GachaPhaseParts : MenuResideObject
 		if (results == null)
 		{
 			Debug.Log("Results is null.... ");
-			MenuGachaAct component = ((Component)base.transform.parent).gameObject.GetComponent<MenuGachaAct>();
-			if ((Object)component != (Object)null)
+			MenuGachaAct component = base.transform.parent.gameObject.GetComponent<MenuGachaAct>();
+			if (component != null)
 			{
 				component.OnGachaPhaseDone();
 			}
@@ -223,7 +223,7 @@ public class GachaPhaseParts : MenuResideObject
 	private IEnumerator InitFlow()
 	{
 		Debug.Log("InitFlow Start... ");
-		if ((Object)m_GachaAnimator == (Object)null || (Object)m_FlowerSelector == (Object)null || (Object)m_GachaMachineSelector == (Object)null || (Object)m_GachaMachineEjectingMaskSelector == (Object)null || (Object)m_GachaMachineBasementMaskSelector == (Object)null || (Object)m_GachaBallSelector == (Object)null)
+		if (m_GachaAnimator == null || m_FlowerSelector == null || m_GachaMachineSelector == null || m_GachaMachineEjectingMaskSelector == null || m_GachaMachineBasementMaskSelector == null || m_GachaBallSelector == null)
 		{
 			Debug.Log("Gacha Flow needs more instance... check prefab setting : gacha_event");
 			yield break;
@@ -235,7 +235,7 @@ public class GachaPhaseParts : MenuResideObject
 	private IEnumerator WaitForTapFlow()
 	{
 		Debug.Log("WaitForSelectFlow Start... ");
-		if ((Object)m_GachaAnimator != (Object)null)
+		if (m_GachaAnimator != null)
 		{
 			StartCoroutine(MenuUtility.PlayAnimation(m_GachaAnimator, GachaPartsDefs.HashDoorOpen, null));
 			StartCoroutine(PlaySeDoorOpen());
@@ -481,8 +481,8 @@ public class GachaPhaseParts : MenuResideObject
 	/// </summary>
 	private IEnumerator EndFlow()
 	{
-		MenuGachaAct menuGachaAct = ((Component)base.transform.parent).gameObject.GetComponent<MenuGachaAct>();
-		if ((Object)menuGachaAct != (Object)null)
+		MenuGachaAct menuGachaAct = base.transform.parent.gameObject.GetComponent<MenuGachaAct>();
+		if (menuGachaAct != null)
 		{
 			menuGachaAct.OnGachaPhaseDone();
 		}
@@ -494,13 +494,13 @@ public class GachaPhaseParts : MenuResideObject
 
 	public void SetInteractable(bool isActive)
 	{
-		if ((Object)m_SkipButton != (Object)null)
+		if (m_SkipButton != null)
 		{
-			((Selectable)m_SkipButton).interactable = isActive;
+			m_SkipButton.interactable = isActive;
 		}
-		if ((Object)m_SkipArea != (Object)null)
+		if (m_SkipArea != null)
 		{
-			((Selectable)m_SkipArea).interactable = isActive;
+			m_SkipArea.interactable = isActive;
 		}
 	}
 
@@ -512,7 +512,7 @@ public class GachaPhaseParts : MenuResideObject
 	/// </summary>
 	private void SetNowAnimationEndClip()
 	{
-		if ((Object)m_GachaAnimator != (Object)null)
+		if (m_GachaAnimator != null)
 		{
 			AnimatorClipInfo[] currentAnimatorClipInfo = m_GachaAnimator.GetCurrentAnimatorClipInfo(0);
 			AnimationClip clip = currentAnimatorClipInfo[0].clip;
@@ -854,7 +854,7 @@ public class GachaPhaseParts : MenuResideObject
 
 	private void SetFlowerVariation()
 	{
-		if ((Object)m_FlowerSelector == (Object)null)
+		if (m_FlowerSelector == null)
 		{
 			Debug.Log("Gacha Flow needs more instance... check prefab setting : gacha_event");
 			return;
@@ -884,7 +884,7 @@ public class GachaPhaseParts : MenuResideObject
 	/// </summary>
 	private void SetGachaMachineVariation()
 	{
-		if ((Object)m_GachaMachineSelector == (Object)null || (Object)m_GachaMachineEjectingMaskSelector == (Object)null || (Object)m_GachaMachineBasementMaskSelector == (Object)null || (Object)m_GachaMachineInnerBall1Selector == (Object)null || (Object)m_GachaMachineInnerBall2Selector == (Object)null || (Object)m_GachaMachineInnerBall3Selector == (Object)null || (Object)m_GachaMachineInnerBall0Selector == (Object)null)
+		if (m_GachaMachineSelector == null || m_GachaMachineEjectingMaskSelector == null || m_GachaMachineBasementMaskSelector == null || m_GachaMachineInnerBall1Selector == null || m_GachaMachineInnerBall2Selector == null || m_GachaMachineInnerBall3Selector == null || m_GachaMachineInnerBall0Selector == null)
 		{
 			Debug.Log("Gacha Machine needs more instance... check prefab setting : gacha_event");
 			return;
@@ -988,7 +988,7 @@ public class GachaPhaseParts : MenuResideObject
 
 	private void SetGachaBallVariation()
 	{
-		if ((Object)m_GachaBallSelector == (Object)null)
+		if (m_GachaBallSelector == null)
 		{
 			Debug.Log("Gacha Machine needs more instance... check prefab setting : gacha_event");
 			return;
@@ -1049,13 +1049,13 @@ public class GachaPhaseParts : MenuResideObject
 	/// </summary>
 	private void SetGachaBallOpenVariation()
 	{
-		if ((Object)m_GachaBallSelector == (Object)null)
+		if (m_GachaBallSelector == null)
 		{
 			Debug.Log("Gacha Ball needs more instance... check prefab setting : gacha_event");
 			return;
 		}
 		string value = string.Empty;
-		if ((Object)m_GachaBallSelector.GetCurrent() != (Object)null)
+		if (m_GachaBallSelector.GetCurrent() != null)
 		{
 			value = m_GachaBallSelector.GetCurrent().name;
 		}
@@ -1092,7 +1092,7 @@ public class GachaPhaseParts : MenuResideObject
 	/// </summary>
 	private void SetOpenBoxAnimation()
 	{
-		if ((Object)m_GachaAnimator == (Object)null || (Object)m_GachaEffectRoot == (Object)null || (Object)m_GachaEffectWhite == (Object)null || (Object)m_GachaEffectBlue == (Object)null || (Object)m_GachaEffectGold == (Object)null || (Object)m_GachaEffectRainbow == (Object)null)
+		if (m_GachaAnimator == null || m_GachaEffectRoot == null || m_GachaEffectWhite == null || m_GachaEffectBlue == null || m_GachaEffectGold == null || m_GachaEffectRainbow == null)
 		{
 			return;
 		}
@@ -1100,13 +1100,13 @@ public class GachaPhaseParts : MenuResideObject
 		int rarityFromGachaResults = GetRarityFromGachaResults(m_GachaCount);
 		int num = CalculateEffectRarity(rarityFromGachaResults);
 		GameObject gameObject = null;
-		if ((Object)m_NowEffect != (Object)null)
+		if (m_NowEffect != null)
 		{
 			// The effect is detached before Destroy, because Destroy takes effect at the end of
 			// the frame and a spawn that follows in the same frame should not share the root with
 			// it.
 			m_NowEffect.parent = null;
-			Destroy(((Component)m_NowEffect).gameObject);
+			Destroy(m_NowEffect.gameObject);
 		}
 		switch (num)
 		{
@@ -1149,7 +1149,7 @@ public class GachaPhaseParts : MenuResideObject
 
 	private void SetBoxSelectAnimation()
 	{
-		if ((Object)m_GachaAnimator == (Object)null)
+		if (m_GachaAnimator == null)
 		{
 			return;
 		}
@@ -1176,7 +1176,7 @@ public class GachaPhaseParts : MenuResideObject
 	/// </summary>
 	private void SetResultAnimation()
 	{
-		if ((Object)m_GachaAnimator == (Object)null)
+		if (m_GachaAnimator == null)
 		{
 			return;
 		}
@@ -1230,10 +1230,10 @@ public class GachaPhaseParts : MenuResideObject
 		{
 			yield return null;
 		}
-		if ((Object)m_NowEffect != (Object)null)
+		if (m_NowEffect != null)
 		{
 			m_NowEffect.parent = null;
-			Destroy(((Component)m_NowEffect).gameObject);
+			Destroy(m_NowEffect.gameObject);
 		}
 	}
 
@@ -1323,10 +1323,10 @@ public class GachaPhaseParts : MenuResideObject
 		{
 			m_IsSkipAll = true;
 			StopAllCoroutines();
-			if ((Object)m_NowEffect != (Object)null)
+			if (m_NowEffect != null)
 			{
 				m_NowEffect.parent = null;
-				Destroy(((Component)m_NowEffect).gameObject);
+				Destroy(m_NowEffect.gameObject);
 			}
 			SetGachaState(GachaPartsDefs.GachaState.ResultView);
 		}
