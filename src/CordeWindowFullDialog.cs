@@ -192,7 +192,7 @@ public class CordeWindowFullDialog : MenuDialogBase {
     // With no header root or prefab, no header is made and m_FullDialogHeaderController stays
     // null.
     if( m_FullDialogHeaderRoot == null || m_FullDialogHeaderPrefab == null ) return;
-    var go                          = GameObject.Instantiate(m_FullDialogHeaderPrefab) as GameObject;
+    var go                          = GameObject.Instantiate(m_FullDialogHeaderPrefab);
 
     var pos                         = go.transform.localPosition;
     var localScale                  = go.transform.localScale;

@@ -47,7 +47,7 @@ public class DecoPartsTableView : UITableViewCell<DecoPartsData>
 		// データ再生成
 		m_DecoDataList  = new DecoDataDisplay[m_CreateDataMax];
 		for(int i = 0 ; i < m_CreateDataMax ; i++){
-			GameObject gm = GameObject.Instantiate( m_Prefab ) as GameObject;
+			GameObject gm = GameObject.Instantiate( m_Prefab );
 			Vector3 s = gm.transform.localScale;
 			// Keeps the prefab scale, because reparenting would otherwise adjust it to the
 			// parent's scale.

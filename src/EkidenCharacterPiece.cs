@@ -265,7 +265,7 @@ public class EkidenCharacterPiece : CharacterPieceBase, IMoveEkidenCharacterEven
 
         if ( m_EkidenCharacterDisappearEffect != null )
         {
-            GameObject effect = GameObject.Instantiate( m_EkidenCharacterDisappearEffect ) as GameObject;
+            GameObject effect = GameObject.Instantiate( m_EkidenCharacterDisappearEffect );
             effect.transform.parent = m_Animator.transform;
 
             effect.transform.localPosition = new Vector3( 0, 0, 0 );

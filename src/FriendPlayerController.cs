@@ -330,7 +330,7 @@ public class FriendPlayerController : SingletonMonoBehaviour<FriendPlayerControl
 	public IEnumerator DisplayFriendMarkHeaderFooter(string userID)
 	{
 		// GameObjectを作る.	
-		GameObject obj = Instantiate(m_FriendPosPrefab) as GameObject;
+		GameObject obj = Instantiate(m_FriendPosPrefab);
 		if (obj != null)
 		{
 			// 親設定.
@@ -368,7 +368,7 @@ public class FriendPlayerController : SingletonMonoBehaviour<FriendPlayerControl
 		attachObj.transform.localPosition = target.transform.localPosition;
 		attachObj.transform.localScale = target.transform.localScale;
 
-		GameObject effect = Instantiate(m_FriendAppearEffect) as GameObject;
+		GameObject effect = Instantiate(m_FriendAppearEffect);
 		effect.transform.parent = attachObj.transform;
 		// This world position is overwritten by the localPosition on the next line, leaving the
 		// effect at the holder's origin.
@@ -458,7 +458,7 @@ public class FriendPlayerController : SingletonMonoBehaviour<FriendPlayerControl
 				attachObj.transform.localPosition = m_players[i].transform.localPosition;
 				attachObj.transform.localScale = m_players[i].transform.localScale;
 				
-				GameObject effect = Instantiate(m_FriendDisappearEffect) as GameObject;
+				GameObject effect = Instantiate(m_FriendDisappearEffect);
 				effect.transform.parent = attachObj.transform;
 				effect.transform.position = GameCameraControllerUtil.GetPlayerOverheadScreenPosition(userData.UserId);
 				effect.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);

@@ -72,7 +72,7 @@ public class GachaDetailScrollItem : UITableViewCell<GachaDetailScrollItemData>
 		
 		for( int k = 0; k < m_CreateDataMax; k++ )
 		{
-			GameObject obj = GameObject.Instantiate( m_Prefab ) as GameObject;
+			GameObject obj = GameObject.Instantiate( m_Prefab );
 			// Keeps the prefab's own scale, since reparenting via transform.parent can alter
 			// localScale to preserve world scale.
 			Vector3 scale = obj.transform.localScale;

@@ -1049,7 +1049,7 @@ public class GameSceneController : App.SingletonMonoBehaviour<GameSceneControlle
 
 		if (loadMapObject != null)
 		{ Debug.Log("GetResource Success:" + map3DFileName);
-			GameObject partsObj = (GameObject)Instantiate(loadMapObject);
+			GameObject partsObj = Instantiate(loadMapObject);
 			if (partsObj != null)
 			{
 				partsObj.transform.parent = m_MapRoot;

@@ -381,7 +381,7 @@ public class GridCheckPointEvent : GridEvent
 			objBase.name = "CheckPointCharacter_" + m_CheckPointData.CharacterId.ToString();
 			m_CharacterObject = objBase;
 			
-			GameObject objChar = GameObject.Instantiate( charObject ) as GameObject;
+			GameObject objChar = GameObject.Instantiate( charObject );
 			objChar.transform.parent = objBase.transform;
 			Vector3 pos = Vector3.zero;
 			pos.z = 2f;
@@ -413,7 +413,7 @@ public class GridCheckPointEvent : GridEvent
 			objBase.name = "CheckPointCharacter_" + m_CheckPointData.CharacterId.ToString();
 			m_CharacterObject = objBase;
 
-			GameObject objChar = GameObject.Instantiate( charObject ) as GameObject;
+			GameObject objChar = GameObject.Instantiate( charObject );
 			objChar.transform.parent = objBase.transform;
 			//NPCキャラのスケール調整を行う
             Vector3 pos = Vector3.zero;
@@ -686,7 +686,7 @@ public class GridCheckPointEvent : GridEvent
 		m_CharacterAnimator.SetTrigger( "Joy" );
 		//喜びモーションに合わせてパーティクルを出す
 		if(App.SingletonMonoBehaviour<FieldMapController>.Instance != null && App.SingletonMonoBehaviour<FieldMapController>.Instance.PrefabCheckPointArrival != null ){
-			GameObject effect = GameObject.Instantiate( App.SingletonMonoBehaviour<FieldMapController>.Instance.PrefabCheckPointArrival ) as GameObject;
+			GameObject effect = GameObject.Instantiate( App.SingletonMonoBehaviour<FieldMapController>.Instance.PrefabCheckPointArrival );
 			effect.transform.parent = m_CharacterAnimator.transform;
 			effect.transform.localPosition = new Vector3( 0f, 0f, 0f );
 			effect.transform.localScale = Vector3.one;

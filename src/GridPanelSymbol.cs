@@ -70,7 +70,7 @@ public class GridPanelSymbol : MonoBehaviour
 	/// </summary>
 	public void InitializeGrid(SymbolType symType, GridPanel panelData, Vector3 offset = default(Vector3))
 	{
-		GameObject objSym = GameObject.Instantiate(m_Model[(int)symType]) as GameObject;
+		GameObject objSym = GameObject.Instantiate(m_Model[(int)symType]);
 
 		m_SymbolType = symType;
 

@@ -176,7 +176,7 @@ public class InfoPlateController : App.SingletonMonoBehaviour<InfoPlateControlle
 				m_NamePlates.Remove(info.m_PlateObj); 
 			} else { 
 				// 新しく割り当てる.
-				GameObject namePlateObj = GameObject.Instantiate(m_NamePlatePrefab) as GameObject;
+				GameObject namePlateObj = GameObject.Instantiate(m_NamePlatePrefab);
                 if (namePlateObj != null)
                 {
                     info.m_PlateObj = namePlateObj;

@@ -209,7 +209,7 @@ public class ItemUseEffect : MonoBehaviour, IGameSceneTask
 		{
 			return null;
 		}
-		GameObject instPrefab = UnityEngine.Object.Instantiate(prefab) as GameObject;
+		GameObject instPrefab = UnityEngine.Object.Instantiate(prefab);
 		ItemUseEffect particle = instPrefab.GetComponent<ItemUseEffect>();
 
 		Camera cameraUIEffect = GameCameraControllerUtil.GetUIEffectCamera();

@@ -180,7 +180,7 @@ public class LimitedEventPointRewardScrollItem : UITableViewCell<LimitedEventPoi
 		m_PointRewardList = new LimitedEventPointRewardItem[m_CreateDataMax];
 		for( int i = 0; i < m_CreateDataMax; i ++ ) 
 		{
-			GameObject obj				= Instantiate(m_Prefab) as GameObject;	
+			GameObject obj				= Instantiate(m_Prefab);	
 			// Setting transform.parent keeps the world scale, so the prefab's local scale is saved
 			// and restored to survive reparenting.
 			UnityEngine.Vector3	scale	= obj.transform.localScale;

@@ -52,7 +52,7 @@ public class LimitedEventWinRewardScrollItem : UITableViewCell<LimitedEventWinRe
 		m_WinRewardList = new LimitedEventWinRewardItem[m_CreateDataMax];
 		for (int dataCount = 0; dataCount < m_CreateDataMax; dataCount++)
 		{
-			GameObject obj = Instantiate(m_Prefab) as GameObject;
+			GameObject obj = Instantiate(m_Prefab);
 			// Reparenting through transform.parent can change localScale, so the prefab's scale is
 			// saved and restored.
 			Vector3 size = obj.transform.localScale;

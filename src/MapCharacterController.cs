@@ -387,7 +387,7 @@ public class MapCharacterController : App.SingletonMonoBehaviour<MapCharacterCon
 		attachObj.transform.localPosition = target.transform.localPosition;
 		attachObj.transform.localScale = target.transform.localScale;
 
-		GameObject effect = GameObject.Instantiate( m_MapCharacterAppearEffect ) as GameObject;
+		GameObject effect = GameObject.Instantiate( m_MapCharacterAppearEffect );
 		effect.transform.parent = attachObj.transform;
 		effect.transform.position = GameCameraControllerUtil.GetPlayerOverheadScreenPosition(userId);
 		effect.transform.localPosition = new Vector3( 0.0f, 0.0f, 0.0f );

@@ -34,7 +34,7 @@ public class MenuGachaAct : MenuBehaviour
     public override void Open()
     {
         base.Open();
-        GameObject gameObject = GameObject.Instantiate(m_GachaPrfefab) as GameObject;
+        GameObject gameObject = GameObject.Instantiate(m_GachaPrfefab);
         // Sets the parent without keeping world position, then resets the scale so the prefab
         // keeps its authored size under this menu.
         gameObject.transform.parent = this.transform;

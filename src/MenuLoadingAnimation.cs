@@ -78,7 +78,7 @@ public class MenuLoadingAnimation : MonoBehaviour
 	{
 		if (prefab != null)
 		{
-			refGmObj = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.Euler(0.0f, 0.0f, 0.0f)) as GameObject;
+			refGmObj = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.Euler(0.0f, 0.0f, 0.0f));
 			// Kept across scene loads so the map change animation survives the scene switch it
 			// covers.
 			DontDestroyOnLoad(refGmObj.gameObject);

@@ -621,7 +621,7 @@ public class MissionReportWindow : MenuDialogBaseEx
 		App.SingletonMonoBehaviour<SoundManager>.Instance.SePlay("SE_sys_decide_L", false);
 		if(m_LevelUpEffectPrefab != null && m_LevelUpEffectRoot != null)
 		{
-			GameObject effect = UnityEngine.Object.Instantiate(m_LevelUpEffectPrefab) as GameObject;
+			GameObject effect = UnityEngine.Object.Instantiate(m_LevelUpEffectPrefab);
 			effect.transform.parent = m_LevelUpEffectRoot.transform;
 			effect.transform.localPosition = new Vector3(0, 0, 0);
 			effect.transform.localScale = Vector3.one;
@@ -684,7 +684,7 @@ public class MissionReportWindow : MenuDialogBaseEx
         {
             yield break;
         }
-        GameObject effect = UnityEngine.Object.Instantiate(m_LevelUpEffectPrefab) as GameObject;
+        GameObject effect = UnityEngine.Object.Instantiate(m_LevelUpEffectPrefab);
         effect.transform.parent = target.transform;
         effect.transform.localPosition = new Vector3(0, 0, 0);
         effect.transform.localScale = Vector3.one;

@@ -85,7 +85,7 @@ public class OtherTopWindow : MenuDialogBase
 		{
 			// The local position and scale are saved before reparenting and then restored. The old
 			// transform.parent setter keeps world values, which would otherwise shift the header.
-			var obj = (GameObject)GameObject.Instantiate(m_FullDialogHeaderPrefab);
+			var obj = GameObject.Instantiate(m_FullDialogHeaderPrefab);
 			var localPos = obj.transform.localPosition;
 			var localScale = obj.transform.localScale;
 			obj.transform.parent = m_FullDialogHeaderRoot.transform;

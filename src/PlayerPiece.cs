@@ -426,7 +426,7 @@ public class PlayerPiece : CharacterPieceBase
 		}
 	
 		//エフェクト生成
-		GameObject effect = GameObject.Instantiate( m_FriendContactEffect ) as GameObject;
+		GameObject effect = GameObject.Instantiate( m_FriendContactEffect );
 		effect.transform.parent = this.transform;
 		effect.transform.localPosition = new Vector3( 0, 0, 0 );
 		effect.transform.localScale = Vector3.one;

@@ -38,7 +38,7 @@ public class PresentBoxItem : UITableViewCell<PresentBoxItemData>
 		}
 		m_DataDisplayList = new PresentBoxItemDisplay[m_CreateDataMax];
 		for(int i = 0; i < m_CreateDataMax; i++){
-			GameObject prefab = Instantiate(m_Prefab) as GameObject;
+			GameObject prefab = Instantiate(m_Prefab);
 			Vector3 defaultScale = prefab.transform.localScale;
 			// The scale is restored after reparenting so the prefab keeps its own size.
 			prefab.transform.parent = this.transform;

@@ -86,7 +86,7 @@ public class UITableViewController<T> : UIViewController
 	
 	private UITableViewCell<T> CreateCellForIndex(int index)
 	{
-		GameObject cellObj = Instantiate(m_CellPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject cellObj = Instantiate(m_CellPrefab, Vector3.zero, Quaternion.identity);
 		
 		cellObj.SetActive(true);
 		UITableViewCell<T> cell = cellObj.GetComponent<UITableViewCell<T>>();

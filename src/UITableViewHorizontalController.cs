@@ -97,7 +97,7 @@ public class UITableViewHorizontalController<T> : UIViewController
 	
 	private UITableViewCell<T> CreateCellForIndex(int index)
 	{
-		GameObject cellObj = Instantiate(m_CellPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject cellObj = Instantiate(m_CellPrefab, Vector3.zero, Quaternion.identity);
 		
 		cellObj.SetActive(true);
 		UITableViewCell<T> cell = cellObj.GetComponent<UITableViewCell<T>>();

@@ -367,7 +367,7 @@ public class UseItemTableData : UITableViewCell<UseItemTableGridView>
 
 		for (int i = 0; i < m_CreateDataMax; i++)
 		{
-			GameObject go = GameObject.Instantiate(m_Prefab) as GameObject;
+			GameObject go = GameObject.Instantiate(m_Prefab);
 			// Scale is saved before reparenting and restored afterwards so the prefab keeps its
 			// own local scale under this cell.
 			Vector3 localScale = go.transform.localScale;
