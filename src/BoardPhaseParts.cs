@@ -282,7 +282,7 @@ public class BoardPhaseParts : MenuResideObject
       NetworkRequestDiceRecovery res = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(handle) as NetworkRequestDiceRecovery;
       // The success dialog is shown only for result code 0. The display refresh and the sound
       // below run for any finished request.
-      if ((int) res.response.result_code == 0)
+      if (res.response.result_code == 0)
       {
         MenuDialogDecide.OpenParameter customParam = new MenuDialogDecide.OpenParameter();
         customParam.ButtonName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 103, true);

@@ -385,7 +385,7 @@ public class CheckPointDeliveryWindow : MenuDialogBase
                 var request = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(nwHandle) as NetworkRequestCheckPointDelivery;
                 // Local delivery totals and mission counts are added only after the server returns
                 // RS_OK; any other result leaves them unchanged.
-                if (request != null && ((int)request.response.result_code) == (int)NetWorkError.ErrorStatus.SUCCESS)
+                if (request != null && request.response.result_code == NetWorkError.ErrorStatus.SUCCESS)
                 {
                     // 納品成功
                     m_IsDeliveried = true;

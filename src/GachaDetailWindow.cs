@@ -120,7 +120,7 @@ public class GachaDetailWindow : MenuDialogBase
 
 			NetworkRequestGachaDetail req = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj( handle ) as NetworkRequestGachaDetail;
 
-			if( req != null && ( int )req.response.result_code == 0 )
+			if( req != null && req.response.result_code == 0 )
 			{
 				Debug.Log( "GachaListGetSuccess" );
 				for( int i = 0; i < req.response.Lineup.Length; i++ )

@@ -227,7 +227,7 @@ public class NameSettingWindow : MenuDialogBase
 			NetworkRequestNameCheck req = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(handle) as NetworkRequestNameCheck;
 			Debug.Log ("NameCheck Result:" + req.response.result_code); 
 			// Any nonzero result code only clears the field. No error dialog is shown.
-			if ((int)req.response.result_code == 0)
+			if (req.response.result_code == 0)
 			{
 				//成功
 			} else {

@@ -70,7 +70,7 @@ public class RecyclingShopAPI
 			{
 				// The local grant happens only on success. Item types other than 5 and 6 are still
 				// saved but not added locally.
-				if ((int)res.response.result_code == 0) {
+				if (res.response.result_code == 0) {
 					var type = MenuUtility.GetRewardItemType(data.Id);
 					switch(type){
 					case 5:	// 交換したのがクリスタル

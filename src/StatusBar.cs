@@ -99,7 +99,7 @@ public class StatusBar : MenuResideObject
 			NetworkRequestUserProfileGet res = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj(handle) as NetworkRequestUserProfileGet;
 			Debug.Log("CordeChange Result:" + res.response.result_code);
 			//接続成功時
-			if( (int)res.response.result_code == 0 )
+			if( res.response.result_code == 0 )
 			{
 				//接続結果のデータだけ抜き取る
 				resData									= res.response;
