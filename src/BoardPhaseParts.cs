@@ -224,7 +224,7 @@ public class BoardPhaseParts : MenuResideObject
       customParam1.MessageFontSize = 40;
       // The format arguments are the currency name, the current amount, and the amount after
       // paying.
-      DialogParameter.OpenParameter openParam1 = new DialogParameter.OpenParameter(text1, string.Format(str, (object) text2, (object) num1.ToString(), (object) num2.ToString()), null, customParam1, TextAnchor.UpperCenter);
+      DialogParameter.OpenParameter openParam1 = new DialogParameter.OpenParameter(text1, string.Format(str, text2, num1.ToString(), num2.ToString()), null, customParam1, TextAnchor.UpperCenter);
       MenuDialogManager.OnDialogClose onClose = arg =>
       {
         DialogParameter.CloseParameter closeParameter = arg as DialogParameter.CloseParameter;
@@ -249,7 +249,7 @@ public class BoardPhaseParts : MenuResideObject
         MenuDialogThreeButtons.OpenParameter customParam2 = new MenuDialogThreeButtons.OpenParameter();
         customParam2.MessageFontSize = 40;
         customParam2.ThirdButtonName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001010, true);
-        DialogParameter.OpenParameter openParam2 = new DialogParameter.OpenParameter(text1, string.Format(str, (object) text2, (object) num1.ToString(), (object) num2.ToString()), null, customParam2, TextAnchor.UpperCenter);
+        DialogParameter.OpenParameter openParam2 = new DialogParameter.OpenParameter(text1, string.Format(str, text2, num1.ToString(), num2.ToString()), null, customParam2, TextAnchor.UpperCenter);
         App.SingletonMonoBehaviour<MenuDialogManager>.Instance.OpenDialog(MenuDialogId.MenuDialogYesNoThird, onClose, openParam2, true);
       }
       else
@@ -290,7 +290,7 @@ public class BoardPhaseParts : MenuResideObject
         customParam.MessageFontSize = 40;
         string title = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001005, true);
         string message = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001004, true);
-        message = string.Format(message, (object) (now.ToString() + "/" + max.ToString()), (object) (recover.ToString() + "/" + max.ToString()));
+        message = string.Format(message, now.ToString() + "/" + max.ToString(), recover.ToString() + "/" + max.ToString());
         DialogParameter.OpenParameter openParam = new DialogParameter.OpenParameter(title, message, null, customParam, TextAnchor.UpperCenter);
         App.SingletonMonoBehaviour<MenuDialogManager>.Instance.OpenDialog(MenuDialogId.SysDialogStart, null, openParam, true);
       }
@@ -431,7 +431,7 @@ public class BoardPhaseParts : MenuResideObject
       string text = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001006, true);
       MenuDialogDecide.OpenParameter customParam = new MenuDialogDecide.OpenParameter();
       customParam.ButtonName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 103, true);
-      DialogParameter.OpenParameter parameter = new DialogParameter.OpenParameter(str1, string.Format(text, (object) str2), null, customParam, TextAnchor.UpperCenter);
+      DialogParameter.OpenParameter parameter = new DialogParameter.OpenParameter(str1, string.Format(text, str2), null, customParam, TextAnchor.UpperCenter);
       App.SingletonMonoBehaviour<MenuDialogManager>.Instance.OpenDialog(MenuDialogId.SysDialogStart, null, parameter, true);
     }
     else if (App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.NumMove >= App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_MaxMove)
@@ -439,7 +439,7 @@ public class BoardPhaseParts : MenuResideObject
       string text = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001008, true);
       MenuDialogDecide.OpenParameter customParam = new MenuDialogDecide.OpenParameter();
       customParam.ButtonName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 103, true);
-      DialogParameter.OpenParameter parameter = new DialogParameter.OpenParameter(str1, string.Format(text, (object) str2), null, customParam, TextAnchor.UpperCenter);
+      DialogParameter.OpenParameter parameter = new DialogParameter.OpenParameter(str1, string.Format(text, str2), null, customParam, TextAnchor.UpperCenter);
       App.SingletonMonoBehaviour<MenuDialogManager>.Instance.OpenDialog(MenuDialogId.SysDialogStart, null, parameter, true);
     }
     else
@@ -449,7 +449,7 @@ public class BoardPhaseParts : MenuResideObject
       // This is the ticket count after the refill, shown next to the current count. For example, 1
       // becomes 0.
       int num = recoveryTicket - 1;
-      string str4 = string.Format(str3, (object) str2, (object) recoveryTicket, (object) num);
+      string str4 = string.Format(str3, str2, recoveryTicket, num);
       MenuDialogTwoButtons.OpenParameter customParam = new MenuDialogTwoButtons.OpenParameter();
       customParam.MessageFontSize = 40;
       DialogParameter.OpenParameter parameter = new DialogParameter.OpenParameter(str1, str4, null, customParam, TextAnchor.UpperCenter);
