@@ -56,7 +56,7 @@ public class BoardItemManager : App.SingletonMonoBehaviour<BoardItemManager> {
 	public void HideDice() {
 		GameObjectUtil.CallExecuteEventToTagGameObjects<ISugorokuDiceRequestHandler>
 			("GameManager", null,
-			 (reciever, y) => ((ISugorokuDiceRequestHandler)reciever).OnDestroyDice());
+			 (reciever, y) => reciever.OnDestroyDice());
     }
 
 	public void ShowDice() {
@@ -575,7 +575,7 @@ public class BoardItemManager : App.SingletonMonoBehaviour<BoardItemManager> {
 
 		GameObjectUtil.CallExecuteEventToFindGameObjectWithTag<ISugorokuSelectUseItemEvent>
 			("GameManager", "GameSceneController", null,
-			 (reciever, y) => ((ISugorokuSelectUseItemEvent)reciever).OnUseItem(masterData));
+			 (reciever, y) => reciever.OnUseItem(masterData));
 	}
 
 	void PlayUsingAnimationWarp(MasterData.MasterBoardItemData masterData, SelectCityData selectCity)
@@ -591,7 +591,7 @@ public class BoardItemManager : App.SingletonMonoBehaviour<BoardItemManager> {
 
 		GameObjectUtil.CallExecuteEventToFindGameObjectWithTag<ISugorokuSelectUseWarpItemEvent>
 			("GameManager", "GameSceneController", null,
-			 (reciever, y) => ((ISugorokuSelectUseWarpItemEvent)reciever).OnUseWarpItem(selectCity));
+			 (reciever, y) => reciever.OnUseWarpItem(selectCity));
 	}
 
 	public void ResetItem() {
