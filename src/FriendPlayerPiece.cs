@@ -41,7 +41,7 @@ public class FriendPlayerPiece : CharacterPieceBase, IMoveFriendEvent, IMoveEndF
 		Vector3 pos = Vector3.zero;
 		// Each serial sits slightly deeper on z (serial 0 gives 0.1, serial 2 gives 0.3), so
 		// avatars on the same cell do not draw at the same depth.
-		pos.z = 0.1f * (float)(serial + 1);
+		pos.z = 0.1f * (serial + 1);
 		
 		faceObj.transform.localPosition = pos;
 		faceObj.transform.localScale = Vector3.one;

@@ -399,7 +399,7 @@ public class GameMoneyShopOldItem : UITableViewCell<GameMoneyShopItemData>
 			// Picks an icon by the last digit of MasterId, padded to two characters. For example,
 			// MasterId 23 gives 103, whose last two characters make "03", so the tag is
 			// "Item_coin03". A negative id such as -3 gives 97.
-			string iconNoStr = (((int)itemData.MasterId % 10) + 100).ToString();
+			string iconNoStr = ((itemData.MasterId % 10) + 100).ToString();
 			int iconLength = iconNoStr.Length;
 			if (iconLength >= 2)
 			{

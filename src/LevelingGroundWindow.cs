@@ -105,7 +105,7 @@ public class LevelingGroundWindow : MenuDialogBase {
                         ResourcesBeforeAfter.Setup(MenuDefs.ItemType.Gem, 0, o, a);
                     } else {
                         int o = ownItemNum;
-                        int e = o - (int)data.NeedItemNum;
+                        int e = o - data.NeedItemNum;
                         ResourcesBeforeAfter.Setup(MenuDefs.ItemType.BoardItem, data.NeedItemId, o, e);
                         if (e < 0) {
                             // アイテムが足りない
@@ -209,7 +209,7 @@ public class LevelingGroundWindow : MenuDialogBase {
                     int ownItemNum = App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.GetBoardItemNum(data.NeedItemId);
                     ResourcesBeforeAfter.gameObject.SetActive(true);
                     int o = ownItemNum;
-                    int e = o - (int)data.NeedItemNum;
+                    int e = o - data.NeedItemNum;
                     ResourcesBeforeAfter.Setup(MenuDefs.ItemType.BoardItem, data.NeedItemId, o, e);
                 }
             }

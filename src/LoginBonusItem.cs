@@ -70,7 +70,7 @@ public class LoginBonusItem : MonoBehaviour
 
         if (m_ImageSelecter != null)
         {
-            string textureName = MenuUtility.GetRewardItemImageName((int)contentsData.category, contentsData.item_id);
+            string textureName = MenuUtility.GetRewardItemImageName(contentsData.category, contentsData.item_id);
             MultiImageSelector.DataType type = (contentsData.category == (int)MenuDefs.RewardCategory.FEATE) ? MultiImageSelector.DataType.SPRITE : MultiImageSelector.DataType.TEXTURE;
             m_ImageSelecter.Apply(type, textureName);
         }

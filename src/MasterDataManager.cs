@@ -1468,7 +1468,7 @@ public class MasterDataManager : App.SingletonMonoBehaviour<MasterDataManager>
 		}
 		
 		// 指定文字情報を取得.
-		return m_TextDataDictonary[(int)textCategory][(int)master_id];
+		return m_TextDataDictonary[(int)textCategory][master_id];
 	}
 
 	// 文字情報を取得.

@@ -571,8 +571,8 @@ public class MissionReportWindow : MenuDialogBaseEx
 			}
 			else
 			{
-				float temp				= (float)(nxtData.Exp - nowData.Exp);
-				float temp2				= (float)(exp - nowData.Exp);
+				float temp				= nxtData.Exp - nowData.Exp;
+				float temp2				= exp - nowData.Exp;
 				// Zero-width level ranges give 0 instead of dividing by zero.
 				fillAmount		= temp > 0 ? temp2 / temp : 0;
 				nextText = string.Format (

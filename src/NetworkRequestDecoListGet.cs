@@ -46,7 +46,7 @@ public class NetworkRequestDecoListGet : NetworkRequestBase
 			if (decoInfo.harvest_count_offset != 0)
 			{
 				MasterDecopartsData masterDecopartsData = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetMasterDecopartsData(decoInfo.decoparts_id);
-				t = t.AddSeconds((double)(-masterDecopartsData.HarvestAddingSpeed_s * decoInfo.harvest_count_offset));
+				t = t.AddSeconds(-masterDecopartsData.HarvestAddingSpeed_s * decoInfo.harvest_count_offset);
 			}
 			// A reversal value of 0 means not flipped, and any other value means flipped. The time
 			// is written back in the yyyy-MM-dd HH:mm:ss format.

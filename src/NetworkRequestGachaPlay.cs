@@ -100,7 +100,7 @@ public class NetworkRequestGachaPlay : NetworkRequestBase
             var stringDictionary = new System.Collections.Generic.Dictionary<string, object>();
             stringDictionary.Add("GachaID", m_Param.gacha_id);
             stringDictionary.Add("PaymentType", m_PaymentType);
-            stringDictionary.Add("ItemNum", (int)count);
+            stringDictionary.Add("ItemNum", count);
             // Event name joins gacha, reward count and payment kind, e.g. gacha 12 with 10 rewards
             // by ticket gives "Gacha_12_10_GachaTicket".
             string eventName = string.Format("Gacha_{0}_{1}_{2}", m_Param.gacha_id, count, strKind);

@@ -57,7 +57,7 @@ public class NetworkRequestMissionListGet : NetworkRequestBase
             NWMissionListGet.Mission mission = nwClass.mission_list[i];
             // Each flag sent as an integer is read as true when it is non-zero.
             App.SingletonMonoBehaviour<UserDataManager>.Instance.Mission.RestoreUserMissionsData(
-                        (int)mission.mission_id, (mission.achieved == 0) ? false : true, (mission.rewarded == 0) ? false : true, (int)mission.current_value, (int)mission.base_value, mission.reg_time, (mission.indicate_new == 0) ? false : true, (mission.indicate_notice == 0) ? false : true);
+                        mission.mission_id, (mission.achieved == 0) ? false : true, (mission.rewarded == 0) ? false : true, mission.current_value, mission.base_value, mission.reg_time, (mission.indicate_new == 0) ? false : true, (mission.indicate_notice == 0) ? false : true);
         }
         // This runs after the restore, so any event common missions missing from the server list
         // are restored on top of it.

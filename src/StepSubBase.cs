@@ -13,5 +13,5 @@ public class StepSubBase : MonoBehaviour {
     protected int  GetSubStep() { return m_StepSub; }
 
     public virtual void Init(){ m_StepSub = 0; }
-    public virtual int  SubStep(){ return (int)-1; }
+    public virtual int  SubStep(){ return -1; }
 }

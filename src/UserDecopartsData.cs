@@ -146,7 +146,7 @@ public class UserDecopartsData {
 		if(MasterData == null) return 0;
 		// Each level adds 20% of the base times (Level - 1) squared: base 100 at level 3 gives 100
 		// + 80 = 180.
-		return MasterData.HarvestMaxValue + (long)(MasterData.HarvestMaxValue * (float)Mathf.Pow((float)(this.Level - 1), 2f) * 0.2f );
+		return MasterData.HarvestMaxValue + (long)(MasterData.HarvestMaxValue * (float)Mathf.Pow(this.Level - 1, 2f) * 0.2f );
 	}}
 	/// <summary>
 	/// 回収ロット
