@@ -96,7 +96,7 @@ public class GameDecoPartController : App.SingletonMonoBehaviour<GameDecoPartCon
 		if (m_State == State.LayoutEnd)
 			SetState(State.Wait);
 		else
-			SetState((State)m_State + 1);
+			SetState(m_State + 1);
 	}
 
 	public void OnDialogClose(object result) {

@@ -44,7 +44,7 @@ public class NetworkRequestGachaPlay : NetworkRequestBase
         for (int i = 0; i < m_ResponseData.reward_info.Length; i++)
         {
             // Only deco parts and crystals change local state; other categories are ignored.
-            switch ((MenuDefs.ItemType)m_ResponseData.reward_info[i].category)
+            switch (m_ResponseData.reward_info[i].category)
             {
             case MenuDefs.ItemType.Building:
                 // Each reward counts as one item for missions, whatever count the server sent.

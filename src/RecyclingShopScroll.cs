@@ -11,7 +11,7 @@ public class RecyclingShopScroll : UITableViewHorizontalController<RecycleShopIt
         }
 
 		// Sorts the caller's array in place by column number before building the table.
-		System.Array.Sort ((RecycleShopItemData[])dataList, (RecycleShopItemData x, RecycleShopItemData y) => { return x.DisplayNum.CompareTo(y.DisplayNum); } );
+		System.Array.Sort (dataList, (RecycleShopItemData x, RecycleShopItemData y) => { return x.DisplayNum.CompareTo(y.DisplayNum); } );
 
         m_TableData = new List<RecycleShopItemData>();
 		for (var i = 0; i < dataList.Length; ++i)

@@ -447,7 +447,7 @@ namespace FenreTec
 			get
 			{
 				// With method None the amount always reads zero, whatever is stored.
-				return ((int)method == (int)Method.None) ? 0 : amount_;
+				return (method == Method.None) ? 0 : amount_;
 			}
 			set
 			{
