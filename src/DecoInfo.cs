@@ -436,7 +436,7 @@ public class DecoInfo : MonoBehaviour {
 		Vector3 pos = new Vector3(this.transform.localPosition.x , this.transform.localPosition.y , this.transform.localPosition.z);
 		Vector3 scale = new Vector3(this.transform.localScale.x , this.transform.localScale.y , this.transform.localScale.z);
 		
-		BatchManager.BatchObject bObject = new BatchManager.BatchObject(
+		return new BatchManager.BatchObject(
 		d.positions,
 		d.uvs,
 		d.indices,
@@ -444,7 +444,6 @@ public class DecoInfo : MonoBehaviour {
 		pos,
 		scale
 		);
-		return bObject;
 	}
 	
 	public BatchManager.BatchObject CreateIconObject()
@@ -456,7 +455,7 @@ public class DecoInfo : MonoBehaviour {
 		Vector3 pos = new Vector3(this.transform.localPosition.x , this.transform.localPosition.y + m_Icon.transform.localPosition.y , this.transform.localPosition.z - 0.5f);
 		Vector3 scale = new Vector3(this.transform.localScale.x * 0.9f , this.transform.localScale.y* 0.9f  , this.transform.localScale.z);
 		
-		BatchManager.BatchObject bObject = new BatchManager.BatchObject(
+		return new BatchManager.BatchObject(
 		d.positions,
 		d.uvs,
 		d.indices,
@@ -464,7 +463,6 @@ public class DecoInfo : MonoBehaviour {
 		pos,
 		scale
 		);
-		return bObject;
 	}
 	#endregion
 

@@ -647,8 +647,7 @@ public class LimitedEventRankingWindow : MenuDialogBase
 
 		// Example: with tiers 4-10 and 11-50 and rank 25, the user's tier is 11-50, the next tier
 		// ends at 10, so 25 - 10 = 15 places are needed.
-		var needRank = nowRank - nextRewardInfo.ItemInfo.end_rank;
-		return needRank;
+		return nowRank - nextRewardInfo.ItemInfo.end_rank;
 	}
 
 	/// <summary>

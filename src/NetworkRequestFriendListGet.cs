@@ -89,8 +89,7 @@ public class NetworkRequestFriendListGet : NetworkRequestBase
 		// Range with int arguments excludes the upper bound, so the index stays within 0 to 29,
 		// matching the 30 entries.
 		int randomValue = UnityEngine.Random.Range(0, 30);
-		int mapId = mapIdList[randomValue];
-		return mapId;
+		return mapIdList[randomValue];
 	}
 
 	/// <summary>

@@ -77,8 +77,7 @@ public class NetworkRequestFriendListGetByTurn : NetworkRequestBase
 			};
 		// Range with int arguments excludes 30, keeping the index inside the 30-entry table.
 		int randomValue = UnityEngine.Random.Range(0, 30);
-		int mapId = mapIdList[randomValue];
-		return mapId;
+		return mapIdList[randomValue];
 	}
 
     /// <summary>

@@ -154,8 +154,7 @@ public class UserDecopartsData {
 	public long HarvestLot{ get {
 		if(MasterData == null) return 0;
 
-		long amount = MasterData.HarvestAmount;
-		return amount;
+		return MasterData.HarvestAmount;
 	}}
 	/// <summary>
 	/// 回収速度
