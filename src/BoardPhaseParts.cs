@@ -179,13 +179,13 @@ public class BoardPhaseParts : MenuResideObject
 
   private void OpenShortageWindow()
   {
-    string text1 = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001001, true);
+    string title = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001001, true);
     // This is the same condition as in OpenShortageWindowUseAd. With no ticket and too few gems,
     // the only offer is the diamond shop. Otherwise a refill is offered.
     if (App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_RecoveryTicket == 0 && App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_Gem < UserProfileData.NUMMOVE_RECOVERY_GEMS)
     {
-      string text2 = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001003, true);
-      DialogParameter.OpenParameter parameter = new DialogParameter.OpenParameter(text1, text2, null, null, TextAnchor.UpperCenter);
+      string message = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001003, true);
+      DialogParameter.OpenParameter parameter = new DialogParameter.OpenParameter(title, message, null, null, TextAnchor.UpperCenter);
       MenuDialogManager.OnDialogClose onClose = arg =>
       {
         DialogParameter.CloseParameter closeParameter = arg as DialogParameter.CloseParameter;
@@ -206,25 +206,25 @@ public class BoardPhaseParts : MenuResideObject
     }
     else
     {
-      string str = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001002, true);
-      string text2 = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100003, true);
+      string messageFormat = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001002, true);
+      string currencyName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100003, true);
       bool useTicket = false;
-      int num1 = App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_Gem;
+      int haveCount = App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_Gem;
       // The "after" count shown for gems is the balance minus the refill cost. A ticket, when
       // there is at least one, takes priority and costs one; for example, 3 tickets show "3 → 2".
-      int num2 = num1 - UserProfileData.NUMMOVE_RECOVERY_GEMS;
+      int afterCount = haveCount - UserProfileData.NUMMOVE_RECOVERY_GEMS;
       if (App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_RecoveryTicket > 0)
       {
         useTicket = true;
-        text2 = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100004, true);
-        num1 = App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_RecoveryTicket;
-        num2 = num1 - 1;
+        currencyName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100004, true);
+        haveCount = App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_RecoveryTicket;
+        afterCount = haveCount - 1;
       }
-      MenuDialogTwoButtons.OpenParameter customParam1 = new MenuDialogTwoButtons.OpenParameter();
-      customParam1.MessageFontSize = 40;
+      MenuDialogTwoButtons.OpenParameter twoButtonParam = new MenuDialogTwoButtons.OpenParameter();
+      twoButtonParam.MessageFontSize = 40;
       // The format arguments are the currency name, the current amount, and the amount after
       // paying.
-      DialogParameter.OpenParameter openParam1 = new DialogParameter.OpenParameter(text1, string.Format(str, text2, num1.ToString(), num2.ToString()), null, customParam1, TextAnchor.UpperCenter);
+      DialogParameter.OpenParameter twoButtonOpenParam = new DialogParameter.OpenParameter(title, string.Format(messageFormat, currencyName, haveCount.ToString(), afterCount.ToString()), null, twoButtonParam, TextAnchor.UpperCenter);
       MenuDialogManager.OnDialogClose onClose = arg =>
       {
         DialogParameter.CloseParameter closeParameter = arg as DialogParameter.CloseParameter;
@@ -246,14 +246,14 @@ public class BoardPhaseParts : MenuResideObject
       int adId = 0;
       if (adId != 0)
       {
-        MenuDialogThreeButtons.OpenParameter customParam2 = new MenuDialogThreeButtons.OpenParameter();
-        customParam2.MessageFontSize = 40;
-        customParam2.ThirdButtonName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001010, true);
-        DialogParameter.OpenParameter openParam2 = new DialogParameter.OpenParameter(text1, string.Format(str, text2, num1.ToString(), num2.ToString()), null, customParam2, TextAnchor.UpperCenter);
-        App.SingletonMonoBehaviour<MenuDialogManager>.Instance.OpenDialog(MenuDialogId.MenuDialogYesNoThird, onClose, openParam2, true);
+        MenuDialogThreeButtons.OpenParameter threeButtonParam = new MenuDialogThreeButtons.OpenParameter();
+        threeButtonParam.MessageFontSize = 40;
+        threeButtonParam.ThirdButtonName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001010, true);
+        DialogParameter.OpenParameter threeButtonOpenParam = new DialogParameter.OpenParameter(title, string.Format(messageFormat, currencyName, haveCount.ToString(), afterCount.ToString()), null, threeButtonParam, TextAnchor.UpperCenter);
+        App.SingletonMonoBehaviour<MenuDialogManager>.Instance.OpenDialog(MenuDialogId.MenuDialogYesNoThird, onClose, threeButtonOpenParam, true);
       }
       else
-        App.SingletonMonoBehaviour<MenuDialogManager>.Instance.OpenDialog(MenuDialogId.YesNo, onClose, openParam1, true);
+        App.SingletonMonoBehaviour<MenuDialogManager>.Instance.OpenDialog(MenuDialogId.YesNo, onClose, twoButtonOpenParam, true);
     }
   }
 
