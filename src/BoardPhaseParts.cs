@@ -422,8 +422,8 @@ public class BoardPhaseParts : MenuResideObject
         return;
       App.SingletonMonoBehaviour<GameSceneController>.Instance.SetNowTouch();
     }
-    string str1 = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001005, true);
-    string str2 = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100004, true);
+    string title = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001005, true);
+    string ticketName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100004, true);
     // This button refills with tickets only. With no ticket, the player only gets a notice and no
     // gem offer.
     if (App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_RecoveryTicket == 0)
@@ -431,7 +431,7 @@ public class BoardPhaseParts : MenuResideObject
       string text = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001006, true);
       MenuDialogDecide.OpenParameter customParam = new MenuDialogDecide.OpenParameter();
       customParam.ButtonName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 103, true);
-      DialogParameter.OpenParameter parameter = new DialogParameter.OpenParameter(str1, string.Format(text, str2), null, customParam, TextAnchor.UpperCenter);
+      DialogParameter.OpenParameter parameter = new DialogParameter.OpenParameter(title, string.Format(text, ticketName), null, customParam, TextAnchor.UpperCenter);
       App.SingletonMonoBehaviour<MenuDialogManager>.Instance.OpenDialog(MenuDialogId.SysDialogStart, null, parameter, true);
     }
     else if (App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.NumMove >= App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_MaxMove)
@@ -439,20 +439,20 @@ public class BoardPhaseParts : MenuResideObject
       string text = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001008, true);
       MenuDialogDecide.OpenParameter customParam = new MenuDialogDecide.OpenParameter();
       customParam.ButtonName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 103, true);
-      DialogParameter.OpenParameter parameter = new DialogParameter.OpenParameter(str1, string.Format(text, str2), null, customParam, TextAnchor.UpperCenter);
+      DialogParameter.OpenParameter parameter = new DialogParameter.OpenParameter(title, string.Format(text, ticketName), null, customParam, TextAnchor.UpperCenter);
       App.SingletonMonoBehaviour<MenuDialogManager>.Instance.OpenDialog(MenuDialogId.SysDialogStart, null, parameter, true);
     }
     else
     {
-      string str3 = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001009, true);
+      string messageFormat = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1001009, true);
       int recoveryTicket = App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_RecoveryTicket;
       // This is the ticket count after the refill, shown next to the current count. For example, 1
       // becomes 0.
-      int num = recoveryTicket - 1;
-      string str4 = string.Format(str3, str2, recoveryTicket, num);
+      int afterCount = recoveryTicket - 1;
+      string message = string.Format(messageFormat, ticketName, recoveryTicket, afterCount);
       MenuDialogTwoButtons.OpenParameter customParam = new MenuDialogTwoButtons.OpenParameter();
       customParam.MessageFontSize = 40;
-      DialogParameter.OpenParameter parameter = new DialogParameter.OpenParameter(str1, str4, null, customParam, TextAnchor.UpperCenter);
+      DialogParameter.OpenParameter parameter = new DialogParameter.OpenParameter(title, message, null, customParam, TextAnchor.UpperCenter);
       MenuDialogManager.OnDialogClose onClose = arg =>
       {
         DialogParameter.CloseParameter closeParameter = arg as DialogParameter.CloseParameter;
