@@ -599,7 +599,7 @@ public class GachaPhaseParts : MenuResideObject
 	/// </summary>
 	private int GetTotalRarityFromGachaResults()
 	{
-		int num = 0;
+		int maxRarity = 0;
 		if (m_IsMulti)
 		{
 			for (int i = 0; i < m_GachaResultData.Length; i++)
@@ -607,9 +607,9 @@ public class GachaPhaseParts : MenuResideObject
 				MasterData.MasterDecopartsData masterDecopartsData = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetMasterDecopartsData(m_GachaResultData[i].MasterId);
 				if (masterDecopartsData != null)
 				{
-					if (num < masterDecopartsData.Rarity)
+					if (maxRarity < masterDecopartsData.Rarity)
 					{
-						num = masterDecopartsData.Rarity;
+						maxRarity = masterDecopartsData.Rarity;
 					}
 				}
 				else
@@ -623,15 +623,15 @@ public class GachaPhaseParts : MenuResideObject
 			MasterData.MasterDecopartsData masterDecopartsData2 = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetMasterDecopartsData(m_GachaResultData[0].MasterId);
 			if (masterDecopartsData2 != null)
 			{
-				num = masterDecopartsData2.Rarity;
+				maxRarity = masterDecopartsData2.Rarity;
 			}
 			else
 			{
 				Debug.Log("master data invalid.");
 			}
 		}
-		Debug.Log("totalRarity: " + num.ToString());
-		return num;
+		Debug.Log("totalRarity: " + maxRarity.ToString());
+		return maxRarity;
 	}
 
 	/// <summary>
@@ -643,7 +643,7 @@ public class GachaPhaseParts : MenuResideObject
 	private int CalculateFlowerRarity(int rarity)
 	{
 		int result = 0;
-		int[,] array = new int[5, 3]
+		int[,] rarityWeights = new int[5, 3]
 		{
 			{
 				100,
@@ -677,21 +677,21 @@ public class GachaPhaseParts : MenuResideObject
 			Debug.Log("rarity invalid. : " + rarity.ToString());
 			return 0;
 		}
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
-		if (rarity < array.GetLength(0))
+		int totalWeight = 0;
+		int cumulativeWeight = 0;
+		int draw = 0;
+		if (rarity < rarityWeights.GetLength(0))
 		{
-			for (int i = 0; i < array.GetLength(1); i++)
+			for (int i = 0; i < rarityWeights.GetLength(1); i++)
 			{
-				num += array[rarity, i];
+				totalWeight += rarityWeights[rarity, i];
 			}
-			num3 = UnityEngine.Random.Range(0, num);
-			Debug.Log("randomNum: " + num3.ToString());
-			for (int j = 0; j < array.GetLength(1); j++)
+			draw = UnityEngine.Random.Range(0, totalWeight);
+			Debug.Log("randomNum: " + draw.ToString());
+			for (int j = 0; j < rarityWeights.GetLength(1); j++)
 			{
-				num2 += array[rarity, j];
-				if (num3 <= num2)
+				cumulativeWeight += rarityWeights[rarity, j];
+				if (draw <= cumulativeWeight)
 				{
 					result = j + 1;
 					break;
@@ -702,7 +702,7 @@ public class GachaPhaseParts : MenuResideObject
 		{
 			Debug.Log("rarity invalid. : " + rarity.ToString());
 		}
-		Debug.Log("flowerRarity : " + result.ToString() + " select numerator: " + num3.ToString());
+		Debug.Log("flowerRarity : " + result.ToString() + " select numerator: " + draw.ToString());
 		return result;
 	}
 
@@ -713,7 +713,7 @@ public class GachaPhaseParts : MenuResideObject
 	private int CalculateBoxRarity(int rarity)
 	{
 		int result = 0;
-		int[,] array = new int[5, 3]
+		int[,] rarityWeights = new int[5, 3]
 		{
 			{
 				100,
@@ -747,21 +747,21 @@ public class GachaPhaseParts : MenuResideObject
 			Debug.Log("rarity invalid. : " + rarity.ToString());
 			return 0;
 		}
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
-		if (rarity < array.GetLength(0))
+		int totalWeight = 0;
+		int cumulativeWeight = 0;
+		int draw = 0;
+		if (rarity < rarityWeights.GetLength(0))
 		{
-			for (int i = 0; i < array.GetLength(1); i++)
+			for (int i = 0; i < rarityWeights.GetLength(1); i++)
 			{
-				num += array[rarity, i];
+				totalWeight += rarityWeights[rarity, i];
 			}
-			num3 = UnityEngine.Random.Range(0, num);
-			Debug.Log("randomNum: " + num3.ToString());
-			for (int j = 0; j < array.GetLength(1); j++)
+			draw = UnityEngine.Random.Range(0, totalWeight);
+			Debug.Log("randomNum: " + draw.ToString());
+			for (int j = 0; j < rarityWeights.GetLength(1); j++)
 			{
-				num2 += array[rarity, j];
-				if (num3 <= num2)
+				cumulativeWeight += rarityWeights[rarity, j];
+				if (draw <= cumulativeWeight)
 				{
 					result = j + 1;
 					break;
@@ -772,7 +772,7 @@ public class GachaPhaseParts : MenuResideObject
 		{
 			Debug.Log("rarity invalid. : " + rarity.ToString());
 		}
-		Debug.Log("boxRarity : " + result.ToString() + " select numerator: " + num3.ToString());
+		Debug.Log("boxRarity : " + result.ToString() + " select numerator: " + draw.ToString());
 		return result;
 	}
 
@@ -784,7 +784,7 @@ public class GachaPhaseParts : MenuResideObject
 	private int CalculateEffectRarity(int rarity)
 	{
 		int result = 0;
-		int[,] array = new int[5, 4]
+		int[,] rarityWeights = new int[5, 4]
 		{
 			{
 				100,
@@ -823,21 +823,21 @@ public class GachaPhaseParts : MenuResideObject
 			Debug.Log("rarity invalid. : " + rarity.ToString());
 			return 0;
 		}
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
-		if (rarity < array.GetLength(0))
+		int totalWeight = 0;
+		int cumulativeWeight = 0;
+		int draw = 0;
+		if (rarity < rarityWeights.GetLength(0))
 		{
-			for (int i = 0; i < array.GetLength(1); i++)
+			for (int i = 0; i < rarityWeights.GetLength(1); i++)
 			{
-				num += array[rarity, i];
+				totalWeight += rarityWeights[rarity, i];
 			}
-			num3 = UnityEngine.Random.Range(0, num);
-			Debug.Log("randomNum: " + num3.ToString());
-			for (int j = 0; j < array.GetLength(1); j++)
+			draw = UnityEngine.Random.Range(0, totalWeight);
+			Debug.Log("randomNum: " + draw.ToString());
+			for (int j = 0; j < rarityWeights.GetLength(1); j++)
 			{
-				num2 += array[rarity, j];
-				if (num3 <= num2)
+				cumulativeWeight += rarityWeights[rarity, j];
+				if (draw <= cumulativeWeight)
 				{
 					result = j + 1;
 					break;
@@ -848,7 +848,7 @@ public class GachaPhaseParts : MenuResideObject
 		{
 			Debug.Log("rarity invalid. : " + rarity.ToString());
 		}
-		Debug.Log("boxRarity : " + result.ToString() + " select numerator: " + num3.ToString());
+		Debug.Log("boxRarity : " + result.ToString() + " select numerator: " + draw.ToString());
 		return result;
 	}
 
