@@ -183,16 +183,16 @@ public class HappyPointViewController : MonoBehaviour
 		this.Parent.transform.localScale = this.HappyPointGrid.transform.localScale;
 		for (int i = 1; i < this.CurAreaList.Length; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.HappyPointItem);
-			gameObject.transform.SetParent(this.Parent.transform);
-			gameObject.transform.localScale = Vector3.one;
-			Text component = gameObject.transform.Find("Name").GetComponent<Text>();
-			Text component2 = gameObject.transform.Find("NumSpace/PointText").GetComponent<Text>();
+			GameObject areaItem = UnityEngine.Object.Instantiate<GameObject>(this.HappyPointItem);
+			areaItem.transform.SetParent(this.Parent.transform);
+			areaItem.transform.localScale = Vector3.one;
+			Text nameText = areaItem.transform.Find("Name").GetComponent<Text>();
+			Text pointText = areaItem.transform.Find("NumSpace/PointText").GetComponent<Text>();
 			// Area text id joins page and area digits, e.g. page 1, area 12 gives 112.
 			int masterId = int.Parse(this.CurPage.ToString() + i.ToString());
-			component.text = SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.AreaName, masterId, true);
-			component2.text = this.CurAreaList[i].ToString();
-			gameObject.SetActive(true);
+			nameText.text = SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.AreaName, masterId, true);
+			pointText.text = this.CurAreaList[i].ToString();
+			areaItem.SetActive(true);
 		}
 	}
 
@@ -213,17 +213,17 @@ public class HappyPointViewController : MonoBehaviour
 			this.StartSlip = true;
 			// Dragging left (negative distance) goes to the next world, dragging right to the
 			// previous one.
-			float num = this.endPosition.x - this.startPosition.x;
-			if (num < -this.FingerSensitivity)
+			float slipDistance = this.endPosition.x - this.startPosition.x;
+			if (slipDistance < -this.FingerSensitivity)
 			{
 				this.CurPage++;
-				int num2 = SingletonMonoBehaviour<MasterDataManager>.Instance.GetMasterWorldList().Length;
-				if (this.CurPage > num2)
+				int worldCount = SingletonMonoBehaviour<MasterDataManager>.Instance.GetMasterWorldList().Length;
+				if (this.CurPage > worldCount)
 				{
-					this.CurPage = num2;
+					this.CurPage = worldCount;
 				}
 			}
-			else if (num > this.FingerSensitivity)
+			else if (slipDistance > this.FingerSensitivity)
 			{
 				this.CurPage--;
 				if (this.CurPage < 1)
