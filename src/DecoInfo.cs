@@ -158,15 +158,15 @@ public class DecoInfo : MonoBehaviour {
 		{
 		// Gold, apples and magic stones have fixed sprites; other IDs are chosen by the ID range
 		// below.
-		case 100001:							//金
+		case MenuDefs.IdCoin:							//金
 			m_Icon.SetSprite("Icon_gold");
 			break;
 		
-		case 100002:							//リンゴ
+		case MenuDefs.IdApple:							//リンゴ
 			m_Icon.SetSprite("Icon_apple");
 			break;
 	
-		case 100003:							//魔石
+		case MenuDefs.IdGem:							//魔石
 			m_Icon.SetSprite("Icon_coin");
 			break;
 	
@@ -242,7 +242,7 @@ public class DecoInfo : MonoBehaviour {
 				string name = string.Empty;
 				switch(data.MasterData.HarvestItemId)
 				{
-				case 100001:
+				case MenuDefs.IdCoin:
 					name = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100001);
 					// The limit check counts current holdings, amounts already queued for the
 					// server but not yet applied, and this collection, so repeated taps before the
@@ -253,7 +253,7 @@ public class DecoInfo : MonoBehaviour {
 					}
 					break;
 					
-				case 100002:
+				case MenuDefs.IdApple:
 					name = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100002);
 					if(App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_Apple + App.SingletonMonoBehaviour<DecoHarvestCastManager>.Instance.GetQueueingItemCount(data.MasterData.HarvestItemId) + data.NowResource > App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_MaxApple)
 					{
@@ -261,7 +261,7 @@ public class DecoInfo : MonoBehaviour {
 					}
 					break;
 					
-				case 100003:
+				case MenuDefs.IdGem:
 					name = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100003);
 					if (App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_Gem + App.SingletonMonoBehaviour<DecoHarvestCastManager>.Instance.GetQueueingItemCount(data.MasterData.HarvestItemId) + data.NowResource > 9999999)
 					{

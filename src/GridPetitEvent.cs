@@ -105,19 +105,19 @@ public class GridPetitEvent : GridEvent
 		int value = GridData.eventParamValue;
 		switch (itemId)
 		{
-			case 100001: 
+			case MenuDefs.IdCoin: 
 				//コイン.
 				App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.AddCoin(value);
 				App.SingletonMonoBehaviour<MissionManager>.Instance.AddCount_Get(MissionDefs.ItemType.Coin, 0, value);
 				App.SingletonMonoBehaviour<SoundControl.SoundManager>.Instance.SePlay("SE_get_coin");
 				break;
-			case 100002:
+			case MenuDefs.IdApple:
 				//リンゴ.
 				App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.AddApple(value);
 				App.SingletonMonoBehaviour<MissionManager>.Instance.AddCount_Get(MissionDefs.ItemType.Apple, 0, value);
 				App.SingletonMonoBehaviour<SoundControl.SoundManager>.Instance.SePlay("SE_get_other");
 				break;
-			case 100003:
+			case MenuDefs.IdGem:
 				// ジェム.
 				App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.AddGem(value);
 				App.SingletonMonoBehaviour<MissionManager>.Instance.AddCount_Get(MissionDefs.ItemType.DiamondFree, 0, value);

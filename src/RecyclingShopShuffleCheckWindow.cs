@@ -89,10 +89,10 @@ public class RecyclingShopShuffleCheckWindow : MenuDialogBase
 			switch ( param.PaymentType )
 			{
 			case MenuDefs.PaymentType.Gold:
-				itemName = MenuUtility.GetRewardItemName(100001); // ゴールド 
+				itemName = MenuUtility.GetRewardItemName(MenuDefs.IdCoin); // ゴールド 
 				break;
 			case MenuDefs.PaymentType.Diamond:
-				itemName = MenuUtility.GetRewardItemName(100003); // ダイアモンド
+				itemName = MenuUtility.GetRewardItemName(MenuDefs.IdGem); // ダイアモンド
 				break;
 			}
 

@@ -74,12 +74,12 @@ public class RecyclingShopWindow : MenuDialogBase
 			//シャッフルボタン
 			if(ShuffleButton != null)
 			{
-				int itemId = 100001;
+				int itemId = MenuDefs.IdCoin;
 				// Payment type 1 is the one HaveShortageResources treats as gems elsewhere, so it
 				// picks a different cost item id for the button; any other type keeps the default.
 				if(paymentType == 1)
 				{
-					itemId = 100003;
+					itemId = MenuDefs.IdGem;
 				}
 				
 				RecyclingShopShuffleButton.SetupParameter sp = new RecyclingShopShuffleButton.SetupParameter();
