@@ -42,12 +42,12 @@ public class HonorDescriptionWindow : MenuDialogBase
 		{
 			return;
 		}
-		// Status 2 shows the reward display and the "receive" label; statuses 0 and 1 show the
-		// "set" label and hide the reward display.
-		bool isReceived = openParam.HonorData.MasterData.Status != 2;
+		// Statuses 0 and 1 (not received yet) show the reward display and the "receive" label; status 2
+		// (received) shows the "set" label and hides the reward display.
+		bool notReceived = openParam.HonorData.MasterData.Status != 2;
 		if(m_RewardDisplay != null)
 		{
-			HonorItemData rd = isReceived ? openParam.HonorData : null;
+			HonorItemData rd = notReceived ? openParam.HonorData : null;
 			m_RewardDisplay.Setup(rd);
 		}
 		if(m_DecideButton != null)
@@ -57,7 +57,7 @@ public class HonorDescriptionWindow : MenuDialogBase
 			m_DecideButton.enabled = e;
 			string receivedText = "受け取る";
 			string setText = "設定する";
-			m_DecideButtonText.text = isReceived ? receivedText : setText;
+			m_DecideButtonText.text = notReceived ? receivedText : setText;
 		}
 		m_CustomParam = openParam;
 	}
