@@ -1,4 +1,4 @@
-// Board extras (J09-J14): shops on squares, map change, check points, board items, Lilizabeth, friends on the board.
+// Board extras: shops on squares, map change, check points, board items, Lilizabeth, friends on the board.
 // One player, booted once: a new player signs up, then signs in again with the tutorial done and worlds 2 (market
 // island: item shop, check points, recycle shop, map change square) and 3 (Lilizabeth's island) opened on its record.
 using System;
@@ -38,10 +38,10 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
 
     static UserDataManager User => UserDataManager.Instance;
 
-    // J10: the header's map button -> MapSelectWindow -> the world's cell -> YesNo -> ChangeWorld -> ReloadWorldData ->
+    // The header's map button -> MapSelectWindow -> the world's cell -> YesNo -> ChangeWorld -> ReloadWorldData ->
     // GameScene of the new world; back through world 2's map change square (GridMapChangeEvent -> MapSelectCall).
     [Fact]
-    public void J10_ChangeMap()
+    public void ChangeMap()
     {
         ToWorld(1);
         ToWorld(2);
@@ -107,7 +107,7 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.Contains((3, 1), boot.P.Areas);
     }
 
-    /// <summary>A mission claimed as a player does (J26): what it asks done, the mission list, the mission's report
+    /// <summary>A mission claimed as a player does: what it asks done, the mission list, the mission's report
     /// button, the report's pages and the level-up notice, then the list closed.</summary>
     void ClaimMission(int id, Action achieve)
     {
@@ -136,12 +136,12 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     static MissionScrollItem FindRow(int id) => UnityEngine.Object.FindObjectsOfType(typeof(MissionScrollItem)).Cast<MissionScrollItem>()
         .FirstOrDefault(r => r.gameObject.activeInHierarchy && Get(r, "m_UseMissionData") is MissionScrollItemData d && d.m_MissionInfo.Id == id);
 
-    // J09: the item shop square the player stands on (world 2's start) -> GridItemshopEvent.ExecuteTouch -> shop/lineup ->
+    // The item shop square the player stands on (world 2's start) -> GridItemshopEvent.ExecuteTouch -> shop/lineup ->
     // BoardShopWindow (a cell per item) -> the item's cell -> ShopItemBuyWindow, "+" -> shop/buy: the coins go down and two
     // of the item are held; then
     // the recycle shop trades crystals for an item.
     [Fact]
-    public void J09_BuyAtItemShop()
+    public void BuyAtItemShop()
     {
         ToWorld(2);
         Home();
@@ -177,7 +177,7 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Run(20);
 
         // The city ranked up once (on the record, read at the world's load), the player stands on its station (the warp,
-        // 100034, as J12), where its shop sells: the rank 3 item is locked; the deco part (rank 1), then the crystal (rank 2):
+        // 100034, as UseBoardItems), where its shop sells: the rank 3 item is locked; the deco part (rank 1), then the crystal (rank 2):
         // the cell's select button -> ShopItemBuyWindow -> shop/buy: the coins go down, the part is in the client's items with
         // the record's new part's id (deco_list), the crystal is counted on both sides.
         boot.P.CityRank[2100001] = 2;
@@ -253,13 +253,13 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Until(() => !recycle.gameObject.activeInHierarchy);
     }
 
-    // J11: stopping on the receiving check point (201) -> GridCheckPointEvent.Execute -> checkpoint/receiveinformation ->
+    // Stopping on the receiving check point (201) -> GridCheckPointEvent.Execute -> checkpoint/receiveinformation ->
     // CheckPointReceiveWindow: its crystals are added and the delivering point (202) opens; stopping there ->
     // checkpoint/deliveryinformation -> CheckPointDeliveryWindow.OnExecuteButton -> YesNo -> checkpoint/delivery; then the
     // weekly point (203) -> CheckPointWeekDeliveryWindow -> checkpoint/delivery, and its ranking -> EndContentsRankingWindow
     // -> ranking/list: the player's deliveries are its points.
     [Fact]
-    public void J11_CheckPoints()
+    public void CheckPoints()
     {
         ToWorld(2);
         Home();
@@ -306,11 +306,11 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         WaitFor<MenuDialogDecide>().OnClickButtonOK();
     }
 
-    // J12: the item button -> ItemUseWindow: the crystal tab -> a crystal -> sell -> sale/price -> DecoPartsSellWindow ->
+    // The item button -> ItemUseWindow: the crystal tab -> a crystal -> sell -> sale/price -> DecoPartsSellWindow ->
     // sale/crystal: a crystal for its price; the dice tab -> the fixed die's cell -> YesNo -> boarditem/use ->
     // BoardItemManager.SetUseItem: the die shows the item's number and the piece stops that many squares on.
     [Fact]
-    public void J12_UseBoardItems()
+    public void UseBoardItems()
     {
         ToWorld(2);
         Home();
@@ -429,13 +429,13 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         return items;
     }
 
-    // J14: the friends' pieces come with the world's board/npclist (a friend stands on world 2's road); the player's piece passing it
+    // The friends' pieces come with the world's board/npclist (a friend stands on world 2's road); the player's piece passing it
     // (PlayerPiece.PlayMoving) -> FriendCrossDialog -> board/npcpass: 20 friend points, on both sides. Then a map character:
     // mission 7200002 (a character mission from level 6 on, standing at city 1100003's station): at the world's load
     // MissionManager.OpenCheck -> MapCharacterController places it; the player's piece stops on its station ->
     // MapCharacterPiece.PlayTouchAction -> mission/register -> the "mission added" notice; at the turn's end the character goes.
     [Fact]
-    public void J14_PassFriendOnBoard()
+    public void PassFriendOnBoard()
     {
         ToWorld(2);
         Home();
@@ -480,14 +480,15 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         friend.Positions.Remove(1);
     }
 
-    // J13: at a turn's end on Lilizabeth's island, a player of level 5 waiting 10 turns (LilizabethController.OnTurnEnd)
+    // At a turn's end on Lilizabeth's island, a player of level 5 waiting 10 turns (LilizabethController.OnTurnEnd)
     // -> LilizabethPiece.ArrivalAnimation -> lilizabeth/appear; the player walks into her -> LilizabethController.ExecuteEvent
     // -> CheckUsingBadge (no badge: a notice) -> EventExecute: board/lilizabethevent/play -> LilizabethEventWindow (a tap
     // stops her roulette) -> her item's effect on the board -> PlayExit -> lilizabeth/return.
     [Fact]
-    public void J13_MeetLilizabeth()
+    public void MeetLilizabeth()
     {
         boot.P.Level = 5;                       // the player has reached the level she comes at; the world's load reads it
+        boot.P.Gems += 100;                     // and has the gems to refill her moves on the way, whatever the tests before spent
         ToWorld(1);
         ToWorld(3);
         Assert.Equal(5, User.Profile.m_UserLevel);
@@ -584,7 +585,7 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
     /// <summary>A turn with the fixed die of `steps` (board item 10001<steps>): the piece is sent to (x, y) and stops there.</summary>
     static void Move(int steps, int x, int y)
     {
-        if (User.Profile.NumMove <= 0)      // out of moves (a level-up leaves at most twice the maximum): refilled for gems, as J05
+        if (User.Profile.NumMove <= 0)      // out of moves (a level-up leaves at most twice the maximum): refilled for gems, as RefillMovesForGems
         {
             Roll();
             WaitFor<MenuDialogTwoButtons>().OnClickYes();

@@ -1,4 +1,4 @@
-// J04-J08: a board turn, refilling moves, destinations, stations and the lucky, red, blue and petit squares, each from the
+// A board turn, refilling moves, destinations, stations and the lucky, red, blue and petit squares, each from the
 // running game (after the start reached the first board turn) as a player plays it: the roll button's press and release,
 // the tap on a lit square (what GameCameraController sends), the header's buttons, the talk bubbles' and dialogs' own taps,
 // against the server stand-in. The board is Resources/map_sample.json, a loop of 12 squares.
@@ -21,7 +21,7 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
     static UserBoardData Board => UserDataManager.Instance.Board;
     static GameSugorokuPartController.State State => GameSugorokuPartController.Instance.state;
 
-    // J04: roll, tap the lit square, walk there, end the turn.
+    // Roll, tap the lit square, walk there, end the turn.
     [Fact]
     public void RollWalkAndEndTheTurn()
     {
@@ -39,7 +39,7 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
         Assert.True(paths.IndexOf("dice/use -> 0") >= 0 && paths.IndexOf("dice/use -> 0") < paths.IndexOf("board/turnend -> 0"), string.Join(",", paths));
     }
 
-    // J05: out of moves, the roll button offers a refill for gems; yes refills a full bar.
+    // Out of moves, the roll button offers a refill for gems; yes refills a full bar.
     [Fact]
     public void RefillMovesForGems()
     {
@@ -61,7 +61,7 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
         Assert.Equal(Profile.m_Gem, boot.P.Gems);
     }
 
-    // J05: moves that came back with time (one per 5 minutes) count at the next roll, on the record and in the profile.
+    // Moves that came back with time (one per 5 minutes) count at the next roll, on the record and in the profile.
     [Fact]
     public void MovesComeBackWithTime()
     {
@@ -76,7 +76,7 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
         Assert.Equal(Profile.NumMove, boot.P.Moves);
     }
 
-    // J06: the header's shuffle button, confirmed, draws other destinations for the area (5 gems within 4 hours).
+    // The header's shuffle button, confirmed, draws other destinations for the area (5 gems within 4 hours).
     [Fact]
     public void ShuffleTheDestinations()
     {
@@ -110,7 +110,7 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
         Close<MultiDestNoticeWindow>(w => w.OnCloseButton());
     }
 
-    // J07: stopping on a destination city: arrival, its bonus (coins), the city's rank up, and a new destination.
+    // Stopping on a destination city: arrival, its bonus (coins), the city's rank up, and a new destination.
     [Fact]
     public void ArriveAtADestinationCity()
     {
@@ -197,7 +197,7 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
     /// <summary>The coins of a city bonus (master_citybonus).</summary>
     static int Coins(int bonusId) => MasterDataManager.Instance.GetMasterCityBonusData(bonusId).ItemList.Where(x => x.ItemId == 100001).Sum(x => x.Value);
 
-    // J08: the lucky card, the red and blue slots and the petit present: each prize lands on the record and in the
+    // The lucky card, the red and blue slots and the petit present: each prize lands on the record and in the
     // profile, and the square is spent (magenta) for the day.
     [Fact]
     public void LuckyRedBlueAndPetitSquares()
@@ -246,7 +246,7 @@ public class BoardTurnJobsTests : IClassFixture<Boot>
         Assert.Equal(before, Profile.m_Coin);
     }
 
-    /// <summary>With no moves left, refill for gems as J05 does.</summary>
+    /// <summary>With no moves left, refill for gems as RefillMovesForGems does.</summary>
     void EnsureMoves()
     {
         if (Profile.NumMove > 0) return;

@@ -1,4 +1,4 @@
-// J02, J03, J30, J31, J33: the opening movie, login bonuses, options, account hand-over and the tutorial, each from the
+// The opening movie, login bonuses, options, account hand-over and the tutorial, each from the
 // running game (after the start reached the first board turn) through the game's own handlers and the dialogs' own
 // buttons, against the server stand-in.
 using System;
@@ -81,10 +81,10 @@ public class SessionJobsTests : IClassFixture<Boot>
         Assert.Null(b.Uiid);
     }
 
-    // J03: the start-of-session notices of a player past the tutorial on a new day: the daily sheet, the event sheet of
+    // The start-of-session notices of a player past the tutorial on a new day: the daily sheet, the event sheet of
     // Resources/login_bonus.json (day 1 of 3: a gacha ticket), its pickup banner (with its picture from the server),
     // last week's delivery ranking result (the player delivered twice, no one more) and the relay's team notice (she
-    // plays world 2); each once. Then the footer's rotating banners (J29), loaded with the session.
+    // plays world 2); each once. Then the footer's rotating banners, loaded with the session.
     [Fact]
     public void DailyLoginBonusIsShownAndGrantedOnceADay()
     {

@@ -1,4 +1,4 @@
-// J18-J22: outfits, outfit shop, gacha, global shop and gems, each from the running game (after the start reached the
+// Outfits, outfit shop, gacha, global shop and gems, each from the running game (after the start reached the
 // first board turn) through the menu's own handlers and the dialogs' own buttons, against the server stand-in.
 using System;
 using System.Linq;
@@ -26,7 +26,7 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         Run(5);
     }
 
-    // J18: the outfit button opens the dress-up window; the player goes to wear set 2, takes a worn top off (the tops
+    // The outfit button opens the dress-up window; the player goes to wear set 2, takes a worn top off (the tops
     // tab), saves the sets (corde/set), puts it on again and saves, then closes, which makes set 2 the worn one
     // (corde/change). The set's bonus comes from its parts' dressing points: the four parts worn (40) reach
     // master_cordedresspoint's second row (+10 %), three (30) do not.
@@ -72,7 +72,7 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         Assert.Equal(1.1f, Profile.m_Wears[1].normalBonusPer.collectValue[3], 3);
     }
 
-    // J18, the profile's part: from the status bar's profile the player taps the avatar, switches the hair and saves;
+    // The outfits' profile part: from the status bar's profile the player taps the avatar, switches the hair and saves;
     // the default wear (corde/set) and every wear set take the new hair.
     [Fact]
     public void ChangeHair()
@@ -91,7 +91,7 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         Close<ProfileWindow>(w => w.OnCloseButton());
     }
 
-    // J19: from the dress-up window the player goes to the outfit shop (corde/shop/list), puts a coin-priced top and a
+    // From the dress-up window the player goes to the outfit shop (corde/shop/list), puts a coin-priced top and a
     // gem-priced bottom in the cart, buys them (corde/shop/buy) and stays in the shop.
     [Fact]
     public void BuyOutfits()
@@ -122,7 +122,7 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         Close<CordeShopFullWindow>(w => w.OnAndroidBackButton());     // back to the board
     }
 
-    // J20: the gacha button opens the gacha list (banner/get, gacha/list) with its banner's picture from the server; the
+    // The gacha button opens the gacha list (banner/get, gacha/list) with its banner's picture from the server; the
     // player draws once for gems, confirms the spend, and the draw (gacha/play) gives a deco part. A ticket draw without a
     // ticket is refused by the game; the event login bonus's first day sent one to the present box: received, it pays a
     // ticket draw.
@@ -193,7 +193,7 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         return cell;
     }
 
-    // J21: the shop button opens the global shop; its coin lineup (gshop/list) sells a coin pack for gems, which the player
+    // The shop button opens the global shop; its coin lineup (gshop/list) sells a coin pack for gems, which the player
     // buys (gshop/buy/coin); the lineup is reloaded.
     [Fact]
     public void BuyCoinsInGlobalShop()
@@ -224,7 +224,7 @@ public class ShopJobsTests : IClassFixture<ReturningBoot>
         }
     }
 
-    // J22: on the gem tab the player buys a gem pack with money. The payment SDK answers unpaid unless a test says
+    // On the gem tab the player buys a gem pack with money. The payment SDK answers unpaid unless a test says
     // otherwise; here it answers paid, and the server's payment check (/quick/sdk/check/quick/pay) still refuses: the
     // gems stay as they were.
     [Fact]

@@ -1,4 +1,4 @@
-// J23-J29, J34: friends, visits, profile, missions, limited events, present box, the Other menu and the debug menu, each
+// Friends, visits, profile, missions, limited events, present box, the Other menu and the debug menu, each
 // from the running game (after the start reached the first board turn) through the menu's own handlers and the dialogs'
 // own buttons, against the server stand-in. A second player is made through the server's own user/entry handler.
 using System;
@@ -53,10 +53,10 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
     static FriendItem Row(GameServer.Player p) => Wait(() => UnityEngine.Object.FindObjectsOfType(typeof(FriendItem)).Cast<FriendItem>()
         .SingleOrDefault(r => ((FriendItemData)Get(r, "m_ItemData")).FriendInfo.user_id == p.UserId), "no row for " + p.UserName);
 
-    // ---- J23 Friends ----
+    // ---- Friends ----
 
     [Fact]
-    public void J23_Friends()
+    public void Friends()
     {
         var bob = NewPlayer("Bob");
         As(bob, "friend/request", Me);
@@ -151,10 +151,10 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Run(30);
     }
 
-    // ---- J25 Profile ----
+    // ---- Profile ----
 
     [Fact]
-    public void J25_ProfileNameCommentAndTitle()
+    public void ProfileNameCommentAndTitle()
     {
         Me.HappyPoint += 7;     // the town's happy points (the record keeps their total)
         Tap(Find<StatusBar>().OnRenameButton);
@@ -206,10 +206,10 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Run(30);
     }
 
-    // ---- J26 Missions ----
+    // ---- Missions ----
 
     [Fact]
-    public void J26_MissionRewardLevelsUp()
+    public void MissionRewardLevelsUp()
     {
         // The master's main missions (look at your own profile: 100 exp and 100 coins; reach level 1: 900 exp and a gacha
         // ticket), its daily one (three moves) and, with the event open, its event one (five gems) were given at sign-in.
@@ -301,10 +301,10 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Until(() => Me.Missions.Single(m => m.mission_id == id).rewarded == 1, "mission " + id + " was not rewarded");
     }
 
-    // ---- J28 Present box ----
+    // ---- Present box ----
 
     [Fact]
-    public void J28_PresentBoxReceive()
+    public void PresentBoxReceive()
     {
         // Gifts sent to the box (besides any already there): 100 coins, then 30 and 20 gems.
         var coins = GameServer.Api.AddPresent(Me, 1, 0, 100, "coins");
@@ -339,10 +339,10 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
 
     static PresentBoxItemDisplay[] Gifts() => UnityEngine.Object.FindObjectsOfType(typeof(PresentBoxItemDisplay)).Cast<PresentBoxItemDisplay>().ToArray();
 
-    // ---- J27 Limited-time events ----
+    // ---- Limited-time events ----
 
     [Fact]
-    public void J27_LimitedEventWindow()
+    public void LimitedEvent()
     {
         // World 1's event (master_limited_event 1, a ranking) is open now: sign-in took it from event/detail.
         Assert.True(Profile.GetIsNowLimitedEventOpen());
@@ -405,7 +405,7 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         ranking.OnRewardButton();
         WaitFor<MenuDialogDecide>().OnClickButtonOK();     // the server's refusal, as the game shows it
         Run(30);
-        Assert.Single(Me.Presents, x => x.category == 3 && x.count == 30);
+        Assert.Single(Me.Presents, x => x.category == 3 && x.count == 30 && x.is_open == 0);
         Assert.Equal((gems, gems), (Me.Gems, Profile.m_Gem));
         Assert.Contains("event/rank/1", Me.Rewarded);
         ranking.OnCloseButton();
@@ -486,10 +486,10 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Assert.Equal(1, Profile.GetNowEventDetailID());
     }
 
-    // ---- J24 Visit another player's town ----
+    // ---- Visit another player's town ----
 
     [Fact]
-    public void J24_VisitFriendsTown()
+    public void VisitFriendsTown()
     {
         // Carol places her coin part (50000006, a coin every six seconds up to 10) on her square (108, 130), as her own device sends
         // it (deco/build), and becomes the player's friend.
@@ -543,10 +543,10 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Assert.Equal(Me.Coins, Profile.m_Coin);    // the harvested coins, as the player's own town loads them
     }
 
-    // ---- J29 Info and Other menu ----
+    // ---- Info and Other menu ----
 
     [Fact]
-    public void J29_OtherMenu()
+    public void OtherMenu()
     {
         // The news page (a web view of the notice address); closing it frees the global menu's buttons again.
         Tap(Find<MenuGlobal>().OnNewsButton);
@@ -586,10 +586,10 @@ public class SocialJobsTests : IClassFixture<SocialBoot>
         Until(() => Shown<OtherTopWindow>() == null, "the Other menu did not close");
     }
 
-    // ---- J34 Debug menu ----
+    // ---- Debug menu ----
 
     [Fact]
-    public void J34_DebugMenuCheats()
+    public void DebugMenuCheats()
     {
         Find<UIDebug>().OnButtonOpenDebug();
         var root = (Transform)Get(Find<DebugMenu>(), "m_Root");

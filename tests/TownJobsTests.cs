@@ -1,6 +1,6 @@
 // The town jobs, each from the running game (after the start reached the first board turn) through the header's, the
-// map's and the windows' own handlers, against the server stand-in: decorate the town (J15), harvest decorations (J16),
-// manage deco parts and apples (J17), take a picture of the town (J32).
+// map's and the windows' own handlers, against the server stand-in: decorate the town, harvest decorations,
+// manage deco parts and apples, take a picture of the town.
 using System;
 using System.IO;
 using System.Linq;
@@ -11,7 +11,7 @@ using Xunit;
 using static Play;
 
 /// <summary>The returning player has a coin-bearing part (50000006, 1x1) standing on its own square (108, 130), and 333 apples
-/// (J15's land takes 300 of them).</summary>
+/// (DecorateTown's land takes 300 of them).</summary>
 public sealed class TownBoot : ReturningBoot
 {
     protected override void Prepare(GameServer.Player p)
@@ -33,7 +33,7 @@ public class TownJobsTests : IClassFixture<TownBoot>
     static FieldMapController Map => FieldMapController.Instance;
 
     [Fact]
-    public void J15_DecorateTown()
+    public void DecorateTown()
     {
         var p = boot.P;
         int apples = p.Apples, coins = p.Coins;
@@ -156,7 +156,7 @@ public class TownJobsTests : IClassFixture<TownBoot>
     }
 
     [Fact]
-    public void J16_HarvestDecorations()
+    public void HarvestDecorations()
     {
         var p = boot.P;
         // The coin part at (108, 130) grows a coin every six seconds (up to 10): once its balloon shows, the player touches it on the
@@ -175,7 +175,7 @@ public class TownJobsTests : IClassFixture<TownBoot>
     }
 
     [Fact]
-    public void J17_ManageDecoPartsAndApples()
+    public void ManageDecoPartsAndApples()
     {
         var p = boot.P;
         ToDecoPhase();
@@ -274,7 +274,7 @@ public class TownJobsTests : IClassFixture<TownBoot>
     }
 
     [Fact]
-    public void J32_ScreenshotAndShare()
+    public void ScreenshotAndShare()
     {
         // The global menu's capture button: the header goes and the footer shows the shutter. The shutter saves a picture of
         // the screen as the next free imageN.png in the data folder and shows it in the share window; closing it ends
