@@ -404,7 +404,7 @@ public class DebugMenuBase : MonoBehaviour
 
 				for ( int i = 0; i < itemCnt; ++i )
 				{
-					GameObject item = Instantiate( m_ListContentTemplate ) as GameObject;
+					GameObject item = Instantiate( m_ListContentTemplate );
 					RectTransform   itemRect = item.GetComponent<RectTransform>();
 					itemRect.SetParent( content );
 					itemRect.name = i.ToString();

@@ -147,7 +147,7 @@ public class EffectManager : App.SingletonMonoBehaviour<EffectManager>
 	// 親オブジェクトと削除時間を指定してPrefabからEffectを表示
 	public GameObject Create( GameObject prefab, Transform parent, float stopTime, bool autoDestory = false )
 	{
-		GameObject gameObject = ( GameObject ) GameObject.Instantiate( prefab );
+		GameObject gameObject = GameObject.Instantiate( prefab );
 		// worldPositionStays is false, so the prefab's local transform is kept relative to the new
 		// parent.
 		gameObject.transform.SetParent( parent, false );

@@ -553,7 +553,7 @@ public class EkidenCharacterController : App.SingletonMonoBehaviour<EkidenCharac
         attachObj.transform.localPosition = target.transform.localPosition;
         attachObj.transform.localScale = target.transform.localScale;
 
-        GameObject effect = GameObject.Instantiate( m_EkidenCharacterAppearEffect ) as GameObject;
+        GameObject effect = GameObject.Instantiate( m_EkidenCharacterAppearEffect );
         effect.transform.parent = attachObj.transform;
 
 		// ユーザーをめざす.

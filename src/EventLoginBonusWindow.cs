@@ -324,7 +324,7 @@ public class EventLoginBonusWindow : MenuDialogBase
 
         for (int count = 0; count < ItemMax; count++)
         {
-            GameObject obj = Instantiate(m_RewardItemPrefab) as GameObject;
+            GameObject obj = Instantiate(m_RewardItemPrefab);
             if (obj == null)
             {
                 continue;

@@ -595,7 +595,7 @@ public class FooterController : MonoBehaviour {
 
                     if( null != m_GoodEffect && null != m_GoodButton )
                     {
-                        var effect = GameObject.Instantiate( m_GoodEffect ) as GameObject;
+                        var effect = GameObject.Instantiate( m_GoodEffect );
                         // The effect is placed under the like button on its layer and scaled up
                         // 100 times so the particles show inside the UI space.
                         effect.transform.parent = m_GoodButton.gameObject.transform;

@@ -88,7 +88,7 @@ public class GachaMultiResultWindow : MenuDialogBase
         //生成
         for (int i = 0; i < m_ResultItemNum; i++)
         {
-            GameObject obj = GameObject.Instantiate(m_ItemPrefab) as GameObject;
+            GameObject obj = GameObject.Instantiate(m_ItemPrefab);
             if (obj == null)
             {
                 // Failed instantiations and prefabs without the display component are skipped, so

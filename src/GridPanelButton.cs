@@ -146,7 +146,7 @@ public class GridPanelButton : MonoBehaviour
 			// Reserve(true) calls do not stack copies.
 			if (m_EffectObj == null)
 			{
-				m_EffectObj = GameObject.Instantiate(m_EffectPrefab[(int)m_EffectType]) as GameObject;
+				m_EffectObj = GameObject.Instantiate(m_EffectPrefab[(int)m_EffectType]);
 
 				if (m_EffectObj != null)
 				{
@@ -158,7 +158,7 @@ public class GridPanelButton : MonoBehaviour
 					m_EffectObj.transform.localScale = Vector3.one;
 				}
 
-				m_ReactionObj = GameObject.Instantiate(m_ReactionPrefab) as GameObject;
+				m_ReactionObj = GameObject.Instantiate(m_ReactionPrefab);
 
 				if (m_ReactionObj != null)
 				{

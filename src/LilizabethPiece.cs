@@ -134,7 +134,7 @@ public class LilizabethPiece : CharacterPieceBase, IMoveNPCEvent
 
         if (target != null)
         {
-            GameObject bodyObject = Instantiate(target) as GameObject;
+            GameObject bodyObject = Instantiate(target);
             bodyObject.transform.parent = transform;
 
             Vector3 pos = Vector3.zero;

@@ -201,7 +201,7 @@ public class LoginBonusWindow : MenuDialogBase
 		//アイテム数分生成
 		for (int loop = 0; loop < ItemMax; loop++)
 		{
-			GameObject obj = GameObject.Instantiate(m_RewardItemPrefab) as GameObject;
+			GameObject obj = GameObject.Instantiate(m_RewardItemPrefab);
 			if (obj == null)
 			{
 				//注意：生成できなかった場合continue

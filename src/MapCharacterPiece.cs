@@ -276,7 +276,7 @@ public class MapCharacterPiece : CharacterPieceBase, IMoveMapCharacterEvent
 
 		if (m_MapCharacterDisappearEffect != null)
 		{
-			GameObject effect = GameObject.Instantiate( m_MapCharacterDisappearEffect ) as GameObject;
+			GameObject effect = GameObject.Instantiate( m_MapCharacterDisappearEffect );
 			effect.transform.parent = m_Animator.transform;
 			effect.transform.localPosition = new Vector3( 0.0f, 0.0f, 0.0f );
 			effect.transform.localScale = Vector3.one;

@@ -396,7 +396,7 @@ public class MenuDialogManager : App.SingletonMonoBehaviour<MenuDialogManager> {
 
 	// GachaScene.プレハブを生成、配置する.
 	public void CreateGachaScene() {
-		var gachaSceneObject = UnityEngine.Object.Instantiate(m_GachaPrefab) as GameObject;
+		var gachaSceneObject = UnityEngine.Object.Instantiate(m_GachaPrefab);
 		gachaSceneObject.transform.SetParent(m_DialogRoot.transform);
 		gachaSceneObject.transform.localScale = Vector3.one;
 		gachaSceneObject.gameObject.SetActive(true);

@@ -46,7 +46,7 @@ public class MenuIndicator : MonoBehaviour {
 
 	private void Create( GameObject prefab, ref GameObject refGmObj ) {
 		if ( prefab != null ) {
-		    refGmObj = (GameObject)GameObject.Instantiate( prefab, Vector3.zero, Quaternion.Euler( 0f, 0f, 0f ));
+		    refGmObj = GameObject.Instantiate( prefab, Vector3.zero, Quaternion.Euler( 0f, 0f, 0f ));
 			// Kept across scene loads, so the indicators are created once, in Start.
 			GameObject.DontDestroyOnLoad(refGmObj.gameObject);
 			refGmObj.transform.SetParent(this.transform, false); // このindicatorを親に設定.

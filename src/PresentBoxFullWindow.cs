@@ -147,7 +147,7 @@ public class PresentBoxFullWindow : MenuDialogBase
 			return;
 		}
 
-		GameObject fullDialogHeaderObj = Instantiate(m_FullDialogHeaderPrefab) as GameObject;
+		GameObject fullDialogHeaderObj = Instantiate(m_FullDialogHeaderPrefab);
 		Vector3 defaultPosition = fullDialogHeaderObj.transform.localPosition;
 		Vector3 defaultScale = fullDialogHeaderObj.transform.localScale;
 		fullDialogHeaderObj.transform.parent = m_FullDialogHeaderRoot.transform;

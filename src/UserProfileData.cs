@@ -2065,14 +2065,14 @@ public class UserProfileData
     float charaPosY = -2f;
     float charaPosX = 5.5f;
     GameObject modelResource = App.SingletonMonoBehaviour<ResourceManager>.Instance.GetResource(ResourceCategory.ObjectInGame, "GameAvatarBodyResource", "NPC300002") as GameObject;
-    GameObject telopCharaObject = UnityEngine.Object.Instantiate(modelResource) as GameObject;
+    GameObject telopCharaObject = UnityEngine.Object.Instantiate(modelResource);
     telopCharaObject.transform.SetParent(MenuDialogManager.Instance.gameObject.transform);
     telopCharaObject.name = "Telop300002";
     telopCharaObject.transform.localScale = new Vector3(0.4f, 0.4f, 1);
     telopCharaObject.transform.localPosition = new Vector3(charaPosX, charaPosY, 1);
     telopCharaObject.GetComponent<Animator>().SetTrigger("Joy");
     GameObject modelResource2 = App.SingletonMonoBehaviour<ResourceManager>.Instance.GetResource(ResourceCategory.ObjectInGame, "GameAvatarBodyResource", "NPC300003") as GameObject;
-    GameObject telopCharaObject2 = UnityEngine.Object.Instantiate(modelResource2) as GameObject;
+    GameObject telopCharaObject2 = UnityEngine.Object.Instantiate(modelResource2);
     telopCharaObject2.transform.SetParent(MenuDialogManager.Instance.gameObject.transform);
     telopCharaObject2.name = "Telop300003";
     telopCharaObject2.transform.localScale = new Vector3(0.4f, 0.4f, 1);
