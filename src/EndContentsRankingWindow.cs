@@ -256,7 +256,7 @@ public class EndContentsRankingWindow : MenuDialogBase
 
         // On a missing response or a non-zero result code the list, page buttons and user row keep
         // their previous contents.
-        if (response == null || (int)response.result_code != 0)
+        if (response == null || response.result_code != 0)
         {
             m_IsPlaying = false;
             yield break;

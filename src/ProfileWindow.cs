@@ -561,7 +561,7 @@ public class ProfileWindow : MenuDialogBase
 			var requestAPI = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj( handle ) as NetworkRequestNameChange;
 
 			Debug.Log( "NameChange Result:" + requestAPI.response.result_code );
-			if( (int)requestAPI.response.result_code == 0 )
+			if( requestAPI.response.result_code == 0 )
 			{
 				if( App.SingletonMonoBehaviour<UserDataManager>.Instance != null )
 				{
@@ -624,7 +624,7 @@ public class ProfileWindow : MenuDialogBase
 			var requestAPI = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj( handle ) as NetworkRequestMutterChange;
 
 			Debug.Log( "MutterChange Result:" + requestAPI.response.result_code );
-			if( (int)requestAPI.response.result_code == 0 )
+			if( requestAPI.response.result_code == 0 )
 			{
 				if( App.SingletonMonoBehaviour<UserDataManager>.Instance != null )
 				{
@@ -713,7 +713,7 @@ public class ProfileWindow : MenuDialogBase
 			var requestAPI = App.SingletonMonoBehaviour<NetworkManager>.Instance.GetRequestObj( handle ) as NetworkRequestNameCheck;
 
 			Debug.Log( "NameCheck Result:" + requestAPI.response.result_code );
-			if( (int)requestAPI.response.result_code == 0 )
+			if( requestAPI.response.result_code == 0 )
 			{
 				StartCoroutine( RequestUserNameChangeAPI( checkName ) );
 			}

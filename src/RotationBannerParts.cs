@@ -461,7 +461,7 @@ public class RotationBannerParts : MonoBehaviour {
 			}
 
 			NetworkRequestBannerGet res = NetworkManager.Instance.GetRequestObj(handle) as NetworkRequestBannerGet;
-			if (res != null && (int)res.response.result_code == 0) {
+			if (res != null && res.response.result_code == 0) {
 				bannerList.AddRange(res.response.banner);
                 NetworkManager.Instance.Destroy(handle);
             }
@@ -481,7 +481,7 @@ public class RotationBannerParts : MonoBehaviour {
 			}
 
 			NetworkRequestBannerGet resEvent = NetworkManager.Instance.GetRequestObj(handleEvent) as NetworkRequestBannerGet;
-			if (resEvent != null && (int)resEvent.response.result_code == 0) {
+			if (resEvent != null && resEvent.response.result_code == 0) {
 				bannerList.AddRange(resEvent.response.banner);
                 NetworkManager.Instance.Destroy(handleEvent);
             }

@@ -1152,7 +1152,7 @@ public class UserProfileData
       NetworkRequestLoginBonusGet res = NetworkManager.Instance.GetRequestObj(handle) as NetworkRequestLoginBonusGet;
       Debug.Log("LoginBonusGet Result:" + res.response.result_code);
 
-      if( (int)res.response.result_code == 0 ){
+      if( res.response.result_code == 0 ){
         Debug.Log("LoginBonusGet SUCCESS");
 
         // ログインボーナス情報更新
@@ -1189,7 +1189,7 @@ public class UserProfileData
       NetworkRequestLoginBonusCheck res = NetworkManager.Instance.GetRequestObj(handle) as NetworkRequestLoginBonusCheck;
       Debug.Log("LoginBonusCheck Result:" + res.response.result_code);
 
-      if ((int)res.response.result_code == 0)
+      if (res.response.result_code == 0)
       {
         Debug.Log("LoginBonusCheck SUCCESS");      
       }
@@ -1579,7 +1579,7 @@ public class UserProfileData
       NetworkRequestLoginBonusPickupView res = NetworkManager.Instance.GetRequestObj(handle) as NetworkRequestLoginBonusPickupView;
       Debug.Log("LoginBonusPickupView Result:" + res.response.result_code);
 
-      if ((int)res.response.result_code == 0)
+      if (res.response.result_code == 0)
       {
         Debug.Log("LoginBonusPickupView SUCCESS");
       }
@@ -1915,7 +1915,7 @@ public class UserProfileData
           }
 
           // The time is stored only after a successful claim, so a failed request can be retried.
-          if (res != null && (int)res.response.result_code == 0)
+          if (res != null && res.response.result_code == 0)
           {
             yield return ShowEkidenCheerPointWindow(res.response.point);
 
