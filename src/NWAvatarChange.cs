@@ -32,7 +32,7 @@ public class NWAvatarChange : NetWorkBase
     protected override void SetPost()
     {
         this.m_SendData.password = App.SingletonMonoBehaviour<UserDataManager>.Instance.AccessPassword;
-        this.m_PostData = UnityEngine.JsonUtility.ToJson((object)this.m_SendData);
+        this.m_PostData = UnityEngine.JsonUtility.ToJson(this.m_SendData);
     }
 
     protected override void GetReturnData()

@@ -66,7 +66,7 @@ public class NetWorkBase : MonoBehaviour
     /// Declared but not used in the shown code; a timeout is detected by the clock or by response
     /// code 0.
     /// </summary>
-    protected readonly  long    m_ResponseCodeTimeOut = (long)404;
+    protected readonly  long    m_ResponseCodeTimeOut = 404;
 
     #endregion Member
 

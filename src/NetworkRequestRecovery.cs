@@ -25,13 +25,13 @@ public class NetworkRequestRecovery : NetworkRequestBase
     {
         NetworkRequestBase.Debug.Log("call:Recovery.Request");
         
-        NWRecovery nw = (NWRecovery)NetWorkHelper.Instance.GetNWClass<NWRecovery>();
+        NWRecovery nw = NetWorkHelper.Instance.GetNWClass<NWRecovery>();
         if (nw != null) {
 
             nw.Connect (m_Param, m_OnNetworkSuccess, m_OnNetworkFail);     
         }
         
-        m_NWObj = (NetWorkBase)nw;
+        m_NWObj = nw;
         return;
         
     }
