@@ -140,7 +140,7 @@ public class LilizabethPiece : CharacterPieceBase, IMoveNPCEvent
             Vector3 pos = Vector3.zero;
             // Each priority pushes the body a further 0.1 in z, for example priority 2 gives 0.3,
             // to keep the draw order of overlapping pieces.
-            pos.z = 0.1f * (float)(priority + 1);
+            pos.z = 0.1f * (priority + 1);
             bodyObject.transform.localPosition = pos;
             bodyObject.transform.localScale = Vector3.one;
             bodyObject.SetActive(false);

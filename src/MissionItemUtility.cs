@@ -417,7 +417,7 @@ public class MissionItemUtility
 			return 0.0f;
 		}
 
-		return UnityEngine.Mathf.Clamp((float)now/(float)range, 0.0f, 1.0f);
+		return UnityEngine.Mathf.Clamp(now/(float)range, 0.0f, 1.0f);
 	}
 	//	レコメンドアイテム所得
 	public static void SetBuyRecommendShopItemData(NWRecommendShopLineup.SetInfo data )
@@ -425,7 +425,7 @@ public class MissionItemUtility
 		// Shop purchases use plain integer category codes instead of the enum, and the grant logic
 		// mirrors SetRewardFromAPI. Any code not listed grants nothing and gives no signal.
 		if ( null != data ) {
-			switch ((int)data.category)
+			switch (data.category)
 			{
 			case 1:
 				App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.AddCoin(data.count);
@@ -525,7 +525,7 @@ public class MissionItemUtility
 		// Applies a convenience-shop item using the Benri_ fields and the same integer codes and
 		// apple-cap rules as the recommend-shop path.
 		if ( null != data ) {
-			switch ((int)data.Benri_category)
+			switch (data.Benri_category)
 			{
 			case 1:
 				App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.AddCoin(data.Benri_item_count);

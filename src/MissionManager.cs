@@ -127,7 +127,7 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
 				id = SingletonMonoBehaviour<UserDataManager>.Instance.Profile.GetCommonCharacterMissionId((int)characters.GetValue(charaId));
 				if (id > 0 && SingletonMonoBehaviour<UserDataManager>.Instance.Mission.MissionGet(id) == null)
 				{
-					SingletonMonoBehaviour<MapCharacterController>.Instance.SetNewMapCharacter((int)id);
+					SingletonMonoBehaviour<MapCharacterController>.Instance.SetNewMapCharacter(id);
 				}
 			}
 		}

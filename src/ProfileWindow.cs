@@ -315,7 +315,7 @@ public class ProfileWindow : MenuDialogBase
 			m_NeedValueToLevelUpText.text = string.Format( format, addExp );
 		}
 
-		float gauge_val = (float)( App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_NowExp - masterNowLvData.Exp ) / (float)( masterNextLvData.Exp - masterNowLvData.Exp );
+		float gauge_val = (float)( App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_NowExp - masterNowLvData.Exp ) / ( masterNextLvData.Exp - masterNowLvData.Exp );
 
 		if( m_ExpGage != null )
 		{

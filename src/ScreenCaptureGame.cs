@@ -86,8 +86,8 @@ public class ScreenCaptureGame : MonoBehaviour
 		// Ignored while a capture is running or a needed reference is missing, so only one capture
 		// runs at a time.
 		if( IsUsedScreenShot() ){
-			m_OutputScreenCaptureTexture = new RenderTexture( (int)( Screen.width ), (int)( Screen.height ), 0 );
-			m_CaptureTargetRenderTexture = new RenderTexture( (int)( Screen.width ), (int)( Screen.height ), 0 );
+			m_OutputScreenCaptureTexture = new RenderTexture( Screen.width, Screen.height, 0 );
+			m_CaptureTargetRenderTexture = new RenderTexture( Screen.width, Screen.height, 0 );
 			if( m_Capture != null ){
 				m_Capture.texture = m_CaptureTargetRenderTexture;
 			}

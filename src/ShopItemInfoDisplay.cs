@@ -240,15 +240,15 @@ public class ShopItemInfoDisplay : MonoBehaviour
 		int haveNum = 0;
 		if( payType == MenuDefs.PaymentType.Gold )
 		{
-			haveNum = (int)UserDataManager.Instance.Profile.m_Coin;
+			haveNum = UserDataManager.Instance.Profile.m_Coin;
 		}
 		else if( payType == MenuDefs.PaymentType.Diamond )
 		{
-			haveNum = (int)UserDataManager.Instance.Profile.m_Gem;
+			haveNum = UserDataManager.Instance.Profile.m_Gem;
 		}
 		else
 		{
-			haveNum = (int)UserDataManager.Instance.Profile.m_Apple;
+			haveNum = UserDataManager.Instance.Profile.m_Apple;
 		}
 
 		return haveNum >= needNum;
@@ -441,17 +441,17 @@ public class ShopItemInfoDisplay : MonoBehaviour
 		int payValue = m_DispExtraPrice ? data.PayValueEx : data.PayValue;
     	switch(payType){
     		case MenuDefs.PaymentType.Gold:
-    			haveNum = (int)UserDataManager.Instance.Profile.m_Coin;
+    			haveNum = UserDataManager.Instance.Profile.m_Coin;
     			iconName = "Icon_gold";
     			iconText = MasterDataManager.Instance.GetText( MasterDataManager.TextCategory.Global, 100001, true );
     			break;
     		case MenuDefs.PaymentType.Diamond:
-    			haveNum = (int)UserDataManager.Instance.Profile.m_Gem;
+    			haveNum = UserDataManager.Instance.Profile.m_Gem;
     			iconName = "Icon_coin";
     			iconText = MasterDataManager.Instance.GetText( MasterDataManager.TextCategory.Global, 100003, true );
     			break;
     		case MenuDefs.PaymentType.Apple:
-    			haveNum = (int)UserDataManager.Instance.Profile.m_Apple;
+    			haveNum = UserDataManager.Instance.Profile.m_Apple;
     			iconName = "Icon_apple";
     			iconText = MasterDataManager.Instance.GetText( MasterDataManager.TextCategory.Global, 100002, true );
     			break;

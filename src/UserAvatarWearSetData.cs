@@ -31,12 +31,12 @@ public class UserAvatarWearSetData
 				case 6:
 					// These three parameters are times, so a bonus shortens them: a param of 20
 					// gives 0.8 instead of 1.2.
-					m_Collect[i] = (100.0f - (float)param[i]) / 100.0f;
+					m_Collect[i] = (100.0f - param[i]) / 100.0f;
 					break;
 				default:
 					// The param array must hold at least TargetParameter.Max values or this
 					// throws.
-					m_Collect[i] = (((float)param[i] + 100.0f) / 100.0f);
+					m_Collect[i] = ((param[i] + 100.0f) / 100.0f);
 					break;
 				}
 			}

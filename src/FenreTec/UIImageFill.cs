@@ -46,7 +46,7 @@ namespace FenreTec
 		void SetTextureAspect()
 		{
 			if (image.material.HasProperty("_TextureAspect"))
-				image.material.SetFloat("_TextureAspect", (float)image.mainTexture.width / (float)image.mainTexture.height);
+				image.material.SetFloat("_TextureAspect", image.mainTexture.width / (float)image.mainTexture.height);
 		}
 
 		#endregion
