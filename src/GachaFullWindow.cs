@@ -423,7 +423,7 @@ public class GachaFullWindow : MenuDialogBase
                         }
                     }
                     //ガチャ一覧のバナー画像ダウンロード
-                    var bannerDownload = (UIRawImageDownload)UnityEngine.Object.Instantiate(m_BannerRawImage, m_BannerLoadRoot.transform);
+                    var bannerDownload = UnityEngine.Object.Instantiate(m_BannerRawImage, m_BannerLoadRoot.transform);
                     bannerDownload.SetTextureURL(NetWorkURL.GetURLBaseImage() + bannerData.image_path);
                     m_DownloadBannerImages.Add(bannerDownload);
                     //ガチャ一覧のデータ作成時にバナーをセットする 

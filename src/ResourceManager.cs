@@ -637,7 +637,7 @@ public class ResourceManager : App.SingletonMonoBehaviour<ResourceManager>
         {
             // The result is activated, because the source asset may be stored inactive; a
             // non-GameObject asset yields null.
-            GameObject go = Instantiate((Object)obj, position, rotation) as GameObject;
+            GameObject go = Instantiate(obj, position, rotation) as GameObject;
             if (go != null)
             {
                 go.SetActive(true);

@@ -45,7 +45,7 @@ public class UserMissionData
 			IsDirty			= false;
 		}
 
-		public MasterData.MasterMissionData MasterData { get { return (App.SingletonMonoBehaviour<MasterDataManager>.Instance != null) ? App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetMasterMissionData(Id) : (MasterData.MasterMissionData)null; } }
+		public MasterData.MasterMissionData MasterData { get { return (App.SingletonMonoBehaviour<MasterDataManager>.Instance != null) ? App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetMasterMissionData(Id) : null; } }
 	}
 
 	[System.Serializable]

@@ -848,7 +848,7 @@ public class UserProfileData
     if(player != null)
     {
       // 着せ替え
-      PlayerPiece piece = player.GetComponent<PlayerPiece>() as PlayerPiece;
+      PlayerPiece piece = player.GetComponent<PlayerPiece>();
       // PartsList must have at least 10 entries, and the loop assumes it is at least as long as
       // nowSetParts.
       int[] setParts = m_Wears[setNo].PartsList;
