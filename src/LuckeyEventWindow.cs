@@ -474,8 +474,7 @@ public class LuckeyEventWindow : MenuDialogBaseEx
 	private int GetEventValue(LuckeyCard card)
 	{
 		// Inclusive range: ValueMin 1 and ValueMax 3 give 1, 2 or 3.
-		int value = Random.Range(card.EventData.ValueMin, card.EventData.ValueMax + 1);
-		return value;
+		return Random.Range(card.EventData.ValueMin, card.EventData.ValueMax + 1);
 	}
 
 	//---------------------------------------------------------------------

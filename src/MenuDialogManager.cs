@@ -759,30 +759,26 @@ public class MenuDialogManager : App.SingletonMonoBehaviour<MenuDialogManager> {
 		else if ( (int)dialogId < 2 &&
 				MenuSysManager.Instance != null) {
 			// リソースだけゲット
-			var result = MenuSysManager.Instance.GetDialogPrefab( (int)dialogId );
-			return result;
+			return MenuSysManager.Instance.GetDialogPrefab( (int)dialogId );
 		}
 		// 非常駐ダイアログ
 		else if ( 2 <= (int)dialogId && (int)dialogId < 128 ) {
 			// リソースだけゲット
-			var result = m_MenuDialogPrefabList[ (int)dialogId - 2 ];
-			return result;
+			return m_MenuDialogPrefabList[ (int)dialogId - 2 ];
 		}
 
 		// 非常駐スキルダイアログ
 		else if (128 <= (int)dialogId && (int)dialogId < 133)
 		{
 			// リソースだけゲット
-			var result = FindDialogPrefabByName(dialogId);
-			return result;
+			return FindDialogPrefabByName(dialogId);
 		}
 
 		// 非常駐レアメタル関連ダイアログ
 		else if (133 <= (int)dialogId && (int)dialogId < 135)
 		{
 			// リソースだけゲット
-			var result = FindDialogPrefabByName(dialogId);
-			return result;
+			return FindDialogPrefabByName(dialogId);
 		}
 
 		return null;

@@ -481,8 +481,7 @@ public class ShopItemInfoDisplay : MonoBehaviour
 	private int GetItemPrice( int itemPrice ,int buyNum )
 	{
 		// Price times quantity, e.g. 150 × 3 = 450; there is no overflow check.
-		int needNum = itemPrice * buyNum;
-		return needNum;
+		return itemPrice * buyNum;
 	}
 
   [System.Serializable]

@@ -258,8 +258,7 @@ public class UserAvatarWearSetData
 	public int[] GetEventBonus()
 	{
 		// Always all zeros, so event corrections give no bonus here.
-		int[] correct = new int[(int)AvatarDefs.TargetParameter.Max];
-		return correct;
+		return new int[(int)AvatarDefs.TargetParameter.Max];
 	}
 	/// <summary>
 	/// シリーズボーナスにおける補正値を算出

@@ -163,9 +163,7 @@ public class UserItemData
 	{
 		UserDecopartsData[] datas = DecopartsDictionary.Values.ToArray();
 
-		UserDecopartsData[] result = datas.Where( item => item.MasterData != null && item.MasterData.CategoryId == category ).ToArray();
-
-		return result;
+		return datas.Where( item => item.MasterData != null && item.MasterData.CategoryId == category ).ToArray();
 	}
 
 	/// <summary>
