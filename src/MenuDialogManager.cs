@@ -715,7 +715,7 @@ public class MenuDialogManager : App.SingletonMonoBehaviour<MenuDialogManager> {
 
 
 				// システムキャンバス向けダイアログはシステムキャンバスを親に設定
-				if ( (int)dialogId < 2 &&
+				if ( dialogId <= MenuDialogId.SystemDialogLast &&
 					MenuSysManager.Instance != null) {
 					var parentCanvas = MenuSysManager.Instance.GetCanvas( MenuSysManager.CanvasTypes.System );
 					if (parentCanvas != null) {
@@ -756,13 +756,13 @@ public class MenuDialogManager : App.SingletonMonoBehaviour<MenuDialogManager> {
 		}
 
 		// システムキャンバス向けダイアログ
-		else if ( (int)dialogId < 2 &&
+		else if ( dialogId <= MenuDialogId.SystemDialogLast &&
 				MenuSysManager.Instance != null) {
 			// リソースだけゲット
 			return MenuSysManager.Instance.GetDialogPrefab( (int)dialogId );
 		}
 		// 非常駐ダイアログ
-		else if ( 2 <= (int)dialogId && (int)dialogId < 128 ) {
+		else if ( MenuDialogId.SystemDialogLast < dialogId && dialogId <= MenuDialogId.GameDialogLast ) {
 			// リソースだけゲット
 			return m_MenuDialogPrefabList[ (int)dialogId - 2 ];
 		}
@@ -882,7 +882,7 @@ public class MenuDialogManager : App.SingletonMonoBehaviour<MenuDialogManager> {
             m_IsCurrentDialogCloseDestroy = true;
 			GameObject dialogObject;
 			// システムキャンバス向けダイアログはシステムキャンバスの子供として入れる
-			if ( (int)dialogId < 2 &&
+			if ( dialogId <= MenuDialogId.SystemDialogLast &&
 				MenuSysManager.Instance != null) {
 
 				var canvas = MenuSysManager.Instance.GetCanvas(MenuSysManager.CanvasTypes.System);
