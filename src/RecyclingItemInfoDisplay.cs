@@ -206,8 +206,8 @@ public class RecyclingItemInfoDisplay : MonoBehaviour
 		case 7:	// デコパーツ
 			// Deco parts are capped at 999 per id and 9999 in total, and the smaller remaining
 			// room wins. With 990 of this id and 9995 in total, the room is min(9, 4) = 4.
-			var canObtainingCount = (999 - App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.GetDecoPartsNum(data.Id, 0));
-			var canObtainingTotalCount = 9999 - App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.GetDecopartsTotalNum();
+			var canObtainingCount = (UserItemData.NumMaxSameIDDecoparts - App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.GetDecoPartsNum(data.Id, 0));
+			var canObtainingTotalCount = UserItemData.NumMaxDecopartsData - App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.GetDecopartsTotalNum();
 			var canObtainingAmount = (canObtainingCount < canObtainingTotalCount) ? canObtainingCount : canObtainingTotalCount;
 			countOfCanBuy = canObtainingAmount;
 			break;

@@ -140,8 +140,8 @@ public class ShopItemInfoDisplay : MonoBehaviour
 		switch( m_ShopItemData.Category )
 		{
 		case MasterShopItemsData.CategoryType.Building:
-			int buildingLimit = 999 - UserDataManager.Instance.Items.GetDecoPartsNum( m_ShopItemData.Id ,0 );
-			int itemTotalLimit = 9999 - UserDataManager.Instance.Items.GetDecopartsTotalNum();
+			int buildingLimit = UserItemData.NumMaxSameIDDecoparts - UserDataManager.Instance.Items.GetDecoPartsNum( m_ShopItemData.Id ,0 );
+			int itemTotalLimit = UserItemData.NumMaxDecopartsData - UserDataManager.Instance.Items.GetDecopartsTotalNum();
 			// Building cap is the smaller of 999 per part and 9999 across all parts, e.g. 990
 			// owned and 9995 total gives min(9, 4) = 4.
 			maxBuyCount = buildingLimit < itemTotalLimit ? buildingLimit : itemTotalLimit;
