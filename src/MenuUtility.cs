@@ -899,7 +899,7 @@ public class MenuUtility
 		// 1300005. Other building ids go through deco master data.
 		if (300001 <= id && id <= 399999)
 		{
-			return App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.CharacterName, id + 1000000, true);
+			return App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.CharacterName, id + DecoDataDisplay.CharacterIdConvertValue, true);
 		}
 		
 		MasterData.MasterDecopartsData deco = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetMasterDecopartsData(id);
