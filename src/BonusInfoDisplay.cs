@@ -239,7 +239,7 @@ public class BonusInfoDisplay : MonoBehaviour
 		string iconName = string.Empty;
 
 		switch (itemData.ItemId) {
-		case 100001:
+		case MenuDefs.IdCoin:
 			elem.ElemType = CityBonusElemDisplay.BonusElemType.Coin;
 			itemName = MasterDataManager.Instance.GetText(MasterDataManager.TextCategory.Global, itemData.ItemId); 
 			iconName = "Icon_gold";
@@ -248,12 +248,12 @@ public class BonusInfoDisplay : MonoBehaviour
 			int addCoin = (int)MasterDataManager.Instance.GetMasterGameControlParameters (2);
 			itemValue += (addCoin * (cityRank - 1));
 			break;
-		case 100002:
+		case MenuDefs.IdApple:
 			elem.ElemType = CityBonusElemDisplay.BonusElemType.Apple;
 			itemName = MasterDataManager.Instance.GetText(MasterDataManager.TextCategory.Global, itemData.ItemId); 
 			iconName = "Icon_apple";
 			break;
-		case 100003:
+		case MenuDefs.IdGem:
 			elem.ElemType = CityBonusElemDisplay.BonusElemType.Gem;
 			itemName = MasterDataManager.Instance.GetText(MasterDataManager.TextCategory.Global, itemData.ItemId); 
 			iconName = "Icon_coin";

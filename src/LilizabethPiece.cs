@@ -1205,7 +1205,7 @@ public class LilizabethPiece : CharacterPieceBase, IMoveNPCEvent
             ItemGetDialog.OpenParameter customParam = new ItemGetDialog.OpenParameter();
 
             customParam.TargetPos2DCallback = GameCameraControllerUtil.GetPlayerScreenPosition;
-            customParam.ItemId = 100001;
+            customParam.ItemId = MenuDefs.IdCoin;
             customParam.ItemValue = itemLostNum;
 
             DialogParameter.OpenParameter openParam = new DialogParameter.OpenParameter(
@@ -1237,7 +1237,7 @@ public class LilizabethPiece : CharacterPieceBase, IMoveNPCEvent
             ItemGetDialog.OpenParameter customParam = new ItemGetDialog.OpenParameter();
 
             customParam.TargetPos2DCallback = GameCameraControllerUtil.GetPlayerScreenPosition;
-            customParam.ItemId = 100002;
+            customParam.ItemId = MenuDefs.IdApple;
             customParam.ItemValue = itemLostNum;
 
             DialogParameter.OpenParameter openParam = new DialogParameter.OpenParameter(

@@ -581,19 +581,19 @@ public class MenuUtility
 		{
 			return MenuDefs.ItemType.None;
 		}
-		else if (id == 100001)
+		else if (id == MenuDefs.IdCoin)
 		{
 			return MenuDefs.ItemType.Coin;
 		}
-		else if (id == 100002)
+		else if (id == MenuDefs.IdApple)
 		{
 			return MenuDefs.ItemType.Apple;
 		}
-		else if (id == 100003)
+		else if (id == MenuDefs.IdGem)
 		{
 			return MenuDefs.ItemType.Gem;
 		}
-		else if (id == 100061)
+		else if (id == MenuDefs.IdFriendPoint)
 		{
 			return MenuDefs.ItemType.FriendPoint;
 		}
@@ -828,19 +828,19 @@ public class MenuUtility
 		{
 			return 0;
 		}
-		else if (id == 100001)
+		else if (id == MenuDefs.IdCoin)
 		{
 			return 1;
 		}
-		else if (id == 100002)
+		else if (id == MenuDefs.IdApple)
 		{
 			return 2;
 		}
-		else if (id == 100003)
+		else if (id == MenuDefs.IdGem)
 		{
 			return 3;
 		}
-		else if (id == 100061)
+		else if (id == MenuDefs.IdFriendPoint)
 		{
 			return 14;
 		}

@@ -775,7 +775,7 @@ public class UserItemData
 				if ( masterData.HarvestItemId != 0 && nowHarvestResource > 0 )
 				{
 					// りんごが最大を超えないか
-					if ( masterData.HarvestItemId == 100002 )
+					if ( masterData.HarvestItemId == MenuDefs.IdApple )
 					{
 						int appleCount = App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_Apple ;
 						if ( App.SingletonMonoBehaviour<DecoHarvestCastManager>.Instance != null )
@@ -815,7 +815,7 @@ public class UserItemData
 						}
 					}
 					// コインが最大を超えないか
-					else if ( masterData.HarvestItemId == 100001 )
+					else if ( masterData.HarvestItemId == MenuDefs.IdCoin )
 					{
 						int coinCount = App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.m_Coin ;
 						if ( App.SingletonMonoBehaviour<DecoHarvestCastManager>.Instance != null )
