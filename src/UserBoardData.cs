@@ -907,15 +907,15 @@ public class UserBoardData
 
 	public int NumNowFriend()
 	{
-		int num = 0;
+		int friendCount = 0;
 		for (int i = 0; i < this.FriendDatas.Length; i++)
 		{
 			if (this.FriendDatas[i] != null)
 			{
-				++num;
+				++friendCount;
 			}
 		}
-		return num;
+		return friendCount;
 	}
 
 	//上から何番目か
@@ -1123,7 +1123,7 @@ public class UserBoardData
         {
             if (!AreaOpened[i])
                 continue;
-            int num = 0;
+            int regionDistCount = 0;
             for (int arn = 0; arn < Distinations.Length; arn++)
             {
                 if (Distinations[arn] == 0)
@@ -1137,12 +1137,12 @@ public class UserBoardData
                         // Matching cities are moved into dists, so anything left in Distinations
                         // (other worlds or closed regions) is dropped when the array is replaced.
                         Distinations[arn] = 0;
-                        ++num;
+                        ++regionDistCount;
                     }
                 }
             }
 
-            if (num >= 3)
+            if (regionDistCount >= 3)
                 continue;
             MasterData.MasterCityData[] datas = MasterDataManager.Instance.GetMasterCityDataList();
             List<MasterData.MasterCityData> newcity = new List<MasterData.MasterCityData>();
@@ -1165,7 +1165,7 @@ public class UserBoardData
             }
             // Cities with a nonzero InitDist are taken first, from the end of the list; only then
             // are random cities used to reach three.
-            for (int arn = (newcity.Count - 1); arn >= 0 && num < 3; arn--)
+            for (int arn = (newcity.Count - 1); arn >= 0 && regionDistCount < 3; arn--)
 			{
                 if (newcity[arn].InitDist == 0)
 				{
@@ -1177,10 +1177,10 @@ public class UserBoardData
                     dists.Add(newcity[arn].Id);
                     result.Add(newcity[arn].Id);
                     newcity.Remove(newcity[arn]);
-                    ++num;
+                    ++regionDistCount;
 				}
             }
-            for (; num < 3; num++)
+            for (; regionDistCount < 3; regionDistCount++)
             {
                 // Assumes the region has enough cities to fill three slots; an empty list makes
                 // this throw.
