@@ -358,7 +358,7 @@ public class UserItemData
 		}
 		else
 		{
-			int num = 0;
+			int matchCount = 0;
 			// A masterId in the character range matches CharacterId; any other nonzero masterId
 			// matches MasterId.
 			bool IsCharaFlg = ( masterId != 0 && masterId >= 300001 && masterId <= 399999 ) ? true : false;
@@ -400,10 +400,10 @@ public class UserItemData
 					}
 				}
 
-				num++;
+				matchCount++;
 			}
 
-			return num;
+			return matchCount;
 		}
 	}
 
