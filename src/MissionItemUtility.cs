@@ -45,37 +45,37 @@ public class MissionItemUtility
 	/// </summary>
 	public static bool GetRewardText(MasterData.RewardData reward, ref UnityEngine.UI.Text name, ref UnityEngine.UI.Text count)
 	{
-		string str = string.Empty;
+		string rewardName = string.Empty;
 		if(reward != null)
 		{
 			switch(reward.Type)
 			{
 			case GameDefs.RewardItemType.Coin:
-				str = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100001);
+				rewardName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100001);
 				break;
 			case GameDefs.RewardItemType.Apple:
-				str = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100002);
+				rewardName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100002);
 				break;
 			case GameDefs.RewardItemType.Diamond:
-				str = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100003);
+				rewardName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100003);
 				break;
 			case GameDefs.RewardItemType.Dice:
-				str = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100011);
+				rewardName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100011);
 				break;
 			case GameDefs.RewardItemType.GachaTicket:
-				str = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100051);
+				rewardName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Global, 100051);
 				break;
 			case GameDefs.RewardItemType.Crystal:
-				str = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.CrystalName, reward.TableId);
+				rewardName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.CrystalName, reward.TableId);
 				break;
 			case GameDefs.RewardItemType.Board:
-				str = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.BoarditemName, reward.TableId);
+				rewardName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.BoarditemName, reward.TableId);
 				break;
 			case GameDefs.RewardItemType.DecoParts:
-				str = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.DecoName, reward.TableId);
+				rewardName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.DecoName, reward.TableId);
 				break;
 			case GameDefs.RewardItemType.CharaCorde:
-				str = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.CordeName, reward.TableId);
+				rewardName = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.CordeName, reward.TableId);
 				break;
 			// Types such as RecoveryTicket, FriendPoint, OpenAreaLv and WorldChange have no name
 			// here, so this method reports them as not displayable.
@@ -85,7 +85,7 @@ public class MissionItemUtility
 
 			if(name != null)
 			{
-				name.text = str;
+				name.text = rewardName;
 			}
 			if(count != null)
 			{
