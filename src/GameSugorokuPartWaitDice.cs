@@ -45,13 +45,13 @@ public class GameSugorokuPartWaitDice : MonoBehaviour, IGameSceneTask, ISugoroku
 	public void OnSelectGrid(GridPanel panel, float tapInterval)
 	{
 		bool isMyPlayerPanel = false;
-		GameObject gameObject = GameObjectUtil.FindGameObjectWithTag("Player", "MyPlayer");
-		if (gameObject != null)
+		GameObject playerObject = GameObjectUtil.FindGameObjectWithTag("Player", "MyPlayer");
+		if (playerObject != null)
 		{
-			PlayerPiece component = gameObject.GetComponent<PlayerPiece>();
-			if (component != null)
+			PlayerPiece playerPiece = playerObject.GetComponent<PlayerPiece>();
+			if (playerPiece != null)
 			{
-				GridPanel gridPanel = component.GetGridPanel();
+				GridPanel gridPanel = playerPiece.GetGridPanel();
 				// The panel counts as the player's own only if the tagged player piece stands on
 				// it. If there is no player piece, it is treated as not the player's own.
 				if (gridPanel == panel)
