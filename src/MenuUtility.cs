@@ -269,10 +269,10 @@ public class MenuUtility
 
 			if (n.name == name)
 			{
-				UnityEngine.UI.Text component = n.GetComponent<UnityEngine.UI.Text>();
-				if(component != null)
+				UnityEngine.UI.Text textComponent = n.GetComponent<UnityEngine.UI.Text>();
+				if(textComponent != null)
 				{
-					component.text = text;
+					textComponent.text = text;
 				}
 			}
 		}
@@ -296,10 +296,10 @@ public class MenuUtility
 
 			if (n.name == name)
 			{
-				Class component = n.GetComponent<Class>();
-				if (component != null)
+				Class selectable = n.GetComponent<Class>();
+				if (selectable != null)
 				{
-					component.interactable = sw;
+					selectable.interactable = sw;
 				}
 			}
 		}
