@@ -1244,12 +1244,12 @@ public class GameMoneyShopAllWindow : MenuDialogBase
 			// window is shown, even though the server accepted the purchase.
 			if (m_SetContentsList != null && m_SetContentsList.Length > 0)
 			{
-				NWRecommendShopLineup.SetInfo[] array = m_SetContentsList.Where((NWRecommendShopLineup.SetInfo item) => item.set_id == data.Set_id).ToArray();
-				if (array != null && array.Length > 0)
+				NWRecommendShopLineup.SetInfo[] boughtSetContents = m_SetContentsList.Where((NWRecommendShopLineup.SetInfo item) => item.set_id == data.Set_id).ToArray();
+				if (boughtSetContents != null && boughtSetContents.Length > 0)
 				{
-					for (int i = 0; i < array.Length; i++)
+					for (int i = 0; i < boughtSetContents.Length; i++)
 					{
-						MissionItemUtility.SetBuyRecommendShopItemData(array[i]);
+						MissionItemUtility.SetBuyRecommendShopItemData(boughtSetContents[i]);
 					}
 				}
 				if (data.Price_type == 1)
