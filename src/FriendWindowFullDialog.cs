@@ -613,8 +613,8 @@ public class FriendWindowFullDialog : MenuDialogBase
 			UpdateWishNum(rest);
 			if (FriendNumText != null)
 			{
-				string str = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1201019);
-				FriendNumText.text = string.Format(str, resData.friend_count, resData.friend_count_max);
+				string format = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1201019);
+				FriendNumText.text = string.Format(format, resData.friend_count, resData.friend_count_max);
 			}
 		}
 
@@ -624,8 +624,8 @@ public class FriendWindowFullDialog : MenuDialogBase
 			{
 				return;
 			}
-			string str = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1201002);
-			CanGreedNumText.text = string.Format(str, num);
+			string format = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetText(MasterDataManager.TextCategory.Home, 1201002);
+			CanGreedNumText.text = string.Format(format, num);
 		}
 	}
 
