@@ -125,7 +125,7 @@ public class EkidenCharacterController : App.SingletonMonoBehaviour<EkidenCharac
         // with its index left unused.
         for (int i = 0; i < charaData.Length; i++)
         {
-            bool flag = true;
+            bool isNewCharacter = true;
             if (charaData[i] == null)
             {
                 continue;
@@ -134,7 +134,7 @@ public class EkidenCharacterController : App.SingletonMonoBehaviour<EkidenCharac
             {
                 if (charaData[i].CharacterId == m_players[j].GetCharacterId())
                 {
-                    flag = false;
+                    isNewCharacter = false;
                     if (charaData[i].RouteId != m_players[j].GetRouteId())
                     {
                         // The route leg advanced, so the same piece is moved to the new city
@@ -152,7 +152,7 @@ public class EkidenCharacterController : App.SingletonMonoBehaviour<EkidenCharac
                 }
             }
             // フラグが立っていたらキャラを生成する
-            if (flag)
+            if (isNewCharacter)
             {
                 // The index i is passed so the piece can read its own entry from
                 // EkidnRouteDatas[i]. That only holds while the board array is unchanged between
