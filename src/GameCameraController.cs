@@ -891,21 +891,21 @@ public class GameCameraController : App.SingletonMonoBehaviour<GameCameraControl
 
 
                 //移動量 
-                Vector2 transform = GetScreen2World(eventData.delta);
-                Vector3 position = Vector3.zero;
+                Vector2 fieldDelta = GetScreen2World(eventData.delta);
+                Vector3 fieldMove = Vector3.zero;
 
-                position.x = transform.x;
-                position.y = transform.y;
+                fieldMove.x = fieldDelta.x;
+                fieldMove.y = fieldDelta.y;
                 // The field and the 3D map are panned with their own camera's conversion so the
                 // two stay aligned.
-                m_Field.position += position;
+                m_Field.position += fieldMove;
 
-                Vector2 transform2 = GetScreen2WorldMapCamera(eventData.delta);
-                Vector3 position2 = Vector3.zero;
+                Vector2 mapDelta = GetScreen2WorldMapCamera(eventData.delta);
+                Vector3 mapMove = Vector3.zero;
 
-                position2.x = transform2.x;
-                position2.y = transform2.y;
-                m_3DMap.transform.position += position2;
+                mapMove.x = mapDelta.x;
+                mapMove.y = mapDelta.y;
+                m_3DMap.transform.position += mapMove;
 
                 //ドラッグ中はカーソル移動はしない
                 FieldMapController.Instance.MoveDecoCursol(Vector3.zero, false);
