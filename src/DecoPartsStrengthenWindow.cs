@@ -41,7 +41,14 @@ public class DecoPartsStrengthenWindow : MenuDialogBase
     public override void OnOpenAnimEnd()
     {
         base.OnOpenAnimEnd();
+        LoadMaterialList();
+    }
 
+    /// <summary>
+    /// Loads the copies sharing the target's master ID, the target left out, into the material list.
+    /// </summary>
+    private void LoadMaterialList()
+    {
         List<UserDecopartsData> list = App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.GetDecopartsDataListMasterID( m_CustomParam.Id ).ToList();
 
         // 対象のオブジェクト除外
@@ -94,16 +101,7 @@ public class DecoPartsStrengthenWindow : MenuDialogBase
             m_DecoDataDisplay.Setup( data.MasterId , data.Level );
         }
 
-        if( m_DecoPartsScroll != null )
-        {
-            UserDecopartsData[] dataList = App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.GetDecopartsDataListMasterID( m_CustomParam.Id ).Where( d => d.UniqueId != m_CustomParam.UniqueId ).OrderBy( d => d.Level ).ToArray();
-            m_DecoPartsScroll.LoadData( dataList , ClickAction , null , null , GetSelectItemData , GetDecoPartsData );
-
-            if( m_TargetDecoData.Level >= m_TargetDecoData.MasterData.MaxLevel )
-            {
-                SetMaxLevelDecoPartsDisplay();
-            }
-        }
+        LoadMaterialList();
 
         // 強化前後
         if( m_BeforeAfter != null )
