@@ -193,7 +193,7 @@ public class ItemGetEffectCtrl : MonoBehaviour
 			//クリスタル（エピソードクリア）
 		case 4:
 			App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.AddCrystalData(m_ItemId, m_ItemValue);
-			App.SingletonMonoBehaviour<MissionManager>.Instance.AddCount_Get(MissionDefs.ItemType.Coin,m_ItemId,m_ItemValue);
+			App.SingletonMonoBehaviour<MissionManager>.Instance.AddCount_Get(MissionDefs.ItemType.Crystal,m_ItemId,m_ItemValue);
 			break;
 		default:
 			App.SingletonMonoBehaviour<UserDataManager>.Instance.Profile.AddGem(0);
