@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Wraps "event/rank" but parses the reply with a reward-style shape.
+/// Wraps "event/rank" for the ranking rows of an event.
 /// </summary>
 public class NWEventRankingListGet : NetWorkBase
 {
@@ -23,9 +23,9 @@ public class NWEventRankingListGet : NetWorkBase
     {
         public int Status;
         /// <summary>
-        /// Filled only if the reply's List items carry these keys; any other keys are dropped.
+        /// The ranking rows, in the shape NWEventRankingPageGet reads them.
         /// </summary>
-        public RewardInfo[] List;
+        public NWEventRankingPageGet.UserInfo[] List;
         public Response() { }
     }
     [System.Serializable]
@@ -47,8 +47,7 @@ public class NWEventRankingListGet : NetWorkBase
     #region Member_Methods
     protected override void SetRequestAPI()
     {
-        // The same endpoint as NWEventRankingPageGet, which sends a page and reads ranking rows
-        // instead.
+        // The same endpoint as NWEventRankingPageGet, which also sends a page.
         m_RequestAPI = "event/rank";
     }
 
@@ -86,7 +85,7 @@ public class NWEventRankingListGet : NetWorkBase
         get { return m_Response.Status; }
     }
 
-    public RewardInfo[] rewards
+    public NWEventRankingPageGet.UserInfo[] rewards
     {
         get { return m_Response.List; }
     }
