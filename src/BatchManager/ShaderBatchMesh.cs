@@ -57,12 +57,13 @@ namespace BatchManager {
 				return false;
 			}
 
-			BatchPropertyBlock block = GetBatchPropertyBlock(batchObject.Material);
-			if (block == null) {
-				return true;
+			// Every block is merged into m_BatchedMesh, so the limit holds for all blocks together.
+			int vertexCount = batchObject.Vertices.Length;
+			for (BatchPropertyBlock block = m_RootBlock; block != null; block = block.Child) {
+				vertexCount += block.BatchTree.vertexCount;
 			}
 
-			return batchObject.Vertices.Length + block.BatchTree.triangleCount < BatchUtility.meshVertexLimit;
+			return vertexCount < BatchUtility.meshVertexLimit;
 		}
 
 		public bool HasBatchObject(BatchObject batchObject) {
