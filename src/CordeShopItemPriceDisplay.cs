@@ -92,8 +92,8 @@ public class CordeShopItemPriceDisplay : MonoBehaviour
 	private void SetSerisePrice(CordeItemData data) {
 		string typeIconName = string.Empty;
 		int totalPrice = 0;
-		// Each valid category element adds the same data.Price, so the total is Price times the
-		// count of valid elements, e.g. 3 valid elements at 100 give 300.
+		// Each valid category element adds its own member's price from GetSeriseDataList (0 when
+		// already held), e.g. unheld members at 100 and 50 give 150.
 		for (int i = 0; i < data.SeriseData.CategoryElementId.Length; ++i) {
 			//cordeIdは無視
 			int categoryId = data.SeriseData.CategoryElementId [i];
@@ -112,7 +112,7 @@ public class CordeShopItemPriceDisplay : MonoBehaviour
 				typeIconName = MenuUtility.GetPaymentTypeIconName(data.PriceType);
 			}
 			//総額を計算
-			totalPrice += data.Price;
+			totalPrice += System.Array.Find (data.GetSeriseDataList (data.Id), member => member.Id == categoryId).Price;
 		}
 
 		// With no valid element the icon name stays empty and the total stays 0.
