@@ -119,7 +119,7 @@ public class DecoPartsStrengthenCheckWindow : MenuDialogBase
         App.SingletonMonoBehaviour<NetworkManager>.Instance.Destroy( requestHandle );
         
         // Level更新と餌の割合のデータを破棄
-        m_TargetData.Level += m_ExpendData.Level;
+        m_TargetData.Level = Mathf.Min( m_TargetData.Level + m_ExpendData.Level , m_TargetData.MasterData.MaxLevel );
 		App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.DeleteUserDecopartsData( m_ExpendData.UniqueId );
         
 		// 理想郷戦力計算

@@ -10,8 +10,8 @@ using UnityEngine.EventSystems;
 using Xunit;
 using static Play;
 
-/// <summary>The returning player has a coin-bearing part (50000006, 1x1) standing on its own square (108, 130), and 333 apples
-/// (DecorateTown's land takes 300 of them).</summary>
+/// <summary>The returning player has a coin-bearing part (50000006, 1x1) standing on its own square (108, 130), 333 apples
+/// (DecorateTown's land takes 300 of them), and his three 50000010 parts (MaxLevel 5) at level 3.</summary>
 public sealed class TownBoot : ReturningBoot
 {
     protected override void Prepare(GameServer.Player p)
@@ -20,6 +20,7 @@ public sealed class TownBoot : ReturningBoot
         (coinDeco.world_id, coinDeco.region, coinDeco.position_x, coinDeco.position_y) = (1, 1, 108, 130);
         p.Fields.Add(108130);
         p.Apples = 333;
+        foreach (var d in p.Decos.Where(d => d.decoparts_id == 50000010)) d.level = 3;
     }
 }
 
@@ -271,6 +272,27 @@ public class TownJobsTests : IClassFixture<TownBoot>
         WaitFor<DecoPartsSellResultWindow>().OnCloseButton();
         Assert.Equal(2, p.Decos.Single(d => d.decoparts_id == 50000006).level);
         Assert.Equal(2, UserDataManager.Instance.Items.GetDecopartsData(deco.UniqueId)?.Level);
+
+        // Past the maximum: put a level-3 part 50000010 on the owned (109, 129) and strengthen it with another level-3 one:
+        // 3 + 3 stops at its MaxLevel 5, as the check window's preview shows, on the client and on the server's record.
+        WaitNoDialog();
+        MenuManager.Instance.GetFooter<FooterController>().GetComponentsInChildren<DecoPartsItem>().First(i => i.ItemData.UserDecoData.MasterId == 50000010).OnClickButton();
+        layout = WaitFor<LayoutMenuWindow>();
+        TapSquare(109, 129);
+        layout.OnPutButton();
+        Until(() => Placed(50000010) != null && !Map.BuiltWait() && !(bool)Get(layout, "m_IsPlaying"));
+        layout.OnCloseButton();
+        WaitNoDialog();
+        var top = Placed(50000010);
+        TapSquare(109, 129);
+        WaitFor<LayoutMenuWindow>().OnLevelUpButton();
+        strengthen = WaitFor<DecoPartsStrengthenWindow>();
+        strengthen.GetComponentsInChildren<DecoPartsItem>().First().OnClickButton();
+        strengthen.OnStrengthButton();
+        WaitFor<DecoPartsStrengthenCheckWindow>().OnYesButton();
+        Until(() => !MenuDialogManager.Instance.IsFindDialog(MenuDialogId.DecoPartsStrengthCheck));
+        Assert.Equal(5, UserDataManager.Instance.Items.GetDecopartsData(top.UniqueId).Level);
+        Assert.Equal(5, p.Decos.Single(d => d.id == top.UniqueId).level);
     }
 
     [Fact]

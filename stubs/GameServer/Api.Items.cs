@@ -210,7 +210,7 @@ public static partial class Api
             if (!Pay(p, 2, (int)Math.Round(rarity * rarity * d.level * 7f / m.level))) return new Fail(InvalidRequest);
             p.Decos.Remove(m);
             int before = d.level;
-            d.level += m.level;
+            d.level = Math.Min(d.level + m.level, c.Master.Row("master_decoparts", d.decoparts_id) is JsonElement top ? Master.I(top, "MaxLevel") : int.MaxValue);
             // Deco.level is the level it had: the client adds the material's level itself (DecoPartsStrengthenCheckWindow).
             return new { User_info = p.Info(), Deco = new { d.id, level = before } };
         };
