@@ -85,7 +85,7 @@ public class BoardItemManager : App.SingletonMonoBehaviour<BoardItemManager> {
 
 	/// <summary>
 	/// Restores effects from saved user data: items with zero turns left are skipped. One-time
-	/// items only set the dice; the rest also redraw their board marks.
+	/// items only set the dice; the rest only redraw their board marks.
 	/// </summary>
 	public void Initialize() {
 		UserBoardItemData[] Items = App.SingletonMonoBehaviour<UserDataManager>.Instance.Items.BoardItemList;
@@ -94,11 +94,12 @@ public class BoardItemManager : App.SingletonMonoBehaviour<BoardItemManager> {
 				continue;
 
 			MasterData.MasterBoardItemData ItemMaster = App.SingletonMonoBehaviour<MasterDataManager>.Instance.GetMasterBoarditemData(Items[L_count].MasterId);
-			// The dice type is set for every item with turns left, before the category check, so a
-			// one-time dice item still applies on reload.
-			SetDiceType(Items[L_count].MasterId);
-			if (ItemMaster.Category == GameDefs.BoardItemCategory.Dice)
+			// Only a one-time dice item sets the dice type, so a lasting item after it does not
+			// reset the restored dice to default.
+			if (ItemMaster.Category == GameDefs.BoardItemCategory.Dice) {
+				SetDiceType(Items[L_count].MasterId);
 				continue;
+			}
 
 			App.Vector2i Position = App.SingletonMonoBehaviour<GameSugorokuPartController>.Instance.PlayerPosition;
 			switch ((MasterBoarditemsDefine.ID)Items[L_count].MasterId) {
