@@ -53,9 +53,8 @@ public class NetworkRequestBoardItemTrade : NetworkRequestBase
             {
                 continue;
             }
-            UserBoardItemData trade_item = UserDataManager.Instance.Items.GetBoardItem(obj.items[i].item_id);
-            // Only items already held locally are updated. A newly gained item id that is not held
-            // is skipped here.
+            // An item id not yet in the local list is added, so a newly gained item gets its count too.
+            UserBoardItemData trade_item = UserDataManager.Instance.Items.InsertBoardItem(obj.items[i].item_id, 0);
             if ( null == trade_item  )
             {
                 continue;
