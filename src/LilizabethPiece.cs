@@ -38,7 +38,7 @@ public class LilizabethPiece : CharacterPieceBase, IMoveNPCEvent
     // ユーザーバッジを使用したかどうか
     public bool IsUsedBadge()
     {
-        // Set by the badge dialog and reset in Initialize, EventExecute and BadgeEventExecute.
+        // Set by the badge dialog and reset in Initialize, EventExecute and after PlayMoving's badge exit.
         if (m_IsUsedBadge)
         {
             return true;
@@ -463,6 +463,8 @@ public class LilizabethPiece : CharacterPieceBase, IMoveNPCEvent
             else
             {
                 yield return PlayExit(ReturnPattern.badge);
+                // Cleared only once the exit is reported as a badge return.
+                m_IsUsedBadge = false;
             }
             // Destroy takes effect at the end of the frame, so the coroutine still removes the NPC
             // data and raises OnMoveEnd afterwards.
@@ -1312,10 +1314,6 @@ public class LilizabethPiece : CharacterPieceBase, IMoveNPCEvent
 
         UserDataManager.Instance.Profile.m_LilizabethBadgeCount++;
         GameSugorokuPartController.Instance.ReportLilizabethUseBadge();
-
-        // The badge flag is cleared after reporting. PlayMoving reads it again only after this
-        // returns, so the collision exit is always reported as collision.
-        m_IsUsedBadge = false;
     }
 
     IEnumerator SendUseBadge(int useBadge)

@@ -533,6 +533,48 @@ public class BoardExtrasJobsTests : IClassFixture<BoardExtrasBoot>
         Assert.True(Arrived(), "no destination of world 3 was reached");
         Assert.Contains(3100007, User.Board.Distinations);
         Assert.Equal(User.Board.Distinations.Where(d => d > 0).OrderBy(d => d), boot.P.Goals[3].OrderBy(d => d));
+
+        // Again with badges held (board item 100023, on the record and loaded with the world): she walks onto the player
+        // at her turn (LilizabethPiece.PlayMoving, penalty) -> CheckUsingBadge -> Yes -> board/kittypins/use ->
+        // BadgeEventExecute -> PlayExit -> lilizabeth/return, sent as a badge return (3), not a collision (1).
+        boot.P.Items[100023] = 5;
+        ToWorld(1);
+        ToWorld(3);
+        Assert.Equal(5, Held(100023));
+        for (int turn = 0; turn < 14 && !LilizabethController.Instance.IsActive(); turn++)   // her ten turns' wait, counted on from before the world's load
+        {
+            var me = GameSugorokuPartController.Instance.PlayerPosition;
+            var road = FieldMapController.Instance.CheckRouteData(me.x, me.y, 2, GridPanel.ReserveTypes.NPC).RouteList.Select(r => r.TailGridPanel)
+                .OrderBy(t => t.Data.type is MasterData.GridType.Line or MasterData.GridType.BranchLine ? 0 : 1).First();   // plain road squares
+            Move(2, road.Data.pos.x, road.Data.pos.y);
+            EndTurn(Answer);
+        }
+        Assert.True(LilizabethController.Instance.IsActive());
+        var routes = (Dictionary<string, Func<GameServer.Call, object>>)Get(boot.Server, "routes");
+        var handler = routes["lilizabeth/return"];
+        int returnType = -1;
+        routes["lilizabeth/return"] = c => { returnType = c.Int("return_type"); return handler(c); };
+        try
+        {
+            // One square a turn towards her, never onto her square nor a destination: she is the one who walks into the player.
+            for (int turn = 0; turn < 12 && boot.P.LiliAppearance == 1; turn++)
+            {
+                var lili = (LilizabethPiece)Get(LilizabethController.Instance, "m_Npc");
+                var me = GameSugorokuPartController.Instance.PlayerPosition;
+                var field = FieldMapController.Instance;
+                var her = field.GetGrid(lili.Position.x, lili.Position.y);
+                var towards = field.CheckRouteData(me.x, me.y, 1, GridPanel.ReserveTypes.NPC).RouteList.Select(r => r.TailGridPanel).Where(t => t != her)
+                    .Where(t => !(t.Data.type == MasterData.GridType.Station && User.Board.IsDistinationCity(t.Data.eventParamId)))   // a destination reached sends her home
+                    .OrderBy(t => field.SearchTargetRouteData(t, her, 30)?.Count ?? 99).First();
+                Move(1, towards.Data.pos.x, towards.Data.pos.y);
+                Assert.Equal(1, boot.P.LiliAppearance);   // still out after the player's move
+                EndTurn(() => { Answer(); if (Shown<MenuDialogTwoButtons>() is MenuDialogTwoButtons yes && !Busy) yes.OnClickYes(); });
+            }
+        }
+        finally { routes["lilizabeth/return"] = handler; }
+        Assert.Equal(0, boot.P.LiliAppearance);
+        Assert.True(Held(100023) < 5, "no badge was used");
+        Assert.Equal((int)LilizabethPiece.ReturnPattern.badge, returnType);
     }
 
     bool Arrived() => boot.P.CityRank.Keys.Any(k => k / 1000000 == 3);
