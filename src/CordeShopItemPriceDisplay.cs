@@ -94,6 +94,7 @@ public class CordeShopItemPriceDisplay : MonoBehaviour
 		int totalPrice = 0;
 		// Each valid category element adds its own member's price from GetSeriseDataList (0 when
 		// already held), e.g. unheld members at 100 and 50 give 150.
+		CordeItemData[] members = data.GetSeriseDataList (data.Id);
 		for (int i = 0; i < data.SeriseData.CategoryElementId.Length; ++i) {
 			//cordeIdは無視
 			int categoryId = data.SeriseData.CategoryElementId [i];
@@ -112,7 +113,7 @@ public class CordeShopItemPriceDisplay : MonoBehaviour
 				typeIconName = MenuUtility.GetPaymentTypeIconName(data.PriceType);
 			}
 			//総額を計算
-			totalPrice += System.Array.Find (data.GetSeriseDataList (data.Id), member => member.Id == categoryId).Price;
+			totalPrice += System.Array.Find (members, member => member.Id == categoryId).Price;
 		}
 
 		// With no valid element the icon name stays empty and the total stays 0.
