@@ -206,11 +206,12 @@ public static partial class Api
             Deco d = Find(c, "base_id"), m = Find(c, "material_id");
             if (d == null || m == null || m == d) return new Fail(InvalidRequest);
             // The apples, as the client reckons them (DecoPartsUtility.GetNeedAppleNumForStrengthen): rarity² × level × 7 / the material's level.
-            int rarity = c.Master.Row("master_decoparts", d.decoparts_id) is JsonElement row ? Master.I(row, "Rarity") : 0;
+            JsonElement? row = c.Master.Row("master_decoparts", d.decoparts_id);
+            int rarity = row is JsonElement rarityRow ? Master.I(rarityRow, "Rarity") : 0;
             if (!Pay(p, 2, (int)Math.Round(rarity * rarity * d.level * 7f / m.level))) return new Fail(InvalidRequest);
             p.Decos.Remove(m);
             int before = d.level;
-            d.level = Math.Min(d.level + m.level, c.Master.Row("master_decoparts", d.decoparts_id) is JsonElement top ? Master.I(top, "MaxLevel") : int.MaxValue);
+            d.level = Math.Min(d.level + m.level, row is JsonElement levelRow ? Master.I(levelRow, "MaxLevel") : int.MaxValue);
             // Deco.level is the level it had: the client adds the material's level itself (DecoPartsStrengthenCheckWindow).
             return new { User_info = p.Info(), Deco = new { d.id, level = before } };
         };
