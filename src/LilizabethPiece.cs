@@ -38,7 +38,7 @@ public class LilizabethPiece : CharacterPieceBase, IMoveNPCEvent
     // ユーザーバッジを使用したかどうか
     public bool IsUsedBadge()
     {
-        // Set by the badge dialog and reset in Initialize, EventExecute and after PlayMoving's badge exit.
+        // Set by the badge dialog on every answer and reset in Initialize and EventExecute.
         if (m_IsUsedBadge)
         {
             return true;
@@ -463,8 +463,6 @@ public class LilizabethPiece : CharacterPieceBase, IMoveNPCEvent
             else
             {
                 yield return PlayExit(ReturnPattern.badge);
-                // Cleared only once the exit is reported as a badge return.
-                m_IsUsedBadge = false;
             }
             // Destroy takes effect at the end of the frame, so the coroutine still removes the NPC
             // data and raises OnMoveEnd afterwards.
