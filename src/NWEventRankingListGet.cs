@@ -28,16 +28,6 @@ public class NWEventRankingListGet : NetWorkBase
         public NWEventRankingPageGet.UserInfo[] List;
         public Response() { }
     }
-    [System.Serializable]
-    public class RewardInfo
-    {
-        public int mission_id;
-        public int achieved;
-        public int target_value;
-        public int reward_type1;
-        public int reward_id1;
-        public int reward_value1;
-    }
     #endregion // Response
 
 

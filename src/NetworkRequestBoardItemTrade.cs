@@ -55,10 +55,6 @@ public class NetworkRequestBoardItemTrade : NetworkRequestBase
             }
             // An item id not yet in the local list is added, so a newly gained item gets its count too.
             UserBoardItemData trade_item = UserDataManager.Instance.Items.InsertBoardItem(obj.items[i].item_id, 0);
-            if ( null == trade_item  )
-            {
-                continue;
-            }
             // Sets the count absolutely rather than adding, so repeated replies do not double up.
             trade_item.Num = obj.items[i].item_num;
         }
